@@ -1,0 +1,124 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+namespace JalmeDex
+{
+    /// <summary>
+    /// Pages through the profile's items for one need, showing only those the pet's level has
+    /// unlocked.
+    /// </summary>
+    public class ItemContainerManager : MonoBehaviour
+    {
+        public NeedType inventoryType;
+        [UnityEngine.SerializeField]
+        private int numPerPage = 5;
+        public List<ItemContainerDisplay> childItems;
+        public PageIndicator pageIndicator;
+        public Button prevButton;
+        public Button nextButton;
+
+        private UsableItem[] usableItems;
+        private ItemData[] itemsData;
+
+        private int numPages;
+        private int page;
+
+        /// <summary>
+        /// The list is rebuilt each time the shelf is shown, so level and inventory changes appear
+        /// on reopen.
+        /// </summary>
+        void OnEnable()
+        {
+            UpdateItemDisplay();
+        }
+        public void UpdateItemDisplay()
+        {
+            ProfileData profile = AppMain.GetAppMainInstance().player.GetProfileData();
+            PetData petData = Pet.GetInstance().petData;
+
+            ItemData[] items;
+            switch (inventoryType)
+            {
+                case NeedType.FUN:
+                    items = profile.funItems;
+                    break;
+                case NeedType.HYGIENE:
+                    items = profile.hygieneItems;
+                    break;
+                case NeedType.HUNGER:
+                    items = profile.foodItems;
+                    break;
+                default:
+                    // A need type with no inventory gives an empty list and zero pages.
+                    items = new ItemData[0];
+                    break;
+            }
+
+            List<UsableItem> availableUsables = new List<UsableItem>();
+            List<ItemData> availableData = new List<ItemData>();
+            for (int i = 0; i < items.Length; i++)
+            {
+                UsableItem iter = items[i].ConvertToUsableItem();
+                // Locked items are left out of the list, so the display's locked branch never runs
+                // from this shelf.
+                if (petData.petLVL >= iter.unlockLevel)
+                {
+                    availableUsables.Add(iter);
+                    availableData.Add(items[i]);
+                }
+            }
+
+            usableItems = availableUsables.ToArray();
+            itemsData = availableData.ToArray();
+
+            // For example, 7 items at 5 per page gives 2 pages; 0 items gives 0 pages.
+            numPages = Mathf.CeilToInt((usableItems.Length / (float)numPerPage));
+            // The buttons are only hidden here and never shown again, so they stay hidden after
+            // the count grows.
+            if (numPages <= 1)
+            {
+                nextButton.gameObject.SetActive(false);
+                prevButton.gameObject.SetActive(false);
+                pageIndicator.gameObject.SetActive(false);
+            }
+            pageIndicator.SetupPageIndicator(numPages);
+
+            UpdateItems();
+        }
+
+        public void NextPage()
+        {
+            // When numPages is 0 the upper bound is -1.
+            page = Mathf.Clamp(page + 1, 0, numPages - 1);
+            UpdateItems();
+        }
+
+        public void PreviousPage()
+        {
+            page = Mathf.Clamp(page - 1, 0, numPages - 1);
+            UpdateItems();
+        }
+
+        void UpdateItems()
+        {
+            pageIndicator.SetCurrentPage(page);
+            // page is not reset when the list is rebuilt, so a shrunk list can leave this page
+            // empty.
+            int currentStartingIndex = numPerPage * page;
+            // childItems must hold at least numPerPage slots.
+            for (int i = 0; i < numPerPage; i++)
+            {
+                int needIndex = currentStartingIndex + i;
+                if (needIndex < usableItems.Length)
+                {
+                    childItems[i].gameObject.SetActive(true);
+                    childItems[i].SetUsableItem(usableItems[needIndex], itemsData[needIndex]);
+                }
+                else
+                {
+                    childItems[i].gameObject.SetActive(false);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,288 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace MiniGameApp {
+/// <summary>
+/// Drives one race: tracks the player's place, runs the countdown, and shows results. The last
+/// instance to wake becomes the static instance.
+/// </summary>
+public class DogRaceController : MonoBehaviour {
+    public static DogRaceController instance;
+
+    public delegate void OnInitRace();
+    public static event OnInitRace SetInitRace;
+
+    public delegate void OnStartRace();
+    public static event OnStartRace SetStartRace;
+
+    public GameObject FinishUI;
+    public ParticleSystem[] ConfettiEmitters;
+
+    public List<GameObject> MouseList = new List<GameObject>();
+    public List<GameObject> SortedMouseList = new List<GameObject>();
+    public List<GameObject> Rankings = new List<GameObject>();
+    public int playerPosition;
+    public bool hasStarted;
+
+    private GameObject playerMouse;
+
+    [Header("SFX")]
+    public string firstPlaceSFXName;
+    public string notFirstPlaceSFXName;
+    private AudioPlayer activePlayer;
+
+    private void Awake() {
+        instance = this;
+    }
+
+    // Use this for initialization
+    void Start () {
+        playerMouse = GameObject.FindWithTag("Player");
+    }
+
+    private void OnEnable() {
+        MiniGameScene.SetPause += OnPause;
+    }
+
+    private void OnDisable() {
+        MiniGameScene.SetPause -= OnPause;
+    }
+
+    // Update is called once per frame
+    void Update () {
+        // Places start at 1 and rise by one per racer strictly ahead on x, so a tie with the
+        // player keeps the better place.
+        int position = 1;
+
+        // Count racers ahead of the player
+        foreach (GameObject otherM in MouseList) {
+            // The racer named "Chatter" never counts toward the player's place, though
+            // SortMouseList still sorts it.
+            if (otherM.name != "Chatter") {
+                if (otherM.transform.position.x > playerMouse.transform.position.x) {
+                    position++;
+                }
+            }
+        }
+
+        playerPosition = position;
+
+        SortMouseList();
+    }
+
+    /// <summary>
+    /// Rebuilds SortedMouseList each frame by selection sort, smallest x first, so the last entry
+    /// is furthest along. O(n²) in racers.
+    /// </summary>
+    void SortMouseList() {
+        List<GameObject> temp = new List<GameObject>(MouseList);
+
+        SortedMouseList = new List<GameObject>(MouseList);
+
+        for (int j = 0; j < MouseList.Count; j++) {
+            GameObject tempG = temp[0];
+
+            for (int i = 0; i < temp.Count; i++) {
+                // Using <= means that among equal x values the latest one in the remaining list is
+                // picked.
+                if ( temp[i].transform.position.x <= tempG.transform.position.x ) {
+                    tempG = temp[i];
+                }
+            }
+
+            SortedMouseList[j] = tempG;
+
+            // Remove drops the first matching reference; a racer listed twice is sorted twice.
+            temp.Remove(tempG);
+        }
+    }
+
+    void showWinner() {
+        MiniGameScene.instance.changeState(MiniGameScene.MiniGameState.postGame);
+    }
+
+    void EmitConfetti () {
+        foreach (ParticleSystem cube in ConfettiEmitters) {
+            cube.Play();
+        }
+    }
+
+    void ShowRank () {
+        
+    }
+
+    /// <summary>
+    /// Waits out pauses both before and after the delay, so the results screen never appears while
+    /// paused. The delay itself still runs while paused.
+    /// </summary>
+    IEnumerator ShowWinnerRoutine (float waitTime) {
+        while(MiniGameScene.instance.IsPause) {
+            yield return null;
+        }
+
+        yield return new WaitForSeconds(waitTime);
+
+        while(MiniGameScene.instance.IsPause) {
+            yield return null;
+        }
+        
+        showWinner();
+    }
+
+    IEnumerator CountDown () {
+        // Starts a tenth above 3 so the first 0.1 s tick lands on 3.0 and plays the first count
+        // sound.
+        float temp = 3f + 0.1f;
+
+        while (temp > 0f) {
+            while(MiniGameScene.instance.IsPause) {
+                yield return null;
+            }
+
+            yield return new WaitForSeconds(0.1f);
+            temp -= 0.1f;
+
+            // Each window spans about one 0.1 s step, so each count sound plays once. Float drift
+            // from repeated subtraction is why the later windows are 2.11 and 1.11 rather than
+            // exact.
+            if (temp <= 3f && temp > 2.9f) {
+                activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
+            }
+
+            if (temp <= 2.11f && temp > 2f) {
+                activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
+            }
+
+            if (temp <= 1.11f && temp >= 1f) {
+                activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
+            }
+
+            // Below 0.5 this fires on every remaining tick (about five), so "go" is requested
+            // several times and activePlayer holds only the last.
+            if (temp < 0.5f) {
+                activePlayer = AudioManager.MakePlayer("go").SetDestroyOnComplete(true).Play();
+            }
+        }
+
+        Debug.Log("Starting Race");
+        StartRace();
+    }
+
+    public void StartRace () {
+        hasStarted = true;
+        // Throws if no listener is subscribed, because the event is invoked without a null check.
+        SetStartRace();
+    }
+
+    public void InitRace () {
+        // Also throws with no subscribers; it must run before Rankings is cleared and the camera
+        // follow scripts are enabled.
+        SetInitRace();
+        Rankings.Clear();
+
+        SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
+        if (follow != null) {
+            follow.enabled = true;
+        }
+
+        AdvancingSmoothFollow follow2 = Camera.main.GetComponent<AdvancingSmoothFollow>();
+        if (follow2 != null) {
+            follow2.enabled = true;
+        }
+    }
+
+    public void StartCountDown () {
+        StartCoroutine(CountDown());
+    }
+
+    public void endRace () {
+        FinishUI.SetActive(true);
+
+        // Sounds and confetti play only when the player has finished and is in Rankings; index 0
+        // counts as first place.
+        if ( Rankings.Exists( x => x.tag == "Player" ) ) {
+            if ( Rankings.FindIndex( x => x.tag == "Player" ) == 0 ) {
+                AudioManager.PlayOneShot(firstPlaceSFXName, 1f);
+                Invoke("EmitConfetti", 0.25f);
+            } else {
+                AudioManager.PlayOneShot(notFirstPlaceSFXName, 1f);
+            }
+
+            Invoke("ShowRank", 0.5f);
+        }
+
+        // Always runs, so the game moves to post-game after 3 s even if the player never reached
+        // Rankings.
+        StartCoroutine(ShowWinnerRoutine(3f));
+    }
+
+    /// <summary>
+    /// Looks up the player by tag on every pause change and expects a MouseController on it.
+    /// </summary>
+    public void OnPause() {
+        if( MiniGameScene.instance.IsPause ) {
+            // Pause all animations and sounds
+            GameObject.FindGameObjectWithTag("Player").GetComponent<MouseController>().ButtonMashAnim.speed = 0f;
+
+            if (activePlayer != null) {
+                Debug.Log("Pausing active player");
+                activePlayer.Pause();
+            }
+        } else {
+            // Play all animations and sounds
+            GameObject.FindGameObjectWithTag("Player").GetComponent<MouseController>().ButtonMashAnim.speed = 1f;
+
+            if (activePlayer != null) {
+                Debug.Log("Unpausing active player");
+                activePlayer.Resume();
+            }
+        }
+    }
+
+    public void StartGame() {
+        Debug.Log("Starting Game");
+        MiniGameScene.instance.changeState(MiniGameScene.MiniGameState.Game);
+    }
+
+    public void Retry(bool showPopUp) {
+        MiniGameScene.instance.settingsScreen.SetActive(false);
+
+        if (showPopUp) {
+            JalmeDex.ConfirmationPopUp.ShowPopUp("Are you sure you want to retry?", OnRetry, OnCloseConfirmationPopUp, true);
+        } else {
+            OnRetry();
+        }
+    }
+
+    private void OnRetry() {
+        MiniGameScene.isRetry = true;
+        // Reloads the current scene; isRetry is set first so the reloaded scene can read it.
+        SceneHelper.ChangeSceneTo(Application.loadedLevelName);
+    }
+
+    private void OnCloseConfirmationPopUp() {
+        MiniGameScene.instance.settingsScreen.SetActive(true);
+    }
+
+    public void Help () {
+        
+        StopAllCoroutines();
+        SceneHelper.ChangeSceneTo (Application.loadedLevelName);
+    }
+
+    public void Home(bool showPopUp) {
+        MiniGameScene.instance.settingsScreen.SetActive(false);
+
+        if (showPopUp) {
+            JalmeDex.ConfirmationPopUp.ShowPopUp("Are you sure you want to quit?", OnHome, OnCloseConfirmationPopUp, true);
+        } else {
+            OnHome();
+        }
+    }
+
+    private void OnHome() {
+        SceneHelper.ChangeSceneTo("PetCareScene");
+    }
+}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows an edge-of-screen portrait while the target runner is off camera, pinned to the side it
+/// left by.
+/// </summary>
+public class MousePortrait : MonoBehaviour {
+	public Transform target;
+	Camera camera;
+	public GameObject spriteObject;
+
+	void Start () {
+		camera =	Camera.main.GetComponent<Camera>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		Vector3 targetWorldPoint = camera.WorldToScreenPoint(target.position);
+
+		if(targetWorldPoint.x < 0 || targetWorldPoint.x > Screen.width){
+			spriteObject.SetActive(true);
+			if(targetWorldPoint.x < 0 ){
+				// Only x follows the screen edge; y keeps its current value.
+				transform.position = new Vector3(camera.ScreenToWorldPoint(new Vector3(0,1)).x, transform.position.y);
+				transform.localScale = new Vector3(1,1,1);
+			}else{
+				transform.position = new Vector3(camera.ScreenToWorldPoint(new Vector3(Screen.width,1)).x, transform.position.y);
+				// Mirrored on the right edge so the portrait faces inward.
+				transform.localScale = new Vector3(-1,1,1);
+			}
+
+		}else{
+			spriteObject.SetActive(false);
+			
+		}
+	}
+}

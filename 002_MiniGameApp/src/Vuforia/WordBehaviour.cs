@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vuforia
+{
+    /// <summary>
+    /// A custom handler that derives from WordAbstractBehaviour
+    /// </summary>
+    public class WordBehaviour : WordAbstractBehaviour {}
+}
