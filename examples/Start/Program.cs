@@ -1,0 +1,32 @@
+using System;
+using JalmeDex;
+using UnityEngine;
+
+namespace Examples
+{
+    /// <summary>The start: the app root comes up, start is pressed, and the profile selection scene lists the profiles.</summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            EngineHost.Start(args.Length > 0 ? args[0] : null);
+            Console.WriteLine("Data folder: " + Application.persistentDataPath);
+            StartScenes.RegisterLoadingScreen();
+            StartScenes.RegisterProfileSelectionScene();
+            FrontScene front = StartScenes.BuildFirstScene();
+            EngineHost.Step(2);
+            if (!StartScenes.StartToProfileSelection(front))
+            {
+                Console.WriteLine("The profile selection scene was not reached.");
+                return 1;
+            }
+            var profiles = ProfileSaverLoader.GetProfileList();
+            Console.WriteLine("Scene: " + Application.loadedLevelName + ", saved profiles: " + profiles.Count);
+            foreach (ProfileData profile in profiles)
+            {
+                Console.WriteLine("  " + profile.profileNumber + ": " + profile.profileName);
+            }
+            return 0;
+        }
+    }
+}

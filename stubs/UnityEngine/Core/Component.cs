@@ -1,0 +1,293 @@
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (coroutines and Invoke timers).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject owner;
+        internal bool awoken;
+        internal bool started;
+        internal bool enableSent;
+
+        public GameObject gameObject
+        {
+            get { return owner; }
+            internal set { owner = value; }
+        }
+
+        public Transform transform
+        {
+            get { return owner.transform; }
+        }
+
+        public override string name
+        {
+            get { return owner != null ? owner.name : objectName; }
+            set
+            {
+                if (owner != null)
+                {
+                    owner.name = value;
+                }
+                else
+                {
+                    objectName = value;
+                }
+            }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        /// <summary>Called once per fixed step while the object is active (and, for a Behaviour, enabled).</summary>
+        internal virtual void EngineFixedStep(float dt)
+        {
+        }
+
+        /// <summary>Called once per frame, before the scripts' Update, while the object is active (and enabled).</summary>
+        internal virtual void EngineFrame(float dt)
+        {
+        }
+
+        /// <summary>Called on a clone after Instantiate copied its fields, to unshare its own collections.</summary>
+        internal virtual void EngineCloned()
+        {
+        }
+
+        /// <summary>Called when the component is really destroyed, after OnDestroy.</summary>
+        internal virtual void EngineDestroyed()
+        {
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return owner.CompareTag(tag);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(string type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return owner.GetComponents(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return owner.GetComponents<T>();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            owner.GetComponents(results);
+        }
+
+        public Component GetComponentInChildren(Type t)
+        {
+            return owner.GetComponentInChildren(t);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return owner.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false)
+        {
+            return owner.GetComponentsInChildren(t, includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return owner.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            owner.GetComponentsInChildren(includeInactive, result);
+        }
+
+        public Component GetComponentInParent(Type t)
+        {
+            return owner.GetComponentInParent(t);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return owner.GetComponentInParent<T>();
+        }
+
+        public Component[] GetComponentsInParent(Type t, bool includeInactive = false)
+        {
+            return owner.GetComponentsInParent(t, includeInactive);
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            return owner.GetComponentsInParent<T>(includeInactive);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            owner.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            owner.SendMessage(methodName, value);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            owner.SendMessageUpwards(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            owner.BroadcastMessage(methodName, parameter, options);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                if (value == enabledFlag)
+                {
+                    return;
+                }
+                enabledFlag = value;
+                Engine.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledFlag && owner != null && owner.activeInHierarchy; }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Engine.StartCoroutine(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName)
+        {
+            return StartCoroutine(methodName, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var routine = Engine.CallForEnumerator(this, methodName, value);
+            return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+        }
+
+        public Coroutine StartCoroutine_Auto(IEnumerator routine)
+        {
+            return StartCoroutine(routine);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            Engine.StopCoroutines(this, c => c.Runs(routine));
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.StopCoroutines(this, c => c == routine);
+        }
+
+        public void StopCoroutine(string methodName)
+        {
+            Engine.StopCoroutines(this, c => c.methodName == methodName);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this, c => true);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Engine.AddInvoke(this, methodName, time, -1f);
+        }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            Engine.AddInvoke(this, methodName, time, repeatRate);
+        }
+
+        public void CancelInvoke()
+        {
+            Engine.CancelInvokes(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvokes(this, methodName);
+        }
+
+        public bool IsInvoking()
+        {
+            return Engine.IsInvoking(this, null);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.IsInvoking(this, methodName);
+        }
+
+        public static void print(object message)
+        {
+            Debug.Log(message);
+        }
+    }
+}
