@@ -31,7 +31,7 @@ public class ARGameController : MonoBehaviour
 
     public void SpawnFood ()
     {
-        KeetBehaviour active = KeetController.GetInstance().activeBehaviour;
+        BaseKeetBehaviour active = KeetController.GetInstance().activeBehaviour;
         // Seeds are thrown only while the keet is idle, so a new feed never interrupts another
         // behaviour.
         if (!(active is IdleBehaviour)) {

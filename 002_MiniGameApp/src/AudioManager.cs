@@ -10,7 +10,7 @@ public class AudioManager : MonoBehaviour
     /// The BGM player is static and persistent, so music carries on across scenes and managers.
     /// </summary>
     public static AudioPlayer bgmPlayer;
-    private static BGMType currentBGM = BGMType.NONE;
+    private static BGMType currentBGM = BGMType.None;
 
     /// <summary>
     /// The BGM to play on awake.
@@ -70,7 +70,7 @@ public class AudioManager : MonoBehaviour
 
     public static AudioPlayer PlayBGM(BGMType type, float transitionDuration = BGM_CROSSFADE_DURATION)
     {
-        if (type == BGMType.NONE)
+        if (type == BGMType.None)
         {
             // Stops the music at once, with no fade.
             if (bgmPlayer != null)

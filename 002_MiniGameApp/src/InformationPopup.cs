@@ -45,7 +45,7 @@ public class InformationPopup : MonoBehaviour
 		Destroy(this.gameObject);
 	}
 
-	public static InformationPopup ShowPopup(string message, Action onClose, bool hasAlphaMask = true)
+	public static InformationPopup ShowPopup(string message, Action onClose = null, bool hasAlphaMask = true)
 	{
 		if (InformationPopup.activePopup != null)
 		{

@@ -57,7 +57,7 @@ public class ItemLoader : MonoBehaviour {
             if (reqLevel == level)
             {
                 PetType reqType = (PetType)(list[i]["petType"].AsInt);
-                if (reqType == PetType.None || reqType == type)
+                if (reqType == PetType.NONE || reqType == type)
                 {
                     Debug.Log("[ItemLoader] Found item unlocked: " + APP_PREFABS_PATH + (string)list[i]["path"]);
                     GameObject go = Resources.Load(APP_PREFABS_PATH + (string)list[i]["path"]) as GameObject;

@@ -41,7 +41,7 @@ public class JumpingRope : JalmeDex.UsablePetCareObject
     Collider2D toyCollider;
     JalmeDex.PetAvatar petAvatar;
 
-    OutsideIndicator outsideIndicator;
+    OutsideIndicatorGeneric outsideIndicator;
 
     protected override void Start()
     {

@@ -11,6 +11,6 @@ public class SceneChangeButton : BaseButton {
 	protected override void OnClick() 
 	{
         base.OnClick();
-        JalmeDex.SceneHelper.ChangeSceneTo(sceneName);
+        SceneHelper.ChangeSceneTo(sceneName);
 	}
 }

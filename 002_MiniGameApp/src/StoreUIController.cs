@@ -1,5 +1,6 @@
 using UnityEngine;
 using JalmeDex;
+using SOLNONORAnalytics;
 
 public class StoreUIController : MonoBehaviour
 {

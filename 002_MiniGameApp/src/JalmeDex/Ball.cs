@@ -34,7 +34,7 @@ namespace JalmeDex
 		private Rigidbody2D rigidbody;
 		private Collider2D ballCollider;
 		private PetAvatar petAvatar;
-        private OutsideIndicator outsideIndicator;
+        private OutsideIndicatorGeneric outsideIndicator;
 		
 		/// <summary>
 		/// Dragging, then PreStart falling after a drop near the head, then bouncing between
@@ -84,7 +84,7 @@ namespace JalmeDex
 		private void SetupOutsideIndicator () {
 			GameObject outsideIndicatorPrefab = Resources.Load<GameObject>("App/Prefabs/UI/PetCare/OutsideBallIndicator");
             GameObject obj = (GameObject) Instantiate(outsideIndicatorPrefab, Vector3.zero, Quaternion.identity);
-            outsideIndicator = obj.GetComponent<OutsideIndicator>();
+            outsideIndicator = obj.GetComponent<OutsideIndicatorGeneric>();
             outsideIndicator.cameraToUse = Camera.main;
             outsideIndicator.objectToFollow = this.gameObject;
             outsideIndicator.spriteToPreview = spriteRenderer.sprite;
@@ -113,7 +113,7 @@ namespace JalmeDex
 					if(Input.GetMouseButtonUp(0))
 					{
 						Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-						RaycastHit2D[] hits = petAvatar.RaycastColliders(ray);
+						Collider2D[] hits = petAvatar.RaycastColliders(ray);
 						Collider2D mainCollider = petAvatar.GetMainCollider(hits);
 						
 						
@@ -122,7 +122,7 @@ namespace JalmeDex
 								|| mainCollider != null)
 							{
 								// Respawns 1.5 units above the pet so it falls onto the head.
-								this.transform.position = petAvatar.BallSpawnPointPos + Vector3.up * 1.5f;
+								this.transform.position = (Vector3)petAvatar.BallSpawnPointPos + Vector3.up * 1.5f;
 								StartCoroutine(FirstJump());
 							}
 							else

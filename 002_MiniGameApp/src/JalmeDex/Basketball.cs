@@ -82,7 +82,7 @@ namespace JalmeDex
 		private Rigidbody2D rigidbody;
 		private Collider2D ballCollider;
 		private PetAvatar petAvatar;
-		private OutsideIndicator outsideIndicator;
+		private OutsideIndicatorGeneric outsideIndicator;
 		/// <summary>
 		/// Waypoints are authored for a 16:9 screen, and their x values are shifted toward the
 		/// current aspect ratio here.
@@ -145,7 +145,7 @@ namespace JalmeDex
 		{
 			GameObject original = Resources.Load<GameObject>("App/Prefabs/UI/PetCare/OutsideBallIndicator");
 			GameObject gameObject = UnityEngine.Object.Instantiate(original, Vector3.zero, Quaternion.identity) as GameObject;
-			this.outsideIndicator = gameObject.GetComponent<OutsideIndicator>();
+			this.outsideIndicator = gameObject.GetComponent<OutsideIndicatorGeneric>();
 			this.outsideIndicator.cameraToUse = Camera.main;
 			this.outsideIndicator.objectToFollow = base.gameObject;
 			this.outsideIndicator.spriteToPreview = this.spriteRenderer.sprite;

@@ -64,7 +64,7 @@ namespace JalmeDex {
 			} else if (topCol == plumeCollider) {
 				TryPlayOneShot("petting plume");
 			} else if (topCol == null || currentPetAniState == 0) {
-				TryPlayAnimation("petting idle", ANI_IDLE);
+				TryPlayAnimation("petting idle", ANI_PET_IDLE);
 			} else if (topCol == headCollider) {
 				TryPlayAnimation("petting head", ANI_TOUCH_HEAD);
 				// Returns true only once the animator has actually reached the touch state, not on
@@ -93,7 +93,7 @@ namespace JalmeDex {
 				mouseStoppedMovingTime = Time.time;
 			}
 			if (Time.time - mouseStoppedMovingTime > 1) {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			} else if (col == headCollider) {
 				TryPlayAnimation("wash head", ANI_TOUCH_HEAD);
 			} else if (col == bodyCollider) {
@@ -101,7 +101,7 @@ namespace JalmeDex {
 			} else if (col == wingCollider) {
 				TryPlayAnimation("wash wing", ANI_TOUCH_WING);
 			} else {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			}
 		}
 		

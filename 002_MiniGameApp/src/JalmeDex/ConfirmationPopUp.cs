@@ -14,7 +14,7 @@ namespace JalmeDex
 		private static Action onClose;
 		public static string messageText;
 
-		public static void ShowPopUp( string message , Action OnConfirm , Action OnClose  )
+		public static void ShowPopUp( string message , Action OnConfirm , Action OnClose = null )
 		{
 			// This must be set before Instantiate, because the controller reads it in OnEnable
 			// during instantiation.

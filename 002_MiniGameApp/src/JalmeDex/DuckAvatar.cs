@@ -67,7 +67,7 @@ namespace JalmeDex {
 			} else if (topCol == tailCollider) {
 				TryPlayOneShot("petting tail");
 			} else if (topCol == null || currentPetAniState == 0) {
-				TryPlayAnimation("petting idle", ANI_IDLE);
+				TryPlayAnimation("petting idle", ANI_PET_IDLE);
 			} else if (topCol == headCollider) {
 				TryPlayAnimation("petting head", ANI_TOUCH_HEAD);
 				if (currentPetAniState == ANI_TOUCH_HEAD) {
@@ -94,7 +94,7 @@ namespace JalmeDex {
 			// After more than 1 second without movement the duck shows wash idle regardless of
 			// which part is touched.
 			if (Time.time - mouseStoppedMovingTime > 1) {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			} else if (col == headCollider) {
 				TryPlayAnimation("wash head", ANI_TOUCH_HEAD);
 			} else if (col == bodyCollider) {
@@ -102,7 +102,7 @@ namespace JalmeDex {
 			} else if (col == rightWingCollider) {
 				TryPlayAnimation("wash wing", ANI_TOUCH_WING);
 			} else {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			}
 		}
 		

@@ -8,7 +8,8 @@ namespace JalmeDex
         NONE,
         HUNGER,
         HYGIENE,
-        FUN
+        FUN,
+        ALL
     }
 
     /// <summary>

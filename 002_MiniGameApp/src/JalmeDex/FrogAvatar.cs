@@ -54,7 +54,7 @@ namespace JalmeDex {
 			} else if (topCol == rightFootCollider) {
 				TryPlayOneShot("petting right foot");
 			} else if (topCol == null || currentPetAniState == 0) {
-				TryPlayAnimation("petting idle", ANI_IDLE);
+				TryPlayAnimation("petting idle", ANI_PET_IDLE);
 			} else if (topCol == headCollider) {
 				TryPlayAnimation("petting head", ANI_TOUCH_HEAD);
 				if (currentPetAniState == ANI_TOUCH_HEAD) {

@@ -12,7 +12,7 @@ namespace JalmeDex
             PetCareTutorial.forceThisTutorial = true;
             AchievementTutorial.forceThisTutorial = true;
             InventoryTutorial.forceThisTutorial = true;
-            JalmeDex.SceneHelper.ChangeSceneTo("PetCareScene");
+            SceneHelper.ChangeSceneTo("PetCareScene");
             SOLNONORAnalytics.SOLNONORAnalyticsClass.GetInstance().LogTutorialOpened("PetCare");
     	}
     }

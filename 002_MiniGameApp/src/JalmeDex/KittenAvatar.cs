@@ -77,7 +77,7 @@ namespace JalmeDex {
 			} else if (topCol == tailCollider) {
 				TryPlayOneShot("petting tail");
 			} else if (topCol == null || currentPetAniState == 0) {
-				TryPlayAnimation("petting idle", ANI_IDLE);
+				TryPlayAnimation("petting idle", ANI_PET_IDLE);
 			} else if (topCol == headCollider) {
 				TryPlayAnimation("petting head", ANI_TOUCH_HEAD);
 				if (currentPetAniState == ANI_TOUCH_HEAD) {
@@ -99,13 +99,13 @@ namespace JalmeDex {
 				mouseStoppedMovingTime = Time.time;
 			}
 			if (Time.time - mouseStoppedMovingTime > 1) {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			} else if (col == headCollider) {
 				TryPlayAnimation("wash head", ANI_TOUCH_HEAD);
 			} else if (col == bodyCollider) {
 				TryPlayAnimation("wash body", ANI_TOUCH_BODY);
 			} else {
-				TryPlayAnimation("wash idle", ANI_IDLE_WASH);
+				TryPlayAnimation("wash idle", ANI_NEED_IDLE);
 			}
 		}
 		

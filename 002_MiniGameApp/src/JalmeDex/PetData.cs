@@ -179,7 +179,7 @@ namespace JalmeDex
                     int diff = (int)(DateTime.Now - this.lastLevelUp).TotalMinutes;
                     _lastLevelUp = DateTime.Now;
 
-                    JalmeDex.SOLNONORAnalytics.SOLNONORAnalyticsClass.GetInstance().LogPetLevelUp(this.petLVL, diff);
+                    SOLNONORAnalytics.SOLNONORAnalyticsClass.GetInstance().LogPetLevelUp(this.petLVL, diff);
                 }
 
                 return true;

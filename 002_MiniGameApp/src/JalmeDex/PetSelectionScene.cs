@@ -76,7 +76,7 @@ namespace JalmeDex{
 				Debug.LogError("Available Pet List cannot be empty");
 			}
 
-			Camera.main.GetComponent<PetSelectionCamera>().LookAtPet(availablePets[0]);
+			Camera.main.GetComponent<PetSelectionCameraControl>().FocusAt(availablePets[0].transform.position.x);
 
 			ChangeSceneState(SceneState.Select);
 		}
@@ -106,7 +106,7 @@ namespace JalmeDex{
 
 			curPetViewPage = curPetViewPage % availablePets.Length;
 
-			Camera.main.GetComponent<PetSelectionCamera>().LookAtPet(availablePets[curPetViewPage]);
+			Camera.main.GetComponent<PetSelectionCameraControl>().FocusAt(availablePets[curPetViewPage].transform.position.x);
 
 			OnSelectionChange();
 		}

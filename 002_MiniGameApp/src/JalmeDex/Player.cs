@@ -154,7 +154,7 @@ namespace JalmeDex{
 			{
 				PetData[] petDataList = currentProfile.petData.ToArray();
 				
-				if (_currentPetType == PetType.None)
+				if (_currentPetType == PetType.NONE)
 				{
 					if (petDataList.Length > 0)
 					{

@@ -128,25 +128,25 @@ namespace JalmeDex
 			string[] surprisedStates = GetExclamationStates ();
 			for (int i = 0; i < surprisedStates.Length; i++) {
 				if (newState.IsName (surprisedStates [i])) {
-					JalmeDex.AudioManager.PlayOneShot ("puppy_surprised");
+					AudioManager.PlayOneShot ("puppy_surprised");
 				}
 			}
 			
 			if(newState.IsName("appreciation"))
 			{
-				JalmeDex.AudioManager.PlayOneShot ("puppy_appreciation");
+				AudioManager.PlayOneShot ("puppy_appreciation");
 			}
 			
 			if (newState.IsName ("need clean")) {
-				JalmeDex.AudioManager.PlayOneShot ("puppy_dirty");
+				AudioManager.PlayOneShot ("puppy_dirty");
 			}
 			
 			if (newState.IsName ("need food")) {
-				JalmeDex.AudioManager.PlayOneShot ("puppy_hungry");
+				AudioManager.PlayOneShot ("puppy_hungry");
 			}
 			
 			if (newState.IsName ("need fun")) {
-				JalmeDex.AudioManager.PlayOneShot ("puppy_wanttoplay");
+				AudioManager.PlayOneShot ("puppy_wanttoplay");
 			}
 		}
 		

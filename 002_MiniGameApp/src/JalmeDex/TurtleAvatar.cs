@@ -140,7 +140,7 @@ namespace JalmeDex
 			
 			if(newState.IsName("appreciation") || newState.IsName("random jump") || newState.IsName("play jump"))
 			{
-				JalmeDex.AudioManager.PlayOneShot ("turtle_whoosh");
+				AudioManager.PlayOneShot ("turtle_whoosh");
 			}
 		}
 

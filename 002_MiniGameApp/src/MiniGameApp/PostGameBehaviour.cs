@@ -7,7 +7,6 @@ using MiniGameApp.Bird;
 using MiniGameApp.Maze;
 using MiniGameApp.Puppy;
 using SOLNONORAnalytics;
-using MiniGameApp.Dog;
 
 namespace MiniGameApp
 {

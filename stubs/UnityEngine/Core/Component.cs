@@ -60,6 +60,16 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>Called where OnEnable is sent: the component became active and enabled.</summary>
+        internal virtual void EngineEnabled()
+        {
+        }
+
+        /// <summary>Called where OnDisable is sent: the component stopped being active and enabled.</summary>
+        internal virtual void EngineDisabled()
+        {
+        }
+
         /// <summary>Called when the component is really destroyed, after OnDestroy.</summary>
         internal virtual void EngineDestroyed()
         {

@@ -125,6 +125,7 @@ namespace UnityEngine
             {
                 c.enableSent = true;
                 Send(c, "OnEnable");
+                c.EngineEnabled();
             }
         }
 
@@ -134,6 +135,7 @@ namespace UnityEngine
             {
                 c.enableSent = false;
                 Send(c, "OnDisable");
+                c.EngineDisabled();
             }
         }
 

@@ -37,6 +37,9 @@ namespace UnityEngine
         /// <summary>The unscaled length of one frame in seconds (1/60 by default).</summary>
         public static float FrameDelta { get; set; } = 1f / 60f;
 
+        /// <summary>Raised at the end of Start, so the other stand-ins can clear their own recorded state.</summary>
+        public static event Action Started;
+
         static string DefaultDataPath()
         {
             string fromEnv = Environment.GetEnvironmentVariable(DataPathVariable);
@@ -45,7 +48,6 @@ namespace UnityEngine
                 : fromEnv;
         }
 
-        static partial void ResetMath();
         static partial void ResetPhysics();
         static partial void ResetInput();
         static partial void ResetRendering();
@@ -69,12 +71,13 @@ namespace UnityEngine
             DataPath = dataPath ?? DefaultDataPath();
             Directory.CreateDirectory(DataPath);
             PlayerPrefs.Load();
-            ResetMath();
+            Random.Reset(12345);
             ResetPhysics();
             ResetInput();
             ResetRendering();
             ResetAudio();
             ResetUI();
+            Started?.Invoke();
         }
 
         /// <summary>Runs the given number of frames.</summary>

@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace JalmeDex
+{
+    /// <summary>
+    /// Announces a newly earned achievement with its icon, title and description.
+    /// AchievementManager sets type right after spawning it, before Start.
+    /// </summary>
+    public class AchievementUnlockedPopup : MonoBehaviour
+    {
+        public Image icon;
+        public Text titleText;
+        public Text descriptionText;
+
+        [HideInInspector] public AchievementType type;
+
+        void Start()
+        {
+            AchievementTypeHelper data = type.GetData();
+            icon.sprite = data.GetSprite();
+            titleText.text = data.title;
+            descriptionText.text = data.description;
+        }
+
+        public void Close()
+        {
+            LeanTween.scale(this.gameObject, Vector3.zero, 0.1f).setEase(LeanTweenType.linear).setOnComplete(OnFinishCloseAnimation);
+        }
+
+        void OnFinishCloseAnimation()
+        {
+            Destroy(this.gameObject);
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for the Unity engine: the OnMouseDown/OnMouseDrag/OnMouseUp/OnMouseUpAsButton messages to colliders under the mouse.
+using System.Linq;
+
+namespace UnityEngine
+{
+    internal static class MouseEvents
+    {
+        static int lastFrame = -1;
+        static GameObject pressed;
+
+        internal static void Reset()
+        {
+            lastFrame = -1;
+            pressed = null;
+        }
+
+        /// <summary>
+        /// Runs once a frame, before Update. The object under the mouse is the nearest collider (3D, or 2D in its
+        /// transform's z plane) that a camera's ray through the mouse meets within its clip range and culling mask,
+        /// cameras taken from the highest depth down.
+        /// </summary>
+        internal static void Frame()
+        {
+            if (Time.frameCount == lastFrame)
+            {
+                return;
+            }
+            lastFrame = Time.frameCount;
+            bool down = Input.GetMouseButtonDown(0);
+            bool up = Input.GetMouseButtonUp(0);
+            bool held = Input.GetMouseButton(0);
+            if (!down && !up)
+            {
+                if (pressed != null && held)
+                {
+                    Send(pressed, "OnMouseDrag");
+                }
+                return;
+            }
+            GameObject under = ObjectUnderMouse();
+            if (down)
+            {
+                pressed = under;
+                Send(pressed, "OnMouseDown");
+            }
+            if (up)
+            {
+                GameObject target = pressed;
+                pressed = null;
+                Send(target, "OnMouseUp");
+                if (target != null && target == under)
+                {
+                    Send(target, "OnMouseUpAsButton");
+                }
+            }
+        }
+
+        static void Send(GameObject go, string message)
+        {
+            if (go != null && go.activeInHierarchy)
+            {
+                go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
+        static GameObject ObjectUnderMouse()
+        {
+            Vector3 mouse = Input.mousePosition;
+            foreach (Camera cam in Camera.allCameras.OrderByDescending(c => c.depth))
+            {
+                if (!cam.pixelRect.Contains(mouse))
+                {
+                    continue;
+                }
+                Ray ray = cam.ScreenPointToRay(mouse);
+                float range = cam.farClipPlane - cam.nearClipPlane;
+                int mask = cam.cullingMask & Physics.DefaultRaycastLayers;
+                RaycastHit hit3;
+                bool got3 = Physics.Raycast(ray, out hit3, range, mask);
+                RaycastHit2D hit2 = Physics2D.GetRayIntersection(ray, range, mask);
+                if (got3 && (!hit2 || hit3.distance <= hit2.distance))
+                {
+                    return hit3.collider.gameObject;
+                }
+                if (hit2)
+                {
+                    return hit2.collider.gameObject;
+                }
+            }
+            return null;
+        }
+    }
+}

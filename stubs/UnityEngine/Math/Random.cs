@@ -1,0 +1,95 @@
+// Stand-in for the Unity engine: random numbers (UnityEngine.Random) from a seedable System.Random.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>The engine's shared random number generator.</summary>
+    public static class Random
+    {
+        private static System.Random s_Generator = new System.Random();
+
+        /// <summary>Reseeds the generator, so that a run or a test repeats its draws.</summary>
+        internal static void Reset(int seed)
+        {
+            s_Generator = new System.Random(seed);
+        }
+
+        /// <summary>A float from 0 to 1, both included.</summary>
+        public static float value
+        {
+            get { return (float)(s_Generator.Next() / (double)(int.MaxValue - 1)); }
+        }
+
+        /// <summary>A float from min to max, both included.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * value;
+        }
+
+        /// <summary>An int from min (included) to max (excluded); min when max equals min.</summary>
+        public static int Range(int min, int max)
+        {
+            if (max > min)
+            {
+                return (int)(min + (long)(s_Generator.NextDouble() * ((long)max - min)));
+            }
+            if (max == min)
+            {
+                return min;
+            }
+            // Reversed bounds: from max (excluded) to min (included).
+            return (int)(min - (long)(s_Generator.NextDouble() * ((long)min - max)));
+        }
+
+        /// <summary>A point inside or on the circle of radius 1, spread evenly over its area.</summary>
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double radius = Math.Sqrt(value);
+                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
+            }
+        }
+
+        /// <summary>A point on the sphere of radius 1, spread evenly over its surface.</summary>
+        public static Vector3 onUnitSphere
+        {
+            get
+            {
+                double z = 2.0 * s_Generator.NextDouble() - 1.0;
+                double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double r = Math.Sqrt(Math.Max(0.0, 1.0 - z * z));
+                return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
+            }
+        }
+
+        /// <summary>A point inside or on the sphere of radius 1, spread evenly over its volume.</summary>
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 direction = onUnitSphere;
+                return direction * (float)Math.Pow(value, 1.0 / 3.0);
+            }
+        }
+
+        /// <summary>A rotation drawn evenly from all rotations.</summary>
+        public static Quaternion rotationUniform
+        {
+            get
+            {
+                double u1 = s_Generator.NextDouble();
+                double u2 = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double u3 = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double a = Math.Sqrt(1.0 - u1);
+                double b = Math.Sqrt(u1);
+                return new Quaternion(
+                    (float)(a * Math.Sin(u2)),
+                    (float)(a * Math.Cos(u2)),
+                    (float)(b * Math.Sin(u3)),
+                    (float)(b * Math.Cos(u3)));
+            }
+        }
+    }
+}
