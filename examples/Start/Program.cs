@@ -14,12 +14,16 @@ namespace Examples
             StartScenes.RegisterLoadingScreen();
             StartScenes.RegisterProfileSelectionScene();
             FrontScene front = StartScenes.BuildFirstScene();
+            AppMain appMain = AppMain.GetAppMainInstance();
+            Console.WriteLine("AppMain awake: player " + appMain.player.name + ", item loader " + (appMain.itemLoader != null));
             EngineHost.Step(2);
+            Console.WriteLine("Pressing start on the title screen.");
             if (!StartScenes.StartToProfileSelection(front))
             {
                 Console.WriteLine("The profile selection scene was not reached.");
                 return 1;
             }
+            Console.WriteLine("Loading screen gone: " + (UnityEngine.Object.FindObjectOfType<LoadingScreen>() == null));
             var profiles = ProfileSaverLoader.GetProfileList();
             Console.WriteLine("Scene: " + Application.loadedLevelName + ", saved profiles: " + profiles.Count);
             foreach (ProfileData profile in profiles)
