@@ -246,8 +246,6 @@ public class ARDetectionHandler : MonoBehaviour
     void OnDestroy()
     {
         handlers = null;
-        // Clearing the list makes later register or unregister calls throw.
-        listeners = null;
 
     }
 

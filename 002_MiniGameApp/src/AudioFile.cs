@@ -139,7 +139,7 @@ public class AudioFile {
 		// silently.
 		for (int i = 0; i < _saves.Length; i++) {
 			for (int j = 0; j < allSoundboardClips.Length; j++) {
-				if (_saves[i].name == allSoundboardClips[j].clipName) {
+				if (_saves[i].name == allSoundboardClips[j].clip.name) {
 					playbackClip.AddSoundClip(allSoundboardClips[j].clip, _saves[i].percentage * (loadedClip.length));
 					break;
 				}

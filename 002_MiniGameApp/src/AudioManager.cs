@@ -102,7 +102,7 @@ public class AudioManager : MonoBehaviour
                 bgmPlayer = InstantiatePlayer();
                 bgmPlayer.Persist();
 
-                bgmPlayer.SetClip(AudioLoader.GetInstance().GetBGM(type)).SetLoop(true).Play().FadeIn(1f, transitionDuration, true);
+                bgmPlayer.SetClip(AudioLoader.GetInstance().GetBGM(type)).SetLoop(true).FadeIn(1f, transitionDuration, true);
             }
             else
             {

@@ -120,6 +120,7 @@ public class AudioSourceSeekBar : MonoBehaviour {
 		string displayClipNameText = clipNameText;
 		RectTransform recordingNameTransform = underlayClipText.rectTransform;
 		float textContainerDisplayWidth = recordingNameTransform.GetWidth();
+		underlayClipText.text = displayClipNameText;
 		float displayWidth = underlayClipText.preferredWidth;
 		// Drops one character at a time and appends "..." until it fits. The text is set on each
 		// pass because preferredWidth measures the current text.

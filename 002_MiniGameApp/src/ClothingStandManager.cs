@@ -106,7 +106,7 @@ public class ClothingStandManager : MonoBehaviour
         activeWear = activeStand.model;
 
         AudioManager.PlayOneShot("turtle_whoosh");
-        if (activeWear.transform.parent != arCamera) {
+        if (activeWear.transform.parent != arCamera.transform) {
             // Registered so GameContainer's renderer toggling also covers the item while it is
             // parented to the camera.
             GameContainer.GetInstance().AddTrackableUnparentedObject(activeWear);

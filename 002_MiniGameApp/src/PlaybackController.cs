@@ -161,7 +161,7 @@ public class PlaybackController : MonoBehaviour {
 		
 		if (triggerEvent) onClipStartPlaying();
 
-		ltClipFinishPlaying = LeanTween.delayedCall(gameObject, audioSource.clip.length, OnFinishPlaying);
+		ltClipFinishPlaying = LeanTween.delayedCall(gameObject, audioSource.clip.length - audioSource.time, OnFinishPlaying);
 		isPaused = false;
 	}
 
@@ -177,7 +177,7 @@ public class PlaybackController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reached only when the delayed call fires, which happens at the clip's length after play, not
+	/// Reached only when the delayed call fires, which happens when the rest of the clip has played, not
 	/// by polling the source.
 	/// </summary>
 	private void OnFinishPlaying () {

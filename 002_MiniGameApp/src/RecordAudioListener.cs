@@ -75,7 +75,7 @@ public class RecordAudioListener : MonoBehaviour {
 		for (int i = 0; i < outputSamples.Length - 1; i++) {
 			lerpFactor = (float)i / l;
 			lerpIndex = lerpFactor * l2;
-			outputSamples[i] = Mathf.Lerp(filterSamples[(int)lerpIndex], filterSamples[(int)(lerpIndex + 1)], lerpIndex - (int)lerpIndex);
+			outputSamples[i] = Mathf.Lerp(filterSamples[(int)lerpIndex], filterSamples[Mathf.Min((int)(lerpIndex + 1), l2 - 1)], lerpIndex - (int)lerpIndex);
 		}
 
 		Debug.Log("[RecordAudioListener] Before outputclip set data");

@@ -37,7 +37,7 @@ public class StarLevelUI : MonoBehaviour
                 // Fill is progress inside the current level: with the level start at 100, EXP 150
                 // and next at 200, the fill is 0.5.
                 var expDifference = JalmeDex.PetData.ExpRequirementAtLevel(petData.petLVL - 1);
-                var fillPercent = Mathf.Clamp01((petData.petEXP - expDifference) / (petData.petEXP_nextLVL - expDifference));
+                var fillPercent = Mathf.Clamp01((float)(petData.petEXP - expDifference) / (petData.petEXP_nextLVL - expDifference));
                 starFillImage.fillAmount = fillPercent;
             }
         }	

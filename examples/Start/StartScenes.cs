@@ -43,14 +43,19 @@ namespace Examples
             logo.AddComponent<Animator>();
         }
 
-        /// <summary>The profile selection scene with the manager's fields set as the scene sets them.</summary>
+        /// <summary>The profile selection scene with the manager's fields set as the scene sets them, its buttons wired to
+        /// the manager, and the screen fader.</summary>
         public static void RegisterProfileSelectionScene()
         {
             EngineHost.RegisterScene("LoadingScene", () => { });
             EngineHost.RegisterScene("ProfileSelectionScene", () =>
             {
                 var canvas = new GameObject("Canvas", typeof(RectTransform));
+                canvas.tag = "MainCanvas";
                 canvas.AddComponent<Canvas>();
+                GameObject fader = Child(canvas, "ScreenFader");
+                fader.AddComponent<Image>();
+                fader.AddComponent<ScreenFader>();
                 var manager = new GameObject("ProfileSelectionManager").AddComponent<ProfileSelectionManager>();
                 manager.newProfilePopup = Child(canvas, "NewProfilePopup");
                 manager.newProfilePopup.SetActive(false);
@@ -60,7 +65,10 @@ namespace Examples
                 manager.profileButtonsContainer = Child(canvas, "ProfileButtons");
                 manager.ScrollArea = manager.profileButtonsContainer.AddComponent<ScrollAreaSizeAdapt>();
                 manager.clearButton = Child(canvas, "ClearButton");
+                EngineHost.AddPersistentListener(manager.clearButton.AddComponent<Button>().onClick, manager, "OnDeleteProfileButtonClicked");
                 manager.playButton = Child(canvas, "PlayButton");
+                EngineHost.AddPersistentListener(manager.playButton.AddComponent<Button>().onClick, manager, "OnContinueButtonClicked");
+                EngineHost.AddPersistentListener(Child(manager.newProfilePopup, "OkButton").AddComponent<Button>().onClick, manager, "CreateNewProfileAndLoadNewScene");
                 manager.profileButton = ProfileButtonPrefab();
                 manager.startingFunItems = new UsableItem[0];
                 manager.startingHygieneItems = new UsableItem[0];

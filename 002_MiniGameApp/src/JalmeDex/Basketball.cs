@@ -232,7 +232,7 @@ namespace JalmeDex
 				{
 					Vector2 forceFrom = this.GetForceFrom((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), this.shootDirection);
 					// Page 3 aims at the fixed success point so the demo shot goes in.
-					Vector2 a = this.successShootPoint;
+					Vector2 a = this.successShootPoint - this.shootDirection;
 					this.shootDirection += a + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
 					this.SetTrajectoryPoints((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), forceFrom / this.ballCollider.GetComponentInParent<Rigidbody2D>().mass);
 					break;

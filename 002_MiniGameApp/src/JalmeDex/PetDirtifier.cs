@@ -57,11 +57,11 @@ namespace JalmeDex
                     for(int i = 0; i < hits.Count; i++)
                     {
                         SpriteRenderer spriteRender = hits[i].collider.GetComponent<SpriteRenderer>();
+                        scratchBounds.center = hits[i].point;
                         // Only sprites large enough to hold the scratch are eligible, and the
                         // front-most by sorting order wins.
                         if (spriteRender != null && spriteRender.bounds.Contains(scratchBounds))
                         {
-                            scratchBounds.center = hits[i].point;
                             if (spriteRender.sortingOrder > maxOrder)
                             {
                                 maxOrder = spriteRender.sortingOrder;

@@ -261,6 +261,7 @@ namespace JalmeDex{
             this._selectedPetAnimator = petAnimator;
 
 			UpdateFocusUI(petType);
+			ChangeSceneState(SceneState.Confirm);
 		}
 
 		public void ChangeSceneState(SceneState sceneState)

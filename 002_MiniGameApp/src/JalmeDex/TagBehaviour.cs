@@ -34,6 +34,10 @@ namespace JalmeDex{
 			GetComponent<Animator>().SetTrigger("Play");
 		}
 
+		void OnMouseDown(){
+			PetSelectionScene.GetInstance().SelectPet(petType, _animator);
+		}
+
 		void OnDestroy(){
 			PetSelectionScene.GetInstance().OnSelectionChange -= AnimateTag;
 		}

@@ -226,16 +226,16 @@ namespace MiniGameApp
             }
 
             
-            // MILESTONE CHECK:: mouse achievements
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE).intValue == 1) {
+            // MILESTONE CHECK:: mouse achievements (the stat is missing until a first first place)
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 1) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.MouseFirst1stPlace, true);
             }
 
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE).intValue == 5) {
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 5) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.Mouse1stPlace5Times, true);
             }
 
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE).intValue == 10) {
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 10) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.Mouse1stPlace10Times, true);
             }
 

@@ -190,9 +190,8 @@ namespace MiniGameApp
 
         IEnumerator CountDown()
         {
-            // Starts at 3.1 and drops by 0.1 each 0.1 s tick, about 3.1 s in all. The beep windows
-            // absorb float drift from the repeated subtraction. "go" plays on every tick once the
-            // value is below 0.5.
+            // Starts at 3.1 and drops by 0.1 each 0.1 s tick, about 3.1 s in all. The repeated
+            // subtraction drifts slightly above each tenth, so each window takes one tick.
             float temp = 3.1f;
             while (temp > 0)
             {
@@ -203,7 +202,7 @@ namespace MiniGameApp
                 }
                 yield return new WaitForSeconds(0.1f);
                 temp -= 0.1f;
-                if((temp <= 3f && temp > 2.9f) || (temp <= 2.11f && temp > 2f) || (temp <= 1.11f && temp >= 1f))
+                if((temp <= 3f && temp > 2.9f) || (temp <= 2.11f && temp > 2.01f) || (temp <= 1.11f && temp > 1.01f))
                 {
                     // Kept so OnPause can pause and resume the most recent countdown sound.
                     activePlayer =
@@ -211,7 +210,7 @@ namespace MiniGameApp
                                     .SetDestroyOnComplete(true)
                                     .Play();
                 }
-                if(temp < 0.5f)
+                if(temp < 0.5f && temp > 0.4f)
                 {
                     activePlayer =
                         AudioManager.MakePlayer("go")

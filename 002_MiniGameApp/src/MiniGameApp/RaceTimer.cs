@@ -45,9 +45,13 @@ public class RaceTimer : MonoBehaviour {
     }
 
     private void SetupListeners() {
-        // These handlers are never removed here, since UnSetupListeners is not called.
+        // Removed again in OnDestroy, so a reloaded race does not keep the old timer's handlers.
         RaceGameController.SetStartRace += StartTimer;
         MiniGameScene.SetPause += OnPause;
+    }
+
+    private void OnDestroy() {
+        UnSetupListeners();
     }
 
     private void UnSetupListeners() {

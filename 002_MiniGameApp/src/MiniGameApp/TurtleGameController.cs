@@ -147,7 +147,9 @@ namespace MiniGameApp
 			TurtleMovement.instance.isControllable = false;
 			TurtleMovement.instance.gameObject.transform.FindChild("Sprite").GetComponent<Animator>().SetTrigger("IsHitEnter");
 
-			// The post-game state follows one second later and is held back while paused.
+			// The post-game state follows one second later and is held back while paused. The
+			// timer stops here, so it cannot end the game a second time.
+			StopAllCoroutines();
 			StartCoroutine(ShowWinnerRoutine(1f));
 		}
         #endregion

@@ -185,7 +185,7 @@ namespace UnityEngine
             {
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (needed != null && go.GetComponent(needed) == null)
+                    if (needed != null && typeof(Component).IsAssignableFrom(needed) && go.GetComponent(needed) == null)
                     {
                         AddComponent(go, needed);
                     }
@@ -397,13 +397,15 @@ namespace UnityEngine
                             Send(c, "OnDestroy");
                         }
                         c.EngineDestroyed();
-                        c.destroyed = true;
+                        // The Transform stays valid until every component of the object had OnDestroy, as in Unity.
+                        c.destroyed = !(c is Transform);
                     }
+                    t.destroyed = true;
                     g.destroyed = true;
                     coroutines.RemoveAll(co => co.owner.gameObject == g);
                     invokes.RemoveAll(i => i.owner.gameObject == g);
                 }
-                go.transform.parentTransform?.children.Remove(go.transform);
+                go.transform.parentTransform?.children.RemoveAll(c => ReferenceEquals(c, go.transform));
                 objects.RemoveAll(o => o.destroyed);
             }
             else if (obj is Transform)

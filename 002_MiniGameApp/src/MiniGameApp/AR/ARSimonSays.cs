@@ -23,8 +23,7 @@ namespace MiniGameApp.AR
 		private const float SHOW_COLOR_INBETWEEN_DELAY = 0.5f;
 		private const float SHOW_COLOR_HIGHLIGHT_TIME = 0.7f;
 		/// <summary>
-		/// Set by the first Awake only and cleared in OnDestroy, so GetInstance returns null after
-		/// destruction.
+		/// Set by the first Awake only; once destroyed it compares equal to null.
 		/// </summary>
 		private static ARSimonSays __instance;
 		public ARButton LetsPlayButton;
@@ -255,8 +254,6 @@ namespace MiniGameApp.AR
 
 		private void OnDestroy ()
 		{
-			__instance = null;
-
 			//clear collections
 			colorGoal = null;
 			answerList = null;

@@ -45,8 +45,6 @@ public class KittenGameController : MonoBehaviour {
     }
 
     private void OnRetry() {
-        // Set before the reload so the reloaded scene can read it.
-        MiniGameScene.isRetry = true;
         SceneHelper.ChangeSceneTo(Application.loadedLevelName);
     }
 

@@ -1,0 +1,188 @@
+using System.Linq;
+using JalmeDex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Job 15, popups: information, confirmation, rename, profile, updates, and the item and minigame unlock
+    /// popups.</summary>
+    public class PopupTests : EngineTest
+    {
+        static Button Child(Component popup, string name)
+        {
+            return popup.GetComponentsInChildren<Button>(true).First(b => b.name == name);
+        }
+
+        [Fact]
+        public void TheInformationPopupShowsItsMessageAloneAndCallsBackOnClose()
+        {
+            StoreScene.Start();
+            int closed = 0;
+            InformationPopup popup = InformationPopup.ShowPopup("Hello there", () => closed++, false);
+            EngineHost.Step();
+            Assert.Equal("Hello there", popup.text.text);
+            Assert.Equal(Color.clear, popup.background.color);
+            Assert.Null(InformationPopup.ShowPopup("Third"));
+
+            Assert.True(EngineHost.Click(Child(popup, "Close")));
+            Assert.Equal(0, closed);
+            EngineHost.RunSeconds(0.2f);
+            Assert.Equal(1, closed);
+            Assert.True(popup == null);
+            Assert.NotNull(InformationPopup.ShowPopup("Next"));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Theory]
+        [InlineData("Close", 2)]
+        [InlineData("Confirm", 1)]
+        public void DeletingAProfileAsksForConfirmation(string answer, int profilesLeft)
+        {
+            PetCareScene.SaveProfile("Ann", PetType.MOUSE);
+            PetCareScene.SaveProfile("Bob", PetType.KITTEN);
+            StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
+            Button bob = GameObject.Find("slot_1").GetComponent<Button>();
+            Assert.True(EngineHost.Click(bob));
+            Assert.True(EngineHost.Click(scene.DeleteButton));
+            ConfirmationPopUpController popup = Object.FindObjectOfType<ConfirmationPopUpController>();
+            Assert.Equal("Are you sure you want to delete this profile?", popup.GetComponentInChildren<Text>().text);
+
+            Assert.True(EngineHost.Click(Child(popup, answer)));
+            EngineHost.RunSeconds(0.2f);
+            Assert.True(popup == null);
+            Assert.Equal(profilesLeft, ProfileSaverLoader.GetProfileList().Count);
+            Assert.Equal("Ann", ProfileSaverLoader.GetProfileList()[0].profileName);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void TheRenamePopupReturnsTheEnteredTextOrCallsBackOnCancel()
+        {
+            StoreScene.Start();
+            string entered = null;
+            int cancelled = 0;
+            RenamePopup popup = RenamePopup.ShowPopup("Save file as", "Sound 1", () => cancelled++, t => entered = t, false);
+            EngineHost.Step();
+            Assert.Equal("Save file as", popup.titleText.text);
+            Assert.Equal("Sound 1", popup.inputField.text);
+            Assert.False(popup.GetComponent<Image>().enabled);
+            Assert.Null(RenamePopup.ShowPopup("Other", "", null, null));
+
+            popup.inputField.text = "";
+            EngineHost.TypeText(popup.inputField, "Birdsong");
+            Assert.True(EngineHost.Click(Child(popup, "Confirm")));
+            EngineHost.RunSeconds(0.2f);
+            Assert.Equal("Birdsong", entered);
+            Assert.True(popup == null);
+
+            popup = RenamePopup.ShowPopup("Save file as", "Sound 2", () => cancelled++, t => entered = t);
+            EngineHost.Step();
+            EngineHost.Click(Child(popup, "Cancel"));
+            EngineHost.RunSeconds(0.2f);
+            Assert.Equal(1, cancelled);
+            Assert.Equal("Birdsong", entered);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void TheProfilePopupPagesThroughThePets()
+        {
+            StoreHandles s = StoreScene.Start(p =>
+            {
+                PetData kitten = new PetData("Tom", PetType.KITTEN);
+                kitten.SetNeeds(0.2f, 0.4f, 0.6f);
+                kitten.AddPetEXP(150);
+                p.SetPet(kitten);
+            });
+            Assert.True(EngineHost.Click(s.ProfileButton));
+            EngineHost.Step(2);
+            Assert.Equal("Ann", s.Profile.accountText.text);
+            ProfilePetContainer[] pets = s.Profile.GetComponentsInChildren<ProfilePetContainer>(true);
+            Assert.Equal(2, pets.Length);
+            Assert.Equal(new[] { true, false }, pets.Select(p => p.gameObject.activeSelf));
+            Assert.Equal("Rex", pets[0].petNameText.text);
+            Assert.False(s.Profile.prevButton.gameObject.activeSelf);
+
+            Assert.True(EngineHost.Click(s.Profile.nextButton));
+            EngineHost.Step(2);
+            Assert.Equal(new[] { false, true }, pets.Select(p => p.gameObject.activeSelf));
+            Assert.Equal("Tom", pets[1].petNameText.text);
+            NeedIndicatorUI hunger = pets[1].GetComponentsInChildren<NeedIndicatorUI>().First(n => n.needType == NeedType.HUNGER);
+            Assert.Equal(0.2f, hunger.fillImage.fillAmount, 3);
+            Assert.Equal(0.4f, pets[1].GetComponentInChildren<Slider>().value, 3);
+            Assert.Equal("2", pets[1].GetComponentInChildren<StarLevelUI>().levelTexts[0].text);
+            Assert.False(s.Profile.nextButton.gameObject.activeSelf);
+            Assert.True(s.Profile.prevButton.gameObject.activeSelf);
+            Assert.True(s.Profile.pageIndicator.transform.GetChild(1).FindChild("ActiveIndicator").gameObject.activeSelf);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void TheUpdatesPopupShowsOncePerVersion()
+        {
+            string version = Application.version;
+            try
+            {
+                StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
+                scene.Updates.ShowUpdatesPopup();
+                EngineHost.RunSeconds(0.4f);
+                Assert.Equal(Vector3.one, scene.Updates.transform.localScale);
+                Assert.Equal(1f, scene.Updates.GetComponent<CanvasGroup>().alpha);
+                Assert.Equal(new Vector3(3, 2, 0), scene.Updates.transform.position);
+                Assert.True(EngineHost.Click(scene.UpdatesClose));
+                EngineHost.RunSeconds(0.4f);
+                Assert.False(scene.Updates.gameObject.activeSelf);
+
+                EngineHost.LoadScene("ProfileSelectionScene");
+                scene = StoreScene.ProfileSelectionExtras();
+                scene.Updates.ShowUpdatesPopup();
+                Assert.False(scene.Updates.gameObject.activeSelf);
+
+                Application.version = "1.1";
+                EngineHost.LoadScene("ProfileSelectionScene");
+                scene = StoreScene.ProfileSelectionExtras();
+                scene.Updates.ShowUpdatesPopup();
+                EngineHost.RunSeconds(0.4f);
+                Assert.True(scene.Updates.gameObject.activeSelf);
+                Assert.Equal(1f, scene.Updates.GetComponent<CanvasGroup>().alpha);
+                Assert.Empty(EngineHost.Exceptions);
+            }
+            finally
+            {
+                Application.version = version;
+            }
+        }
+
+        [Fact]
+        public void LevelUpsAnnounceTheMinigameThenTheItemEachClosing()
+        {
+            StoreHandles s = StoreScene.Start(p =>
+            {
+                PetData pet = p.GetPet(PetType.MOUSE);
+                pet.SetPetLvl(4);
+                pet.SetPetEXP(99);
+            }, player => player.AddPetEXP(1001, true));
+            Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 6, 3000));
+            EngineHost.Step();
+
+            MinigameUnlockedPopup minigame = Object.FindObjectOfType<MinigameUnlockedPopup>();
+            Assert.Equal("Turtle Turbo", minigame.minigameNameText.text);
+            UnlockedItemPopup item = s.Care.Canvas.GetComponentsInChildren<UnlockedItemPopup>(true).Single();
+            Assert.False(item.gameObject.activeSelf);
+
+            Assert.True(EngineHost.Click(Child(minigame, "Close")));
+            EngineHost.RunSeconds(0.2f);
+            Assert.True(minigame == null);
+            Assert.True(item.gameObject.activeSelf);
+            EngineHost.Step();
+            Assert.Equal("Crown", item.itemNameText.text);
+            Assert.Equal("Crown icon", item.itemImage.sprite.name);
+            Assert.True(EngineHost.Click(Child(item, "Close")));
+            EngineHost.RunSeconds(0.2f);
+            Assert.True(item == null);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
+}
