@@ -45,6 +45,7 @@ public class RaceTests : EngineTest
         Assert.True(race.Game.RankingsUI[2].activeSelf);
         Assert.Equal(MiniGameScene.MiniGameState.postGame, race.Shell.Scene.state);
         Assert.Equal("3rd", race.Shell.Rank.text);
+        Assert.Equal(3, Shell.LoggedStars("MouseGame"));
         Assert.Empty(EngineHost.Exceptions);
     }
 

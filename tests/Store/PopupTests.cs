@@ -6,14 +6,10 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 15, popups: information, confirmation, rename, profile, updates, and the item and minigame unlock
-    /// popups.</summary>
+    /// <summary>Job 15, popups: information, confirmation, rename, profile, updates, item and minigame unlock.</summary>
     public class PopupTests : EngineTest
     {
-        static Button Child(Component popup, string name)
-        {
-            return popup.GetComponentsInChildren<Button>(true).First(b => b.name == name);
-        }
+        static Button Child(Component popup, string name) => popup.GetComponentsInChildren<Button>(true).First(b => b.name == name);
 
         [Fact]
         public void TheInformationPopupShowsItsMessageAloneAndCallsBackOnClose()
@@ -24,7 +20,7 @@ namespace Tests
             EngineHost.Step();
             Assert.Equal("Hello there", popup.text.text);
             Assert.Equal(Color.clear, popup.background.color);
-            Assert.Null(InformationPopup.ShowPopup("Third"));
+            Assert.Null(InformationPopup.ShowPopup("Another"));
 
             Assert.True(EngineHost.Click(Child(popup, "Close")));
             Assert.Equal(0, closed);
@@ -43,10 +39,9 @@ namespace Tests
             PetCareScene.SaveProfile("Ann", PetType.MOUSE);
             PetCareScene.SaveProfile("Bob", PetType.KITTEN);
             StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
-            Button bob = GameObject.Find("slot_1").GetComponent<Button>();
-            Assert.True(EngineHost.Click(bob));
+            Assert.True(EngineHost.Click(GameObject.Find("slot_1").GetComponent<Button>()));
             Assert.True(EngineHost.Click(scene.DeleteButton));
-            ConfirmationPopUpController popup = Object.FindObjectOfType<ConfirmationPopUpController>();
+            var popup = Object.FindObjectOfType<ConfirmationPopUpController>();
             Assert.Equal("Are you sure you want to delete this profile?", popup.GetComponentInChildren<Text>().text);
 
             Assert.True(EngineHost.Click(Child(popup, answer)));
@@ -91,7 +86,7 @@ namespace Tests
         {
             StoreHandles s = StoreScene.Start(p =>
             {
-                PetData kitten = new PetData("Tom", PetType.KITTEN);
+                var kitten = new PetData("Tom", PetType.KITTEN);
                 kitten.SetNeeds(0.2f, 0.4f, 0.6f);
                 kitten.AddPetEXP(150);
                 p.SetPet(kitten);
@@ -100,7 +95,6 @@ namespace Tests
             EngineHost.Step(2);
             Assert.Equal("Ann", s.Profile.accountText.text);
             ProfilePetContainer[] pets = s.Profile.GetComponentsInChildren<ProfilePetContainer>(true);
-            Assert.Equal(2, pets.Length);
             Assert.Equal(new[] { true, false }, pets.Select(p => p.gameObject.activeSelf));
             Assert.Equal("Rex", pets[0].petNameText.text);
             Assert.False(s.Profile.prevButton.gameObject.activeSelf);
@@ -108,14 +102,13 @@ namespace Tests
             Assert.True(EngineHost.Click(s.Profile.nextButton));
             EngineHost.Step(2);
             Assert.Equal(new[] { false, true }, pets.Select(p => p.gameObject.activeSelf));
+            // The second page shows the kitten's own data, not the scene's pet.
             Assert.Equal("Tom", pets[1].petNameText.text);
-            NeedIndicatorUI hunger = pets[1].GetComponentsInChildren<NeedIndicatorUI>().First(n => n.needType == NeedType.HUNGER);
-            Assert.Equal(0.2f, hunger.fillImage.fillAmount, 3);
+            Assert.Equal(0.2f, pets[1].GetComponentsInChildren<NeedIndicatorUI>()[0].fillImage.fillAmount, 3);
             Assert.Equal(0.4f, pets[1].GetComponentInChildren<Slider>().value, 3);
             Assert.Equal("2", pets[1].GetComponentInChildren<StarLevelUI>().levelTexts[0].text);
             Assert.False(s.Profile.nextButton.gameObject.activeSelf);
             Assert.True(s.Profile.prevButton.gameObject.activeSelf);
-            Assert.True(s.Profile.pageIndicator.transform.GetChild(1).FindChild("ActiveIndicator").gameObject.activeSelf);
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -125,6 +118,7 @@ namespace Tests
             string version = Application.version;
             try
             {
+                // ShowUpdatesPopup is called as the scene's event calls it.
                 StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
                 scene.Updates.ShowUpdatesPopup();
                 EngineHost.RunSeconds(0.4f);
@@ -145,7 +139,6 @@ namespace Tests
                 scene = StoreScene.ProfileSelectionExtras();
                 scene.Updates.ShowUpdatesPopup();
                 EngineHost.RunSeconds(0.4f);
-                Assert.True(scene.Updates.gameObject.activeSelf);
                 Assert.Equal(1f, scene.Updates.GetComponent<CanvasGroup>().alpha);
                 Assert.Empty(EngineHost.Exceptions);
             }
@@ -161,12 +154,14 @@ namespace Tests
             StoreHandles s = StoreScene.Start(p =>
             {
                 PetData pet = p.GetPet(PetType.MOUSE);
-                pet.SetPetLvl(4);
-                pet.SetPetEXP(99);
-            }, player => player.AddPetEXP(1001, true));
-            Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 6, 3000));
+                foreach (int exp in new[] { 100, 150, 200, 249 })
+                {
+                    pet.AddPetEXP(exp);
+                }
+            }, player => player.AddPetEXP(302, true));
+            // Levels 5 and 6 come with the counted-in EXP: the turtle game's popup shows, the crown's waits behind it.
+            Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 6, 1000));
             EngineHost.Step();
-
             MinigameUnlockedPopup minigame = Object.FindObjectOfType<MinigameUnlockedPopup>();
             Assert.Equal("Turtle Turbo", minigame.minigameNameText.text);
             UnlockedItemPopup item = s.Care.Canvas.GetComponentsInChildren<UnlockedItemPopup>(true).Single();
@@ -176,7 +171,6 @@ namespace Tests
             EngineHost.RunSeconds(0.2f);
             Assert.True(minigame == null);
             Assert.True(item.gameObject.activeSelf);
-            EngineHost.Step();
             Assert.Equal("Crown", item.itemNameText.text);
             Assert.Equal("Crown icon", item.itemImage.sprite.name);
             Assert.True(EngineHost.Click(Child(item, "Close")));

@@ -8,68 +8,50 @@ using UnityEngine.UI;
 
 namespace Tests
 {
-    /// <summary>The pet-care scene's store, inventory, habitats, achievements, profile and help UI, with what they read.</summary>
+    /// <summary>The store, inventory, habitats, achievements, profile and help UI added to the pet-care scene.</summary>
     public sealed class StoreHandles
     {
         public PetCareHandles Care;
-        public StoreUIController Store;
         public StorePopup FoodStore;
         public HabitatsStorePopup HabitatStore;
-        public Button StoreButton, HabitatStoreButton;
         public ShopTutorial ShopTutorial;
         public InventoryPopup Inventory;
-        public Button InventoryButton;
         public AccessoryContainerManager Heads, Necks;
-        public ShelvedPetCarePopup Habitats;
-        public Button HabitatsButton;
         public BackgroundContainerManager Backgrounds;
         public AchievementsPopup Achievements;
-        public Button AchievementsButton;
         public ProfilePopup Profile;
-        public Button ProfileButton;
-        public Button HelpButton;
+        public Button StoreButton, HabitatStoreButton, InventoryButton, HabitatsButton, AchievementsButton, ProfileButton, HelpButton;
 
-        public ProfileData Data
-        {
-            get { return Care.Player.GetProfileData(); }
-        }
+        public ProfileData Data => Care.Player.GetProfileData();
 
-        /// <summary>The profile as it is saved on disk now.</summary>
-        public ProfileData Saved
-        {
-            get { return ProfileSaverLoader.LoadProfileData(Data.profileNumber); }
-        }
+        /// <summary>The profile as saved on disk now.</summary>
+        public ProfileData Saved => ProfileSaverLoader.LoadProfileData(Data.profileNumber);
     }
 
-    /// <summary>
-    /// What the asset files and the pet-care scene hold for the store, accessories, habitats, achievements, tutorials and
-    /// popups, added to the scene that <see cref="PetCareScene"/> brings up: item prefabs and their store assets, the popup
-    /// prefabs, and the UI under the main canvas with its inspector references and button wiring.
-    /// </summary>
+    /// <summary>What the asset files and the pet-care scene hold for jobs 10 to 15, on top of <see cref="PetCareScene"/>: item
+    /// prefabs with their store assets, popup prefabs, and the UI under the main canvas with its references and wiring.</summary>
     public static class StoreScene
     {
         public const string Apple = "food_apple", Cake = "food_cake", TopHat = "head_tophat", Crown = "head_crown", Bowtie = "neck_bowtie";
         public const string Meadow = "bg_mouse_0", Attic = "bg_mouse_1";
 
-        /// <summary>Item assets and popup prefabs registered, the pet-care scene up (mouse pet), the UI added, one frame run.</summary>
-        public static StoreHandles Start(Action<ProfileData> edit = null, Action<Player> beforeLoad = null, PetType type = PetType.MOUSE)
+        /// <summary>Assets registered, the pet-care scene up (close buttons on the player's popup prefabs), the UI added.</summary>
+        public static StoreHandles Start(Action<ProfileData> edit = null, Action<Player> beforeLoad = null)
         {
             RegisterAssets();
-            return Build(PetCareScene.Start(type, edit, player => { CloseButtons(player); beforeLoad?.Invoke(player); }));
-        }
-
-        /// <summary>Close buttons on the player's unlock popup prefabs and the achievement popup prefab.</summary>
-        public static void CloseButtons(Player player)
-        {
-            foreach (MonoBehaviour popup in new MonoBehaviour[] { player.unlockedItemPopupPrefab, player.unlockedSpecialItemPopupPrefab,
-                player.unlockedMinigamePopupPrefab, player.GetComponent<AchievementManager>().achievementPrefab })
+            return Build(PetCareScene.Start(PetType.MOUSE, edit, player =>
             {
-                Wire(Ui(popup.gameObject, "Close").AddComponent<Button>(), popup, "Close");
-            }
+                foreach (MonoBehaviour popup in new MonoBehaviour[] { player.unlockedItemPopupPrefab, player.unlockedSpecialItemPopupPrefab,
+                    player.unlockedMinigamePopupPrefab, player.GetComponent<AchievementManager>().achievementPrefab })
+                {
+                    Wire(Add<Button>(popup.gameObject, "Close"), popup, "Close");
+                }
+                beforeLoad?.Invoke(player);
+            }));
         }
 
-        /// <summary>The items (apple and cake, top hat, crown and bowtie, two mouse backgrounds with the starting one's
-        /// asset) and the information, confirmation and rename popup prefabs.</summary>
+        /// <summary>Apple and cake (level 2), top hat, crown (level 6) and bowtie, the meadow and attic (level 3) for the mouse,
+        /// every type's starting background asset, the popup prefabs.</summary>
         public static void RegisterAssets()
         {
             Food(Apple, "Apple", 10, 1);
@@ -77,28 +59,20 @@ namespace Tests
             Accessory(TopHat, "Top Hat", AccessoryType.Head, 30, 1);
             Accessory(Crown, "Crown", AccessoryType.Head, 50, 6);
             Accessory(Bowtie, "Bowtie", AccessoryType.Neck, 20, 1);
-            Background(Meadow, PetType.MOUSE, 40, 1);
-            Background(Attic, PetType.MOUSE, 60, 3);
-            foreach (PetType t in Enum.GetValues(typeof(PetType)).Cast<PetType>().Where(t => t != PetType.NONE))
+            Background(Meadow, 40, 1);
+            Background(Attic, 60, 3);
+            foreach (PetType t in Enum.GetValues(typeof(PetType)).Cast<PetType>().Skip(1))
             {
-                BackgroundAsset(PetCareScene.BackgroundId(t), t, 0, 1);
+                Background(PetCareScene.BackgroundId(t), 0, 1, t);
             }
             PopupPrefabs();
         }
 
-        public static string ItemPath(string id)
-        {
-            return "App/Prefabs/PetObjects/" + id.Split('_')[0] + "/" + id;
-        }
-
-        public static string EquipPath(string id, string suffix = "")
-        {
-            return "App/Prefabs/PetObjects/Equippable/" + id.Split('_')[0] + suffix + "/" + id;
-        }
+        static string EquipPath(string id, string suffix = "") => "App/Prefabs/PetObjects/Equippable/" + id.Split('_')[0] + suffix + "/" + id;
 
         static void Food(string id, string name, int price, int level)
         {
-            GameObject go = UiRoot(name);
+            GameObject go = Prefab(name);
             go.AddComponent<Image>().sprite = Art(name);
             var item = go.AddComponent<UsableItem>();
             item.itemID = id;
@@ -106,14 +80,14 @@ namespace Tests
             item.needType = NeedType.HUNGER;
             item.itemAmount = 1;
             item.itemPrice = price;
-            item.hungerModifier = 10;
             item.unlockLevel = level;
-            EngineHost.RegisterAsset(ItemPath(id), go);
+            EngineHost.RegisterAsset("App/Prefabs/PetObjects/food/" + id, go);
         }
 
+        /// <summary>The accessory's prefab (AccessoryEquip, sprites "name icon/mouse/kitten") and its store asset.</summary>
         public static void Accessory(string id, string name, AccessoryType type, int price, int level)
         {
-            GameObject go = UiRoot(name);
+            GameObject go = Prefab(name);
             go.AddComponent<Image>();
             var equip = go.AddComponent<AccessoryEquip>();
             equip.itemID = id;
@@ -125,211 +99,294 @@ namespace Tests
             equip.mouseSprite = Art(name + " mouse");
             equip.kittenSprite = Art(name + " kitten");
             EngineHost.RegisterAsset(EquipPath(id), go);
-
-            var asset = ScriptableObject.CreateInstance<AccessoryItemAsset>();
-            asset.itemID = id;
-            asset.itemName = name;
-            asset.itemPrice = price;
-            asset.unlockLevel = level;
-            asset.equipType = EquipType.Accessory;
+            var asset = Asset<AccessoryItemAsset>(id, price, level, EquipType.Accessory);
             asset.accessoryType = type;
             asset.selectionIcon = equip.selectionIcon;
-            EngineHost.RegisterAsset(EquipPath(id, "data"), asset);
         }
 
-        static void Background(string id, PetType type, int price, int level)
+        /// <summary>The background's store asset, and its prefab when it has a price (PetCareScene registers the starting ones').</summary>
+        static void Background(string id, int price, int level, PetType type = PetType.MOUSE)
         {
-            GameObject go = EngineHost.NewPrefab(EquipPath(id));
-            var equip = go.AddComponent<BackgroundEquip>();
-            equip.itemID = id;
-            equip.itemName = id;
-            equip.petType = type;
-            var ground = new GameObject("Ground");
-            ground.transform.SetParent(go.transform, false);
-            ground.AddComponent<SpriteRenderer>();
-            BackgroundAsset(id, type, price, level);
-        }
-
-        static void BackgroundAsset(string id, PetType type, int price, int level)
-        {
-            var asset = ScriptableObject.CreateInstance<BackgroundItemAsset>();
-            asset.itemID = id;
-            asset.itemName = id;
-            asset.itemPrice = price;
-            asset.unlockLevel = level;
-            asset.equipType = EquipType.Background;
+            if (price > 0)
+            {
+                var equip = EngineHost.NewPrefab(EquipPath(id)).AddComponent<BackgroundEquip>();
+                equip.itemID = equip.itemName = id;
+                equip.petType = type;
+            }
+            var asset = Asset<BackgroundItemAsset>(id, price, level, EquipType.Background);
             asset.petType = type;
             asset.displaySprite = Art(id);
-            EngineHost.RegisterAsset(EquipPath(id, "data"), asset);
         }
 
-        /// <summary>InformationPopup (message text, background, close button), the two ConfirmationPopUps (message,
-        /// confirm and close buttons) and RenamePopup (title, input field, confirm and cancel buttons).</summary>
+        static T Asset<T>(string id, int price, int level, EquipType type) where T : EquippableItemAsset
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = asset.itemID = asset.itemName = id;
+            asset.itemPrice = price;
+            asset.unlockLevel = level;
+            asset.equipType = type;
+            EngineHost.RegisterAsset(EquipPath(id, "data"), asset);
+            return asset;
+        }
+
+        /// <summary>InformationPopup, the two ConfirmationPopUps and RenamePopup, with their texts and buttons.</summary>
         public static void PopupPrefabs()
         {
-            GameObject info = UiRoot("InformationPopup");
+            GameObject info = Prefab("InformationPopup");
             var infoPopup = info.AddComponent<InformationPopup>();
             infoPopup.background = info.AddComponent<Image>();
-            Ui(info, "Message").AddComponent<Text>();
-            Wire(Ui(info, "Close").AddComponent<Button>(), infoPopup, "Close");
+            Add<Text>(info, "Message");
+            Wire(Add<Button>(info, "Close"), infoPopup, "Close");
             EngineHost.RegisterAsset("App/Prefabs/UI/InformationPopup", info);
 
             foreach (string name in new[] { "ConfirmationPopUp", "ConfirmationPopUpWithBackground" })
             {
-                GameObject confirm = UiRoot(name);
-                EngineHost.RegisterAsset("App/Prefabs/UI/" + name, confirm);
-                Ui(confirm, "Message").AddComponent<Text>();
+                GameObject confirm = Prefab(name);
+                Add<Text>(confirm, "Message");
                 var controller = confirm.AddComponent<ConfirmationPopUpController>();
-                Wire(Ui(confirm, "Confirm").AddComponent<Button>(), controller, "Confirm");
-                Wire(Ui(confirm, "Close").AddComponent<Button>(), controller, "Close");
+                Wire(Add<Button>(confirm, "Confirm"), controller, "Confirm");
+                Wire(Add<Button>(confirm, "Close"), controller, "Close");
+                EngineHost.RegisterAsset("App/Prefabs/UI/" + name, confirm);
             }
 
-            GameObject rename = UiRoot("RenamePopup");
+            GameObject rename = Prefab("RenamePopup");
             rename.AddComponent<Image>();
             var renamePopup = rename.AddComponent<RenamePopup>();
-            renamePopup.popupTransform = Ui(rename, "Window").GetComponent<RectTransform>();
-            renamePopup.titleText = Ui(renamePopup.popupTransform.gameObject, "Title").AddComponent<Text>();
-            renamePopup.inputField = Ui(renamePopup.popupTransform.gameObject, "Input").AddComponent<InputField>();
-            Wire(Ui(renamePopup.popupTransform.gameObject, "Confirm").AddComponent<Button>(), renamePopup, "Confirm");
-            Wire(Ui(renamePopup.popupTransform.gameObject, "Cancel").AddComponent<Button>(), renamePopup, "Cancel");
+            GameObject window = Ui(rename, "Window");
+            renamePopup.popupTransform = window.GetComponent<RectTransform>();
+            renamePopup.titleText = Add<Text>(window, "Title");
+            renamePopup.inputField = Add<InputField>(window, "Input");
+            Wire(Add<Button>(window, "Confirm"), renamePopup, "Confirm");
+            Wire(Add<Button>(window, "Cancel"), renamePopup, "Cancel");
             EngineHost.RegisterAsset("App/Prefabs/UI/RenamePopup", rename);
         }
 
-        /// <summary>The UI added under the scene's main canvas and the camera's windowed view set; one frame run.</summary>
+        /// <summary>The UI added under the scene's main canvas (openers in the dropdown), the camera's windowed view set; a
+        /// frame run.</summary>
         public static StoreHandles Build(PetCareHandles care)
         {
             var s = new StoreHandles { Care = care };
-            GameObject canvas = care.Canvas.gameObject;
-            GameObject dropdown = care.UI.dropdownUIGroup;
+            GameObject canvas = care.Canvas.gameObject, dropdown = care.UI.dropdownUIGroup;
             care.UI.windowedCameraPosition = new Vector3(1, 0, -10);
             care.UI.windowedCameraSize = 4;
 
-            // Store: the food store's three pages and its tutorial, the habitat store's two slots.
             GameObject storeUi = Ui(canvas, "StoreUI");
-            s.Store = storeUi.AddComponent<StoreUIController>();
+            var store = storeUi.AddComponent<StoreUIController>();
             s.FoodStore = Store<StorePopup>(storeUi, "FoodStore", new[] { Apple, Cake }, new[] { TopHat, Crown }, new[] { Bowtie });
-            s.ShopTutorial = Tutorial<ShopTutorial>(s.FoodStore.gameObject, "ShopTutorial", true);
+            s.ShopTutorial = Tutorial<ShopTutorial>(s.FoodStore.gameObject, true);
             s.HabitatStore = Store<HabitatsStorePopup>(storeUi, "HabitatStore", new string[] { null, null });
-            s.StoreButton = Ui(dropdown, "StoreButton").AddComponent<Button>();
-            EngineHost.AddPersistentListener(s.StoreButton.onClick, s.Store, "OpenAndCloseAll", s.FoodStore);
-            s.HabitatStoreButton = Ui(s.FoodStore.gameObject, "HabitatStoreButton").AddComponent<Button>();
-            EngineHost.AddPersistentListener(s.HabitatStoreButton.onClick, s.Store, "OpenAndCloseAll", s.HabitatStore);
+            s.StoreButton = Add<Button>(dropdown, "StoreButton");
+            EngineHost.AddPersistentListener(s.StoreButton.onClick, store, "OpenAndCloseAll", s.FoodStore);
+            s.HabitatStoreButton = Add<Button>(s.FoodStore.gameObject, "HabitatStoreButton");
+            EngineHost.AddPersistentListener(s.HabitatStoreButton.onClick, store, "OpenAndCloseAll", s.HabitatStore);
 
-            // Inventory: head and neck shelves of five slots each, its tutorial.
-            GameObject inventory = Inactive(canvas, "InventoryPopup");
-            s.Inventory = inventory.AddComponent<InventoryPopup>();
-            Shelf(s.Inventory);
+            s.Inventory = Shelf<InventoryPopup>(canvas);
             s.Heads = Accessories(s.Inventory.shelfRect.gameObject, AccessoryType.Head);
             s.Necks = Accessories(s.Inventory.shelfRect.gameObject, AccessoryType.Neck);
-            s.Inventory.tutorialObject = Tutorial<InventoryTutorial>(inventory, "InventoryTutorial", false).gameObject;
-            s.InventoryButton = Opener(dropdown, "InventoryButton", s.Inventory);
+            s.Inventory.tutorialObject = Tutorial<InventoryTutorial>(s.Inventory.gameObject, false).gameObject;
+            s.InventoryButton = Wire(Add<Button>(dropdown, "InventoryButton"), s.Inventory, "OpenPopup");
 
-            // Habitats: three slots.
-            GameObject habitats = Inactive(canvas, "HabitatsPopup");
-            s.Habitats = habitats.AddComponent<ShelvedPetCarePopup>();
-            Shelf(s.Habitats);
-            GameObject list = Ui(s.Habitats.shelfRect.gameObject, "Backgrounds");
+            var habitats = Shelf<ShelvedPetCarePopup>(canvas);
+            GameObject list = Ui(habitats.shelfRect.gameObject, "Backgrounds");
             s.Backgrounds = list.AddComponent<BackgroundContainerManager>();
             s.Backgrounds.childItems = Enumerable.Range(0, 3).Select(i =>
             {
-                GameObject slot = Ui(list, "Slot" + i);
-                var display = slot.AddComponent<BackgroundDisplay>();
-                display.imageIcon = slot.AddComponent<Image>();
-                Wire(slot.AddComponent<Button>(), display, "SpawnItem");
+                var display = Add<BackgroundDisplay>(list, "Slot" + i);
+                display.imageIcon = display.gameObject.AddComponent<Image>();
+                Wire(display.gameObject.AddComponent<Button>(), display, "SpawnItem");
                 return display;
             }).ToList();
             s.Backgrounds.pageIndicator = Indicator(list);
-            s.Backgrounds.prevButton = Wire(Ui(list, "Prev").AddComponent<Button>(), s.Backgrounds, "PreviousPage");
-            s.Backgrounds.nextButton = Wire(Ui(list, "Next").AddComponent<Button>(), s.Backgrounds, "NextPage");
-            s.HabitatsButton = Opener(dropdown, "HabitatsButton", s.Habitats);
+            s.Backgrounds.prevButton = Wire(Add<Button>(list, "Prev"), s.Backgrounds, "PreviousPage");
+            s.Backgrounds.nextButton = Wire(Add<Button>(list, "Next"), s.Backgrounds, "NextPage");
+            s.HabitatsButton = Wire(Add<Button>(dropdown, "HabitatsButton"), habitats, "OpenPopup");
 
-            // Achievements: the button prefab, the grid, the detail window, its tutorial.
             GameObject achievements = Inactive(canvas, "AchievementsPopup");
-            s.Achievements = achievements.AddComponent<AchievementsPopup>();
-            GameObject button = UiRoot("Achievement");
+            var a = s.Achievements = achievements.AddComponent<AchievementsPopup>();
+            GameObject button = Prefab("Achievement");
             button.AddComponent<Image>();
             button.AddComponent<Button>();
-            s.Achievements.achievementPrefab = button.AddComponent<Achievement>();
-            s.Achievements.achievementContainer = Ui(achievements, "Grid").transform;
-            s.Achievements.lockedSprite = Art("locked");
-            s.Achievements.detailWindow = Ui(achievements, "Detail");
-            s.Achievements.detailIcon = Ui(s.Achievements.detailWindow, "Icon").AddComponent<Image>();
-            s.Achievements.detailTitle = Ui(s.Achievements.detailWindow, "Title").AddComponent<Text>();
-            s.Achievements.detailDescription = Ui(s.Achievements.detailWindow, "Description").AddComponent<Text>();
-            Wire(Ui(s.Achievements.detailWindow, "Close").AddComponent<Button>(), s.Achievements, "CloseAchievement");
-            Wire(Ui(achievements, "Back").AddComponent<Button>(), s.Achievements, "ClosePopup");
-            s.Achievements.tutorialObject = Tutorial<AchievementTutorial>(achievements, "AchievementTutorial", false).gameObject;
-            s.AchievementsButton = Opener(dropdown, "AchievementsButton", s.Achievements);
+            a.achievementPrefab = button.AddComponent<Achievement>();
+            a.achievementContainer = Ui(achievements, "Grid").transform;
+            a.lockedSprite = Art("locked");
+            a.detailWindow = Ui(achievements, "Detail");
+            a.detailIcon = Add<Image>(a.detailWindow, "Icon");
+            a.detailTitle = Add<Text>(a.detailWindow, "Title");
+            a.detailDescription = Add<Text>(a.detailWindow, "Description");
+            Wire(Add<Button>(achievements, "Back"), a, "ClosePopup");
+            a.tutorialObject = Tutorial<AchievementTutorial>(achievements, false).gameObject;
+            s.AchievementsButton = Wire(Add<Button>(dropdown, "AchievementsButton"), a, "OpenPopup");
 
-            // Profile: one pet container per pet type (the popup drops the unused ones).
             GameObject profile = Inactive(canvas, "ProfilePopup");
-            s.Profile = profile.AddComponent<ProfilePopup>();
-            s.Profile.accountText = Ui(profile, "Account").AddComponent<Text>();
-            s.Profile.nextButton = Wire(Ui(profile, "Next").AddComponent<Button>(), s.Profile, "NextPage");
-            s.Profile.prevButton = Wire(Ui(profile, "Prev").AddComponent<Button>(), s.Profile, "PrevPage");
-            s.Profile.pageIndicator = Indicator(profile);
-            s.Profile.petContainers = Enumerable.Range(0, 7).Select(i => PetContainer(profile, i)).ToArray();
-            Wire(Ui(profile, "Close").AddComponent<Button>(), s.Profile, "ClosePopup");
-            s.ProfileButton = Opener(dropdown, "ProfileButton", s.Profile);
+            var p = s.Profile = profile.AddComponent<ProfilePopup>();
+            p.accountText = Add<Text>(profile, "Account");
+            p.nextButton = Wire(Add<Button>(profile, "Next"), p, "NextPage");
+            p.prevButton = Wire(Add<Button>(profile, "Prev"), p, "PrevPage");
+            p.pageIndicator = Indicator(profile);
+            p.petContainers = Enumerable.Range(0, 7).Select(i => PetContainer(profile, i)).ToArray();
+            s.ProfileButton = Wire(Add<Button>(dropdown, "ProfileButton"), p, "OpenPopup");
 
-            GameObject help = Ui(dropdown, "HelpButton");
-            s.HelpButton = help.AddComponent<Button>();
-            help.AddComponent<JalmeDex.HelpButton>();
-
+            s.HelpButton = Add<Button>(dropdown, "HelpButton");
+            s.HelpButton.gameObject.AddComponent<JalmeDex.HelpButton>();
             EngineHost.Step();
             return s;
         }
 
-        /// <summary>A tutorial of three pages (a NewTutorial, as a scene holds one): each page's button goes on, the second
-        /// page shows its arrow.</summary>
-        public static NewTutorial NewTutorial(GameObject parent)
+        static T Store<T>(GameObject storeUi, string name, params string[][] pages) where T : StorePopup
         {
-            GameObject go = Ui(parent, "NewTutorial");
-            var tutorial = go.AddComponent<NewTutorial>();
-            for (int i = 0; i < 3; i++)
+            GameObject go = Inactive(storeUi, name);
+            var popup = go.AddComponent<T>();
+            popup.pages = pages.Select((items, i) =>
             {
                 GameObject page = Ui(go, "Page" + i);
-                var p = page.AddComponent<NewTutorialPage>();
-                p.objectsToActivateOnActive = i == 1 ? new[] { Inactive(parent, "Arrow") } : new GameObject[0];
-                p.objectsToDeactivateOnActive = new GameObject[0];
-                if (i == 2)
+                foreach (string id in items)
                 {
-                    page.AddComponent<CanvasGroup>();
+                    Buyable(page, id);
                 }
-                Ui(page, "Next").AddComponent<Button>();
+                return page;
+            }).ToArray();
+            popup.leftButton = Wire(Add<Button>(go, "Left"), popup, "PreviousPage").gameObject;
+            popup.rightButton = Wire(Add<Button>(go, "Right"), popup, "NextPage").gameObject;
+            Wire(Add<Button>(go, "Close"), popup, "ClosePopup");
+            Indicator(go);
+            return popup;
+        }
+
+        /// <summary>A store slot: a food's prefab or an equipment's store asset (none for a habitat slot).</summary>
+        static void Buyable(GameObject page, string id)
+        {
+            var b = Add<BuyableItem>(page, id ?? "Slot");
+            GameObject go = b.gameObject;
+            if (id != null)
+            {
+                b.usableItem = Resources.Load<UsableItem>("App/Prefabs/PetObjects/food/" + id);
+                b.equippableItem = b.usableItem == null ? Resources.Load<EquippableItemAsset>(EquipPath(id, "data")) : null;
+            }
+            b.icon = Add<Image>(go, "Icon");
+            b.otherIcons = new[] { Add<Image>(go, "Shine") };
+            b.titleText = Add<Text>(go, "Title");
+            b.countText = Add<Text>(go, "Count");
+            b.countContianer = b.countText.gameObject;
+            b.priceText = Add<Text>(go, "Price");
+            b.priceContainer = b.priceText.gameObject;
+            b.coinIcon = Add<Image>(b.priceContainer, "Coin");
+            b.buyButton = Wire(Add<Button>(go, "Buy"), b, "Buy");
+            b.shadowObject = Inactive(go, "Shadow");
+            b.lockObject = Inactive(go, "Lock");
+            b.levelRequirementText = Add<Text>(b.lockObject, "Level");
+        }
+
+        static T Shelf<T>(GameObject canvas) where T : ShelvedPetCarePopup
+        {
+            var popup = Inactive(canvas, typeof(T).Name).AddComponent<T>();
+            popup.shelfRect = Ui(popup.gameObject, "Shelf").GetComponent<RectTransform>();
+            popup.backButtonRect = Wire(Add<Button>(popup.gameObject, "Back"), popup, "ClosePopup").GetComponent<RectTransform>();
+            return popup;
+        }
+
+        /// <summary>Five slots in a row (a press spawns the accessory, through an EventTrigger wired to SpawnItem), page
+        /// buttons, the page indicator and the unequip button.</summary>
+        static AccessoryContainerManager Accessories(GameObject shelf, AccessoryType type)
+        {
+            var manager = Add<AccessoryContainerManager>(shelf, type + "s");
+            GameObject go = manager.gameObject;
+            manager.type = type;
+            manager.childItems = Enumerable.Range(0, 5).Select(i =>
+            {
+                var display = Add<AccessoryDisplay>(go, "Slot" + i);
+                display.GetComponent<RectTransform>().anchoredPosition = new Vector2(-250 + 110 * i, type == AccessoryType.Head ? -200 : -310);
+                display.icon = display.gameObject.AddComponent<Image>();
+                display.lockObject = Ui(display.gameObject, "Lock");
+                display.lockText = Add<Text>(display.lockObject, "Level");
+                var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+                EngineHost.AddPersistentListener(press.callback, display, "SpawnItem");
+                display.gameObject.AddComponent<EventTrigger>().triggers.Add(press);
+                return display;
+            }).ToList();
+            manager.pageIndicator = Indicator(go);
+            manager.prevButton = Wire(Add<Button>(go, "Prev"), manager, "PreviousPage");
+            manager.nextButton = Wire(Add<Button>(go, "Next"), manager, "NextPage");
+            Wire(Add<Button>(go, "Unequip"), manager, "Unequip");
+            return manager;
+        }
+
+        /// <summary>A tutorial with a skip button and two pages (Page0, Page1), each with its Next button.</summary>
+        static T Tutorial<T>(GameObject parent, bool active) where T : TutorialController
+        {
+            GameObject go = Ui(parent, typeof(T).Name);
+            go.SetActive(active);
+            var tutorial = go.AddComponent<T>();
+            tutorial.skipButton = Add<Button>(go, "Skip");
+            for (int i = 0; i < 2; i++)
+            {
+                Add<Button>(Inactive(go, "Page" + i), "Next").transform.parent.gameObject.AddComponent<TutorialPage>();
             }
             return tutorial;
         }
 
-        /// <summary>Registers the scene "HelpScene": a canvas with a help panel whose TutorialAppearanceLimiter (tracker
-        /// key "help_views") presses its play button, which hides the panel.</summary>
+        static ProfilePetContainer PetContainer(GameObject profile, int index)
+        {
+            var container = Add<ProfilePetContainer>(profile, "Pet" + index);
+            GameObject go = container.gameObject;
+            container.petNameText = Add<Text>(go, "Name");
+            var hunger = Add<CanvasGroup>(go, "Hunger").gameObject.AddComponent<NeedIndicatorUI>();
+            hunger.needType = NeedType.HUNGER;
+            hunger.fillImage = Add<Image>(hunger.gameObject, "Fill");
+            hunger.text = Add<Text>(hunger.gameObject, "Text");
+            Add<Slider>(go, "Happiness").gameObject.AddComponent<HappinessIndicatorUI>();
+            var star = Add<StarLevelUI>(go, "Star");
+            star.starFillImage = Add<Image>(star.gameObject, "Fill");
+            star.levelTexts = new[] { Add<Text>(star.gameObject, "Level") };
+            return container;
+        }
+
+        static PageIndicator Indicator(GameObject parent)
+        {
+            var indicator = Add<PageIndicator>(parent, "PageIndicator");
+            indicator.activePagePrefab = Prefab("Dot");
+            indicator.activePagePrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(20, 20);
+            Ui(indicator.activePagePrefab, "ActiveIndicator");
+            return indicator;
+        }
+
+        /// <summary>A three-page NewTutorial: each page's button goes on, the second page shows an arrow.</summary>
+        public static NewTutorial NewTutorial(GameObject parent)
+        {
+            var tutorial = Add<NewTutorial>(parent, "NewTutorial");
+            for (int i = 0; i < 3; i++)
+            {
+                var page = Add<NewTutorialPage>(tutorial.gameObject, "Page" + i);
+                page.objectsToActivateOnActive = i == 1 ? new[] { Inactive(parent, "Arrow") } : new GameObject[0];
+                page.objectsToDeactivateOnActive = new GameObject[0];
+                Add<Button>(page.gameObject, "Next");
+            }
+            return tutorial;
+        }
+
+        /// <summary>The scene "HelpScene": a help panel whose TutorialAppearanceLimiter ("help_views") presses its play button,
+        /// which hides the panel.</summary>
         public static void RegisterHelpScene()
         {
             EngineHost.RegisterScene("HelpScene", () =>
             {
-                var canvas = new GameObject("Canvas", typeof(RectTransform));
-                canvas.AddComponent<Canvas>();
-                GameObject panel = Ui(canvas, "Help");
-                panel.SetActive(false);
+                var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+                GameObject panel = Inactive(canvas, "Help");
                 var limiter = panel.AddComponent<TutorialAppearanceLimiter>();
                 limiter.trackerKey = "help_views";
-                limiter.playButton = Ui(panel, "Play").AddComponent<Button>();
+                limiter.playButton = Add<Button>(panel, "Play");
                 EngineHost.AddPersistentListener(limiter.playButton.onClick, panel, "SetActive", false);
                 panel.SetActive(true);
             });
         }
 
-        /// <summary>What a test holds of the profile selection scene.</summary>
         public sealed class ProfileScene
         {
             public ProfileSelectionManager Manager;
-            public Button DeleteButton;
+            public Button DeleteButton, UpdatesClose;
             public UpdatesPopup Updates;
-            public Button UpdatesClose;
         }
 
-        /// <summary>The app root and the profile selection scene of the start (StartScenes) loaded, with what the game's
-        /// scene holds besides (<see cref="ProfileSelectionExtras"/>).</summary>
+        /// <summary>The app root and the start's profile selection scene loaded, with <see cref="ProfileSelectionExtras"/>.</summary>
         public static ProfileScene ProfileSelection()
         {
             PopupPrefabs();
@@ -341,8 +398,8 @@ namespace Tests
             return ProfileSelectionExtras();
         }
 
-        /// <summary>The loaded profile selection scene's canvas tagged MainCanvas, a button on its clear (delete) button,
-        /// the ProfileSelection panel and the updates popup (its curves, a close button); two frames run.</summary>
+        /// <summary>What the game's profile selection scene holds besides: the canvas tagged MainCanvas, a button on the clear
+        /// (delete) button, the ProfileSelection panel, the updates popup with its curves and close button; two frames run.</summary>
         public static ProfileScene ProfileSelectionExtras()
         {
             var s = new ProfileScene { Manager = ProfileSelectionManager.GetInstance() };
@@ -350,153 +407,13 @@ namespace Tests
             canvas.tag = "MainCanvas";
             s.DeleteButton = Wire(s.Manager.clearButton.AddComponent<Button>(), s.Manager, "OnDeleteProfileButtonClicked");
             Ui(canvas, "ProfileSelection").transform.position = new Vector3(3, 2, 0);
-            GameObject updates = Ui(canvas, "UpdatesPopup");
-            updates.AddComponent<CanvasGroup>();
-            s.Updates = updates.AddComponent<UpdatesPopup>();
-            s.Updates.showPopupScaleAnim = AnimationCurve.Linear(0, 0, 1, 1);
-            s.Updates.hidePopupScaleAnim = AnimationCurve.Linear(0, 1, 1, 0);
-            s.Updates.animSpeed = 0.3f;
-            s.UpdatesClose = Wire(Ui(updates, "Close").AddComponent<Button>(), s.Updates, "CloseUpdatesPopup");
+            var u = s.Updates = Add<CanvasGroup>(canvas, "UpdatesPopup").gameObject.AddComponent<UpdatesPopup>();
+            u.showPopupScaleAnim = AnimationCurve.Linear(0, 0, 1, 1);
+            u.hidePopupScaleAnim = AnimationCurve.Linear(0, 1, 1, 0);
+            u.animSpeed = 0.3f;
+            s.UpdatesClose = Wire(Add<Button>(u.gameObject, "Close"), u, "CloseUpdatesPopup");
             EngineHost.Step(2);
             return s;
-        }
-
-        static T Store<T>(GameObject storeUi, string name, params string[][] pages) where T : StorePopup
-        {
-            GameObject go = Inactive(storeUi, name);
-            var popup = go.AddComponent<T>();
-            popup.pages = pages.Select((items, p) =>
-            {
-                GameObject page = Ui(go, "Page" + p);
-                foreach (string id in items)
-                {
-                    Buyable(page, id);
-                }
-                return page;
-            }).ToArray();
-            popup.leftButton = Wire(Ui(go, "Left").AddComponent<Button>(), popup, "PreviousPage").gameObject;
-            popup.rightButton = Wire(Ui(go, "Right").AddComponent<Button>(), popup, "NextPage").gameObject;
-            Wire(Ui(go, "Close").AddComponent<Button>(), popup, "ClosePopup");
-            Indicator(go);
-            return popup;
-        }
-
-        /// <summary>A store slot: a food item's prefab or an equipment's store asset (none for a habitat slot).</summary>
-        static BuyableItem Buyable(GameObject page, string id)
-        {
-            GameObject go = Ui(page, id ?? "Slot");
-            var b = go.AddComponent<BuyableItem>();
-            if (id != null && id.StartsWith("food"))
-            {
-                b.usableItem = Resources.Load<UsableItem>(ItemPath(id));
-            }
-            else if (id != null)
-            {
-                b.equippableItem = Resources.Load<EquippableItemAsset>(EquipPath(id, "data"));
-            }
-            b.icon = Ui(go, "Icon").AddComponent<Image>();
-            b.otherIcons = new[] { Ui(go, "Shine").AddComponent<Image>() };
-            b.titleText = Ui(go, "Title").AddComponent<Text>();
-            b.countContianer = Ui(go, "Count");
-            b.countText = b.countContianer.AddComponent<Text>();
-            b.priceContainer = Ui(go, "Price");
-            b.priceText = b.priceContainer.AddComponent<Text>();
-            b.coinIcon = Ui(b.priceContainer, "Coin").AddComponent<Image>();
-            b.buyButton = Wire(Ui(go, "Buy").AddComponent<Button>(), b, "Buy");
-            b.shadowObject = Ui(go, "Shadow");
-            b.shadowObject.SetActive(false);
-            b.lockObject = Ui(go, "Lock");
-            b.lockObject.SetActive(false);
-            b.levelRequirementText = Ui(b.lockObject, "Level").AddComponent<Text>();
-            return b;
-        }
-
-        static void Shelf(ShelvedPetCarePopup popup)
-        {
-            popup.shelfRect = Ui(popup.gameObject, "Shelf").GetComponent<RectTransform>();
-            popup.backButtonRect = Ui(popup.gameObject, "Back").GetComponent<RectTransform>();
-            Wire(popup.backButtonRect.gameObject.AddComponent<Button>(), popup, "ClosePopup");
-        }
-
-        /// <summary>A shelf of five slots in a row (each spawns its accessory on a press, through an EventTrigger wired to
-        /// SpawnItem), page buttons, the page indicator and the unequip button.</summary>
-        static AccessoryContainerManager Accessories(GameObject shelf, AccessoryType type)
-        {
-            GameObject go = Ui(shelf, type + "s");
-            var manager = go.AddComponent<AccessoryContainerManager>();
-            manager.type = type;
-            manager.childItems = Enumerable.Range(0, 5).Select(i =>
-            {
-                GameObject slot = Ui(go, "Slot" + i);
-                slot.GetComponent<RectTransform>().anchoredPosition = new Vector2(-250 + 110 * i, type == AccessoryType.Head ? -200 : -310);
-                var display = slot.AddComponent<AccessoryDisplay>();
-                display.icon = slot.AddComponent<Image>();
-                display.lockObject = Ui(slot, "Lock");
-                display.lockText = Ui(display.lockObject, "Level").AddComponent<Text>();
-                var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
-                EngineHost.AddPersistentListener(press.callback, display, "SpawnItem");
-                slot.AddComponent<EventTrigger>().triggers.Add(press);
-                return display;
-            }).ToList();
-            manager.pageIndicator = Indicator(go);
-            manager.prevButton = Wire(Ui(go, "Prev").AddComponent<Button>(), manager, "PreviousPage");
-            manager.nextButton = Wire(Ui(go, "Next").AddComponent<Button>(), manager, "NextPage");
-            Wire(Ui(go, "Unequip").AddComponent<Button>(), manager, "Unequip");
-            return manager;
-        }
-
-        /// <summary>A tutorial of two pages, each with its next button, and a skip button.</summary>
-        static T Tutorial<T>(GameObject parent, string name, bool active) where T : TutorialController
-        {
-            GameObject go = Ui(parent, name);
-            go.SetActive(active);
-            var tutorial = go.AddComponent<T>();
-            tutorial.skipButton = Ui(go, "Skip").AddComponent<Button>();
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject page = Ui(go, "Page" + i);
-                page.SetActive(false);
-                page.AddComponent<TutorialPage>();
-                Ui(page, "Next").AddComponent<Button>();
-            }
-            return tutorial;
-        }
-
-        static ProfilePetContainer PetContainer(GameObject profile, int index)
-        {
-            GameObject go = Ui(profile, "Pet" + index);
-            var container = go.AddComponent<ProfilePetContainer>();
-            container.petNameText = Ui(go, "Name").AddComponent<Text>();
-            foreach (NeedType need in new[] { NeedType.HUNGER, NeedType.HYGIENE, NeedType.FUN })
-            {
-                GameObject n = Ui(go, need.ToString());
-                n.AddComponent<CanvasGroup>();
-                var indicator = n.AddComponent<NeedIndicatorUI>();
-                indicator.needType = need;
-                indicator.fillImage = Ui(n, "Fill").AddComponent<Image>();
-                indicator.text = Ui(n, "Text").AddComponent<Text>();
-            }
-            Ui(go, "Happiness").AddComponent<Slider>().gameObject.AddComponent<HappinessIndicatorUI>();
-            GameObject star = Ui(go, "Star");
-            var level = star.AddComponent<StarLevelUI>();
-            level.starFillImage = Ui(star, "Fill").AddComponent<Image>();
-            level.levelTexts = new[] { Ui(star, "Level").AddComponent<Text>() };
-            return container;
-        }
-
-        static PageIndicator Indicator(GameObject parent)
-        {
-            var indicator = Ui(parent, "PageIndicator").AddComponent<PageIndicator>();
-            GameObject dot = UiRoot("Dot");
-            dot.GetComponent<RectTransform>().sizeDelta = new Vector2(20, 20);
-            Ui(dot, "ActiveIndicator");
-            indicator.activePagePrefab = dot;
-            return indicator;
-        }
-
-        static Button Opener(GameObject parent, string name, Popup popup)
-        {
-            return Wire(Ui(parent, name).AddComponent<Button>(), popup, "OpenPopup");
         }
 
         static Button Wire(Button button, UnityEngine.Object target, string method)
@@ -505,8 +422,8 @@ namespace Tests
             return button;
         }
 
-        /// <summary>A prefab root outside the scene (scripts added to it get no messages until it is instantiated).</summary>
-        static GameObject UiRoot(string name)
+        /// <summary>A prefab root outside the scene.</summary>
+        static GameObject Prefab(string name)
         {
             var go = new GameObject(name, typeof(RectTransform));
             EngineHost.MakePrefab(go);
@@ -520,7 +437,9 @@ namespace Tests
             return go;
         }
 
-        public static GameObject Ui(GameObject parent, string name)
+        static T Add<T>(GameObject parent, string name) where T : Component => Ui(parent, name).AddComponent<T>();
+
+        static GameObject Ui(GameObject parent, string name)
         {
             var child = new GameObject(name, typeof(RectTransform));
             child.transform.SetParent(parent.transform, false);

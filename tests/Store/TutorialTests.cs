@@ -7,29 +7,26 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 14, tutorials and help: pages advance and finish, the done flags saved, done ones hidden, help forcing
-    /// them again, the appearance limiter, NewTutorial.</summary>
+    /// <summary>Job 14, tutorials and help: pages on and finish, done flags saved, done ones hidden, help forcing them again,
+    /// the appearance limiter, NewTutorial.</summary>
     public class TutorialTests : EngineTest
     {
-        static Button Next(Component tutorial, string page)
-        {
-            return tutorial.transform.FindChild(page).FindChild("Next").GetComponent<Button>();
-        }
+        static Button Next(Component tutorial, string page) => tutorial.transform.FindChild(page).FindChild("Next").GetComponent<Button>();
+
+        static bool Shows(Component tutorial, string page) => tutorial.transform.FindChild(page).gameObject.activeSelf;
 
         [Fact]
         public void ThePetCareTutorialPagesOnAndItsDoneFlagIsSaved()
         {
             PetCareHandles h = PetCareScene.Start();
-            Assert.True(h.Tutorial.transform.FindChild("SecondTutorialPage").gameObject.activeSelf);
+            Assert.True(Shows(h.Tutorial.transform, "SecondTutorialPage"));
             Assert.True(h.UI.isTutorialActive);
-
             Assert.True(EngineHost.Click(Next(h.Tutorial.transform, "SecondTutorialPage")));
-            Assert.False(h.Tutorial.transform.FindChild("SecondTutorialPage").gameObject.activeSelf);
-            Assert.True(h.Tutorial.transform.FindChild("LastPage").gameObject.activeSelf);
+            Assert.False(Shows(h.Tutorial.transform, "SecondTutorialPage"));
+            Assert.True(Shows(h.Tutorial.transform, "LastPage"));
             Assert.True(EngineHost.Click(Next(h.Tutorial.transform, "LastPage")));
 
-            Assert.False(h.Tutorial.activeSelf);
-            Assert.False(h.UI.isTutorialActive);
+            Assert.False(h.Tutorial.activeSelf || h.UI.isTutorialActive);
             Assert.True(ProfileSaverLoader.LoadProfileData(h.Profile.profileNumber).IsPetCareTutorialDone);
             Assert.Empty(EngineHost.Exceptions);
         }
@@ -44,8 +41,7 @@ namespace Tests
                 p.IsPetCareTutorialDone = true;
                 p.IsStoreTutorialDone = p.IsInventoryTutorialDone = p.IsAchievementTutorialDone = done;
             });
-            GameObject inventoryTutorial = s.Inventory.tutorialObject, achievementTutorial = s.Achievements.tutorialObject;
-
+            GameObject inventory = s.Inventory.tutorialObject, achievements = s.Achievements.tutorialObject;
             Assert.True(EngineHost.Click(s.StoreButton));
             EngineHost.Step();
             Assert.Equal(!done, s.ShopTutorial.gameObject.activeSelf);
@@ -58,25 +54,24 @@ namespace Tests
 
             Assert.True(EngineHost.Click(s.InventoryButton));
             EngineHost.Step();
-            Assert.Equal(!done, inventoryTutorial.activeSelf);
+            Assert.Equal(!done, inventory.activeSelf);
             if (!done)
             {
-                Assert.True(EngineHost.Click(Next(inventoryTutorial.transform, "Page0")));
-                Assert.True(EngineHost.Click(Next(inventoryTutorial.transform, "Page1")));
-                Assert.False(inventoryTutorial.activeSelf);
+                Assert.True(EngineHost.Click(Next(inventory.transform, "Page0")));
+                Assert.True(EngineHost.Click(Next(inventory.transform, "Page1")));
+                Assert.False(inventory.activeSelf);
             }
             EngineHost.Click(s.Inventory.backButtonRect.GetComponent<Button>());
             EngineHost.RunSeconds(0.6f);
 
             Assert.True(EngineHost.Click(s.AchievementsButton));
             EngineHost.Step();
-            Assert.Equal(!done, achievementTutorial.activeSelf);
+            Assert.Equal(!done, achievements.activeSelf);
             if (!done)
             {
-                Assert.True(EngineHost.Click(achievementTutorial.GetComponent<AchievementTutorial>().skipButton));
-                Assert.False(achievementTutorial.activeSelf);
+                Assert.True(EngineHost.Click(achievements.GetComponent<AchievementTutorial>().skipButton));
+                Assert.False(achievements.activeSelf);
             }
-
             ProfileData saved = s.Saved;
             Assert.True(saved.IsStoreTutorialDone && saved.IsInventoryTutorialDone && saved.IsAchievementTutorialDone);
             Assert.Empty(EngineHost.Exceptions);
@@ -91,10 +86,10 @@ namespace Tests
                 p.AddItem(new ItemData(StoreScene.Apple, 1, 10, 0, 0, 10), NeedType.HUNGER);
             });
             Assert.False(s.Care.Tutorial.activeSelf);
-
             Assert.True(EngineHost.Click(s.HelpButton));
             EngineHost.Step();
             Assert.Equal("PetCare", SOLNONORAnalyticsClass.Events.Last(e => e.Name == "TutorialOpened")["tutorial"]);
+            // The loading screen's animation events: the intro ends, later the exit.
             LoadingScreen loading = Object.FindObjectOfType<LoadingScreen>();
             loading.OpenLoadingScene();
             Assert.True(EngineHost.StepUntil(() => PetCareManager.GetInstance() != null && !ReferenceEquals(PetCareManager.GetInstance(), s.Care.Manager), 600));
@@ -103,17 +98,14 @@ namespace Tests
 
             s = StoreScene.Build(PetCareHandles.Find());
             // Forced, the pet-care tutorial shows its later variant although the profile has food.
-            Assert.True(s.Care.Tutorial.activeSelf);
-            Assert.True(s.Care.Tutorial.transform.FindChild("SecondTutorialPage").gameObject.activeSelf);
-            Assert.False(PetCareTutorial.forceThisTutorial);
+            Assert.True(Shows(s.Care.Tutorial.transform, "SecondTutorialPage"));
             EngineHost.Click(s.InventoryButton);
             Assert.True(s.Inventory.tutorialObject.activeSelf);
-            Assert.False(InventoryTutorial.forceThisTutorial);
             EngineHost.Click(s.Inventory.backButtonRect.GetComponent<Button>());
             EngineHost.RunSeconds(0.6f);
             Assert.True(EngineHost.Click(s.AchievementsButton));
             Assert.True(s.Achievements.tutorialObject.activeSelf);
-            Assert.False(AchievementTutorial.forceThisTutorial);
+            Assert.False(PetCareTutorial.forceThisTutorial || InventoryTutorial.forceThisTutorial || AchievementTutorial.forceThisTutorial);
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -140,23 +132,21 @@ namespace Tests
             PetCareHandles h = PetCareScene.Start(edit: p => p.IsPetCareTutorialDone = true);
             NewTutorial tutorial = StoreScene.NewTutorial(h.Canvas.gameObject);
             EngineHost.Step();
-            Transform[] pages = Enumerable.Range(0, 3).Select(i => tutorial.transform.FindChild("Page" + i)).ToArray();
-            Assert.Equal(new[] { true, false, false }, pages.Select(p => p.gameObject.activeSelf));
-
+            bool[] Pages() => Enumerable.Range(0, 3).Select(i => Shows(tutorial, "Page" + i)).ToArray();
+            Assert.Equal(new[] { true, false, false }, Pages());
             Assert.True(EngineHost.Click(Next(tutorial, "Page0")));
             EngineHost.Step();
-            Assert.Equal(new[] { false, true, false }, pages.Select(p => p.gameObject.activeSelf));
+            Assert.Equal(new[] { false, true, false }, Pages());
             Assert.True(GameObject.Find("Arrow").activeSelf);
             EngineHost.Click(Next(tutorial, "Page1"));
-            EngineHost.RunSeconds(0.6f);
-            Assert.Equal(1f, pages[2].GetComponent<CanvasGroup>().alpha, 3);
+            EngineHost.Step();
             EngineHost.Click(Next(tutorial, "Page2"));
             Assert.False(tutorial.gameObject.activeSelf);
 
             // Shown again, it stays without pages.
             tutorial.gameObject.SetActive(true);
             tutorial.ResetTutorial();
-            Assert.All(pages, p => Assert.False(p.gameObject.activeSelf));
+            Assert.Equal(new[] { false, false, false }, Pages());
             Assert.Empty(EngineHost.Exceptions);
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using JalmeDex;
 using MiniGameApp;
 using MiniGameApp.Kitten;
@@ -34,15 +33,15 @@ namespace Tests
         public Button Record, Stop, Play, Pause, Edit, ClearSfx, Save, CloseSoundboard, OpenSaved, LoadSaved, DeleteSaved,
             Export, StartGame, RetryGame, HelpGame, HomeGame;
 
-        /// <summary>The objects of the scene built last.</summary>
         static VoiceScene built;
+        static int buttonCount;
 
-        /// <summary>App root, profile "Ann" saved and loaded, the scene registered and loaded, two frames run.</summary>
+        /// <summary>App root, profile "Ann" (a kitten) saved and loaded, the scene registered and loaded, two frames run.</summary>
         public static VoiceScene Open()
         {
             AppMain app = PetCareScene.BuildApp();
             app.LoadProfileNumber(PetCareScene.SaveProfile("Ann", PetType.KITTEN));
-            AudioManager.GetInstance().clips = new[] { Effect("buttonsfx", 0.1f, 1000) };
+            AudioManager.GetInstance().clips = new[] { Tone("buttonsfx", 0.1f, 1000) };
             RegisterPrefabs();
             EngineHost.RegisterScene("LoadingScene", () => { });
             EngineHost.RegisterScene(SceneName, Build);
@@ -51,8 +50,8 @@ namespace Tests
             return built;
         }
 
-        /// <summary>A vowel-like sound: a 150 Hz voice whose harmonics peak at four formants (Hz), amplitude amp.</summary>
-        public static float[] Vowel(float seconds, float[] formants, float amp = 0.3f)
+        /// <summary>A vowel-like sound: a 150 Hz voice whose harmonics peak at the four formants (Hz).</summary>
+        public static float[] Vowel(float seconds, float[] formants)
         {
             var data = new float[(int)(seconds * Rate)];
             for (int h = 1; h * 150 < 4000; h++)
@@ -64,7 +63,7 @@ namespace Tests
                 }
                 for (int i = 0; i < data.Length; i++)
                 {
-                    data[i] += amp * gain * Mathf.Sin(2 * Mathf.PI * f * i / Rate) / 4f;
+                    data[i] += 0.075f * gain * Mathf.Sin(2 * Mathf.PI * f * i / Rate);
                 }
             }
             return data;
@@ -75,7 +74,7 @@ namespace Tests
             return new float[(int)(seconds * Rate)];
         }
 
-        /// <summary>Feeds the microphone, taps record, waits seconds, taps stop and runs until the recording is handed on.</summary>
+        /// <summary>Feeds the microphone, taps record, waits, taps stop and runs until the recording is handed on.</summary>
         public void RecordSeconds(float[] heard, float seconds)
         {
             EngineHost.FeedMicrophone(heard);
@@ -86,21 +85,20 @@ namespace Tests
             EngineHost.Step();
         }
 
-        /// <summary>A screen point over the seek bar at fraction x of its length (y 0.5 is its middle line).</summary>
+        /// <summary>The screen point at fraction x along the seek bar, y up it (0 its bottom, 1 its top).</summary>
         public Vector2 OnBar(float x, float y = 0.5f)
         {
             Rect r = SeekBar.GetComponent<RectTransform>().rect;
-            Vector3 world = SeekBar.transform.parent.TransformPoint(new Vector3(r.x + x * r.width, r.y + y * r.height, 0));
-            return new Vector2(world.x, world.y);
+            return SeekBar.transform.parent.TransformPoint(new Vector3(r.x + x * r.width, r.y + y * r.height, 0));
         }
 
         public static Vector2 Centre(Component c)
         {
-            return new Vector2(c.transform.position.x, c.transform.position.y);
+            return c.transform.position;
         }
 
-        /// <summary>Drags with the pointer from one screen point to another in steps, then releases.</summary>
-        public static void Drag(Vector2 from, Vector2 to, GameObject target = null)
+        /// <summary>Presses on target, drags to a screen point in steps and releases there.</summary>
+        public static void Drag(Vector2 from, Vector2 to, GameObject target)
         {
             EngineHost.PointerDown(from, target);
             for (int i = 1; i <= 4; i++)
@@ -112,87 +110,134 @@ namespace Tests
             EngineHost.Step();
         }
 
+        /// <summary>Taps save and names the recording when the rename popup comes (name not null); returns the message then shown.</summary>
+        public string SaveAs(string name)
+        {
+            EngineHost.Click(Save);
+            EngineHost.Step();
+            if (name != null) ConfirmName(name);
+            return CloseInfo();
+        }
+
+        /// <summary>Opens the soundboard (when closed) and drags its shown clip onto the seek bar at fraction x.</summary>
+        public void AddEffect(float x)
+        {
+            if (!Soundboard.gameObject.activeSelf)
+            {
+                EngineHost.Click(Edit);
+                EngineHost.RunSeconds(0.6f);
+            }
+            Drag(Centre(Tile), OnBar(x), Tile.gameObject);
+        }
+
+        /// <summary>Opens the saved clips and taps the first row; returns the rows.</summary>
+        public SavedClipButton[] SelectSaved()
+        {
+            EngineHost.Click(OpenSaved);
+            EngineHost.Step(3);
+            SavedClipButton[] rows = SavedClips.GetComponentsInChildren<SavedClipButton>();
+            EngineHost.Click(rows[0].button);
+            return rows;
+        }
+
+        /// <summary>Erases the open rename popup's text, types the name and confirms.</summary>
+        public static void ConfirmName(string name)
+        {
+            RenamePopup popup = Object.FindObjectOfType<RenamePopup>();
+            popup.inputField.text = "";
+            EngineHost.TypeText(popup.inputField, name);
+            Tap(popup, "Confirm");
+        }
+
+        /// <summary>Closes the open information popup; returns its message.</summary>
+        public static string CloseInfo()
+        {
+            InformationPopup popup = Object.FindObjectOfType<InformationPopup>();
+            string message = popup.text.text;
+            Tap(popup, "Close");
+            return message;
+        }
+
+        public static void Answer(bool yes)
+        {
+            Tap(Object.FindObjectOfType<ConfirmationPopUpController>(), yes ? "Yes" : "No");
+        }
+
+        static void Tap(Component popup, string button)
+        {
+            EngineHost.Click(popup.transform.Find(button).GetComponent<Button>());
+            EngineHost.RunSeconds(0.2f);
+        }
+
         static void Build()
         {
             var s = built = new VoiceScene();
             var cam = new GameObject("Main Camera") { tag = "MainCamera" };
-            cam.AddComponent<Camera>();
-            cam.transform.position = new Vector3(0, 0, -10);
+            cam.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
             new GameObject("EventSystem").AddComponent<EventSystem>();
 
-            // The controller object: playback, analyser (its own quiet source), microphone, soundboard clips.
+            // The controller object: playback, analyser (its own source), microphone, soundboard clips.
             var controller = new GameObject("PlaybackController");
             controller.SetActive(false);
             var source = controller.AddComponent<AudioSource>();
             source.playOnAwake = false;
             s.Playback = controller.AddComponent<PlaybackController>();
             s.Playback.audioSource = source;
-            var analyser = s.Analyser = controller.AddComponent<ClipAnalyser>();
-            var analyserSource = new GameObject("AnalyserSource").AddComponent<AudioSource>();
-            analyserSource.playOnAwake = false;
-            analyserSource.transform.SetParent(controller.transform);
-            analyser.audioSource = analyserSource;
-            analyser.testClips = new AudioClip[0];
+            s.Analyser = controller.AddComponent<ClipAnalyser>();
+            s.Analyser.audioSource = new GameObject("AnalyserSource").AddComponent<AudioSource>();
+            s.Analyser.audioSource.playOnAwake = false;
+            s.Analyser.audioSource.transform.SetParent(controller.transform);
             s.Recorder = controller.AddComponent<MicrophoneRecorder>();
             controller.AddComponent<SoundboardController>().clips = new[]
             {
-                new SoundboardController.Clip { clip = Effect("sfx_meow", 0.3f, 600), clipName = "Meow" },
-                new SoundboardController.Clip { clip = Effect("sfx_boing", 0.2f, 300), clipName = "Boing" },
+                new SoundboardController.Clip { clip = Tone("sfx_meow", 0.3f, 600), clipName = "Meow" },
+                new SoundboardController.Clip { clip = Tone("sfx_boing", 0.2f, 300), clipName = "Boing" },
             };
             controller.SetActive(true);
-            var listener = cam.AddComponent<AudioListener>();
-            s.Listener = listener.gameObject.AddComponent<RecordAudioListener>();
+            cam.AddComponent<AudioListener>();
+            s.Listener = cam.AddComponent<RecordAudioListener>();
 
-            // The kitten and its mouth: one legacy clip per vowel and the resting clip, a sprite per clip.
+            // The kitten and its mouth: the resting clip and one clip per vowel, a sprite per clip.
             var kitten = new GameObject("Kitten");
             kitten.SetActive(false);
-            var kittenAnimator = kitten.AddComponent<Animator>();
             var mouth = Child(kitten, "Mouth");
-            mouth.AddComponent<Animator>();
-            var animation = s.MouthAnimation = mouth.AddComponent<Animation>();
+            s.MouthAnimation = mouth.AddComponent<Animation>();
             var names = new[] { "legacy", "AH", "AE", "EE", "EH", "EUH", "OH", "OO", "U" };
             var sprites = new GameObject[names.Length];
-            foreach (string n in names)
-            {
-                var clip = new AnimationClip { name = "mouthtalkback_" + n };
-                EngineHost.SetClipLength(clip, 1f);
-                animation.AddClip(clip, clip.name);
-            }
-            animation.clip = animation["mouthtalkback_legacy"].clip;
             for (int i = 0; i < names.Length; i++)
             {
+                var clip = new AnimationClip { name = "mouthtalkback_" + names[i] };
+                EngineHost.SetClipLength(clip, 1f);
+                s.MouthAnimation.AddClip(clip, clip.name);
                 sprites[i] = Child(mouth, "Sprite_" + names[i]);
             }
+            s.MouthAnimation.clip = s.MouthAnimation["mouthtalkback_legacy"].clip;
             mouth.AddComponent<MouthAnimator>().mouthGameObjects = sprites;
             kitten.SetActive(true);
 
-            // The canvas.
-            var canvasObject = new GameObject("Canvas", typeof(RectTransform)) { tag = "MainCanvas" };
-            canvasObject.AddComponent<Canvas>();
-            Child(canvasObject, "InteractableCover").AddComponent<InteractableCover>();
+            var canvas = new GameObject("Canvas", typeof(RectTransform)) { tag = "MainCanvas" };
+            canvas.AddComponent<Canvas>();
+            Child(canvas, "InteractableCover").AddComponent<InteractableCover>();
             var uiObject = new GameObject("KittenUIController");
             uiObject.SetActive(false);
             var ui = s.UI = uiObject.AddComponent<KittenUIController>();
-            ui.kittenAnimator = kittenAnimator;
-            ui.generalButtonsParent = Child(canvasObject, "GeneralButtons");
-            ui.preRecordingUI = Child(canvasObject, "PreRecordingUI");
-            ui.recordingUI = Child(canvasObject, "RecordingUI");
+            ui.kittenAnimator = kitten.AddComponent<Animator>();
+            ui.generalButtonsParent = Child(canvas, "GeneralButtons");
+            ui.preRecordingUI = Child(canvas, "PreRecordingUI");
+            ui.recordingUI = Child(canvas, "RecordingUI");
             ui.recordingUI.SetActive(false);
             ui.recordingDurationText = Child(ui.recordingUI, "Duration").AddComponent<Text>();
-            ui.postRecordingUI = Child(canvasObject, "PostRecordingUI");
-            ui.postRecordingUI.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 300);
+            ui.postRecordingUI = Child(canvas, "PostRecordingUI");
             ui.postRecordingButtonsParent = Child(ui.postRecordingUI, "Buttons");
-            var draggable = Child(canvasObject, "DraggableClip");
+            var draggable = Child(canvas, "DraggableClip");
             draggable.AddComponent<Image>().raycastTarget = false;
             draggable.SetActive(false);
             ui.seekBar = s.SeekBar = BuildSeekBar(ui.postRecordingUI, source, draggable);
             s.Handle = ui.seekBar.seekBarHandleTransform.GetComponent<PlaybackHandle>();
             ui.postRecordingUI.SetActive(false);
-
-            ui.soundboardPopup = s.Soundboard = BuildSoundboard(canvasObject, ui.seekBar, draggable);
+            ui.soundboardPopup = s.Soundboard = BuildSoundboard(canvas, ui.seekBar, draggable);
             s.Tile = s.Soundboard.GetComponentInChildren<SoundClipEventHandler>(true);
-
-            ui.loadSavedClipsUI = Child(canvasObject, "LoadSavedClipsUI");
+            ui.loadSavedClipsUI = Child(canvas, "LoadSavedClipsUI");
             ui.savedClipsPopup = s.SavedClips = BuildSavedClips(ui.loadSavedClipsUI);
             ui.loadSavedClipsUI.SetActive(false);
 
@@ -216,20 +261,21 @@ namespace Tests
             var game = new GameObject("MiniGame");
             game.SetActive(false);
             var uiManager = game.AddComponent<UIManager>();
-            uiManager.preGameUI = Child(canvasObject, "PreGameUI");
-            uiManager.GameUI = Child(canvasObject, "GameUI");
+            uiManager.preGameUI = Child(canvas, "PreGameUI");
+            uiManager.GameUI = Child(canvas, "GameUI");
             uiManager.lifeIndicators = new Transform[0];
-            var scene = s.MiniGame = game.AddComponent<MiniGameScene>();
-            scene.Minigame = MiniGameApp.MinigameType.Kitten;
-            scene.settingsScreen = Child(canvasObject, "Settings");
-            var kittenGame = game.AddComponent<KittenGameController>();
-            Wire(uiManager.preGameUI, "StartGame", kittenGame, "StartMiniGame");
-            Wire(scene.settingsScreen, "RetryGame", kittenGame, "Retry", true);
-            Wire(scene.settingsScreen, "HelpGame", kittenGame, "Help");
-            Wire(scene.settingsScreen, "HomeGame", kittenGame, "Home", true);
+            s.MiniGame = game.AddComponent<MiniGameScene>();
+            s.MiniGame.Minigame = MiniGameApp.MinigameType.Kitten;
+            s.MiniGame.settingsScreen = Child(canvas, "Settings");
+            var controls = game.AddComponent<KittenGameController>();
+            Wire(uiManager.preGameUI, "StartGame", controls, "StartMiniGame");
+            Wire(s.MiniGame.settingsScreen, "RetryGame", controls, "Retry", true);
+            Wire(s.MiniGame.settingsScreen, "HelpGame", controls, "Help");
+            Wire(s.MiniGame.settingsScreen, "HomeGame", controls, "Home", true);
             game.SetActive(true);
         }
 
+        /// <summary>A 400 x 20 bar in the middle of the screen: progress, name labels, the effect marker template, the handle.</summary>
         static AudioSourceSeekBar BuildSeekBar(GameObject parent, AudioSource source, GameObject draggable)
         {
             var barObject = Child(parent, "SeekBar");
@@ -247,30 +293,27 @@ namespace Tests
             foreach (Text t in new[] { bar.underlayClipText, bar.overlayClipText })
             {
                 t.font = font;
-                t.raycastTarget = false;
                 t.rectTransform.sizeDelta = new Vector2(140, 20);
+                t.raycastTarget = false;
             }
-            var marker = Child(barObject, "ClipMarker");
-            LeftAnchored(marker, new Vector2(10, 20));
-            marker.AddComponent<Image>();
+            var marker = LeftAnchored(barObject, "ClipMarker", 20);
             marker.AddComponent<SoundClipHandle>().icon = Child(marker, "Icon");
             marker.SetActive(false);
             bar.soundClipHandle = marker;
-            var handle = Child(barObject, "Handle");
-            LeftAnchored(handle, new Vector2(10, 30));
-            handle.AddComponent<Image>();
-            handle.AddComponent<PlaybackHandle>();
-            bar.seekBarHandleTransform = handle.GetComponent<RectTransform>();
+            bar.seekBarHandleTransform = LeftAnchored(barObject, "Handle", 30).AddComponent<PlaybackHandle>().GetComponent<RectTransform>();
             return bar;
         }
 
-        static void LeftAnchored(GameObject go, Vector2 size)
+        static GameObject LeftAnchored(GameObject parent, string name, float height)
         {
-            var rt = go.GetComponent<RectTransform>();
+            var rt = Child(parent, name).GetComponent<RectTransform>();
             rt.anchorMin = rt.anchorMax = new Vector2(0, 0.5f);
-            rt.sizeDelta = size;
+            rt.sizeDelta = new Vector2(10, height);
+            rt.gameObject.AddComponent<Image>();
+            return rt.gameObject;
         }
 
+        /// <summary>The soundboard popup above the bar: clip name, previous/next, page dots and the draggable clip tile.</summary>
         static SoundboardPopup BuildSoundboard(GameObject canvas, AudioSourceSeekBar bar, GameObject draggable)
         {
             var popupObject = Child(canvas, "SoundboardPopup");
@@ -281,7 +324,6 @@ namespace Tests
             popup.previousButton = Wire(popupObject, "Previous", popup, "PreviousClip").gameObject;
             popup.nextButton = Wire(popupObject, "Next", popup, "NextClip").gameObject;
             var dot = new GameObject("PageDot", typeof(RectTransform));
-            dot.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
             Child(dot, "ActiveIndicator");
             EngineHost.MakePrefab(dot);
             popup.pageIndicator = Child(popupObject, "Pages").AddComponent<PageIndicator>();
@@ -302,13 +344,11 @@ namespace Tests
             var popup = popupObject.AddComponent<SavedClipsPopup>();
             popup.scrollRect = popupObject.AddComponent<ScrollRect>();
             popup.soundClipButtonsContainer = Child(popupObject, "Rows").GetComponent<RectTransform>();
-            var row = Child(popupObject, "SavedClipRow");
+            var row = popup.soundClipButtonTemplate = Child(popupObject, "SavedClipRow");
             row.SetActive(false);
             row.AddComponent<Image>();
             row.AddComponent<Button>();
-            var clipButton = row.AddComponent<SavedClipButton>();
-            clipButton.soundClipName = Child(row, "Name").AddComponent<Text>();
-            popup.soundClipButtonTemplate = row;
+            row.AddComponent<SavedClipButton>().soundClipName = Child(row, "Name").AddComponent<Text>();
             return popup;
         }
 
@@ -323,7 +363,6 @@ namespace Tests
             renamePopup.titleText = Child(rename, "Title").AddComponent<Text>();
             renamePopup.inputField = Child(rename, "Input").AddComponent<InputField>();
             Wire(rename, "Confirm", renamePopup, "Confirm");
-            Wire(rename, "Cancel", renamePopup, "Cancel");
 
             GameObject info = EngineHost.NewPrefab("App/Prefabs/UI/InformationPopup");
             info.AddComponent<RectTransform>();
@@ -343,35 +382,7 @@ namespace Tests
             }
         }
 
-        /// <summary>Types a name into the open rename popup (after erasing its text) and confirms it.</summary>
-        public static void ConfirmName(string name)
-        {
-            RenamePopup popup = UnityEngine.Object.FindObjectOfType<RenamePopup>();
-            popup.inputField.text = "";
-            EngineHost.TypeText(popup.inputField, name);
-            EngineHost.Click(popup.transform.Find("Confirm").GetComponent<Button>());
-            EngineHost.RunSeconds(0.2f);
-        }
-
-        /// <summary>Closes the open information popup; returns its message.</summary>
-        public static string CloseInfo()
-        {
-            InformationPopup popup = UnityEngine.Object.FindObjectOfType<InformationPopup>();
-            string message = popup.text.text;
-            EngineHost.Click(popup.transform.Find("Close").GetComponent<Button>());
-            EngineHost.RunSeconds(0.2f);
-            return message;
-        }
-
-        /// <summary>Answers the open confirmation popup.</summary>
-        public static void Answer(bool yes)
-        {
-            var popup = UnityEngine.Object.FindObjectOfType<ConfirmationPopUpController>();
-            EngineHost.Click(popup.transform.Find(yes ? "Yes" : "No").GetComponent<Button>());
-            EngineHost.RunSeconds(0.2f);
-        }
-
-        static AudioClip Effect(string name, float seconds, float hz)
+        static AudioClip Tone(string name, float seconds, float hz)
         {
             var clip = AudioClip.Create(name, (int)(seconds * Rate), 1, Rate, false);
             var data = new float[clip.samples];
@@ -383,26 +394,17 @@ namespace Tests
             return clip;
         }
 
-        static int buttonCount;
-
-        static Button Wire(GameObject parent, string name, UnityEngine.Object target, string method, object argument = null)
+        /// <summary>A button wired as the inspector wires it; buttons sit in a row along the bottom, clear of the bar.</summary>
+        static Button Wire(GameObject parent, string name, Object target, string method, object argument = null)
         {
-            var go = Child(parent, name);
-            // Buttons sit in a row along the bottom, clear of the seek bar and the soundboard.
-            var rt = go.GetComponent<RectTransform>();
+            var rt = Child(parent, name).GetComponent<RectTransform>();
             rt.sizeDelta = new Vector2(50, 30);
             rt.anchoredPosition = new Vector2(-600 + 60 * (buttonCount++ % 20), -330);
-            go.AddComponent<Image>();
-            var button = go.AddComponent<Button>();
+            rt.gameObject.AddComponent<Image>();
+            var button = rt.gameObject.AddComponent<Button>();
             typeof(VoiceScene).GetField(name)?.SetValue(built, button);
-            if (argument == null)
-            {
-                EngineHost.AddPersistentListener(button.onClick, target, method);
-            }
-            else
-            {
-                EngineHost.AddPersistentListener(button.onClick, target, method, argument);
-            }
+            if (argument == null) EngineHost.AddPersistentListener(button.onClick, target, method);
+            else EngineHost.AddPersistentListener(button.onClick, target, method, argument);
             return button;
         }
 

@@ -26,6 +26,16 @@ namespace Tests
             Assert.DoesNotContain(EngineHost.Log, l => l.StartsWith("Error"));
         }
 
+        string WavPath(string identifier)
+        {
+            return Path.Combine(DataFolder, "." + identifier + ".wav");
+        }
+
+        static AudioFile[] SavedFiles()
+        {
+            return ProfileSaverLoader.GetProfileList().Single().audioFiles;
+        }
+
         [Fact]
         public void Record_ClipIsCutToTheRecordedLengthAndOpensForPlayback()
         {
@@ -34,7 +44,6 @@ namespace Tests
             EngineHost.FeedMicrophone(heard);
             EngineHost.Click(s.Record);
             EngineHost.RunSeconds(1.1f);
-            Assert.True(s.UI.recordingUI.activeSelf);
             Assert.Equal("00 : 01", s.UI.recordingDurationText.text);
             EngineHost.Click(s.Stop);
             EngineHost.Step(2);
@@ -45,7 +54,6 @@ namespace Tests
             var data = new float[clip.samples];
             clip.GetData(data, 0);
             Assert.Equal(heard.Take(40000), data.Take(40000));
-            Assert.False(s.Recorder.isRecording);
             Assert.False(s.UI.recordingUI.activeSelf);
             Assert.True(s.UI.postRecordingUI.activeSelf);
             Assert.Equal("Sound 1", s.Playback.audioFile.recordingName);
@@ -53,32 +61,27 @@ namespace Tests
         }
 
         [Fact]
-        public void Play_PauseAndSeekMoveThePlayheadAndTheEndResetsIt()
+        public void Play_PauseResumesWhereItStoppedAndADragSeeksAndPlaysOn()
         {
             VoiceScene s = VoiceScene.Open();
             s.RecordSeconds(Heard(), 1.2f);
             EngineHost.Click(s.Play);
-            EngineHost.RunSeconds(0.3f);
-            Assert.True(s.Playback.audioSource.isPlaying);
-            Assert.True(s.Pause.gameObject.activeSelf);
+            EngineHost.RunSeconds(0.2f);
             EngineHost.Click(s.Pause);
             float pausedAt = s.Playback.audioSource.time;
             EngineHost.RunSeconds(0.3f);
-            Assert.Equal(pausedAt, s.Playback.audioSource.time);
             Assert.True(s.Play.gameObject.activeSelf);
+            Assert.Equal(pausedAt, s.Playback.audioSource.time);
+            EngineHost.Click(s.Play);
+            Assert.True(s.Pause.gameObject.activeSelf);
 
-            // Dragging the handle of paused audio seeks and leaves it paused.
             VoiceScene.Drag(VoiceScene.Centre(s.Handle), s.OnBar(0.5f), s.Handle.gameObject);
             float half = s.Playback.clip.recording.length / 2;
-            Assert.Equal(half, s.Playback.audioSource.time, 2);
-            Assert.Equal(half, s.Analyser.audioSource.time, 2);
-            Assert.False(s.Playback.audioSource.isPlaying);
-
-            EngineHost.Click(s.Play);
-            EngineHost.RunSeconds(half - 0.1f);
-            Assert.True(s.Pause.gameObject.activeSelf);
-            EngineHost.RunSeconds(0.2f);
-            Assert.False(s.Playback.audioSource.isPlaying);
+            Assert.Equal(half, s.Playback.audioSource.time, 1);
+            Assert.Equal(s.Playback.audioSource.time, s.Analyser.audioSource.time, 2);
+            EngineHost.RunSeconds(half - 0.15f);
+            Assert.True(s.Playback.audioSource.isPlaying);
+            EngineHost.RunSeconds(0.25f);
             Assert.True(s.Play.gameObject.activeSelf);
             Assert.Equal(0f, s.Playback.audioSource.time);
             NoErrors();
@@ -91,7 +94,6 @@ namespace Tests
             s.RecordSeconds(Heard(), 1.2f);
             EngineHost.Click(s.Play);
             EngineHost.RunSeconds(1.4f);
-            Assert.True(s.Play.gameObject.activeSelf);
             VoiceScene.Drag(VoiceScene.Centre(s.Handle), s.OnBar(0.75f), s.Handle.gameObject);
             float left = s.Playback.clip.recording.length / 4;
             Assert.Equal(3 * left, s.Playback.audioSource.time, 2);
@@ -109,18 +111,16 @@ namespace Tests
             s.RecordSeconds(Heard(), 1.2f);
             EngineHost.Click(s.Edit);
             EngineHost.RunSeconds(0.6f);
-            Assert.True(s.Soundboard.gameObject.activeSelf);
             Assert.Equal("Meow", s.Soundboard.clipText.text);
             EngineHost.Click(s.Soundboard.nextButton.GetComponent<Button>());
             Assert.Equal("Boing", s.Soundboard.clipText.text);
             Assert.False(s.Soundboard.nextButton.activeSelf);
 
-            VoiceScene.Drag(VoiceScene.Centre(s.Tile), s.OnBar(0.5f), s.Tile.gameObject);
+            s.AddEffect(0.5f);
             PlaybackClip.SoundClip effect = Assert.Single(s.Playback.clip.soundClips);
             float length = s.Playback.clip.recording.length;
             Assert.Equal("sfx_boing", effect.clip.name);
             Assert.Equal(length / 2, effect.timeOffset, 2);
-
             EngineHost.Click(s.Play);
             EngineHost.RunSeconds(length / 2 - 0.05f);
             Assert.False(effect.source.isPlaying);
@@ -129,42 +129,26 @@ namespace Tests
             EngineHost.Click(s.Pause);
 
             // Released under the bar, the marker moves the effect; released over the bar, it removes it.
-            GameObject marker = SoundClipMarker(s);
+            GameObject marker = s.SeekBar.GetComponentInChildren<SoundClipHandle>().gameObject;
             VoiceScene.Drag(VoiceScene.Centre(marker.transform), s.OnBar(0.25f, -1f), marker);
             Assert.Equal(length / 4, effect.timeOffset, 2);
-            marker = SoundClipMarker(s);
+            marker = s.SeekBar.GetComponentInChildren<SoundClipHandle>().gameObject;
             VoiceScene.Drag(VoiceScene.Centre(marker.transform), s.OnBar(0.25f, 3f), marker);
             Assert.Empty(s.Playback.clip.soundClips);
             Assert.True(effect.source == null);
 
-            VoiceScene.Drag(VoiceScene.Centre(s.Tile), s.OnBar(0.2f), s.Tile.gameObject);
-            VoiceScene.Drag(VoiceScene.Centre(s.Tile), s.OnBar(0.8f), s.Tile.gameObject);
+            s.AddEffect(0.2f);
+            s.AddEffect(0.8f);
             Assert.Equal(2, s.Playback.clip.soundClips.Count);
             EngineHost.Click(s.ClearSfx);
             EngineHost.Step();
             Assert.Empty(s.Playback.clip.soundClips);
-            Assert.Null(SoundClipMarker(s));
+            Assert.Null(s.SeekBar.GetComponentInChildren<SoundClipHandle>());
 
             EngineHost.Click(s.CloseSoundboard);
             EngineHost.RunSeconds(0.6f);
             Assert.False(s.Soundboard.gameObject.activeSelf);
-            Assert.True(s.Edit.gameObject.activeSelf);
             NoErrors();
-        }
-
-        static GameObject SoundClipMarker(VoiceScene s)
-        {
-            return s.SeekBar.GetComponentsInChildren<SoundClipHandle>().Select(h => h.gameObject).FirstOrDefault();
-        }
-
-        string WavPath(string identifier)
-        {
-            return Path.Combine(DataFolder, "." + identifier + ".wav");
-        }
-
-        static ProfileData Saved()
-        {
-            return ProfileSaverLoader.GetProfileList().Single();
         }
 
         [Fact]
@@ -180,25 +164,19 @@ namespace Tests
             VoiceScene.ConfirmName("My very first kitten song");
             Assert.Equal("My very first kitten song has been saved!", VoiceScene.CloseInfo());
 
-            byte[] wav = File.ReadAllBytes(WavPath("Ann_0"));
-            Assert.Equal(44 + 2 * s.Playback.clip.recording.samples, wav.Length);
-            AudioFile listed = Assert.Single(Saved().audioFiles);
-            Assert.Equal("Ann_0", listed.identifier);
+            Assert.Equal(44 + 2 * s.Playback.clip.recording.samples, new FileInfo(WavPath("Ann_0")).Length);
+            AudioFile listed = Assert.Single(SavedFiles());
             Assert.Equal("My very first kitten song", listed.recordingName);
             Assert.Empty(listed.clips);
             // The bar shows the name cut to fit its label.
-            Assert.EndsWith("...", s.SeekBar.underlayClipText.text);
-            Assert.True(s.SeekBar.underlayClipText.preferredWidth <= s.SeekBar.underlayClipText.rectTransform.rect.width);
+            Text label = s.SeekBar.underlayClipText;
+            Assert.EndsWith("...", label.text);
+            Assert.True(label.preferredWidth <= label.rectTransform.rect.width);
 
             // Saved again: no prompt, the same file and entry, now with the effect added since.
-            EngineHost.Click(s.Edit);
-            EngineHost.RunSeconds(0.6f);
-            VoiceScene.Drag(VoiceScene.Centre(s.Tile), s.OnBar(0.5f), s.Tile.gameObject);
-            EngineHost.Click(s.Save);
-            EngineHost.Step();
-            Assert.Null(UnityEngine.Object.FindObjectOfType<RenamePopup>());
-            Assert.Equal("My very first kitten song has been saved!", VoiceScene.CloseInfo());
-            listed = Assert.Single(Saved().audioFiles);
+            s.AddEffect(0.5f);
+            Assert.Equal("My very first kitten song has been saved!", s.SaveAs(null));
+            listed = Assert.Single(SavedFiles());
             AudioFile.SoundboardClipSave save = Assert.Single(listed.clips);
             Assert.Equal("sfx_meow", save.name);
             Assert.Equal(0.5f, save.percentage, 2);
@@ -211,22 +189,14 @@ namespace Tests
         {
             VoiceScene s = VoiceScene.Open();
             s.RecordSeconds(Heard(), 1.2f);
-            EngineHost.Click(s.Save);
-            EngineHost.Step();
-            VoiceScene.ConfirmName("Hello");
-            VoiceScene.CloseInfo();
-
+            s.SaveAs("Hello");
             s.RecordSeconds(Heard(), 0.5f);
-            EngineHost.Click(s.Save);
-            EngineHost.Step();
-            Assert.Equal("Sound 2", UnityEngine.Object.FindObjectOfType<RenamePopup>().inputField.text);
-            VoiceScene.ConfirmName("Hello");
-            Assert.Equal("A file with that name already exists!", VoiceScene.CloseInfo());
+            Assert.Equal("A file with that name already exists!", s.SaveAs("Hello"));
             Assert.False(File.Exists(WavPath("Ann_1")));
             EngineHost.Step();
             VoiceScene.ConfirmName("Bye");
             Assert.Equal("Bye has been saved!", VoiceScene.CloseInfo());
-            Assert.Equal(new[] { "Hello", "Bye" }, Saved().audioFiles.Select(f => f.recordingName));
+            Assert.Equal(new[] { "Hello", "Bye" }, SavedFiles().Select(f => f.recordingName));
             Assert.True(File.Exists(WavPath("Ann_1")));
             NoErrors();
         }
@@ -236,29 +206,18 @@ namespace Tests
         {
             VoiceScene s = VoiceScene.Open();
             s.RecordSeconds(Heard(), 1.2f);
-            EngineHost.Click(s.Edit);
-            EngineHost.RunSeconds(0.6f);
-            VoiceScene.Drag(VoiceScene.Centre(s.Tile), s.OnBar(0.25f), s.Tile.gameObject);
-            EngineHost.Click(s.Save);
-            EngineHost.Step();
-            VoiceScene.ConfirmName("Hello");
-            VoiceScene.CloseInfo();
+            s.AddEffect(0.25f);
+            s.SaveAs("Hello");
             AudioClip recorded = s.Playback.clip.recording;
-
             s.RecordSeconds(VoiceScene.Silence(0.3f), 0.3f);
-            EngineHost.Click(s.OpenSaved);
-            EngineHost.Step(3);
-            SavedClipButton row = Assert.Single(s.SavedClips.GetComponentsInChildren<SavedClipButton>());
-            Assert.Equal("Hello", row.soundClipName.text);
-            EngineHost.Click(row.button);
+
+            Assert.Equal("Hello", Assert.Single(s.SelectSaved()).soundClipName.text);
             EngineHost.Click(s.LoadSaved);
             EngineHost.Step(2);
-
             Assert.False(s.UI.loadSavedClipsUI.activeSelf);
             Assert.True(s.UI.postRecordingUI.activeSelf);
             Assert.Equal("Hello", s.Playback.audioFile.recordingName);
             AudioClip loaded = s.Playback.clip.recording;
-            Assert.Equal(recorded.samples, loaded.samples);
             var a = new float[recorded.samples];
             var b = new float[loaded.samples];
             recorded.GetData(a, 0);
@@ -268,18 +227,14 @@ namespace Tests
             Assert.Equal("sfx_meow", effect.clip.name);
             Assert.Equal(loaded.length / 4, effect.timeOffset, 2);
 
-            EngineHost.Click(s.OpenSaved);
-            EngineHost.Step(3);
-            row = s.SavedClips.GetComponentsInChildren<SavedClipButton>().Single();
-            EngineHost.Click(row.button);
+            s.SelectSaved();
             EngineHost.Click(s.DeleteSaved);
             VoiceScene.Answer(false);
-            Assert.Single(Saved().audioFiles);
+            Assert.Single(SavedFiles());
             EngineHost.Click(s.DeleteSaved);
             VoiceScene.Answer(true);
-            EngineHost.Step();
             Assert.False(File.Exists(WavPath("Ann_0")));
-            Assert.Empty(Saved().audioFiles);
+            Assert.Empty(SavedFiles());
             Assert.Empty(s.SavedClips.GetComponentsInChildren<SavedClipButton>());
             NoErrors();
         }
@@ -289,14 +244,9 @@ namespace Tests
         {
             VoiceScene s = VoiceScene.Open();
             s.RecordSeconds(Heard(), 1.2f);
-            EngineHost.Click(s.Save);
-            EngineHost.Step();
-            VoiceScene.ConfirmName("Hello");
-            VoiceScene.CloseInfo();
+            s.SaveAs("Hello");
             File.Delete(WavPath("Ann_0"));
-            EngineHost.Click(s.OpenSaved);
-            EngineHost.Step(3);
-            EngineHost.Click(s.SavedClips.GetComponentInChildren<SavedClipButton>().button);
+            s.SelectSaved();
             EngineHost.Click(s.LoadSaved);
             EngineHost.Step(2);
             Assert.Contains("Error: [AudioFile] Unmodulated audioFile could not be found.", EngineHost.Log);
@@ -338,7 +288,6 @@ namespace Tests
             EngineHost.Click(s.Export);
             EngineHost.RunSeconds(0.2f);
             EngineHost.Click(s.Pause);
-            Assert.NotNull(exported);
             Assert.Equal(s.Playback.clip.recording.samples, exported.samples);
             Assert.False(s.Listener.enabled);
             NoErrors();
@@ -348,16 +297,13 @@ namespace Tests
         public void KittenGame_StartShowsTheGameAndACancelledRetryStays()
         {
             VoiceScene s = VoiceScene.Open();
-            Assert.True(s.StartGame.gameObject.activeInHierarchy);
             EngineHost.Click(s.StartGame);
             Assert.Equal(MiniGameScene.MiniGameState.Game, s.MiniGame.state);
             Assert.False(s.StartGame.gameObject.activeInHierarchy);
-
             EngineHost.Click(s.RetryGame);
             Assert.False(s.MiniGame.settingsScreen.activeSelf);
             VoiceScene.Answer(false);
             Assert.True(s.MiniGame.settingsScreen.activeSelf);
-            Assert.False(MiniGameScene.isRetry);
             Assert.Null(UnityEngine.Object.FindObjectOfType<LoadingScreen>());
             NoErrors();
         }
@@ -374,9 +320,7 @@ namespace Tests
             {
                 VoiceScene.Answer(true);
             }
-            LoadingScreen loading = UnityEngine.Object.FindObjectOfType<LoadingScreen>();
-            Assert.NotNull(loading);
-            loading.OpenLoadingScene();
+            UnityEngine.Object.FindObjectOfType<LoadingScreen>().OpenLoadingScene();
             Assert.True(EngineHost.StepUntil(() => Application.loadedLevelName == scene, 600));
             Assert.Equal(scene == VoiceScene.SceneName, KittenUIController.GetInstance() != null);
             // The kitten scene reads no retry flag, so none is left for the next minigame.

@@ -112,7 +112,7 @@ namespace JalmeDex
             }
 
 			chewingSFXPlayer.Stop();
-            AudioManager.MakePlayer("swallow").Play().SetDestroyOnComplete(true);
+            AudioManager.MakePlayer("swallow").SetDestroyOnComplete(true).Play();
 
             // add the increaseFoodProperty to hunger need
             pet.hungerNeed.IncreaseBy(hungerIncreaseAmount);

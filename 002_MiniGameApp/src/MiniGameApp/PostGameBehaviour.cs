@@ -226,7 +226,7 @@ namespace MiniGameApp
             }
 
             
-            // MILESTONE CHECK:: mouse achievements (the stat is missing until a first first place)
+            // MILESTONE CHECK:: mouse achievements
             if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 1) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.MouseFirst1stPlace, true);
             }
