@@ -97,16 +97,16 @@ namespace Tests
 
             GameObject achievement = Prefab("AchievementUnlockedPopup");
             var achievementPopup = achievement.AddComponent<AchievementUnlockedPopup>();
-            achievementPopup.icon = UiChild(achievement, "Icon").AddComponent<Image>();
-            achievementPopup.titleText = UiChild(achievement, "Title").AddComponent<Text>();
-            achievementPopup.descriptionText = UiChild(achievement, "Description").AddComponent<Text>();
+            achievementPopup.icon = StartScenes.Child(achievement, "Icon").AddComponent<Image>();
+            achievementPopup.titleText = StartScenes.Child(achievement, "Title").AddComponent<Text>();
+            achievementPopup.descriptionText = StartScenes.Child(achievement, "Description").AddComponent<Text>();
             player.GetComponent<AchievementManager>().achievementPrefab = achievementPopup;
 
             player.unlockedItemPopupPrefab = ItemPopup("UnlockedItemPopup");
             player.unlockedSpecialItemPopupPrefab = ItemPopup("UnlockedSpecialItemPopup");
             GameObject minigame = Prefab("MinigameUnlockedPopup");
             var minigamePopup = minigame.AddComponent<MinigameUnlockedPopup>();
-            minigamePopup.minigameNameText = UiChild(minigame, "Name").AddComponent<Text>();
+            minigamePopup.minigameNameText = StartScenes.Child(minigame, "Name").AddComponent<Text>();
             player.unlockedMinigamePopupPrefab = minigamePopup;
 
             EngineHost.Step();
@@ -117,8 +117,8 @@ namespace Tests
         {
             GameObject go = Prefab(name);
             var popup = go.AddComponent<UnlockedItemPopup>();
-            popup.itemImage = UiChild(go, "Image").AddComponent<Image>();
-            popup.itemNameText = UiChild(go, "Name").AddComponent<Text>();
+            popup.itemImage = StartScenes.Child(go, "Image").AddComponent<Image>();
+            popup.itemNameText = StartScenes.Child(go, "Name").AddComponent<Text>();
             return popup;
         }
 
@@ -284,33 +284,33 @@ namespace Tests
             canvasGo.tag = "MainCanvas";
             canvasGo.SetActive(false);
             canvasGo.AddComponent<Canvas>();
-            GameObject cover = UiChild(canvasGo, "InteractableCover");
+            GameObject cover = StartScenes.Child(canvasGo, "InteractableCover");
             cover.AddComponent<Image>();
             cover.AddComponent<InteractableCover>();
             var ui = canvasGo.AddComponent<MainUIManager>();
             ui.interactableCover = cover;
-            ui.dropdownUIGroup = UiChild(canvasGo, "DropdownUI");
-            ui.profileUI = UiChild(canvasGo, "ProfileUI").GetComponent<RectTransform>();
-            ui.needsUI = UiChild(canvasGo, "NeedsUI").GetComponent<RectTransform>();
+            ui.dropdownUIGroup = StartScenes.Child(canvasGo, "DropdownUI");
+            ui.profileUI = StartScenes.Child(canvasGo, "ProfileUI").GetComponent<RectTransform>();
+            ui.needsUI = StartScenes.Child(canvasGo, "NeedsUI").GetComponent<RectTransform>();
             ui.needIndicators = new NeedIndicatorUI[0];
 
-            GameObject star = UiChild(ui.profileUI.gameObject, "Star");
+            GameObject star = StartScenes.Child(ui.profileUI.gameObject, "Star");
             var starLevel = star.AddComponent<StarLevelUI>();
-            starLevel.starFillImage = UiChild(star, "Fill").AddComponent<Image>();
-            starLevel.levelTexts = new[] { UiChild(star, "Level").AddComponent<Text>() };
+            starLevel.starFillImage = StartScenes.Child(star, "Fill").AddComponent<Image>();
+            starLevel.levelTexts = new[] { StartScenes.Child(star, "Level").AddComponent<Text>() };
 
-            GameObject levelUp = UiChild(canvasGo, "LevelUp");
+            GameObject levelUp = StartScenes.Child(canvasGo, "LevelUp");
             levelUp.SetActive(false);
             var levelUpAnimation = levelUp.AddComponent<LevelUpAnimation>();
-            levelUpAnimation.starTransform = UiChild(levelUp, "Star").GetComponent<RectTransform>();
-            levelUpAnimation.letters = "LEVEL".Select((c, i) => UiChild(levelUp, "Letter" + i).GetComponent<RectTransform>()).ToArray();
+            levelUpAnimation.starTransform = StartScenes.Child(levelUp, "Star").GetComponent<RectTransform>();
+            levelUpAnimation.letters = "LEVEL".Select((c, i) => StartScenes.Child(levelUp, "Letter" + i).GetComponent<RectTransform>()).ToArray();
             levelUpAnimation.entranceScale = AnimationCurve.Linear(0, 0, 1, 1);
             levelUpAnimation.particles = new GameObject("LevelUpParticles").AddComponent<ParticleSystem>();
 
-            GameObject tutorial = UiChild(canvasGo, "PetCareTutorial");
+            GameObject tutorial = StartScenes.Child(canvasGo, "PetCareTutorial");
             tutorial.SetActive(false);
             var tutorialController = tutorial.AddComponent<PetCareTutorial>();
-            tutorialController.skipButton = UiChild(tutorial, "Skip").AddComponent<Button>();
+            tutorialController.skipButton = StartScenes.Child(tutorial, "Skip").AddComponent<Button>();
             TutorialPage(tutorial, "FirstTutorialPage", global::TutorialPage.PageType.FirstTutorialOnly);
             TutorialPage(tutorial, "SecondTutorialPage", global::TutorialPage.PageType.SecondTutorialOnly);
             TutorialPage(tutorial, "LastPage", global::TutorialPage.PageType.AllTutorials);
@@ -326,9 +326,9 @@ namespace Tests
             pet.funNeed = NeedOf(petGo, NeedType.FUN);
             pet.starUI = star;
             pet.levelUpAnimation = levelUpAnimation;
-            pet.nameDisplay = UiChild(ui.profileUI.gameObject, "PetName").AddComponent<Text>();
-            pet.expDisplay = UiChild(ui.profileUI.gameObject, "Exp").AddComponent<Text>();
-            pet.coinDisplay = UiChild(ui.profileUI.gameObject, "Coins").AddComponent<Text>();
+            pet.nameDisplay = StartScenes.Child(ui.profileUI.gameObject, "PetName").AddComponent<Text>();
+            pet.expDisplay = StartScenes.Child(ui.profileUI.gameObject, "Exp").AddComponent<Text>();
+            pet.coinDisplay = StartScenes.Child(ui.profileUI.gameObject, "Coins").AddComponent<Text>();
             petGo.SetActive(true);
 
             var managerGo = new GameObject("PetCareManager");
@@ -347,13 +347,14 @@ namespace Tests
 
         static void TutorialPage(GameObject tutorial, string name, TutorialPage.PageType type)
         {
-            GameObject page = UiChild(tutorial, name);
+            GameObject page = StartScenes.Child(tutorial, name);
             page.SetActive(false);
             page.AddComponent<TutorialPage>().pageType = type;
-            UiChild(page, "Next").AddComponent<Button>();
+            StartScenes.Child(page, "Next").AddComponent<Button>();
         }
 
-        static GameObject Prefab(string name)
+        /// <summary>A UI prefab root, outside the scene.</summary>
+        internal static GameObject Prefab(string name)
         {
             var go = new GameObject(name, typeof(RectTransform));
             EngineHost.MakePrefab(go);
@@ -367,11 +368,5 @@ namespace Tests
             return child;
         }
 
-        static GameObject UiChild(GameObject parent, string name)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
     }
 }

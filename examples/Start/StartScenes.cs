@@ -93,7 +93,8 @@ namespace Examples
             return button;
         }
 
-        static GameObject Child(GameObject parent, string name)
+        /// <summary>A UI object (with a RectTransform) under the parent.</summary>
+        public static GameObject Child(GameObject parent, string name)
         {
             var child = new GameObject(name, typeof(RectTransform));
             child.transform.SetParent(parent.transform, false);

@@ -3,6 +3,7 @@ using System.Linq;
 using Examples;
 using JalmeDex;
 using UnityEngine;
+using static Examples.StartScenes;
 using UnityEngine.UI;
 
 namespace Tests
@@ -201,11 +202,5 @@ namespace Tests
             return ui;
         }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
     }
 }

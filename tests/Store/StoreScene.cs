@@ -72,7 +72,7 @@ namespace Tests
 
         static void Food(string id, string name, int price, int level)
         {
-            GameObject go = Prefab(name);
+            GameObject go = PetCareScene.Prefab(name);
             go.AddComponent<Image>().sprite = Art(name);
             var item = go.AddComponent<UsableItem>();
             item.itemID = id;
@@ -87,7 +87,7 @@ namespace Tests
         /// <summary>The accessory's prefab (AccessoryEquip, sprites "name icon/mouse/kitten") and its store asset.</summary>
         public static void Accessory(string id, string name, AccessoryType type, int price, int level)
         {
-            GameObject go = Prefab(name);
+            GameObject go = PetCareScene.Prefab(name);
             go.AddComponent<Image>();
             var equip = go.AddComponent<AccessoryEquip>();
             equip.itemID = id;
@@ -132,7 +132,7 @@ namespace Tests
         /// <summary>InformationPopup, the two ConfirmationPopUps and RenamePopup, with their texts and buttons.</summary>
         public static void PopupPrefabs()
         {
-            GameObject info = Prefab("InformationPopup");
+            GameObject info = PetCareScene.Prefab("InformationPopup");
             var infoPopup = info.AddComponent<InformationPopup>();
             infoPopup.background = info.AddComponent<Image>();
             Add<Text>(info, "Message");
@@ -141,7 +141,7 @@ namespace Tests
 
             foreach (string name in new[] { "ConfirmationPopUp", "ConfirmationPopUpWithBackground" })
             {
-                GameObject confirm = Prefab(name);
+                GameObject confirm = PetCareScene.Prefab(name);
                 Add<Text>(confirm, "Message");
                 var controller = confirm.AddComponent<ConfirmationPopUpController>();
                 Wire(Add<Button>(confirm, "Confirm"), controller, "Confirm");
@@ -149,10 +149,10 @@ namespace Tests
                 EngineHost.RegisterAsset("App/Prefabs/UI/" + name, confirm);
             }
 
-            GameObject rename = Prefab("RenamePopup");
+            GameObject rename = PetCareScene.Prefab("RenamePopup");
             rename.AddComponent<Image>();
             var renamePopup = rename.AddComponent<RenamePopup>();
-            GameObject window = Ui(rename, "Window");
+            GameObject window = StartScenes.Child(rename, "Window");
             renamePopup.popupTransform = window.GetComponent<RectTransform>();
             renamePopup.titleText = Add<Text>(window, "Title");
             renamePopup.inputField = Add<InputField>(window, "Input");
@@ -170,7 +170,7 @@ namespace Tests
             care.UI.windowedCameraPosition = new Vector3(1, 0, -10);
             care.UI.windowedCameraSize = 4;
 
-            GameObject storeUi = Ui(canvas, "StoreUI");
+            GameObject storeUi = StartScenes.Child(canvas, "StoreUI");
             var store = storeUi.AddComponent<StoreUIController>();
             s.FoodStore = Store<StorePopup>(storeUi, "FoodStore", new[] { Apple, Cake }, new[] { TopHat, Crown }, new[] { Bowtie });
             s.ShopTutorial = Tutorial<ShopTutorial>(s.FoodStore.gameObject, true);
@@ -187,7 +187,7 @@ namespace Tests
             s.InventoryButton = Wire(Add<Button>(dropdown, "InventoryButton"), s.Inventory, "OpenPopup");
 
             var habitats = Shelf<ShelvedPetCarePopup>(canvas);
-            GameObject list = Ui(habitats.shelfRect.gameObject, "Backgrounds");
+            GameObject list = StartScenes.Child(habitats.shelfRect.gameObject, "Backgrounds");
             s.Backgrounds = list.AddComponent<BackgroundContainerManager>();
             s.Backgrounds.childItems = Enumerable.Range(0, 3).Select(i =>
             {
@@ -203,13 +203,13 @@ namespace Tests
 
             GameObject achievements = Inactive(canvas, "AchievementsPopup");
             var a = s.Achievements = achievements.AddComponent<AchievementsPopup>();
-            GameObject button = Prefab("Achievement");
+            GameObject button = PetCareScene.Prefab("Achievement");
             button.AddComponent<Image>();
             button.AddComponent<Button>();
             a.achievementPrefab = button.AddComponent<Achievement>();
-            a.achievementContainer = Ui(achievements, "Grid").transform;
+            a.achievementContainer = StartScenes.Child(achievements, "Grid").transform;
             a.lockedSprite = Art("locked");
-            a.detailWindow = Ui(achievements, "Detail");
+            a.detailWindow = StartScenes.Child(achievements, "Detail");
             a.detailIcon = Add<Image>(a.detailWindow, "Icon");
             a.detailTitle = Add<Text>(a.detailWindow, "Title");
             a.detailDescription = Add<Text>(a.detailWindow, "Description");
@@ -238,7 +238,7 @@ namespace Tests
             var popup = go.AddComponent<T>();
             popup.pages = pages.Select((items, i) =>
             {
-                GameObject page = Ui(go, "Page" + i);
+                GameObject page = StartScenes.Child(go, "Page" + i);
                 foreach (string id in items)
                 {
                     Buyable(page, id);
@@ -279,7 +279,7 @@ namespace Tests
         static T Shelf<T>(GameObject canvas) where T : ShelvedPetCarePopup
         {
             var popup = Inactive(canvas, typeof(T).Name).AddComponent<T>();
-            popup.shelfRect = Ui(popup.gameObject, "Shelf").GetComponent<RectTransform>();
+            popup.shelfRect = StartScenes.Child(popup.gameObject, "Shelf").GetComponent<RectTransform>();
             popup.backButtonRect = Wire(Add<Button>(popup.gameObject, "Back"), popup, "ClosePopup").GetComponent<RectTransform>();
             return popup;
         }
@@ -296,7 +296,7 @@ namespace Tests
                 var display = Add<AccessoryDisplay>(go, "Slot" + i);
                 display.GetComponent<RectTransform>().anchoredPosition = new Vector2(-250 + 110 * i, type == AccessoryType.Head ? -200 : -310);
                 display.icon = display.gameObject.AddComponent<Image>();
-                display.lockObject = Ui(display.gameObject, "Lock");
+                display.lockObject = StartScenes.Child(display.gameObject, "Lock");
                 display.lockText = Add<Text>(display.lockObject, "Level");
                 var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
                 EngineHost.AddPersistentListener(press.callback, display, "SpawnItem");
@@ -313,7 +313,7 @@ namespace Tests
         /// <summary>A tutorial with a skip button and two pages (Page0, Page1), each with its Next button.</summary>
         static T Tutorial<T>(GameObject parent, bool active) where T : TutorialController
         {
-            GameObject go = Ui(parent, typeof(T).Name);
+            GameObject go = StartScenes.Child(parent, typeof(T).Name);
             go.SetActive(active);
             var tutorial = go.AddComponent<T>();
             tutorial.skipButton = Add<Button>(go, "Skip");
@@ -343,9 +343,9 @@ namespace Tests
         static PageIndicator Indicator(GameObject parent)
         {
             var indicator = Add<PageIndicator>(parent, "PageIndicator");
-            indicator.activePagePrefab = Prefab("Dot");
+            indicator.activePagePrefab = PetCareScene.Prefab("Dot");
             indicator.activePagePrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(20, 20);
-            Ui(indicator.activePagePrefab, "ActiveIndicator");
+            StartScenes.Child(indicator.activePagePrefab, "ActiveIndicator");
             return indicator;
         }
 
@@ -406,7 +406,7 @@ namespace Tests
             GameObject canvas = GameObject.Find("Canvas");
             canvas.tag = "MainCanvas";
             s.DeleteButton = Wire(s.Manager.clearButton.AddComponent<Button>(), s.Manager, "OnDeleteProfileButtonClicked");
-            Ui(canvas, "ProfileSelection").transform.position = new Vector3(3, 2, 0);
+            StartScenes.Child(canvas, "ProfileSelection").transform.position = new Vector3(3, 2, 0);
             var u = s.Updates = Add<CanvasGroup>(canvas, "UpdatesPopup").gameObject.AddComponent<UpdatesPopup>();
             u.showPopupScaleAnim = AnimationCurve.Linear(0, 0, 1, 1);
             u.hidePopupScaleAnim = AnimationCurve.Linear(0, 1, 1, 0);
@@ -422,29 +422,16 @@ namespace Tests
             return button;
         }
 
-        /// <summary>A prefab root outside the scene.</summary>
-        static GameObject Prefab(string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            EngineHost.MakePrefab(go);
-            return go;
-        }
 
         static GameObject Inactive(GameObject parent, string name)
         {
-            GameObject go = Ui(parent, name);
+            GameObject go = StartScenes.Child(parent, name);
             go.SetActive(false);
             return go;
         }
 
-        static T Add<T>(GameObject parent, string name) where T : Component => Ui(parent, name).AddComponent<T>();
+        static T Add<T>(GameObject parent, string name) where T : Component => StartScenes.Child(parent, name).AddComponent<T>();
 
-        static GameObject Ui(GameObject parent, string name)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
 
         public static Sprite Art(string name)
         {

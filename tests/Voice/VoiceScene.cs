@@ -2,6 +2,7 @@ using JalmeDex;
 using MiniGameApp;
 using MiniGameApp.Kitten;
 using UnityEngine;
+using static Examples.StartScenes;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -408,11 +409,5 @@ namespace Tests
             return button;
         }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
     }
 }
