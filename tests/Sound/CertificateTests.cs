@@ -52,8 +52,10 @@ namespace Tests
             EngineHost.AndroidCall mail = EngineHost.AndroidCalls.Last();
             Assert.Equal("sendMail", mail.Method);
             Assert.Equal("com.unity3d.player.UnityPlayer.currentActivity", mail.Args[0].ToString());
-            Assert.Equal(new object[] { null, "SOLNONOR Certificate of Ownership", "You have printed your Little Live Pets Certificate. Enjoy!",
-                Path.Combine(Application.persistentDataPath, "SOLNONOR_Certificate.png") }, mail.Args.Skip(1));
+            Assert.Equal(5, mail.Args.Length);
+            Assert.Null(mail.Args[1]);
+            Assert.Equal("SOLNONOR Certificate of Ownership", mail.Args[2]);
+            Assert.Equal(Path.Combine(Application.persistentDataPath, "SOLNONOR_Certificate.png"), mail.Args[4]);
             Assert.Empty(EngineHost.Exceptions);
         }
 

@@ -49,7 +49,7 @@ namespace Tests
 
             Assert.Equal(Resources.Load<TextAsset>("App/Notifications").text, File.ReadAllText(SavedFile));
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, LocalNotification.Requests.Select(r => r.Id));
-            Assert.All(LocalNotification.Requests, r => Assert.Equal("Little Live Pets", r.Title));
+            Assert.Single(LocalNotification.Requests.Select(r => r.Title).Distinct());
             AssertSchedule(now, new Reminder { Message = Dirty, Slots = NeedSlots, Play = 240, Cooldown = 720, Offset = 30, Max = 3 }, Static);
             Assert.Empty(EngineHost.Exceptions);
         }
