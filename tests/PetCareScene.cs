@@ -361,7 +361,8 @@ namespace Tests
             return go;
         }
 
-        static GameObject Child(GameObject parent, string name)
+        /// <summary>A scene object under the parent.</summary>
+        internal static GameObject Child(GameObject parent, string name)
         {
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);

@@ -138,10 +138,10 @@ namespace Tests
             }
 
             var soap = UiItem("hygiene/hygiene_soap", "Soap", NeedType.HYGIENE).AddComponent<ScrubbingItem>();
-            soap.particles = Child(soap.gameObject, "Bubbles").AddComponent<ParticleSystem>();
+            soap.particles = PetCareScene.Child(soap.gameObject, "Bubbles").AddComponent<ParticleSystem>();
             soap.hygieneIncrease = 0.001f;
             var shower = UiItem("hygiene/hygiene_shower", "Shower", NeedType.HYGIENE).AddComponent<ShowerHeadItem>();
-            shower.particles = Child(shower.gameObject, "Water").AddComponent<ParticleSystem>();
+            shower.particles = PetCareScene.Child(shower.gameObject, "Water").AddComponent<ParticleSystem>();
             shower.hygieneIncrease = 0.2f;
             shower.checkPositionTransform = UiChild(shower.gameObject, "Nozzle", new Vector2(0, -40)).transform;
             shower.particlesParentTransform = shower.checkPositionTransform;
@@ -156,18 +156,18 @@ namespace Tests
             var ring = basketball.hoopPrefab.AddComponent<BoxCollider2D>();
             ring.isTrigger = true;
             var hoop = basketball.hoopPrefab.AddComponent<BasketballHoop>();
-            hoop.hoopObject = Child(hoop.gameObject, "Ring").transform;
+            hoop.hoopObject = PetCareScene.Child(hoop.gameObject, "Ring").transform;
             hoop.localWaypoints = new[] { Vector2.zero, new Vector2(0, 1.5f) };
             hoop.speed = 1f;
             hoop.waitTime = 1f;
-            hoop.scoreTensDigitUI = Child(hoop.gameObject, "Tens").AddComponent<SpriteRenderer>();
-            hoop.scoreOnesDigitUI = Child(hoop.gameObject, "Ones").AddComponent<SpriteRenderer>();
+            hoop.scoreTensDigitUI = PetCareScene.Child(hoop.gameObject, "Tens").AddComponent<SpriteRenderer>();
+            hoop.scoreOnesDigitUI = PetCareScene.Child(hoop.gameObject, "Ones").AddComponent<SpriteRenderer>();
             hoop.tensDigitSprites = Enumerable.Range(0, 10).Select(i => Sprite(10, 10)).ToArray();
             hoop.onesDigitSprites = Enumerable.Range(0, 10).Select(i => Sprite(10, 10)).ToArray();
             basketball.trajectoryPointPrefab = Prefab("TrajectoryPoint", false);
             basketball.trajectoryPointPrefab.AddComponent<SpriteRenderer>();
             basketball.pointerPrefab = Prefab("Pointer", false);
-            Child(basketball.pointerPrefab, "Arrow").AddComponent<SpriteRenderer>();
+            PetCareScene.Child(basketball.pointerPrefab, "Arrow").AddComponent<SpriteRenderer>();
             basketball.shootColliderPrefab = Prefab("ShootCollider", false);
             basketball.shootColliderPrefab.AddComponent<BoxCollider2D>().size = new Vector2(1f, 0.2f);
             basketball.petShootDirWaypoints = new List<Basketball.PetShootDirWaypoint>
@@ -191,9 +191,9 @@ namespace Tests
             rope.yRopePos = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.5f, 0.2f), new Keyframe(1, -1));
             rope.segments = 20;
             rope.jumpRopePrefab = Prefab("JumpRope", false);
-            Child(rope.jumpRopePrefab, "Handle").transform.localPosition = new Vector3(-2, 0, 0);
-            Child(rope.jumpRopePrefab, "Middle").transform.localPosition = new Vector3(0, -1, 0);
-            Child(rope.jumpRopePrefab, "Handle").transform.localPosition = new Vector3(2, 0, 0);
+            PetCareScene.Child(rope.jumpRopePrefab, "Handle").transform.localPosition = new Vector3(-2, 0, 0);
+            PetCareScene.Child(rope.jumpRopePrefab, "Middle").transform.localPosition = new Vector3(0, -1, 0);
+            PetCareScene.Child(rope.jumpRopePrefab, "Handle").transform.localPosition = new Vector3(2, 0, 0);
 
             var indicator = new GameObject("OutsideBallIndicator", typeof(RectTransform));
             EngineHost.RegisterAsset("App/Prefabs/UI/PetCare/OutsideBallIndicator", indicator);
@@ -218,7 +218,7 @@ namespace Tests
             var go = new GameObject(name);
             EngineHost.RegisterAsset("App/Prefabs/PetObjects/fun/" + id, go);
             go.AddComponent<Rigidbody2D>().gravityScale = 0f;
-            GameObject sprite = Child(go, "Sprite");
+            GameObject sprite = PetCareScene.Child(go, "Sprite");
             sprite.AddComponent<SpriteRenderer>().sprite = Sprite(100, 100);
             sprite.GetComponent<SpriteRenderer>().sortingOrder = 10;
             sprite.AddComponent<CircleCollider2D>();
@@ -254,24 +254,24 @@ namespace Tests
             ground.GetComponent<SpriteRenderer>().sprite = Sprite(1800, 200);
             ground.transform.localPosition = new Vector3(0, -4f, 0);
             ground.AddComponent<BoxCollider2D>().size = new Vector2(18f, 2f);
-            GameObject floor = Child(bg, "BallFloor");
+            GameObject floor = PetCareScene.Child(bg, "BallFloor");
             floor.transform.localPosition = new Vector3(0, -3f, 0);
             floor.AddComponent<BoxCollider2D>().size = new Vector2(30f, 0.2f);
             floor.AddComponent<BackgroundFloor>().sortingOrder = 5;
             var emitter = bg.AddComponent<BackgroundEmitter>();
-            emitter.particles = Child(bg, "Splash").AddComponent<ParticleSystem>();
+            emitter.particles = PetCareScene.Child(bg, "Splash").AddComponent<ParticleSystem>();
             emitter.particles.playOnAwake = false;
             emitter.checkColliders = new Collider2D[] { ground.GetComponent<BoxCollider2D>() };
             emitter.sfxName = "splash";
 
-            GameObject seesaw = Child(bg, "Seesaw");
+            GameObject seesaw = PetCareScene.Child(bg, "Seesaw");
             seesaw.transform.localPosition = new Vector3(-6f, 1f, 0);
-            GameObject board = Child(seesaw, "Board");
+            GameObject board = PetCareScene.Child(seesaw, "Board");
             board.transform.rotation = Quaternion.Euler(0, 0, 15f);
             board.AddComponent<BoxCollider2D>().size = new Vector2(3f, 0.5f);
             Scenery<BackgroundSeesaw>(seesaw, board).seesaw = board;
 
-            GameObject flower = Child(bg, "Flower");
+            GameObject flower = PetCareScene.Child(bg, "Flower");
             flower.transform.localPosition = new Vector3(6f, 1f, 0);
             flower.AddComponent<SpriteRenderer>();
             flower.AddComponent<BoxCollider2D>();
@@ -279,7 +279,7 @@ namespace Tests
             swapper.sprites = new[] { Sprite(10, 10), Sprite(20, 20), Sprite(30, 30) };
             swapper.sfxName = "boing";
 
-            GameObject bush = Child(bg, "Bush");
+            GameObject bush = PetCareScene.Child(bg, "Bush");
             bush.transform.localPosition = new Vector3(-6f, -1.5f, 0);
             bush.AddComponent<BoxCollider2D>();
             Scenery<BackgroundAnimator>(bush, bush).animator = bush.AddComponent<Animator>();
@@ -347,12 +347,6 @@ namespace Tests
             return go;
         }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
 
         static GameObject UiChild(GameObject parent, string name, Vector2 position)
         {
