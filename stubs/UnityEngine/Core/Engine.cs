@@ -421,7 +421,7 @@ namespace UnityEngine
                 }
                 c.EngineDestroyed();
                 c.destroyed = true;
-                c.gameObject.components.Remove(c);
+                c.gameObject.components.RemoveAll(k => ReferenceEquals(k, c));
                 coroutines.RemoveAll(co => co.owner == (object)c);
                 invokes.RemoveAll(i => i.owner == (object)c);
             }
