@@ -263,6 +263,8 @@ public class JumpingRope : JalmeDex.UsablePetCareObject
         // Runs base cleanup first, then destroys the extra objects spawned by this toy, each only
         // if it exists.
         base.DestroyMe();
+        // Update stops here, so this frame's MoveRope draws no new rope line after the cleanup.
+        enabled = false;
 
         if (ropeMovers != null)
         {

@@ -106,6 +106,14 @@ public class NotificationManager : MonoBehaviour
 
 	private void CancelNotifications()
 	{
+	#if UNITY_ANDROID && !UNITY_EDITOR
+		// SendNotifications numbers its reminders from 1, at most maxQueuedNotifications of each.
+		int count = 0;
+		for (int n = 0; n < notifications.Length; n++)
+			count += notifications[n].maxQueuedNotifications;
+		for (int id = 1; id <= count; id++)
+			LocalNotification.CancelNotification(id);
+	#endif
 	}
 
 	private void SendNotifications()

@@ -1,4 +1,4 @@
-// Stand-in for the Android LocalNotification plugin: records and prints each notification it is asked to schedule.
+// Stand-in for the Android LocalNotification plugin: records and prints each notification it is asked to schedule or cancel.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,7 +40,7 @@ public static class LocalNotification
         }
     }
 
-    /// <summary>Every notification requested so far, oldest first.</summary>
+    /// <summary>Every notification requested and not cancelled, oldest first.</summary>
     public static readonly List<Request> Requests = new List<Request>();
 
     static LocalNotification()
@@ -68,5 +68,12 @@ public static class LocalNotification
         };
         Requests.Add(request);
         Debug.Log(request.ToString());
+    }
+
+    /// <summary>Cancels notification <paramref name="id"/> if it is scheduled.</summary>
+    public static void CancelNotification(int id)
+    {
+        if (Requests.RemoveAll(request => request.Id == id) > 0)
+            Debug.Log("[LocalNotification] CancelNotification id=" + id);
     }
 }

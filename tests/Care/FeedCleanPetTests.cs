@@ -72,6 +72,7 @@ namespace Tests
             CareHandles h = CareScene.Start(p =>
             {
                 p.AddItem(new ItemData("food_apple", 1, 0, 0, 0, 5), NeedType.HUNGER);
+                p.AddItem(new ItemData("food_melon", 3, 0, 0, 0, 5), NeedType.HUNGER);
                 p.GetPet(PetType.MOUSE).hungerNeedPercentage = 0.2f;
                 foreach (string fruit in eatenBefore.Split(','))
                 {
@@ -84,8 +85,11 @@ namespace Tests
             EngineHost.RunSeconds(3.1f);
 
             Assert.Equal(earned, AchievementManager.GetInstance().HasEarnedAchievement(AchievementType.FruitSalad));
-            // That was the last apple: it leaves the profile.
+            // That was the last apple: it leaves the profile and the open shelf.
             Assert.Null(Saved(h).GetItemData("food_apple"));
+            Assert.Equal("food_melon", h.FoodShelf.childItems[0].itemData._itemID);
+            Assert.Equal("3", h.FoodShelf.childItems[0].amountDisplay.text);
+            Assert.False(h.FoodShelf.childItems[1].gameObject.activeSelf);
             Assert.Empty(EngineHost.Exceptions);
         }
 

@@ -182,8 +182,9 @@ namespace Tests
             Collider2D col = rope.GetComponentInChildren<Collider2D>(true);
             Assert.True(EngineHost.StepUntil(() => col.enabled, 200));
             Assert.True(EngineHost.BeginContact2D(col, h.Avatar.bodyCollider));
-            EngineHost.Step();
+            EngineHost.RunSeconds(0.5f);
             Assert.True(rope == null);
+            Assert.Null(GameObject.Find("Rope"));
             Assert.Empty(EngineHost.Exceptions);
         }
 

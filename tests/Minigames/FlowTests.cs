@@ -68,6 +68,8 @@ public class FlowTests : EngineTest
         EngineHost.Click(shell().StartButton);
         EngineHost.Step();
         EngineHost.Click(shell().Pause);
+        // Frames longer than the fixed step: the new level's first frame has a FixedUpdate too.
+        EngineHost.FrameDelta = 0.05f;
         EngineHost.Click(shell().Retry);
         Shell.FollowLoading(scene);
         Assert.NotSame(first, MiniGameScene.instance);

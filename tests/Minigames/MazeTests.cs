@@ -45,6 +45,9 @@ public class MazeTests : EngineTest
         Assert.Equal(50, Shell.Player.pendingExpToAdd);
         Assert.Equal(9, Shell.Player.GetProfileData().statTracker.Get("maze25Cheese").intValue);
         Assert.True(Shell.Earned(AchievementType.MazeNoDeath));
+        // The clock stopped with the last cheese: it does not end the game again.
+        EngineHost.FrameDelta = 0.5f;
+        EngineHost.RunSeconds(91);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -86,8 +86,8 @@ namespace Tests
         [InlineData(false, "PetSelectionScene")]
         public void ContinueLoadsTheChosenProfileAndGoesOnByItsPet(bool hasPet, string scene)
         {
-            PetCareScene.SaveProfile("Ann", PetType.MOUSE);
-            PetCareScene.SaveProfile("Bob", PetType.MOUSE, p => { if (!hasPet) p.petData.Clear(); });
+            PetCareScene.SaveProfile("Ann", PetType.KITTEN);
+            PetCareScene.SaveProfile("Bob", PetType.MOUSE, p => { p.lastLoginTime = System.DateTime.Now.AddHours(-2); if (!hasPet) p.petData.Clear(); });
             ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
             manager.startingBackgrounds = new EquippableItemAsset[] { ProfileScenes.Background(PetType.MOUSE), ProfileScenes.Background(PetType.KITTEN) };
 
@@ -107,6 +107,12 @@ namespace Tests
             if (hasPet)
             {
                 Assert.Equal(PetCareScene.PetName, Pet.GetInstance().petData.petName);
+                // Leaving pet care logs Bob out (his time saved, so a continue drains nothing more); Ann opens her own pet.
+                Object.FindObjectOfType<JalmeDex.PetCareScene>().ExitToFrontScene();
+                Assert.Equal("FrontScene", ProfileScenes.FinishLoading());
+                Assert.True((System.DateTime.Now - ProfileSaverLoader.LoadProfileData(1).lastLoginTime).TotalMinutes < 1);
+                AppMain.GetAppMainInstance().LoadProfileNumber(0);
+                Assert.Equal(PetType.KITTEN, AppMain.GetAppMainInstance().player.currentPetData.petType);
             }
             Assert.Empty(EngineHost.Exceptions);
         }

@@ -51,6 +51,11 @@ namespace Tests
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, LocalNotification.Requests.Select(r => r.Id));
             Assert.Single(LocalNotification.Requests.Select(r => r.Title).Distinct());
             AssertSchedule(now, new Reminder { Message = Dirty, Slots = NeedSlots, Play = 240, Cooldown = 720, Offset = 30, Max = 3 }, Static);
+            // Coming back cancels them all; leaving again schedules them anew.
+            EngineHost.SendToAll("OnApplicationPause", false);
+            Assert.Empty(LocalNotification.Requests);
+            EngineHost.SendToAll("OnApplicationPause", true);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, LocalNotification.Requests.Select(r => r.Id));
             Assert.Empty(EngineHost.Exceptions);
         }
 

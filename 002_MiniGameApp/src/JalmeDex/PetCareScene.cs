@@ -27,6 +27,8 @@ namespace JalmeDex{
         
         public void ExitToFrontScene(){
             AppMain.GetAppMainInstance().petObject.GetComponent<Pet>().RemoveNeedListeners();
+            AppMain.GetAppMainInstance().GetComponent<TimeManager>().OnProfileLogout();
+            AppMain.GetAppMainInstance().player.SetCurrentPetType(PetType.NONE);
             SceneHelper.ChangeSceneTo ("FrontScene");
         }
     }

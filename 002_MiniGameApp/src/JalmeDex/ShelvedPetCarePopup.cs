@@ -39,7 +39,16 @@ namespace JalmeDex
             item.popup = this;
         }
 
-        public virtual void OnDespawnItem(UsablePetCareObject item) {}
+        /// <summary>
+        /// The shelf on this popup is rebuilt, so a food whose last piece was eaten leaves it and
+        /// the other counts are shown as saved.
+        /// </summary>
+        public virtual void OnDespawnItem(UsablePetCareObject item)
+        {
+            ItemContainerManager shelf = GetComponent<ItemContainerManager>();
+            if(shelf != null)
+                shelf.UpdateItemDisplay();
+        }
 
         public override void OpenPopup()
         {

@@ -466,6 +466,7 @@ namespace UnityEngine
         internal static void Frame(float delta)
         {
             Time.BeginFrame(delta);
+            StartNew();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
             {
                 Time.BeginFixed();
@@ -475,19 +476,15 @@ namespace UnityEngine
                 }
                 foreach (Component c in Running())
                 {
-                    Send(c, "FixedUpdate");
+                    if (c.started)
+                    {
+                        Send(c, "FixedUpdate");
+                    }
                 }
                 ResumeCoroutines(Coroutine.Phase.Fixed);
                 Time.EndFixed();
             }
-            foreach (Component c in Running())
-            {
-                if (!c.started)
-                {
-                    c.started = true;
-                    Send(c, "Start");
-                }
-            }
+            StartNew();
             foreach (Component c in Running())
             {
                 c.EngineFrame(Time.deltaTime);
@@ -512,6 +509,19 @@ namespace UnityEngine
             EngineHost.EndOfFrame();
             RunDestroys();
             SceneLoader.RunPendingLoad();
+        }
+
+        /// <summary>Start runs once, before a component's first FixedUpdate or Update.</summary>
+        static void StartNew()
+        {
+            foreach (Component c in Running())
+            {
+                if (!c.started)
+                {
+                    c.started = true;
+                    Send(c, "Start");
+                }
+            }
         }
 
         // ---- instantiate ----------------------------------------------------------------------------

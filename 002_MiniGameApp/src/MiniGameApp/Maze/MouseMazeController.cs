@@ -73,6 +73,8 @@ namespace MiniGameApp.Maze {
 		}
 
 		public void EndGame(){
+			// The timer stops here, so it cannot end the game a second time.
+			StopAllCoroutines();
 			MiniGameScene.instance.changeState( MiniGameScene.MiniGameState.postGame );
 			MazeMovement.instance.isControllable = false;
 			MazeMovement.instance.IdleMode();
