@@ -64,7 +64,6 @@ public class LTDescr
     LeanTweenType easeType = LeanTweenType.linear;
     AnimationCurve easeCurve;
     LeanTweenLoop loopType = LeanTweenLoop.None;
-    int loopsLeft;
     bool destroyOnComplete;
 
     readonly float[] from = new float[4];
@@ -178,28 +177,14 @@ public class LTDescr
     /// <summary>Goes back and forth forever; each leg takes the tween's time.</summary>
     public LTDescr setLoopPingPong()
     {
-        return setLoopPingPong(-1);
-    }
-
-    /// <summary>Goes back and forth; <paramref name="loops"/> legs in all (a negative count loops forever).</summary>
-    public LTDescr setLoopPingPong(int loops)
-    {
         loopType = LeanTweenLoop.PingPong;
-        loopsLeft = loops < 0 ? -1 : Math.Max(0, loops - 1);
         return this;
     }
 
     /// <summary>Restarts from the start value each time the end is reached, forever.</summary>
     public LTDescr setLoopClamp()
     {
-        return setLoopClamp(-1);
-    }
-
-    /// <summary>Plays <paramref name="loops"/> times in all, restarting from the start value (a negative count loops forever).</summary>
-    public LTDescr setLoopClamp(int loops)
-    {
         loopType = LeanTweenLoop.Clamp;
-        loopsLeft = loops < 0 ? -1 : Math.Max(0, loops - 1);
         return this;
     }
 
@@ -276,13 +261,9 @@ public class LTDescr
 
         if (loopType != LeanTweenLoop.None && time > 0f)
         {
-            while (passed >= time && loopsLeft != 0)
+            while (passed >= time)
             {
                 passed -= time;
-                if (loopsLeft > 0)
-                {
-                    loopsLeft--;
-                }
                 if (loopType == LeanTweenLoop.PingPong)
                 {
                     backwards = !backwards;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Starts tweens on GameObjects and RectTransforms. The tweens are driven by a hidden
-/// MonoBehaviour on a GameObject named "~LeanTween" (kept across scene loads), created on first
+/// MonoBehaviour on a GameObject named "Tween driver" (kept across scene loads), created on first
 /// use: each frame every running tween advances by Time.deltaTime. A tween starts on the frame
 /// after the call that made it, reading its start value then (after any delay), and is dropped
 /// when the GameObject it belongs to is destroyed.
@@ -256,7 +256,7 @@ public static class LeanTween
         {
             Clear();
         }
-        GameObject go = new GameObject("~LeanTween");
+        GameObject go = new GameObject("Tween driver");
         driver = go.AddComponent<LeanTweenDriver>();
         UnityEngine.Object.DontDestroyOnLoad(go);
     }

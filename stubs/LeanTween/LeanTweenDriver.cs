@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Lives on the "~LeanTween" GameObject that LeanTween makes on first use.
+/// Lives on the "Tween driver" GameObject that LeanTween makes on first use.
 /// </summary>
 internal sealed class LeanTweenDriver : MonoBehaviour
 {

@@ -11,9 +11,7 @@ public static class LocalNotification
     /// <summary>How exactly Android may time the notification.</summary>
     public enum NotificationExecuteMode
     {
-        Inexact,
-        Exact,
-        ExactAndAllowWhileIdle
+        Inexact
     }
 
     /// <summary>One scheduled notification, as it was asked for.</summary>

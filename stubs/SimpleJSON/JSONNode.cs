@@ -1,5 +1,4 @@
 // Stand-in for the SimpleJSON library: JSONNode, with the parsing handed on to System.Text.Json.
-using System;
 using System.Globalization;
 using System.Text.Json;
 
@@ -28,22 +27,22 @@ namespace SimpleJSON
             this.exists = exists;
         }
 
-        /// <summary>Parses <paramref name="aJSON"/>; malformed text throws a JsonException.</summary>
-        public static JSONNode Parse(string aJSON)
+        /// <summary>Parses <paramref name="json"/>; malformed text throws a JsonException.</summary>
+        public static JSONNode Parse(string json)
         {
-            using (JsonDocument doc = JsonDocument.Parse(aJSON, Options))
+            using (JsonDocument doc = JsonDocument.Parse(json, Options))
             {
                 return new JSONNode(doc.RootElement.Clone(), true);
             }
         }
 
-        /// <summary>The member named <paramref name="aKey"/> of an object.</summary>
-        public JSONNode this[string aKey]
+        /// <summary>The member named <paramref name="key"/> of an object.</summary>
+        public JSONNode this[string key]
         {
             get
             {
                 JsonElement child;
-                if (exists && element.ValueKind == JsonValueKind.Object && aKey != null && element.TryGetProperty(aKey, out child))
+                if (exists && element.ValueKind == JsonValueKind.Object && key != null && element.TryGetProperty(key, out child))
                 {
                     return new JSONNode(child, true);
                 }
@@ -51,87 +50,23 @@ namespace SimpleJSON
             }
         }
 
-        /// <summary>The element at <paramref name="aIndex"/> of an array (or the value of the member at that position of an object).</summary>
-        public JSONNode this[int aIndex]
+        /// <summary>The element at <paramref name="index"/> of an array.</summary>
+        public JSONNode this[int index]
         {
             get
             {
-                if (exists && aIndex >= 0)
+                if (exists && element.ValueKind == JsonValueKind.Array && index >= 0 && index < element.GetArrayLength())
                 {
-                    if (element.ValueKind == JsonValueKind.Array && aIndex < element.GetArrayLength())
-                    {
-                        return new JSONNode(element[aIndex], true);
-                    }
-                    if (element.ValueKind == JsonValueKind.Object)
-                    {
-                        int i = 0;
-                        foreach (JsonProperty p in element.EnumerateObject())
-                        {
-                            if (i++ == aIndex)
-                            {
-                                return new JSONNode(p.Value, true);
-                            }
-                        }
-                    }
+                    return new JSONNode(element[index], true);
                 }
                 return Missing;
             }
         }
 
-        /// <summary>The number of elements of an array or members of an object; 0 for anything else.</summary>
+        /// <summary>The number of elements of an array; 0 for anything else.</summary>
         public int Count
         {
-            get
-            {
-                if (!exists)
-                {
-                    return 0;
-                }
-                if (element.ValueKind == JsonValueKind.Array)
-                {
-                    return element.GetArrayLength();
-                }
-                if (element.ValueKind == JsonValueKind.Object)
-                {
-                    int n = 0;
-                    foreach (JsonProperty p in element.EnumerateObject())
-                    {
-                        n++;
-                    }
-                    return n;
-                }
-                return 0;
-            }
-        }
-
-        /// <summary>
-        /// The text of a string, number or boolean ("true"/"false"); "null" for a JSON null; the
-        /// empty string for arrays, objects and missing nodes.
-        /// </summary>
-        public string Value
-        {
-            get
-            {
-                if (!exists)
-                {
-                    return "";
-                }
-                switch (element.ValueKind)
-                {
-                    case JsonValueKind.String:
-                        return element.GetString();
-                    case JsonValueKind.Number:
-                        return element.GetRawText();
-                    case JsonValueKind.True:
-                        return "true";
-                    case JsonValueKind.False:
-                        return "false";
-                    case JsonValueKind.Null:
-                        return "null";
-                    default:
-                        return "";
-                }
-            }
+            get { return exists && element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0; }
         }
 
         /// <summary>The number (or numeric string) as an int; 0 when it is not one. Fractions are cut toward zero.</summary>
@@ -166,20 +101,26 @@ namespace SimpleJSON
             return false;
         }
 
-        /// <summary>The node as JSON text.</summary>
-        public override string ToString()
-        {
-            return exists ? element.GetRawText() : "";
-        }
-
-        /// <summary>The node's <see cref="Value"/>; null for a missing node.</summary>
+        /// <summary>
+        /// The text of a string; the JSON text of a number, boolean or null; the empty string for
+        /// arrays and objects; null for a missing node.
+        /// </summary>
         public static implicit operator string(JSONNode d)
         {
             if (ReferenceEquals(d, null) || !d.exists)
             {
                 return null;
             }
-            return d.Value;
+            switch (d.element.ValueKind)
+            {
+                case JsonValueKind.String:
+                    return d.element.GetString();
+                case JsonValueKind.Array:
+                case JsonValueKind.Object:
+                    return "";
+                default:
+                    return d.element.GetRawText();
+            }
         }
     }
 }

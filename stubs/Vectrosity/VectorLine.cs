@@ -19,18 +19,13 @@ namespace Vectrosity
     public class VectorLine
     {
         readonly string name;
-        readonly Texture texture;
-        readonly float lineWidth;
-        readonly LineType lineType;
         GameObject vectorObject;
 
+        /// <summary>The texture, width and type only matter for drawing, which does not happen here.</summary>
         public VectorLine(string name, List<Vector3> points, Texture texture, float width, LineType lineType)
         {
             this.name = name;
             points3 = points ?? new List<Vector3>();
-            this.texture = texture;
-            lineWidth = width;
-            this.lineType = lineType;
         }
 
         /// <summary>The line's points (the list given to the constructor).</summary>

@@ -9,7 +9,7 @@ namespace Vuforia
     /// </summary>
     public abstract class VuforiaAbstractBehaviour : MonoBehaviour
     {
-        IUnityPlayer mUnityPlayer;
+        IUnityPlayer player;
 
         protected virtual void Awake()
         {
@@ -17,7 +17,7 @@ namespace Vuforia
 
         public void SetUnityPlayerImplementation(IUnityPlayer implementation)
         {
-            mUnityPlayer = implementation;
+            player = implementation;
         }
     }
 

@@ -24,61 +24,45 @@ namespace Vuforia
         {
             NOT_FOUND,
             UNKNOWN,
-            UNDEFINED,
             DETECTED,
             TRACKED,
-            EXTENDED_TRACKED,
-            LIMITED
+            EXTENDED_TRACKED
         }
 
-        [SerializeField]
-        protected string mTrackableName;
+        Status status = Status.UNKNOWN;
+        List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
-        Status mStatus = Status.UNKNOWN;
-        List<ITrackableEventHandler> mTrackableEventHandlers = new List<ITrackableEventHandler>();
-
-        public Status CurrentStatus
-        {
-            get { return mStatus; }
-        }
-
-        /// <summary>The target's name in its data set; the GameObject's name until one is set.</summary>
+        /// <summary>The target's name: here the GameObject's name.</summary>
         public string TrackableName
         {
-            get { return string.IsNullOrEmpty(mTrackableName) ? name : mTrackableName; }
-            set { mTrackableName = value; }
+            get { return name; }
         }
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler trackableEventHandler)
         {
-            mTrackableEventHandlers.Add(trackableEventHandler);
-        }
-
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler trackableEventHandler)
-        {
-            return mTrackableEventHandlers.Remove(trackableEventHandler);
+            handlers.Add(trackableEventHandler);
         }
 
         /// <summary>Sets the status and, if it changed, tells every registered handler.</summary>
         internal void ChangeStatus(Status newStatus)
         {
-            Status previous = mStatus;
+            Status previous = status;
             if (previous == newStatus)
             {
                 return;
             }
-            mStatus = newStatus;
-            ITrackableEventHandler[] handlers = mTrackableEventHandlers.ToArray();
-            for (int i = 0; i < handlers.Length; i++)
+            status = newStatus;
+            ITrackableEventHandler[] toTell = handlers.ToArray();
+            for (int i = 0; i < toTell.Length; i++)
             {
-                handlers[i].OnTrackableStateChanged(previous, newStatus);
+                toTell[i].OnTrackableStateChanged(previous, newStatus);
             }
         }
 
         internal override void EngineCloned()
         {
             // A copy starts with no handlers: its own scripts register in their Start.
-            mTrackableEventHandlers = new List<ITrackableEventHandler>();
+            handlers = new List<ITrackableEventHandler>();
         }
     }
 
@@ -89,36 +73,25 @@ namespace Vuforia
     public class ImageTargetBehaviour : TrackableBehaviour
     {
         [SerializeField]
-        Vector2 mSize;
+        Vector2 size;
 
         public Vector2 GetSize()
         {
-            return mSize;
+            return size;
         }
 
         public void SetSize(Vector2 size)
         {
-            mSize = size;
+            this.size = size;
         }
     }
 
-    /// <summary>
-    /// A 3D object marker. Its bounding size comes from the data set; the host gives it with
-    /// <see cref="SetSize"/> (zero until then).
-    /// </summary>
+    /// <summary>A 3D object marker. Its bounding size would come from the data set; no host sets it, so it is zero.</summary>
     public class ObjectTargetBehaviour : TrackableBehaviour
     {
-        [SerializeField]
-        Vector3 mSize;
-
         public Vector3 GetSize()
         {
-            return mSize;
-        }
-
-        public void SetSize(Vector3 size)
-        {
-            mSize = size;
+            return Vector3.zero;
         }
     }
 

@@ -7,34 +7,34 @@ namespace Vuforia
     /// <summary>Gives the trackers; each kind is made on first request and kept.</summary>
     public class TrackerManager
     {
-        static TrackerManager sInstance;
+        static TrackerManager instance;
 
         static TrackerManager()
         {
             UnityEngine.EngineHost.Started += Reset;
         }
 
-        readonly Dictionary<Type, Tracker> mTrackers = new Dictionary<Type, Tracker>();
+        readonly Dictionary<Type, Tracker> trackers = new Dictionary<Type, Tracker>();
 
         public static TrackerManager Instance
         {
             get
             {
-                if (sInstance == null)
+                if (instance == null)
                 {
-                    sInstance = new TrackerManager();
+                    instance = new TrackerManager();
                 }
-                return sInstance;
+                return instance;
             }
         }
 
         public T GetTracker<T>() where T : Tracker
         {
             Tracker tracker;
-            if (!mTrackers.TryGetValue(typeof(T), out tracker))
+            if (!trackers.TryGetValue(typeof(T), out tracker))
             {
                 tracker = (Tracker)Activator.CreateInstance(typeof(T), true);
-                mTrackers[typeof(T)] = tracker;
+                trackers[typeof(T)] = tracker;
             }
             return (T)tracker;
         }
@@ -42,7 +42,7 @@ namespace Vuforia
         /// <summary>Drops every tracker and data set (a fresh AR camera).</summary>
         internal static void Reset()
         {
-            sInstance = null;
+            instance = null;
         }
     }
 
@@ -51,10 +51,9 @@ namespace Vuforia
     {
         public bool IsActive { get; private set; }
 
-        public bool Start()
+        public void Start()
         {
             IsActive = true;
-            return true;
         }
 
         public void Stop()
@@ -70,64 +69,46 @@ namespace Vuforia
     /// </summary>
     public class ObjectTracker : Tracker
     {
-        readonly List<DataSet> mDataSets = new List<DataSet>();
-        readonly List<DataSet> mActiveDataSets = new List<DataSet>();
+        readonly List<DataSet> dataSets = new List<DataSet>();
+        readonly List<DataSet> activeDataSets = new List<DataSet>();
 
         public DataSet CreateDataSet()
         {
             DataSet dataSet = new DataSet();
-            mDataSets.Add(dataSet);
+            dataSets.Add(dataSet);
             return dataSet;
         }
 
         public IEnumerable<DataSet> GetDataSets()
         {
-            return mDataSets.ToArray();
+            return dataSets.ToArray();
         }
 
         public IEnumerable<DataSet> GetActiveDataSets()
         {
-            return mActiveDataSets.ToArray();
+            return activeDataSets.ToArray();
         }
 
-        /// <summary>Activates a data set of this tracker; false for one it does not hold.</summary>
-        public bool ActivateDataSet(DataSet dataSet)
+        /// <summary>Activates a data set of this tracker (once); one it does not hold is ignored.</summary>
+        public void ActivateDataSet(DataSet dataSet)
         {
-            if (dataSet == null || !mDataSets.Contains(dataSet))
+            if (dataSets.Contains(dataSet) && !activeDataSets.Contains(dataSet))
             {
-                return false;
+                activeDataSets.Add(dataSet);
             }
-            if (!mActiveDataSets.Contains(dataSet))
-            {
-                mActiveDataSets.Add(dataSet);
-            }
-            return true;
-        }
-
-        public bool DeactivateDataSet(DataSet dataSet)
-        {
-            return mActiveDataSets.Remove(dataSet);
         }
     }
 
     /// <summary>A set of targets, read from a data set file.</summary>
     public class DataSet
     {
-        /// <summary>The data set file, e.g. "QCAR/SOLNONOR_DB.xml"; null until loaded.</summary>
+        /// <summary>The data set file, e.g. "SOLNONOR_DB.xml"; null until loaded.</summary>
         public string Path { get; private set; }
 
-        /// <summary>
-        /// Loads the data set named <paramref name="name"/> from the QCAR folder of the streaming
-        /// assets: the path becomes "QCAR/" + name + ".xml". The targets' files are not read here.
-        /// </summary>
-        public bool Load(string name)
+        /// <summary>Loads the data set named <paramref name="name"/>: its path becomes name + ".xml". No file is read here.</summary>
+        public void Load(string name)
         {
-            if (string.IsNullOrEmpty(name))
-            {
-                return false;
-            }
-            Path = "QCAR/" + (name.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? name : name + ".xml");
-            return true;
+            Path = name + ".xml";
         }
     }
 }

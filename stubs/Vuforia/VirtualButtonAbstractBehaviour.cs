@@ -20,40 +20,40 @@ namespace Vuforia
     /// </summary>
     public abstract class VirtualButtonAbstractBehaviour : MonoBehaviour
     {
-        List<IVirtualButtonEventHandler> mHandlers = new List<IVirtualButtonEventHandler>();
-        bool mPressed;
+        List<IVirtualButtonEventHandler> handlers = new List<IVirtualButtonEventHandler>();
+        bool pressed;
 
         public void RegisterEventHandler(IVirtualButtonEventHandler eventHandler)
         {
-            mHandlers.Add(eventHandler);
+            handlers.Add(eventHandler);
         }
 
         /// <summary>Presses (true) or releases (false) the button; handlers hear only of a change.</summary>
-        internal void SetPressed(bool pressed)
+        internal void SetPressed(bool press)
         {
-            if (mPressed == pressed)
+            if (pressed == press)
             {
                 return;
             }
-            mPressed = pressed;
-            IVirtualButtonEventHandler[] handlers = mHandlers.ToArray();
-            for (int i = 0; i < handlers.Length; i++)
+            pressed = press;
+            IVirtualButtonEventHandler[] toTell = handlers.ToArray();
+            for (int i = 0; i < toTell.Length; i++)
             {
-                if (pressed)
+                if (press)
                 {
-                    handlers[i].OnButtonPressed(this);
+                    toTell[i].OnButtonPressed(this);
                 }
                 else
                 {
-                    handlers[i].OnButtonReleased(this);
+                    toTell[i].OnButtonReleased(this);
                 }
             }
         }
 
         internal override void EngineCloned()
         {
-            mHandlers = new List<IVirtualButtonEventHandler>();
-            mPressed = false;
+            handlers = new List<IVirtualButtonEventHandler>();
+            pressed = false;
         }
     }
 }

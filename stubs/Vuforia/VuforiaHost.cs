@@ -26,11 +26,5 @@ namespace Vuforia
         {
             button.SetPressed(false);
         }
-
-        /// <summary>A fresh AR camera: forgets the trackers and their data sets.</summary>
-        public static void Reset()
-        {
-            TrackerManager.Reset();
-        }
     }
 }
