@@ -128,8 +128,8 @@ namespace Tests
             return "background_" + type.ToString().ToLower() + "_1";
         }
 
-        /// <summary>A profile holding a pet of the type (named Rex), its background equipped, no items, last seen now;
-        /// saved through ProfileSaverLoader. Returns its number.</summary>
+        /// <summary>A profile holding a pet of the type (named Rex), its background equipped, no items, 100 coins, last seen
+        /// now; the edit sees it (pets, needs...) before ProfileSaverLoader saves it. Returns its number.</summary>
         public static int SaveProfile(string name, PetType type, Action<ProfileData> edit = null)
         {
             var profile = new ProfileData(ProfileSaverLoader.GetAvailableProfileNum(), name,
@@ -140,6 +140,61 @@ namespace Tests
             edit?.Invoke(profile);
             ProfileSaverLoader.SaveProfileData(profile);
             return profile.profileNumber;
+        }
+
+        /// <summary>The popup prefabs the code loads from Resources, their buttons wired as the prefab files wire them:
+        /// InformationPopup (Message, OkButton), ConfirmationPopUp and ConfirmationPopUpWithBackground (Message, YesButton,
+        /// NoButton), RenamePopup (Panel, Title, Input, Confirm, Cancel).</summary>
+        public static void RegisterPopups()
+        {
+            GameObject info = Popup("InformationPopup");
+            var infoPopup = info.AddComponent<InformationPopup>();
+            infoPopup.background = info.AddComponent<Image>();
+            StartScenes.Child(info, "Message").AddComponent<Text>();
+            PopupButton(info, "OkButton", infoPopup, "Close");
+
+            foreach (string name in new[] { "ConfirmationPopUp", "ConfirmationPopUpWithBackground" })
+            {
+                GameObject confirm = Popup(name);
+                var controller = confirm.AddComponent<ConfirmationPopUpController>();
+                StartScenes.Child(confirm, "Message").AddComponent<Text>();
+                PopupButton(confirm, "YesButton", controller, "Confirm");
+                PopupButton(confirm, "NoButton", controller, "Close");
+            }
+
+            GameObject rename = Popup("RenamePopup");
+            rename.AddComponent<Image>();
+            var renamePopup = rename.AddComponent<RenamePopup>();
+            renamePopup.popupTransform = StartScenes.Child(rename, "Panel").GetComponent<RectTransform>();
+            renamePopup.titleText = StartScenes.Child(rename, "Title").AddComponent<Text>();
+            renamePopup.inputField = StartScenes.Child(rename, "Input").AddComponent<InputField>();
+            PopupButton(rename, "Confirm", renamePopup, "Confirm");
+            PopupButton(rename, "Cancel", renamePopup, "Cancel");
+        }
+
+        static GameObject Popup(string name)
+        {
+            GameObject go = EngineHost.NewPrefab("App/Prefabs/UI/" + name);
+            go.AddComponent<RectTransform>();
+            return go;
+        }
+
+        static void PopupButton(GameObject popup, string name, UnityEngine.Object target, string method)
+        {
+            EngineHost.AddPersistentListener(StartScenes.Child(popup, name).AddComponent<Button>().onClick, target, method);
+        }
+
+        /// <summary>App root, popups, start pressed, on to the profile selection scene; PetCareScene (mouse) and an
+        /// empty PetSelectionScene registered.</summary>
+        public static ProfileSelectionManager ToProfileSelection()
+        {
+            BuildApp();
+            RegisterPopups();
+            StartScenes.RegisterProfileSelectionScene();
+            Register(PetType.MOUSE);
+            EngineHost.RegisterScene("PetSelectionScene", () => { });
+            StartScenes.StartToProfileSelection(UnityEngine.Object.FindObjectOfType<FrontScene>());
+            return ProfileSelectionManager.GetInstance();
         }
 
         /// <summary>Registers the avatar prefab App/Prefabs/PetObjects/pets/&lt;TYPE&gt;, the type's background prefab and
@@ -230,10 +285,10 @@ namespace Tests
             GameObject cloud = Prefab("ThinkingCloud");
             for (int i = 1; i <= 3; i++)
             {
-                Child(cloud, "Circle-" + i).AddComponent<SpriteRenderer>().sprite = BlankSprite();
+                Child(cloud, "Circle-" + i).AddComponent<SpriteRenderer>().sprite = Art("Circle");
             }
             GameObject body = Child(cloud, "Cloud");
-            body.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+            body.AddComponent<SpriteRenderer>().sprite = Art("Cloud");
             Child(body, "Need").AddComponent<SpriteRenderer>();
             return cloud;
         }
@@ -241,13 +296,25 @@ namespace Tests
         static GameObject SpritePrefab(string name)
         {
             GameObject go = Prefab(name);
-            go.AddComponent<SpriteRenderer>().sprite = BlankSprite();
+            go.AddComponent<SpriteRenderer>().sprite = Art(name);
             return go;
         }
 
-        static Sprite BlankSprite()
+        /// <summary>A sprite art file of that name: a blank 100 x 100 texture, one unit square.</summary>
+        public static Sprite Art(string name)
         {
-            return Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            Sprite sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            sprite.name = name;
+            return sprite;
+        }
+
+        /// <summary>A clip art file at the rate (samples a second): a tone of that level and pitch (Hz), or that level
+        /// throughout when the pitch is 0.</summary>
+        public static AudioClip Tone(string name, float seconds, float level, float hz = 0, int rate = 8000)
+        {
+            AudioClip clip = AudioClip.Create(name, (int)(seconds * rate), 1, rate, false);
+            clip.SetData(Enumerable.Range(0, clip.samples).Select(i => hz == 0 ? level : level * Mathf.Sin(2 * Mathf.PI * hz * i / rate)).ToArray(), 0);
+            return clip;
         }
 
         /// <summary>The type's background prefab (BackgroundEquip with a sprite child) at its ItemLoader path.</summary>

@@ -174,11 +174,6 @@ public class Shell
         return box;
     }
 
-    public static Sprite Art(string name)
-    {
-        return Resources.Load<Sprite>("Minigame/" + name);
-    }
-
     /// <summary>An inspector field the class keeps private.</summary>
     public static void Set(object target, string field, object value)
     {
@@ -313,8 +308,8 @@ public class RaceScene
                     badge.AddComponent<Animator>();
                     IdentifierController id = badge.AddComponent<IdentifierController>();
                     id._spriterenderer = badge.AddComponent<SpriteRenderer>();
-                    id.youUI = Shell.Art("you");
-                    id.positionUI = Enumerable.Range(1, 5).Select(n => Shell.Art("place" + n)).ToArray();
+                    id.youUI = PetCareScene.Art("you");
+                    id.positionUI = Enumerable.Range(1, 5).Select(n => PetCareScene.Art("place" + n)).ToArray();
                 }
             }
             Hurdles[i] = Hurdle(Shell.Root("Hurdle" + i, 8, y + 0.3f), i).GetComponent<Collider2D>();
@@ -339,7 +334,7 @@ public class RaceScene
             Timer = Shell.UI(Shell.GameUI, "Timer").AddComponent<RaceTimer>();
             Timer.image = Timer.gameObject.AddComponent<Image>();
             Timer.text = Shell.Add<Text>(Timer.gameObject, "Time");
-            Timer.sprites = Enumerable.Range(0, 5).Select(n => Shell.Art("stars" + n)).ToArray();
+            Timer.sprites = Enumerable.Range(0, 5).Select(n => PetCareScene.Art("stars" + n)).ToArray();
             Timer.totalTime = 30;
             Timer.timeSubtractStart = 5;
             Timer.timePerStar = 3;
@@ -617,7 +612,7 @@ public class PuppyScene
         Shell = new Shell(MT.Puppy);
         Game = Shell.Host.AddComponent<JumbleGameController>();
         string[] names = { "appleSprite", "babyCarrotSprite", "biscuitSprite", "boneSprite", "dogfoodSprite", "greenBeansSprite" };
-        FoodArt = names.Select(Shell.Art).ToArray();
+        FoodArt = names.Select(PetCareScene.Art).ToArray();
         GameObject bubble = Shell.Root("ThoughtBubble");
         ThoughtBubbleController thought = bubble.AddComponent<ThoughtBubbleController>();
         Shell.Set(thought, "foodSprite", Thought = Shell.Child(bubble, "Food").AddComponent<SpriteRenderer>());

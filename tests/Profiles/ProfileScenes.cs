@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Examples;
 using JalmeDex;
 using UnityEngine;
 using static Examples.StartScenes;
@@ -8,30 +7,18 @@ using UnityEngine.UI;
 
 namespace Tests
 {
-    /// <summary>The host's part for profiles and pet selection: the popup prefabs, the way to the profile selection
-    /// scene, the loading screen's animation events, the starting items and the pet selection scene.</summary>
+    /// <summary>The host's part for profiles and pet selection (the way to the profile selection scene is
+    /// <see cref="PetCareScene.ToProfileSelection"/>): the loading screen's animation events, the starting items and the
+    /// pet selection scene.</summary>
     public static class ProfileScenes
     {
-        /// <summary>App root, popups, start pressed, on to the profile selection scene; PetCareScene (mouse) and an
-        /// empty PetSelectionScene registered.</summary>
-        public static ProfileSelectionManager ToProfileSelection()
-        {
-            PetCareScene.BuildApp();
-            RegisterPopups();
-            StartScenes.RegisterProfileSelectionScene();
-            PetCareScene.Register(PetType.MOUSE);
-            EngineHost.RegisterScene("PetSelectionScene", () => { });
-            StartScenes.StartToProfileSelection(Object.FindObjectOfType<FrontScene>());
-            return ProfileSelectionManager.GetInstance();
-        }
-
         /// <summary>The app root and popups, a profile saved (Ann, a mouse's background, no pet unless the edit adds
         /// one), loaded through AppMain.LoadProfileNumber, then on to the pet selection scene (through the loading screen
         /// when the profile has no pet, else loaded by the host).</summary>
         public static PetSelectionScene ToPetSelection(System.Action<ProfileData> edit = null)
         {
             AppMain appMain = PetCareScene.BuildApp();
-            RegisterPopups();
+            PetCareScene.RegisterPopups();
             PetCareScene.Register(PetType.MOUSE);
             RegisterPetSelectionScene();
             int number = PetCareScene.SaveProfile("Ann", PetType.MOUSE, p => { p.petData.Clear(); edit?.Invoke(p); });
@@ -73,25 +60,6 @@ namespace Tests
             loading.DestroyLoadingScreen();
             EngineHost.RunSeconds(1.1f);
             return Application.loadedLevelName;
-        }
-
-        /// <summary>The information and confirmation popup prefabs (message text, buttons wired to their methods).</summary>
-        public static void RegisterPopups()
-        {
-            GameObject info = EngineHost.NewPrefab("App/Prefabs/UI/InformationPopup");
-            info.AddComponent<RectTransform>();
-            info.AddComponent<Image>();
-            var popup = info.AddComponent<InformationPopup>();
-            popup.background = info.GetComponent<Image>();
-            Child(info, "Message").AddComponent<Text>();
-            EngineHost.AddPersistentListener(Child(info, "OkButton").AddComponent<Button>().onClick, popup, "Close");
-
-            GameObject confirm = EngineHost.NewPrefab("App/Prefabs/UI/ConfirmationPopUp");
-            confirm.AddComponent<RectTransform>();
-            var controller = confirm.AddComponent<ConfirmationPopUpController>();
-            Child(confirm, "Message").AddComponent<Text>();
-            EngineHost.AddPersistentListener(Child(confirm, "YesButton").AddComponent<Button>().onClick, controller, "Confirm");
-            EngineHost.AddPersistentListener(Child(confirm, "NoButton").AddComponent<Button>().onClick, controller, "Close");
         }
 
         /// <summary>The message of the information popup on screen, or null.</summary>

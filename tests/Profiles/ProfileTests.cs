@@ -35,7 +35,7 @@ namespace Tests
         [Fact]
         public void CreatingAProfileSavesItWithTheStartingItemsAndGoesToPetSelection()
         {
-            ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
+            ProfileSelectionManager manager = PetCareScene.ToProfileSelection();
             manager.startingFoodItems = new[] { ProfileScenes.Item("food_apple", NeedType.HUNGER, 3) };
             manager.startingHygieneItems = new[] { ProfileScenes.Item("hygiene_soap", NeedType.HYGIENE, 1) };
             manager.startingFunItems = new[] { ProfileScenes.Item("fun_ball", NeedType.FUN, 1) };
@@ -68,7 +68,7 @@ namespace Tests
         public void ABadNameIsRefusedWithTheInformationPopup(string name, string message)
         {
             PetCareScene.SaveProfile("Ann", PetType.MOUSE);
-            ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
+            ProfileSelectionManager manager = PetCareScene.ToProfileSelection();
 
             Create(manager, name);
 
@@ -88,7 +88,7 @@ namespace Tests
         {
             PetCareScene.SaveProfile("Ann", PetType.MOUSE);
             PetCareScene.SaveProfile("Bob", PetType.MOUSE, p => { if (!hasPet) p.petData.Clear(); });
-            ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
+            ProfileSelectionManager manager = PetCareScene.ToProfileSelection();
             manager.startingBackgrounds = new EquippableItemAsset[] { ProfileScenes.Background(PetType.MOUSE), ProfileScenes.Background(PetType.KITTEN) };
 
             Assert.Equal(new[] { "New Account Button", "slot_0", "slot_1" },
@@ -118,7 +118,7 @@ namespace Tests
         {
             PetCareScene.SaveProfile("Ann", PetType.MOUSE);
             PetCareScene.SaveProfile("Bob", PetType.MOUSE);
-            ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
+            ProfileSelectionManager manager = PetCareScene.ToProfileSelection();
 
             EngineHost.Click(ProfileButton("slot_0"));
             EngineHost.Click(manager.clearButton.GetComponent<Button>());
@@ -145,7 +145,7 @@ namespace Tests
                 new BinaryFormatter().Serialize(file, new List<ProfileData> { old });
             }
 
-            ProfileSelectionManager manager = ProfileScenes.ToProfileSelection();
+            ProfileSelectionManager manager = PetCareScene.ToProfileSelection();
 
             Assert.Equal("Ann", ProfileButton("slot_0").GetComponentInChildren<Text>().text);
             Assert.False(File.Exists(oldFile));

@@ -14,7 +14,7 @@ namespace Tests
         /// <summary>The app root with the named profile loaded, and the print button pressed.</summary>
         Texture2D Print(string name, Texture2D template)
         {
-            SaveProfile(name, (PetType.KITTEN, 1f, 1f, 1f));
+            PetCareScene.SaveProfile(name, PetType.KITTEN);
             BuildAppRoot(new BGMClip[0]);
             AppMain.GetAppMainInstance().LoadProfileNumber(0);
             var button = BuildCertificateButton(template, Red);

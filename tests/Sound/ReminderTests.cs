@@ -42,7 +42,7 @@ namespace Tests
         public void PausingSchedulesTheShippedRemindersAfterTheDirtyPet()
         {
             // Hygiene 0.3 reaches the 1/4 threshold first, within the four hours of play cooldown.
-            SaveProfile("Ann", (PetType.KITTEN, 0.9f, 0.3f, 0.9f));
+            PetCareScene.SaveProfile("Ann", PetType.KITTEN, p => p.petData[0].SetNeeds(0.9f, 0.3f, 0.9f));
             DateTime now = DateTime.Now;
 
             StartAndPause(true);
@@ -67,8 +67,13 @@ namespace Tests
             File.WriteAllText(SavedFile, text);
             // The first profile's pet is due first for fun, (0.75 - 0.25) / 3.9682538e-05 = 12600 s from now; the
             // second profile's mouse sooner, for hygiene, (0.5 - 0.25) / 2.2222222e-05 = 11250 s from now.
-            SaveProfile("Ann", (PetType.KITTEN, 0.75f, 0.75f, 0.75f));
-            SaveProfile("Bob", (PetType.PUPPY, 0.9f, 0.9f, 0.9f), (PetType.MOUSE, 1f, 0.5f, 1f));
+            PetCareScene.SaveProfile("Ann", PetType.KITTEN, p => p.petData[0].SetNeeds(0.75f, 0.75f, 0.75f));
+            PetCareScene.SaveProfile("Bob", PetType.PUPPY, p =>
+            {
+                p.petData[0].SetNeeds(0.9f, 0.9f, 0.9f);
+                p.petData.Add(new PetData("Max", PetType.MOUSE));
+                p.petData[1].SetNeeds(1f, 0.5f, 1f);
+            });
             DateTime now = DateTime.Now;
 
             StartAndPause(true);
@@ -85,7 +90,7 @@ namespace Tests
         {
             if (profileWithoutPets)
             {
-                SaveProfile("Ann");
+                PetCareScene.SaveProfile("Ann", PetType.KITTEN, p => p.petData.Clear());
             }
             DateTime now = DateTime.Now;
 
@@ -99,7 +104,7 @@ namespace Tests
         [InlineData("OnApplicationPause", false, 0)] // coming back to the app sends nothing
         public void QuittingSchedulesAndResumingDoesNot(string message, object argument, int count)
         {
-            SaveProfile("Ann", (PetType.KITTEN, 0.9f, 0.3f, 0.9f));
+            PetCareScene.SaveProfile("Ann", PetType.KITTEN, p => p.petData[0].SetNeeds(0.9f, 0.3f, 0.9f));
             StartScenes.BuildFirstScene();
             EngineHost.SendToAll(message, argument);
             Assert.Empty(LocalNotification.Requests); // before the first frame nothing is set up

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Examples;
 using JalmeDex;
@@ -12,14 +11,6 @@ namespace Tests
     /// <summary>What the scenes and asset files hold for sound, settings, reminders and the certificate, built by hand.</summary>
     public static class SoundScenes
     {
-        /// <summary>A clip art file: a constant level, so what a source plays is the level times its volume.</summary>
-        public static AudioClip Tone(string name, float seconds, float level)
-        {
-            AudioClip clip = AudioClip.Create(name, (int)(seconds * 8000), 1, 8000, false);
-            clip.SetData(Enumerable.Repeat(level, clip.samples).ToArray(), 0);
-            return clip;
-        }
-
         /// <summary>The app root of the first scene, its audio loader holding these clips as the inspector would.</summary>
         public static void BuildAppRoot(BGMClip[] bgms, params AudioClip[] common)
         {
@@ -82,20 +73,6 @@ namespace Tests
         }
 
         // ---- reminders ----
-
-        /// <summary>Saves a profile whose pets have these needs (hunger, hygiene, fun).</summary>
-        public static void SaveProfile(string name, params (PetType type, float hunger, float hygiene, float fun)[] pets)
-        {
-            var petData = new List<PetData>();
-            foreach (var p in pets)
-            {
-                var pet = new PetData(name + "'s pet", p.type);
-                pet.SetNeeds(p.hunger, p.hygiene, p.fun);
-                petData.Add(pet);
-            }
-            ProfileSaverLoader.SaveProfileData(new ProfileData(ProfileSaverLoader.GetAvailableProfileNum(), name, petData,
-                new ItemData[0], new ItemData[0], new ItemData[0], new EquipData[0], new EquipData[0]));
-        }
 
         /// <summary>One reminder entry as its file gives it; ExpiresIn is how far off (seconds) its need falls due.</summary>
         public class Reminder

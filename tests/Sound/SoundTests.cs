@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Tests.PetCareScene;
 using static Tests.SoundScenes;
 
 namespace Tests

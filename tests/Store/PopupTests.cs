@@ -22,33 +22,12 @@ namespace Tests
             Assert.Equal(Color.clear, popup.background.color);
             Assert.Null(InformationPopup.ShowPopup("Another"));
 
-            Assert.True(EngineHost.Click(Child(popup, "Close")));
+            Assert.True(EngineHost.Click(Child(popup, "OkButton")));
             Assert.Equal(0, closed);
             EngineHost.RunSeconds(0.2f);
             Assert.Equal(1, closed);
             Assert.True(popup == null);
             Assert.NotNull(InformationPopup.ShowPopup("Next"));
-            Assert.Empty(EngineHost.Exceptions);
-        }
-
-        [Theory]
-        [InlineData("Close", 2)]
-        [InlineData("Confirm", 1)]
-        public void DeletingAProfileAsksForConfirmation(string answer, int profilesLeft)
-        {
-            PetCareScene.SaveProfile("Ann", PetType.MOUSE);
-            PetCareScene.SaveProfile("Bob", PetType.KITTEN);
-            StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
-            Assert.True(EngineHost.Click(GameObject.Find("slot_1").GetComponent<Button>()));
-            Assert.True(EngineHost.Click(scene.DeleteButton));
-            var popup = Object.FindObjectOfType<ConfirmationPopUpController>();
-            Assert.Equal("Are you sure you want to delete this profile?", popup.GetComponentInChildren<Text>().text);
-
-            Assert.True(EngineHost.Click(Child(popup, answer)));
-            EngineHost.RunSeconds(0.2f);
-            Assert.True(popup == null);
-            Assert.Equal(profilesLeft, ProfileSaverLoader.GetProfileList().Count);
-            Assert.Equal("Ann", ProfileSaverLoader.GetProfileList()[0].profileName);
             Assert.Empty(EngineHost.Exceptions);
         }
 
@@ -119,27 +98,28 @@ namespace Tests
             try
             {
                 // ShowUpdatesPopup is called as the scene's event calls it.
-                StoreScene.ProfileScene scene = StoreScene.ProfileSelection();
-                scene.Updates.ShowUpdatesPopup();
+                PetCareScene.ToProfileSelection();
+                UpdatesPopup updates = StoreScene.AddUpdatesPopup();
+                updates.ShowUpdatesPopup();
                 EngineHost.RunSeconds(0.4f);
-                Assert.Equal(Vector3.one, scene.Updates.transform.localScale);
-                Assert.Equal(1f, scene.Updates.GetComponent<CanvasGroup>().alpha);
-                Assert.Equal(new Vector3(3, 2, 0), scene.Updates.transform.position);
-                Assert.True(EngineHost.Click(scene.UpdatesClose));
+                Assert.Equal(Vector3.one, updates.transform.localScale);
+                Assert.Equal(1f, updates.GetComponent<CanvasGroup>().alpha);
+                Assert.Equal(new Vector3(3, 2, 0), updates.transform.position);
+                Assert.True(EngineHost.Click(Child(updates, "Close")));
                 EngineHost.RunSeconds(0.4f);
-                Assert.False(scene.Updates.gameObject.activeSelf);
+                Assert.False(updates.gameObject.activeSelf);
 
                 EngineHost.LoadScene("ProfileSelectionScene");
-                scene = StoreScene.ProfileSelectionExtras();
-                scene.Updates.ShowUpdatesPopup();
-                Assert.False(scene.Updates.gameObject.activeSelf);
+                updates = StoreScene.AddUpdatesPopup();
+                updates.ShowUpdatesPopup();
+                Assert.False(updates.gameObject.activeSelf);
 
                 Application.version = "1.1";
                 EngineHost.LoadScene("ProfileSelectionScene");
-                scene = StoreScene.ProfileSelectionExtras();
-                scene.Updates.ShowUpdatesPopup();
+                updates = StoreScene.AddUpdatesPopup();
+                updates.ShowUpdatesPopup();
                 EngineHost.RunSeconds(0.4f);
-                Assert.Equal(1f, scene.Updates.GetComponent<CanvasGroup>().alpha);
+                Assert.Equal(1f, updates.GetComponent<CanvasGroup>().alpha);
                 Assert.Empty(EngineHost.Exceptions);
             }
             finally

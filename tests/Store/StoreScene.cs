@@ -65,7 +65,7 @@ namespace Tests
             {
                 Background(PetCareScene.BackgroundId(t), 0, 1, t);
             }
-            PopupPrefabs();
+            PetCareScene.RegisterPopups();
         }
 
         static string EquipPath(string id, string suffix = "") => "App/Prefabs/PetObjects/Equippable/" + id.Split('_')[0] + suffix + "/" + id;
@@ -73,7 +73,7 @@ namespace Tests
         static void Food(string id, string name, int price, int level)
         {
             GameObject go = PetCareScene.Prefab(name);
-            go.AddComponent<Image>().sprite = Art(name);
+            go.AddComponent<Image>().sprite = PetCareScene.Art(name);
             var item = go.AddComponent<UsableItem>();
             item.itemID = id;
             item.itemName = name;
@@ -95,9 +95,9 @@ namespace Tests
             equip.itemPrice = price;
             equip.unlockLevel = level;
             equip.accessoryType = type;
-            equip.selectionIcon = Art(name + " icon");
-            equip.mouseSprite = Art(name + " mouse");
-            equip.kittenSprite = Art(name + " kitten");
+            equip.selectionIcon = PetCareScene.Art(name + " icon");
+            equip.mouseSprite = PetCareScene.Art(name + " mouse");
+            equip.kittenSprite = PetCareScene.Art(name + " kitten");
             EngineHost.RegisterAsset(EquipPath(id), go);
             var asset = Asset<AccessoryItemAsset>(id, price, level, EquipType.Accessory);
             asset.accessoryType = type;
@@ -115,7 +115,7 @@ namespace Tests
             }
             var asset = Asset<BackgroundItemAsset>(id, price, level, EquipType.Background);
             asset.petType = type;
-            asset.displaySprite = Art(id);
+            asset.displaySprite = PetCareScene.Art(id);
         }
 
         static T Asset<T>(string id, int price, int level, EquipType type) where T : EquippableItemAsset
@@ -127,38 +127,6 @@ namespace Tests
             asset.equipType = type;
             EngineHost.RegisterAsset(EquipPath(id, "data"), asset);
             return asset;
-        }
-
-        /// <summary>InformationPopup, the two ConfirmationPopUps and RenamePopup, with their texts and buttons.</summary>
-        public static void PopupPrefabs()
-        {
-            GameObject info = PetCareScene.Prefab("InformationPopup");
-            var infoPopup = info.AddComponent<InformationPopup>();
-            infoPopup.background = info.AddComponent<Image>();
-            Add<Text>(info, "Message");
-            Wire(Add<Button>(info, "Close"), infoPopup, "Close");
-            EngineHost.RegisterAsset("App/Prefabs/UI/InformationPopup", info);
-
-            foreach (string name in new[] { "ConfirmationPopUp", "ConfirmationPopUpWithBackground" })
-            {
-                GameObject confirm = PetCareScene.Prefab(name);
-                Add<Text>(confirm, "Message");
-                var controller = confirm.AddComponent<ConfirmationPopUpController>();
-                Wire(Add<Button>(confirm, "Confirm"), controller, "Confirm");
-                Wire(Add<Button>(confirm, "Close"), controller, "Close");
-                EngineHost.RegisterAsset("App/Prefabs/UI/" + name, confirm);
-            }
-
-            GameObject rename = PetCareScene.Prefab("RenamePopup");
-            rename.AddComponent<Image>();
-            var renamePopup = rename.AddComponent<RenamePopup>();
-            GameObject window = StartScenes.Child(rename, "Window");
-            renamePopup.popupTransform = window.GetComponent<RectTransform>();
-            renamePopup.titleText = Add<Text>(window, "Title");
-            renamePopup.inputField = Add<InputField>(window, "Input");
-            Wire(Add<Button>(window, "Confirm"), renamePopup, "Confirm");
-            Wire(Add<Button>(window, "Cancel"), renamePopup, "Cancel");
-            EngineHost.RegisterAsset("App/Prefabs/UI/RenamePopup", rename);
         }
 
         /// <summary>The UI added under the scene's main canvas (openers in the dropdown), the camera's windowed view set; a
@@ -208,7 +176,7 @@ namespace Tests
             button.AddComponent<Button>();
             a.achievementPrefab = button.AddComponent<Achievement>();
             a.achievementContainer = StartScenes.Child(achievements, "Grid").transform;
-            a.lockedSprite = Art("locked");
+            a.lockedSprite = PetCareScene.Art("locked");
             a.detailWindow = StartScenes.Child(achievements, "Detail");
             a.detailIcon = Add<Image>(a.detailWindow, "Icon");
             a.detailTitle = Add<Text>(a.detailWindow, "Title");
@@ -379,41 +347,19 @@ namespace Tests
             });
         }
 
-        public sealed class ProfileScene
+        /// <summary>What the game's profile selection scene (<see cref="PetCareScene.ToProfileSelection"/>) holds besides: the
+        /// ProfileSelection panel, the updates popup with its curves and Close button; two frames run.</summary>
+        public static UpdatesPopup AddUpdatesPopup()
         {
-            public ProfileSelectionManager Manager;
-            public Button DeleteButton, UpdatesClose;
-            public UpdatesPopup Updates;
-        }
-
-        /// <summary>The app root and the start's profile selection scene loaded, with <see cref="ProfileSelectionExtras"/>.</summary>
-        public static ProfileScene ProfileSelection()
-        {
-            PopupPrefabs();
-            StartScenes.RegisterLoadingScreen();
-            StartScenes.BuildFirstScene();
-            StartScenes.RegisterProfileSelectionScene();
-            EngineHost.Step();
-            EngineHost.LoadScene("ProfileSelectionScene");
-            return ProfileSelectionExtras();
-        }
-
-        /// <summary>What the game's profile selection scene holds besides: the canvas tagged MainCanvas, a button on the clear
-        /// (delete) button, the ProfileSelection panel, the updates popup with its curves and close button; two frames run.</summary>
-        public static ProfileScene ProfileSelectionExtras()
-        {
-            var s = new ProfileScene { Manager = ProfileSelectionManager.GetInstance() };
             GameObject canvas = GameObject.Find("Canvas");
-            canvas.tag = "MainCanvas";
-            s.DeleteButton = Wire(s.Manager.clearButton.AddComponent<Button>(), s.Manager, "OnDeleteProfileButtonClicked");
             StartScenes.Child(canvas, "ProfileSelection").transform.position = new Vector3(3, 2, 0);
-            var u = s.Updates = Add<CanvasGroup>(canvas, "UpdatesPopup").gameObject.AddComponent<UpdatesPopup>();
+            var u = Add<CanvasGroup>(canvas, "UpdatesPopup").gameObject.AddComponent<UpdatesPopup>();
             u.showPopupScaleAnim = AnimationCurve.Linear(0, 0, 1, 1);
             u.hidePopupScaleAnim = AnimationCurve.Linear(0, 1, 1, 0);
             u.animSpeed = 0.3f;
-            s.UpdatesClose = Wire(Add<Button>(u.gameObject, "Close"), u, "CloseUpdatesPopup");
+            Wire(Add<Button>(u.gameObject, "Close"), u, "CloseUpdatesPopup");
             EngineHost.Step(2);
-            return s;
+            return u;
         }
 
         static Button Wire(Button button, UnityEngine.Object target, string method)
@@ -431,13 +377,5 @@ namespace Tests
         }
 
         static T Add<T>(GameObject parent, string name) where T : Component => StartScenes.Child(parent, name).AddComponent<T>();
-
-
-        public static Sprite Art(string name)
-        {
-            Sprite sprite = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
-            sprite.name = name;
-            return sprite;
-        }
     }
 }

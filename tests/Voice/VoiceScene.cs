@@ -42,8 +42,8 @@ namespace Tests
         {
             AppMain app = PetCareScene.BuildApp();
             app.LoadProfileNumber(PetCareScene.SaveProfile("Ann", PetType.KITTEN));
-            AudioManager.GetInstance().clips = new[] { Tone("buttonsfx", 0.1f, 1000) };
-            RegisterPrefabs();
+            AudioManager.GetInstance().clips = new[] { PetCareScene.Tone("buttonsfx", 0.1f, 0.2f, 1000, Rate) };
+            PetCareScene.RegisterPopups();
             EngineHost.RegisterScene("LoadingScene", () => { });
             EngineHost.RegisterScene(SceneName, Build);
             EngineHost.LoadScene(SceneName);
@@ -155,13 +155,13 @@ namespace Tests
         {
             InformationPopup popup = Object.FindObjectOfType<InformationPopup>();
             string message = popup.text.text;
-            Tap(popup, "Close");
+            Tap(popup, "OkButton");
             return message;
         }
 
         public static void Answer(bool yes)
         {
-            Tap(Object.FindObjectOfType<ConfirmationPopUpController>(), yes ? "Yes" : "No");
+            Tap(Object.FindObjectOfType<ConfirmationPopUpController>(), yes ? "YesButton" : "NoButton");
         }
 
         static void Tap(Component popup, string button)
@@ -191,8 +191,8 @@ namespace Tests
             s.Recorder = controller.AddComponent<MicrophoneRecorder>();
             controller.AddComponent<SoundboardController>().clips = new[]
             {
-                new SoundboardController.Clip { clip = Tone("sfx_meow", 0.3f, 600), clipName = "Meow" },
-                new SoundboardController.Clip { clip = Tone("sfx_boing", 0.2f, 300), clipName = "Boing" },
+                new SoundboardController.Clip { clip = PetCareScene.Tone("sfx_meow", 0.3f, 0.2f, 600, Rate), clipName = "Meow" },
+                new SoundboardController.Clip { clip = PetCareScene.Tone("sfx_boing", 0.2f, 0.2f, 300, Rate), clipName = "Boing" },
             };
             controller.SetActive(true);
             cam.AddComponent<AudioListener>();
@@ -351,48 +351,6 @@ namespace Tests
             row.AddComponent<Button>();
             row.AddComponent<SavedClipButton>().soundClipName = Child(row, "Name").AddComponent<Text>();
             return popup;
-        }
-
-        /// <summary>The popups the code loads from Resources: rename, information, confirmation (plain and with background).</summary>
-        static void RegisterPrefabs()
-        {
-            GameObject rename = EngineHost.NewPrefab("App/Prefabs/UI/RenamePopup");
-            rename.AddComponent<RectTransform>();
-            rename.AddComponent<Image>();
-            var renamePopup = rename.AddComponent<RenamePopup>();
-            renamePopup.popupTransform = Child(rename, "Panel").GetComponent<RectTransform>();
-            renamePopup.titleText = Child(rename, "Title").AddComponent<Text>();
-            renamePopup.inputField = Child(rename, "Input").AddComponent<InputField>();
-            Wire(rename, "Confirm", renamePopup, "Confirm");
-
-            GameObject info = EngineHost.NewPrefab("App/Prefabs/UI/InformationPopup");
-            info.AddComponent<RectTransform>();
-            var infoPopup = info.AddComponent<InformationPopup>();
-            infoPopup.background = info.AddComponent<Image>();
-            Child(info, "Message").AddComponent<Text>();
-            Wire(info, "Close", infoPopup, "Close");
-
-            foreach (string path in new[] { "ConfirmationPopUp", "ConfirmationPopUpWithBackground" })
-            {
-                GameObject confirm = EngineHost.NewPrefab("App/Prefabs/UI/" + path);
-                confirm.AddComponent<RectTransform>();
-                var controller = confirm.AddComponent<ConfirmationPopUpController>();
-                Child(confirm, "Message").AddComponent<Text>();
-                Wire(confirm, "Yes", controller, "Confirm");
-                Wire(confirm, "No", controller, "Close");
-            }
-        }
-
-        static AudioClip Tone(string name, float seconds, float hz)
-        {
-            var clip = AudioClip.Create(name, (int)(seconds * Rate), 1, Rate, false);
-            var data = new float[clip.samples];
-            for (int i = 0; i < data.Length; i++)
-            {
-                data[i] = 0.2f * Mathf.Sin(2 * Mathf.PI * hz * i / Rate);
-            }
-            clip.SetData(data, 0);
-            return clip;
         }
 
         /// <summary>A button wired as the inspector wires it; buttons sit in a row along the bottom, clear of the bar.</summary>
