@@ -11,10 +11,9 @@ public static class SavWav
     /// <summary>
     /// Writes <paramref name="clip"/> to <paramref name="filename"/> (".wav" is added when missing)
     /// in <paramref name="directory"/>, creating the folder. Samples are clamped to -1..1 and
-    /// stored as 16-bit little-endian PCM at the clip's frequency and channel count. Returns true
-    /// once written.
+    /// stored as 16-bit little-endian PCM at the clip's frequency and channel count.
     /// </summary>
-    public static bool Save(string directory, string filename, AudioClip clip)
+    public static void Save(string directory, string filename, AudioClip clip)
     {
         if (!filename.EndsWith(".wav", StringComparison.OrdinalIgnoreCase))
         {
@@ -66,6 +65,5 @@ public static class SavWav
                 writer.Write((short)MathF.Round(s * short.MaxValue));
             }
         }
-        return true;
     }
 }
