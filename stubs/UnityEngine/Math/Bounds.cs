@@ -1,54 +1,39 @@
 // Stand-in for the Unity engine: axis-aligned bounding boxes (Bounds).
-using System;
 
 namespace UnityEngine
 {
     /// <summary>An axis-aligned box given by its centre and extents (half its size).</summary>
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
-
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Center = center;
-            m_Extents = size * 0.5f;
+            this.center = center;
+            extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
+        public Vector3 center { get; set; }
+
+        public Vector3 extents { get; set; }
 
         public Vector3 size
         {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
-        }
-
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-            set { m_Extents = value; }
+            get { return extents * 2f; }
         }
 
         public Vector3 min
         {
-            get { return m_Center - m_Extents; }
-            set { SetMinMax(value, max); }
+            get { return center - extents; }
         }
 
         public Vector3 max
         {
-            get { return m_Center + m_Extents; }
-            set { SetMinMax(min, value); }
+            get { return center + extents; }
         }
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
+            extents = (max - min) * 0.5f;
+            center = min + extents;
         }
 
         /// <summary>Grows the box so that it contains the point.</summary>
@@ -60,13 +45,8 @@ namespace UnityEngine
         /// <summary>Grows the box so that it contains the other box.</summary>
         public void Encapsulate(Bounds bounds)
         {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
-        public void Expand(float amount)
-        {
-            m_Extents += new Vector3(amount, amount, amount) * 0.5f;
+            Encapsulate(bounds.min);
+            Encapsulate(bounds.max);
         }
 
         /// <summary>Whether the point lies inside or on the box.</summary>
@@ -77,48 +57,6 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x
                 && point.y >= lo.y && point.y <= hi.y
                 && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        /// <summary>Whether the two boxes overlap or touch.</summary>
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 otherLo = bounds.min;
-            Vector3 otherHi = bounds.max;
-            return lo.x <= otherHi.x && hi.x >= otherLo.x
-                && lo.y <= otherHi.y && hi.y >= otherLo.y
-                && lo.z <= otherHi.z && hi.z >= otherLo.z;
-        }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs)
-        {
-            return lhs.center == rhs.center && lhs.extents == rhs.extents;
-        }
-
-        public static bool operator !=(Bounds lhs, Bounds rhs)
-        {
-            return !(lhs == rhs);
-        }
-
-        public bool Equals(Bounds other)
-        {
-            return center.Equals(other.center) && extents.Equals(other.extents);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Bounds && Equals((Bounds)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return center.GetHashCode() ^ (extents.GetHashCode() << 2);
-        }
-
-        public override string ToString()
-        {
-            return "Center: " + m_Center + ", Extents: " + m_Extents;
         }
     }
 }

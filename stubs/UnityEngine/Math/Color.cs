@@ -34,7 +34,6 @@ namespace UnityEngine
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         /// <summary>a to b by t, t clamped to [0, 1], channel by channel.</summary>
@@ -48,36 +47,6 @@ namespace UnityEngine
                 a.a + (b.a - a.a) * t);
         }
 
-        public static Color operator +(Color a, Color b)
-        {
-            return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-        }
-
-        public static Color operator -(Color a, Color b)
-        {
-            return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-        }
-
-        public static Color operator *(Color a, Color b)
-        {
-            return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        }
-
-        public static Color operator *(Color a, float f)
-        {
-            return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-        }
-
-        public static Color operator *(float f, Color a)
-        {
-            return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-        }
-
-        public static Color operator /(Color a, float f)
-        {
-            return new Color(a.r / f, a.g / f, a.b / f, a.a / f);
-        }
-
         /// <summary>Approximate equality: the squared difference of the channels is below 1e-10.</summary>
         public static bool operator ==(Color lhs, Color rhs)
         {
@@ -85,7 +54,7 @@ namespace UnityEngine
             float dg = lhs.g - rhs.g;
             float db = lhs.b - rhs.b;
             float da = lhs.a - rhs.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+            return dr * dr + dg * dg + db * db + da * da < 1e-10f;
         }
 
         public static bool operator !=(Color lhs, Color rhs)
@@ -110,20 +79,12 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString("F3");
-        }
-
-        public string ToString(string format)
-        {
-            return "RGBA(" + r.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + g.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + b.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + a.ToString(format, CultureInfo.InvariantCulture) + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 
     /// <summary>An RGBA colour with byte channels from 0 to 255.</summary>
-    public struct Color32 : IEquatable<Color32>
+    public struct Color32
     {
         public byte r;
         public byte g;
@@ -136,45 +97,6 @@ namespace UnityEngine
             this.g = g;
             this.b = b;
             this.a = a;
-        }
-
-        /// <summary>Each channel clamped to [0, 1] and scaled to the nearest byte.</summary>
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-
-        private static byte ToByte(float f)
-        {
-            return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-        }
-
-        public bool Equals(Color32 other)
-        {
-            return r == other.r && g == other.g && b == other.b && a == other.a;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color32 && Equals((Color32)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return (r << 24) | (g << 16) | (b << 8) | a;
-        }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r.ToString(CultureInfo.InvariantCulture) + ", "
-                + g.ToString(CultureInfo.InvariantCulture) + ", "
-                + b.ToString(CultureInfo.InvariantCulture) + ", "
-                + a.ToString(CultureInfo.InvariantCulture) + ")";
         }
     }
 }

@@ -1,123 +1,19 @@
 // Stand-in for the Unity engine: 4x4 transformation matrices (Matrix4x4).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// A 4x4 matrix acting on column vectors (m03, m13, m23 hold a translation). The fields are
-    /// named m[row][column]; the single-index indexer runs column by column.
+    /// A 4x4 matrix acting on column vectors (the last column holds a translation). The cells are
+    /// made whole when the matrix is made and never changed afterwards, so copies may share them.
     /// </summary>
-    public struct Matrix4x4 : IEquatable<Matrix4x4>
+    public struct Matrix4x4
     {
-        public float m00, m10, m20, m30;
-        public float m01, m11, m21, m31;
-        public float m02, m12, m22, m32;
-        public float m03, m13, m23, m33;
+        private readonly float[,] cells;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
+        private Matrix4x4(float[,] cells)
         {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
-
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
-        public static Matrix4x4 identity
-        {
-            get
-            {
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = 1f;
-                m.m11 = 1f;
-                m.m22 = 1f;
-                m.m33 = 1f;
-                return m;
-            }
-        }
-
-        public float this[int row, int column]
-        {
-            get { return this[row + column * 4]; }
-            set { this[row + column * 4] = value; }
-        }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return m00;
-                    case 1: return m10;
-                    case 2: return m20;
-                    case 3: return m30;
-                    case 4: return m01;
-                    case 5: return m11;
-                    case 6: return m21;
-                    case 7: return m31;
-                    case 8: return m02;
-                    case 9: return m12;
-                    case 10: return m22;
-                    case 11: return m32;
-                    case 12: return m03;
-                    case 13: return m13;
-                    case 14: return m23;
-                    case 15: return m33;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: m00 = value; break;
-                    case 1: m10 = value; break;
-                    case 2: m20 = value; break;
-                    case 3: m30 = value; break;
-                    case 4: m01 = value; break;
-                    case 5: m11 = value; break;
-                    case 6: m21 = value; break;
-                    case 7: m31 = value; break;
-                    case 8: m02 = value; break;
-                    case 9: m12 = value; break;
-                    case 10: m22 = value; break;
-                    case 11: m32 = value; break;
-                    case 12: m03 = value; break;
-                    case 13: m13 = value; break;
-                    case 14: m23 = value; break;
-                    case 15: m33 = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-        }
-
-        public Vector4 GetColumn(int index)
-        {
-            return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        }
-
-        public Vector4 GetRow(int index)
-        {
-            return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        }
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
+            this.cells = cells;
         }
 
         /// <summary>Translation, then rotation, then scale, as one matrix: T * R * S.</summary>
@@ -126,312 +22,108 @@ namespace UnityEngine
             Vector3 right = q * new Vector3(s.x, 0f, 0f);
             Vector3 up = q * new Vector3(0f, s.y, 0f);
             Vector3 forward = q * new Vector3(0f, 0f, s.z);
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = right.x; m.m01 = up.x; m.m02 = forward.x; m.m03 = pos.x;
-            m.m10 = right.y; m.m11 = up.y; m.m12 = forward.y; m.m13 = pos.y;
-            m.m20 = right.z; m.m21 = up.z; m.m22 = forward.z; m.m23 = pos.z;
-            m.m33 = 1f;
-            return m;
-        }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            this = TRS(pos, q, s);
-        }
-
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Rotate(Quaternion q)
-        {
-            return TRS(Vector3.zero, q, Vector3.one);
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            m.m33 = 1f;
-            return m;
-        }
-
-        /// <summary>
-        /// A perspective projection (OpenGL convention: the camera looks down -z, and points between
-        /// zNear and zFar map to clip-space z from -1 to 1); fov is the vertical angle in degrees.
-        /// </summary>
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            double cot = 1.0 / Math.Tan(fov * (Math.PI / 360.0));
-            double deltaZ = zNear - zFar;
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = (float)(cot / aspect);
-            m.m11 = (float)cot;
-            m.m22 = (float)((zFar + zNear) / deltaZ);
-            m.m23 = (float)(2.0 * zNear * zFar / deltaZ);
-            m.m32 = -1f;
-            return m;
-        }
-
-        /// <summary>An orthographic projection (OpenGL convention, like Perspective).</summary>
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2f / (right - left);
-            m.m11 = 2f / (top - bottom);
-            m.m22 = -2f / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left);
-            m.m13 = -(top + bottom) / (top - bottom);
-            m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
+            return new Matrix4x4(new float[,]
             {
-                Matrix4x4 t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        t[r, c] = this[c, r];
-                    }
-                }
-                return t;
-            }
-        }
-
-        public static Matrix4x4 Transpose(Matrix4x4 m)
-        {
-            return m.transpose;
-        }
-
-        public float determinant
-        {
-            get
-            {
-                double[] a = ToArray(this);
-                return (float)Determinant(a);
-            }
+                { right.x, up.x, forward.x, pos.x },
+                { right.y, up.y, forward.y, pos.y },
+                { right.z, up.z, forward.z, pos.z },
+                { 0f, 0f, 0f, 1f },
+            });
         }
 
         /// <summary>The inverse matrix; the zero matrix when this one cannot be inverted.</summary>
         public Matrix4x4 inverse
         {
-            get { return Inverse(this); }
-        }
-
-        public static Matrix4x4 Inverse(Matrix4x4 m)
-        {
-            // Gauss-Jordan elimination with partial pivoting, in double precision.
-            double[,] a = new double[4, 8];
-            for (int r = 0; r < 4; r++)
+            get
             {
-                for (int c = 0; c < 4; c++)
+                // Gauss-Jordan elimination with partial pivoting, in double precision.
+                double[,] a = new double[4, 8];
+                for (int r = 0; r < 4; r++)
                 {
-                    a[r, c] = m[r, c];
-                }
-                a[r, 4 + r] = 1.0;
-            }
-            for (int col = 0; col < 4; col++)
-            {
-                int pivot = col;
-                for (int r = col + 1; r < 4; r++)
-                {
-                    if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
+                    for (int c = 0; c < 4; c++)
                     {
-                        pivot = r;
+                        a[r, c] = cells[r, c];
                     }
+                    a[r, 4 + r] = 1.0;
                 }
-                if (Math.Abs(a[pivot, col]) < 1e-20)
+                for (int col = 0; col < 4; col++)
                 {
-                    return zero;
-                }
-                if (pivot != col)
-                {
+                    int pivot = col;
+                    for (int r = col + 1; r < 4; r++)
+                    {
+                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
+                        {
+                            pivot = r;
+                        }
+                    }
+                    if (Math.Abs(a[pivot, col]) < 1e-20)
+                    {
+                        return new Matrix4x4(new float[4, 4]);
+                    }
+                    double p = a[pivot, col];
                     for (int c = 0; c < 8; c++)
                     {
                         double tmp = a[col, c];
-                        a[col, c] = a[pivot, c];
-                        a[pivot, c] = tmp;
-                    }
-                }
-                double p = a[col, col];
-                for (int c = 0; c < 8; c++)
-                {
-                    a[col, c] /= p;
-                }
-                for (int r = 0; r < 4; r++)
-                {
-                    if (r == col)
-                    {
-                        continue;
-                    }
-                    double f = a[r, col];
-                    if (f == 0.0)
-                    {
-                        continue;
-                    }
-                    for (int c = 0; c < 8; c++)
-                    {
-                        a[r, c] -= f * a[col, c];
-                    }
-                }
-            }
-            Matrix4x4 result = new Matrix4x4();
-            for (int r = 0; r < 4; r++)
-            {
-                for (int c = 0; c < 4; c++)
-                {
-                    result[r, c] = (float)a[r, 4 + c];
-                }
-            }
-            return result;
-        }
-
-        private static double[] ToArray(Matrix4x4 m)
-        {
-            double[] a = new double[16];
-            for (int r = 0; r < 4; r++)
-            {
-                for (int c = 0; c < 4; c++)
-                {
-                    a[r * 4 + c] = m[r, c];
-                }
-            }
-            return a;
-        }
-
-        private static double Determinant(double[] a)
-        {
-            // Laplace expansion along the first row, with 3x3 minors.
-            double det = 0.0;
-            for (int c = 0; c < 4; c++)
-            {
-                double[] minor = new double[9];
-                int k = 0;
-                for (int r = 1; r < 4; r++)
-                {
-                    for (int cc = 0; cc < 4; cc++)
-                    {
-                        if (cc != c)
+                        a[col, c] = a[pivot, c] / p;
+                        if (pivot != col)
                         {
-                            minor[k++] = a[r * 4 + cc];
+                            a[pivot, c] = tmp;
+                        }
+                    }
+                    for (int r = 0; r < 4; r++)
+                    {
+                        double f = a[r, col];
+                        if (r == col || f == 0.0)
+                        {
+                            continue;
+                        }
+                        for (int c = 0; c < 8; c++)
+                        {
+                            a[r, c] -= f * a[col, c];
                         }
                     }
                 }
-                double d3 = minor[0] * (minor[4] * minor[8] - minor[5] * minor[7])
-                    - minor[1] * (minor[3] * minor[8] - minor[5] * minor[6])
-                    + minor[2] * (minor[3] * minor[7] - minor[4] * minor[6]);
-                det += ((c % 2 == 0) ? 1.0 : -1.0) * a[c] * d3;
+                float[,] result = new float[4, 4];
+                for (int r = 0; r < 4; r++)
+                {
+                    for (int c = 0; c < 4; c++)
+                    {
+                        result[r, c] = (float)a[r, 4 + c];
+                    }
+                }
+                return new Matrix4x4(result);
             }
-            return det;
-        }
-
-        /// <summary>The point transformed, with the perspective divide by w.</summary>
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            float x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            float y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            float z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            w = 1f / w;
-            return new Vector3(x * w, y * w, z * w);
         }
 
         /// <summary>The point transformed by the upper 3x4 part (rotation, scale, translation).</summary>
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {
-            return new Vector3(
-                m00 * point.x + m01 * point.y + m02 * point.z + m03,
-                m10 * point.x + m11 * point.y + m12 * point.z + m13,
-                m20 * point.x + m21 * point.y + m22 * point.z + m23);
+            return MultiplyVector(point) + new Vector3(cells[0, 3], cells[1, 3], cells[2, 3]);
         }
 
         /// <summary>The direction transformed by the upper 3x3 part (no translation).</summary>
         public Vector3 MultiplyVector(Vector3 vector)
         {
             return new Vector3(
-                m00 * vector.x + m01 * vector.y + m02 * vector.z,
-                m10 * vector.x + m11 * vector.y + m12 * vector.z,
-                m20 * vector.x + m21 * vector.y + m22 * vector.z);
+                cells[0, 0] * vector.x + cells[0, 1] * vector.y + cells[0, 2] * vector.z,
+                cells[1, 0] * vector.x + cells[1, 1] * vector.y + cells[1, 2] * vector.z,
+                cells[2, 0] * vector.x + cells[2, 1] * vector.y + cells[2, 2] * vector.z);
         }
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
         {
-            Matrix4x4 res = new Matrix4x4();
+            float[,] res = new float[4, 4];
             for (int r = 0; r < 4; r++)
             {
                 for (int c = 0; c < 4; c++)
                 {
-                    res[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
+                    for (int k = 0; k < 4; k++)
+                    {
+                        res[r, c] += lhs.cells[r, k] * rhs.cells[k, c];
+                    }
                 }
             }
-            return res;
-        }
-
-        public static Vector4 operator *(Matrix4x4 lhs, Vector4 vector)
-        {
-            return new Vector4(
-                lhs.m00 * vector.x + lhs.m01 * vector.y + lhs.m02 * vector.z + lhs.m03 * vector.w,
-                lhs.m10 * vector.x + lhs.m11 * vector.y + lhs.m12 * vector.z + lhs.m13 * vector.w,
-                lhs.m20 * vector.x + lhs.m21 * vector.y + lhs.m22 * vector.z + lhs.m23 * vector.w,
-                lhs.m30 * vector.x + lhs.m31 * vector.y + lhs.m32 * vector.z + lhs.m33 * vector.w);
-        }
-
-        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1)
-                && lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-        }
-
-        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            return !(lhs == rhs);
-        }
-
-        public bool Equals(Matrix4x4 other)
-        {
-            for (int i = 0; i < 16; i++)
-            {
-                if (!this[i].Equals(other[i]))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Matrix4x4 && Equals((Matrix4x4)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2)
-                ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            string s = "";
-            for (int r = 0; r < 4; r++)
-            {
-                s += this[r, 0].ToString("F5", CultureInfo.InvariantCulture) + "\t"
-                    + this[r, 1].ToString("F5", CultureInfo.InvariantCulture) + "\t"
-                    + this[r, 2].ToString("F5", CultureInfo.InvariantCulture) + "\t"
-                    + this[r, 3].ToString("F5", CultureInfo.InvariantCulture) + "\n";
-            }
-            return s;
+            return new Matrix4x4(res);
         }
     }
 }

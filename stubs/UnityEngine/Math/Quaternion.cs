@@ -11,8 +11,6 @@ namespace UnityEngine
     /// </summary>
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 1e-06f;
-
         public float x;
         public float y;
         public float z;
@@ -27,40 +25,6 @@ namespace UnityEngine
         }
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
 
         /// <summary>The rotation as Euler angles in degrees, each in [0, 360).</summary>
         public Vector3 eulerAngles
@@ -174,23 +138,6 @@ namespace UnityEngine
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
         }
 
-        /// <summary>The angle in degrees and the unit axis of this rotation.</summary>
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this);
-            double w = Math.Max(-1.0, Math.Min(1.0, (double)q.w));
-            angle = (float)(2.0 * Math.Acos(w) * (180.0 / Math.PI));
-            double s = Math.Sqrt(1.0 - w * w);
-            if (s < 1e-6)
-            {
-                axis = Vector3.right;
-            }
-            else
-            {
-                axis = new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
-            }
-        }
-
         /// <summary>The rotation that turns fromDirection onto toDirection.</summary>
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
@@ -229,7 +176,6 @@ namespace UnityEngine
             Vector3 f = forward.normalized;
             if (f == Vector3.zero)
             {
-                Debug.Log("Look rotation viewing vector is zero");
                 return identity;
             }
             Vector3 r = Vector3.Cross(upwards, f);
@@ -301,17 +247,6 @@ namespace UnityEngine
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         }
 
-        /// <summary>The angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Abs(Dot(Normalize(a), Normalize(b)));
-            if (dot > 1f - kEpsilon)
-            {
-                return 0f;
-            }
-            return (float)(Math.Acos(Math.Min(dot, 1f)) * 2.0 * (180.0 / Math.PI));
-        }
-
         public static Quaternion Normalize(Quaternion q)
         {
             float mag = (float)Math.Sqrt(Dot(q, q));
@@ -321,13 +256,6 @@ namespace UnityEngine
             }
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public Quaternion normalized { get { return Normalize(this); } }
 
         /// <summary>Spherical interpolation along the shorter arc, t clamped to [0, 1].</summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
@@ -365,33 +293,6 @@ namespace UnityEngine
                 (float)(a.w * wa + b.w * wb)));
         }
 
-        /// <summary>Normalized linear interpolation along the shorter arc, t clamped to [0, 1].</summary>
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            if (Dot(a, b) < 0f)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            float s = 1f - t;
-            return Normalize(new Quaternion(a.x * s + b.x * t, a.y * s + b.y * t, a.z * s + b.z * t, a.w * s + b.w * t));
-        }
-
-        /// <summary>Turns from towards to by at most maxDegreesDelta degrees.</summary>
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-            {
-                return to;
-            }
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         /// <summary>lhs applied after rhs: (lhs * rhs) * v == lhs * (rhs * v).</summary>
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
@@ -426,7 +327,7 @@ namespace UnityEngine
         /// <summary>Equal when the rotations are (nearly) the same: their dot product exceeds 1 - 1e-6.</summary>
         public static bool operator ==(Quaternion lhs, Quaternion rhs)
         {
-            return Dot(lhs, rhs) > 1f - kEpsilon;
+            return Dot(lhs, rhs) > 0.999999f;
         }
 
         public static bool operator !=(Quaternion lhs, Quaternion rhs)
@@ -451,15 +352,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString("F1");
-        }
-
-        public string ToString(string format)
-        {
-            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + y.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + z.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + w.ToString(format, CultureInfo.InvariantCulture) + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

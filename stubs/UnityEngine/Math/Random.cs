@@ -41,17 +41,6 @@ namespace UnityEngine
             return (int)(min - (long)(s_Generator.NextDouble() * ((long)min - max)));
         }
 
-        /// <summary>A point inside or on the circle of radius 1, spread evenly over its area.</summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
-                double radius = Math.Sqrt(value);
-                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-            }
-        }
-
         /// <summary>A point on the sphere of radius 1, spread evenly over its surface.</summary>
         public static Vector3 onUnitSphere
         {
@@ -61,16 +50,6 @@ namespace UnityEngine
                 double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
                 double r = Math.Sqrt(Math.Max(0.0, 1.0 - z * z));
                 return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
-            }
-        }
-
-        /// <summary>A point inside or on the sphere of radius 1, spread evenly over its volume.</summary>
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 direction = onUnitSphere;
-                return direction * (float)Math.Pow(value, 1.0 / 3.0);
             }
         }
 

@@ -1,201 +1,81 @@
 // Stand-in for the Unity engine: 2D rectangles (Rect).
-using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     /// <summary>An axis-aligned rectangle given by its minimum corner (x, y), width and height.</summary>
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
-
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
-
-        public Rect(Vector2 position, Vector2 size)
-        {
-            m_XMin = position.x;
-            m_YMin = position.y;
-            m_Width = size.x;
-            m_Height = size.y;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
         {
             return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
         }
 
-        public float x
-        {
-            get { return m_XMin; }
-            set { m_XMin = value; }
-        }
+        public float x { get; set; }
 
-        public float y
-        {
-            get { return m_YMin; }
-            set { m_YMin = value; }
-        }
+        public float y { get; set; }
 
-        public float width
-        {
-            get { return m_Width; }
-            set { m_Width = value; }
-        }
+        public float width { get; set; }
 
-        public float height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
-
-        public Vector2 position
-        {
-            get { return new Vector2(m_XMin, m_YMin); }
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
+        public float height { get; set; }
 
         public Vector2 size
         {
-            get { return new Vector2(m_Width, m_Height); }
-            set
-            {
-                m_Width = value.x;
-                m_Height = value.y;
-            }
+            get { return new Vector2(width, height); }
         }
 
-        /// <summary>The centre; setting it moves the rectangle and keeps its size.</summary>
         public Vector2 center
         {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
+            get { return new Vector2(x + width / 2f, y + height / 2f); }
         }
 
         public Vector2 min
         {
-            get { return new Vector2(xMin, yMin); }
-            set
-            {
-                xMin = value.x;
-                yMin = value.y;
-            }
+            get { return new Vector2(x, y); }
         }
 
         public Vector2 max
         {
             get { return new Vector2(xMax, yMax); }
-            set
-            {
-                xMax = value.x;
-                yMax = value.y;
-            }
         }
 
-        /// <summary>The left edge; setting it keeps the right edge.</summary>
         public float xMin
         {
-            get { return m_XMin; }
-            set
-            {
-                float oldXMax = xMax;
-                m_XMin = value;
-                m_Width = oldXMax - m_XMin;
-            }
+            get { return x; }
         }
 
-        /// <summary>The bottom edge; setting it keeps the top edge.</summary>
         public float yMin
         {
-            get { return m_YMin; }
-            set
-            {
-                float oldYMax = yMax;
-                m_YMin = value;
-                m_Height = oldYMax - m_YMin;
-            }
+            get { return y; }
         }
 
-        /// <summary>The right edge; setting it keeps the left edge.</summary>
         public float xMax
         {
-            get { return m_Width + m_XMin; }
-            set { m_Width = value - m_XMin; }
+            get { return x + width; }
         }
 
-        /// <summary>The top edge; setting it keeps the bottom edge.</summary>
         public float yMax
         {
-            get { return m_Height + m_YMin; }
-            set { m_Height = value - m_YMin; }
+            get { return y + height; }
         }
 
         /// <summary>Whether the point lies inside: min edges included, max edges excluded.</summary>
         public bool Contains(Vector2 point)
         {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+            return point.x >= x && point.x < xMax && point.y >= y && point.y < yMax;
         }
 
         /// <summary>Whether the point's x and y lie inside; z is ignored.</summary>
         public bool Contains(Vector3 point)
         {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
-
-        public static bool operator ==(Rect lhs, Rect rhs)
-        {
-            return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
-        }
-
-        public static bool operator !=(Rect lhs, Rect rhs)
-        {
-            return !(lhs == rhs);
-        }
-
-        public bool Equals(Rect other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Rect && Equals((Rect)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return "(x:" + x.ToString("F2", CultureInfo.InvariantCulture)
-                + ", y:" + y.ToString("F2", CultureInfo.InvariantCulture)
-                + ", width:" + width.ToString("F2", CultureInfo.InvariantCulture)
-                + ", height:" + height.ToString("F2", CultureInfo.InvariantCulture) + ")";
+            return Contains((Vector2)point);
         }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     /// <summary>A 2D vector or point with float components.</summary>
     public struct Vector2 : IEquatable<Vector2>
     {
-        public const float kEpsilon = 1e-05f;
-
         public float x;
         public float y;
 
@@ -25,26 +23,10 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
+        /// <summary>x for axis 0, y for axis 1.</summary>
         public float this[int index]
         {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
+            get { return index == 0 ? x : y; }
         }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -61,16 +43,10 @@ namespace UnityEngine
             }
         }
 
-        public void Set(float newX, float newY)
-        {
-            x = newX;
-            y = newY;
-        }
-
         public void Normalize()
         {
             float mag = magnitude;
-            if (mag > kEpsilon)
+            if (mag > 1e-5f)
             {
                 x /= mag;
                 y /= mag;
@@ -118,22 +94,6 @@ namespace UnityEngine
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         }
 
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-        {
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 delta = target - current;
-            float dist = delta.magnitude;
-            if (dist <= maxDistanceDelta || dist == 0f)
-            {
-                return target;
-            }
-            return current + delta / dist * maxDistanceDelta;
-        }
-
         public static Vector2 Scale(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x * b.x, a.y * b.y);
@@ -169,20 +129,15 @@ namespace UnityEngine
             return new Vector2(a.x * d, a.y * d);
         }
 
-        public static Vector2 operator *(float d, Vector2 a)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
         public static Vector2 operator /(Vector2 a, float d)
         {
             return new Vector2(a.x / d, a.y / d);
         }
 
-        /// <summary>Approximate equality, as the engine's: the squared distance is below 1e-10.</summary>
+        /// <summary>Approximate equality: the squared distance is below 1e-10.</summary>
         public static bool operator ==(Vector2 lhs, Vector2 rhs)
         {
-            return (lhs - rhs).sqrMagnitude < 9.99999944E-11f;
+            return (lhs - rhs).sqrMagnitude < 1e-10f;
         }
 
         public static bool operator !=(Vector2 lhs, Vector2 rhs)
@@ -217,13 +172,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString("F1");
-        }
-
-        public string ToString(string format)
-        {
-            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + y.ToString(format, CultureInfo.InvariantCulture) + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
         }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     /// <summary>A 3D vector or point with float components (left-handed: x right, y up, z forward).</summary>
     public struct Vector3 : IEquatable<Vector3>
     {
-        public const float kEpsilon = 1e-05f;
-
         public float x;
         public float y;
         public float z;
@@ -36,26 +34,23 @@ namespace UnityEngine
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
+        /// <summary>x, y and z for axes 0, 1 and 2.</summary>
         public float this[int index]
         {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
+            get { return index == 0 ? x : index == 1 ? y : z; }
             set
             {
-                switch (index)
+                if (index == 0)
                 {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+                    x = value;
+                }
+                else if (index == 1)
+                {
+                    y = value;
+                }
+                else
+                {
+                    z = value;
                 }
             }
         }
@@ -66,22 +61,10 @@ namespace UnityEngine
 
         public Vector3 normalized { get { return Normalize(this); } }
 
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
         public static Vector3 Normalize(Vector3 value)
         {
             float mag = value.magnitude;
-            if (mag > kEpsilon)
+            if (mag > 1e-5f)
             {
                 return value / mag;
             }
@@ -104,16 +87,6 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
-        }
-
-        public static float Magnitude(Vector3 v)
-        {
-            return v.magnitude;
-        }
-
-        public static float SqrMagnitude(Vector3 v)
-        {
-            return v.sqrMagnitude;
         }
 
         /// <summary>Unsigned angle in degrees between the two vectors (0 to 180).</summary>
@@ -147,93 +120,27 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float dist = delta.magnitude;
-            if (dist <= maxDistanceDelta || dist == 0f)
-            {
-                return target;
-            }
-            return current + delta / dist * maxDistanceDelta;
-        }
-
+        /// <summary>Mathf.SmoothDamp's spring on a point: one frame towards target, stopping at it rather than pass it.</summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        /// <summary>
-        /// Critically damped spring towards target (the "Game Programming Gems 4" approximation),
-        /// never overshooting it; the speed is limited to maxSpeed.
-        /// </summary>
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float k = omega * deltaTime;
-            float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
-
-            Vector3 change = current - target;
-            Vector3 originalTo = target;
-
-            float maxChange = maxSpeed * smoothTime;
-            change = ClampMagnitude(change, maxChange);
-            target = current - change;
-
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            Vector3 output = target + (change + temp) * exp;
-
-            // No overshoot: stop at the target.
-            if (Dot(originalTo - current, output - originalTo) > 0f)
+            float w = 2f / Math.Max(smoothTime, 1e-4f);
+            float t = Time.deltaTime;
+            float decay = (float)Math.Exp(-w * t);
+            Vector3 offset = current - target;
+            Vector3 push = (currentVelocity + w * offset) * t;
+            currentVelocity = (currentVelocity - w * push) * decay;
+            Vector3 next = target + (offset + push) * decay;
+            if (Dot(next - target, offset) < 0f)
             {
-                output = originalTo;
-                currentVelocity = deltaTime > 0f ? (output - originalTo) / deltaTime : zero;
+                currentVelocity = zero;
+                return target;
             }
-            return output;
-        }
-
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            float sqr = vector.sqrMagnitude;
-            if (sqr > maxLength * maxLength)
-            {
-                return vector.normalized * maxLength;
-            }
-            return vector;
-        }
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            if (sqr < Mathf.Epsilon)
-            {
-                return zero;
-            }
-            return onNormal * (Dot(vector, onNormal) / sqr);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
+            return next;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
         }
 
         public static Vector3 Min(Vector3 lhs, Vector3 rhs)
@@ -276,10 +183,10 @@ namespace UnityEngine
             return new Vector3(a.x / d, a.y / d, a.z / d);
         }
 
-        /// <summary>Approximate equality, as the engine's: the squared distance is below 1e-10.</summary>
+        /// <summary>Approximate equality: the squared distance is below 1e-10.</summary>
         public static bool operator ==(Vector3 lhs, Vector3 rhs)
         {
-            return (lhs - rhs).sqrMagnitude < 9.99999944E-11f;
+            return (lhs - rhs).sqrMagnitude < 1e-10f;
         }
 
         public static bool operator !=(Vector3 lhs, Vector3 rhs)
@@ -304,14 +211,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString("F1");
-        }
-
-        public string ToString(string format)
-        {
-            return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + y.ToString(format, CultureInfo.InvariantCulture) + ", "
-                + z.ToString(format, CultureInfo.InvariantCulture) + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
         }
     }
 }
