@@ -5,15 +5,13 @@ namespace UnityEngine
     {
         static partial void ResetPhysics()
         {
-            Physics2D.ResetState();
-            Physics.ResetState();
             PhysicsContacts.Reset();
             Gizmos.ResetState();
         }
 
         /// <summary>
         /// Names layer 0–31, as the project's tag manager does (the built-in names are there from the start; the names
-        /// are project settings, so Start keeps them). LayerMask.NameToLayer/LayerToName/GetMask read this table.
+        /// are project settings, so Start keeps them). LayerMask.NameToLayer/LayerToName read this table.
         /// </summary>
         public static void SetLayerName(int layer, string name)
         {
@@ -26,14 +24,13 @@ namespace UnityEngine
         /// <summary>
         /// Two 2D colliders start touching: both objects (and each collider's rigidbody object, when elsewhere) get
         /// OnTriggerEnter2D(the other collider) if either is a trigger, else OnCollisionEnter2D(Collision2D with the other
-        /// collider, both bodies, relativeVelocity = other body's velocity − own, one contact). Then every fixed step sends
-        /// ...Stay2D until EndContact2D, or ...Exit2D by itself once a collider is disabled, deactivated or destroyed.
-        /// point/normal: the contact as seen by a (normal from b toward a); by default the point of b's outline nearest
-        /// a's centre. Returns false (nothing sent) when the pair already touches or a collider is not in the world.
+        /// collider's object). Then every fixed step sends ...Stay2D until EndContact2D, or ...Exit2D by itself
+        /// once a collider is disabled, deactivated or destroyed. Returns false (nothing sent) when the pair already
+        /// touches or a collider is not in the world.
         /// </summary>
-        public static bool BeginContact2D(Collider2D a, Collider2D b, Vector2? point = null, Vector2? normal = null)
+        public static bool BeginContact2D(Collider2D a, Collider2D b)
         {
-            return PhysicsContacts.Begin2D(a, b, point, normal);
+            return PhysicsContacts.Begin2D(a, b);
         }
 
         /// <summary>Two 2D colliders stop touching: both get OnTriggerExit2D/OnCollisionExit2D. False when they were not touching.</summary>
@@ -43,9 +40,9 @@ namespace UnityEngine
         }
 
         /// <summary>The 3D twin of BeginContact2D: OnTriggerEnter(Collider) or OnCollisionEnter(Collision), then Stay each fixed step.</summary>
-        public static bool BeginContact(Collider a, Collider b, Vector3? point = null, Vector3? normal = null)
+        public static bool BeginContact(Collider a, Collider b)
         {
-            return PhysicsContacts.Begin3D(a, b, point, normal);
+            return PhysicsContacts.Begin3D(a, b);
         }
 
         /// <summary>The 3D twin of EndContact2D: OnTriggerExit/OnCollisionExit to both.</summary>

@@ -71,24 +71,5 @@ namespace UnityEngine
             }
             return -1;
         }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int result = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1)
-                {
-                    result |= 1 << layer;
-                }
-            }
-            return result;
-        }
-
-        public override string ToString()
-        {
-            return mask.ToString();
-        }
     }
 }

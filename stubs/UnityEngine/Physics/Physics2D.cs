@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: 2D physics queries (raycasts, linecasts, overlaps) against the colliders' world shapes.
+// Stand-in for the Unity engine: 2D physics queries (raycasts) against the colliders' world shapes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,22 +11,11 @@ namespace UnityEngine
 
         public Vector2 point { get; set; }
 
-        public Vector2 normal { get; set; }
-
         public float distance { get; set; }
-
-        public float fraction { get; set; }
-
-        public Vector2 centroid { get; set; }
 
         public Transform transform
         {
             get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
         }
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -39,46 +28,19 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
-        static readonly Vector2 DefaultGravity = new Vector2(0f, -9.81f);
-
-        public static Vector2 gravity { get; set; } = DefaultGravity;
-
-        public static bool queriesHitTriggers { get; set; } = true;
-
-        public static bool queriesStartInColliders { get; set; } = true;
-
-        public static bool raycastsHitTriggers
+        public static Vector2 gravity
         {
-            get { return queriesHitTriggers; }
-            set { queriesHitTriggers = value; }
+            get { return new Vector2(0f, -9.81f); }
         }
 
-        public static bool raycastsStartInColliders
-        {
-            get { return queriesStartInColliders; }
-            set { queriesStartInColliders = value; }
-        }
-
-        internal static void ResetState()
-        {
-            gravity = DefaultGravity;
-            queriesHitTriggers = true;
-            queriesStartInColliders = true;
-        }
-
-        /// <summary>Every collider taking part in physics, in scene order, filtered by layer mask, depth and triggers.</summary>
+        /// <summary>Every collider taking part in physics, in scene order, filtered by layer mask and depth.</summary>
         internal static IEnumerable<Collider2D> Candidates(int layerMask, float minDepth, float maxDepth)
         {
             foreach (Object o in Object.FindObjectsOfType(typeof(Collider2D)))
             {
                 var c = (Collider2D)o;
                 if (!c.InWorld || (layerMask & (1 << c.gameObject.layer)) == 0)
-                {
-                    continue;
-                }
-                if (c.isTrigger && !queriesHitTriggers)
                 {
                     continue;
                 }
@@ -105,20 +67,18 @@ namespace UnityEngine
                 distance = 0f;
             }
             float t;
-            Vector2 normal;
             if (direction.sqrMagnitude < 1e-12f)
             {
-                if (!queriesStartInColliders || !shape.Contains(origin))
+                if (!shape.Contains(origin))
                 {
                     return false;
                 }
                 t = 0f;
-                normal = Vector2.zero;
             }
             else
             {
                 Vector2 dir = direction.normalized;
-                if (!shape.Raycast(origin, dir, distance, queriesStartInColliders, out t, out normal))
+                if (!shape.Raycast(origin, dir, distance, out t))
                 {
                     return false;
                 }
@@ -128,10 +88,7 @@ namespace UnityEngine
             {
                 collider = c,
                 point = origin,
-                normal = normal,
-                distance = t,
-                fraction = distance > 0f && !float.IsPositiveInfinity(distance) ? t / distance : 0f,
-                centroid = origin
+                distance = t
             };
             return true;
         }
@@ -161,68 +118,6 @@ namespace UnityEngine
             int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return CastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
-        }
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        }
-
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return RaycastAll(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Candidates(layerMask, minDepth, maxDepth).Where(c => c.OverlapPoint(point)).ToArray();
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return Overlapping(Shape2D.Circle(point, radius), layerMask, minDepth, maxDepth);
-        }
-
-        public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return OverlapAreaAll(pointA, pointB, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
-
-        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers,
-            float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            Vector2 min = Vector2.Min(pointA, pointB), max = Vector2.Max(pointA, pointB);
-            var box = new Shape2D();
-            box.loops.Add(new[] { min, new Vector2(max.x, min.y), max, new Vector2(min.x, max.y) });
-            return Overlapping(box, layerMask, minDepth, maxDepth);
-        }
-
-        static Collider2D[] Overlapping(Shape2D area, int layerMask, float minDepth, float maxDepth)
-        {
-            return Candidates(layerMask, minDepth, maxDepth)
-                .Where(c =>
-                {
-                    Shape2D s = c.WorldShape();
-                    return s != null && s.Overlaps(area);
-                })
-                .ToArray();
         }
 
         /// <summary>A 3D ray against the 2D colliders, each in the plane z = its transform's z; nearest first.</summary>
@@ -266,10 +161,7 @@ namespace UnityEngine
                     {
                         collider = c,
                         point = p,
-                        normal = -(Vector2)d.normalized,
-                        distance = t,
-                        fraction = float.IsPositiveInfinity(distance) || distance <= 0f ? 0f : t / distance,
-                        centroid = p
+                        distance = t
                     });
                 }
             }

@@ -1,37 +1,11 @@
-// Stand-in for the Unity engine: Rigidbody2D, integrating velocity, forces and gravity each fixed step (no collision solver).
+// Stand-in for the Unity engine: Rigidbody2D, integrating velocity, torque and gravity each fixed step (no collision solver).
 using System;
 
 namespace UnityEngine
 {
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
-    }
-
-    public enum RigidbodySleepMode2D
-    {
-        NeverSleep = 0,
-        StartAwake = 1,
-        StartAsleep = 2
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints2D
-    {
-        None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
-        FreezeRotation = 4,
-        FreezePosition = 3,
-        FreezeAll = 7
     }
 
     public sealed class Rigidbody2D : Component
@@ -40,18 +14,17 @@ namespace UnityEngine
         const float LinearSleepSpeed = 0.01f;
         const float AngularSleepSpeed = 2f;
         const float TimeToSleep = 0.5f;
+        // The share of its spin a body loses per second.
+        const float AngularDrag = 0.05f;
 
         Vector2 linearVelocity;
         float angularSpeed;
-        Vector2 pendingForce;
         float pendingTorque;
         bool asleep;
         float stillTime;
         float bodyMass = 1f;
         float gravity = 1f;
-        bool isSimulated = true;
-        RigidbodyType2D type = RigidbodyType2D.Dynamic;
-        float? inertiaOverride;
+        bool kinematic;
 
         public Vector2 velocity
         {
@@ -98,59 +71,17 @@ namespace UnityEngine
 
         public float drag { get; set; }
 
-        public float angularDrag { get; set; } = 0.05f;
+        public bool freezeRotation { get; set; }
 
-        public RigidbodyConstraints2D constraints { get; set; }
-
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set
-            {
-                constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation
-                                    : constraints & ~RigidbodyConstraints2D.FreezeRotation;
-            }
-        }
-
-        public RigidbodyType2D bodyType
-        {
-            get { return type; }
-            set
-            {
-                type = value;
-                WakeUp();
-            }
-        }
-
+        /// <summary>A kinematic body moves by its velocity only: no gravity, impulses or torque.</summary>
         public bool isKinematic
         {
-            get { return type == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public bool simulated
-        {
-            get { return isSimulated; }
+            get { return kinematic; }
             set
             {
-                isSimulated = value;
+                kinematic = value;
                 WakeUp();
             }
-        }
-
-        public RigidbodySleepMode2D sleepMode { get; set; } = RigidbodySleepMode2D.StartAwake;
-
-        /// <summary>Rotational inertia: set, or from the attached circle/box colliders' shapes and the mass.</summary>
-        public float inertia
-        {
-            get { return inertiaOverride ?? ShapeInertia(); }
-            set { inertiaOverride = value; }
-        }
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
         /// <summary>Degrees around z.</summary>
@@ -164,77 +95,44 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(Vector2 force)
-        {
-            AddForce(force, ForceMode2D.Force);
-        }
-
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (type != RigidbodyType2D.Dynamic)
+            if (kinematic)
             {
                 return;
             }
-            if (mode == ForceMode2D.Impulse)
-            {
-                linearVelocity += force / bodyMass;
-            }
-            else
-            {
-                pendingForce += force;
-            }
+            linearVelocity += force / bodyMass;
             WakeUp();
         }
 
+        /// <summary>A torque applied over the next fixed step, through the shape's rotational inertia.</summary>
         public void AddTorque(float torque)
         {
-            AddTorque(torque, ForceMode2D.Force);
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode)
-        {
-            if (type != RigidbodyType2D.Dynamic)
+            if (kinematic)
             {
                 return;
             }
-            if (mode == ForceMode2D.Impulse)
-            {
-                angularSpeed += torque / Math.Max(1e-6f, inertia) * Mathf.Rad2Deg;
-            }
-            else
-            {
-                pendingTorque += torque;
-            }
+            pendingTorque += torque;
             WakeUp();
         }
 
-        public bool IsSleeping()
-        {
-            return asleep;
-        }
-
-        public bool IsAwake()
-        {
-            return !asleep;
-        }
-
-        /// <summary>Puts the body to sleep: it stops, and stays still until woken (a force, a velocity, WakeUp).</summary>
+        /// <summary>Puts the body to sleep: it stops, and stays still until woken (an impulse, a velocity, a torque).</summary>
         public void Sleep()
         {
             asleep = true;
             linearVelocity = Vector2.zero;
             angularSpeed = 0f;
-            pendingForce = Vector2.zero;
             pendingTorque = 0f;
         }
 
-        public void WakeUp()
+        void WakeUp()
         {
             asleep = false;
             stillTime = 0f;
         }
 
-        float ShapeInertia()
+        /// <summary>Rotational inertia from the attached circle/box colliders' shapes and the mass.</summary>
+        float Inertia()
         {
             float best = 0f;
             foreach (Collider2D c in GetComponentsInChildren<Collider2D>())
@@ -257,30 +155,20 @@ namespace UnityEngine
         internal override void EngineFixedStep(float dt)
         {
             PhysicsContacts.FixedStep();
-            if (!isSimulated || type == RigidbodyType2D.Static || asleep)
+            if (asleep)
             {
-                pendingForce = Vector2.zero;
                 pendingTorque = 0f;
                 return;
             }
-            if (type == RigidbodyType2D.Dynamic)
+            if (!kinematic)
             {
-                linearVelocity += (Physics2D.gravity * gravity + pendingForce / bodyMass) * dt;
+                linearVelocity += Physics2D.gravity * gravity * dt;
                 linearVelocity *= 1f / (1f + dt * Math.Max(0f, drag));
-                angularSpeed += pendingTorque / Math.Max(1e-6f, inertia) * Mathf.Rad2Deg * dt;
-                angularSpeed *= 1f / (1f + dt * Math.Max(0f, angularDrag));
+                angularSpeed += pendingTorque / Math.Max(1e-6f, Inertia()) * Mathf.Rad2Deg * dt;
+                angularSpeed *= 1f / (1f + dt * AngularDrag);
             }
-            pendingForce = Vector2.zero;
             pendingTorque = 0f;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0)
-            {
-                linearVelocity.x = 0f;
-            }
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0)
-            {
-                linearVelocity.y = 0f;
-            }
-            if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0)
+            if (freezeRotation)
             {
                 angularSpeed = 0f;
             }
@@ -293,8 +181,7 @@ namespace UnityEngine
             {
                 rotation = rotation + angularSpeed * dt;
             }
-            if (sleepMode != RigidbodySleepMode2D.NeverSleep && linearVelocity.magnitude < LinearSleepSpeed
-                && Math.Abs(angularSpeed) < AngularSleepSpeed)
+            if (linearVelocity.magnitude < LinearSleepSpeed && Math.Abs(angularSpeed) < AngularSleepSpeed)
             {
                 stillTime += dt;
                 if (stillTime >= TimeToSleep)
