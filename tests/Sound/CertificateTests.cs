@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using JalmeDex;
 using UnityEngine;
 using Xunit;
@@ -11,7 +12,7 @@ namespace Tests
     {
         static readonly Color Red = new Color(1f, 0f, 0f, 1f);
 
-        /// <summary>The app root with the named profile loaded, and the print button pressed.</summary>
+        /// <summary>The app root with the named profile loaded, and the print button pressed; the page it encoded.</summary>
         Texture2D Print(string name, Texture2D template)
         {
             SaveProfile(name, (PetType.KITTEN, 1f, 1f, 1f));
@@ -20,8 +21,10 @@ namespace Tests
             var button = BuildCertificateButton(template, Red);
             EngineHost.Step();
             Assert.True(EngineHost.Click(button));
-            var printed = new Texture2D(2, 2);
-            Assert.True(printed.LoadImage(File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "SOLNONOR_Certificate.png"))));
+            // The copy the name was drawn on; the saved file holds its PNG encoding.
+            var printed = (Texture2D)typeof(CertificateGenerator).GetField("certificateTemplateCopy", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(button.GetComponent<CertificateGenerator>());
+            Assert.Equal(printed.EncodeToPNG(), File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "SOLNONOR_Certificate.png")));
             return printed;
         }
 

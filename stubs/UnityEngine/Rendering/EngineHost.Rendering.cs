@@ -11,7 +11,6 @@ namespace UnityEngine
 
         static partial void ResetRendering()
         {
-            Shader.EngineReset();
             SpriteRenderer.EngineReset();
             DefaultAnimatorStateLength = 1f;
         }

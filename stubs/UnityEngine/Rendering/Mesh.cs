@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: meshes (vertex data kept as set; normals and bounds computed).
+// Stand-in for the Unity engine: meshes (vertex data kept as set; normals computed).
 namespace UnityEngine
 {
     /// <summary>
@@ -6,11 +6,10 @@ namespace UnityEngine
     /// </summary>
     public sealed class Mesh : Object
     {
-        private Vector3[] m_Vertices = new Vector3[0];
-        private Vector3[] m_Normals = new Vector3[0];
-        private Vector2[] m_Uv = new Vector2[0];
-        private int[] m_Triangles = new int[0];
-        private Bounds m_Bounds;
+        private Vector3[] points = new Vector3[0];
+        private Vector3[] normals = new Vector3[0];
+        private Vector2[] coords = new Vector2[0];
+        private int[] corners = new int[0];
 
         public Mesh()
         {
@@ -21,29 +20,16 @@ namespace UnityEngine
             return a == null ? new T[0] : (T[])a.Clone();
         }
 
-        /// <summary>
-        /// Setting the vertices recalculates the bounds.
-        /// </summary>
         public Vector3[] vertices
         {
-            get { return Copy(m_Vertices); }
-            set
-            {
-                m_Vertices = Copy(value);
-                RecalculateBounds();
-            }
-        }
-
-        public Vector3[] normals
-        {
-            get { return Copy(m_Normals); }
-            set { m_Normals = Copy(value); }
+            get { return Copy(points); }
+            set { points = Copy(value); }
         }
 
         public Vector2[] uv
         {
-            get { return Copy(m_Uv); }
-            set { m_Uv = Copy(value); }
+            get { return Copy(coords); }
+            set { coords = Copy(value); }
         }
 
         /// <summary>
@@ -52,32 +38,21 @@ namespace UnityEngine
         /// </summary>
         public int[] triangles
         {
-            get { return Copy(m_Triangles); }
+            get { return Copy(corners); }
             set
             {
                 int[] t = Copy(value);
-                if (t.Length % 3 != 0)
-                {
-                    Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
-                    return;
-                }
                 foreach (int index in t)
                 {
-                    if (index < 0 || index >= m_Vertices.Length)
+                    if (t.Length % 3 != 0 || index < 0 || index >= points.Length)
                     {
-                        Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: "
-                            + t.Length + ", VertexCount: " + m_Vertices.Length);
+                        Debug.LogError("Mesh: " + t.Length + " triangle corners do not make whole triangles of its "
+                            + points.Length + " vertices");
                         return;
                     }
                 }
-                m_Triangles = t;
+                corners = t;
             }
-        }
-
-        public Bounds bounds
-        {
-            get { return m_Bounds; }
-            set { m_Bounds = value; }
         }
 
         /// <summary>
@@ -85,26 +60,10 @@ namespace UnityEngine
         /// </summary>
         public void Clear()
         {
-            m_Vertices = new Vector3[0];
-            m_Normals = new Vector3[0];
-            m_Uv = new Vector2[0];
-            m_Triangles = new int[0];
-            m_Bounds = new Bounds(Vector3.zero, Vector3.zero);
-        }
-
-        public void RecalculateBounds()
-        {
-            if (m_Vertices.Length == 0)
-            {
-                m_Bounds = new Bounds(Vector3.zero, Vector3.zero);
-                return;
-            }
-            var b = new Bounds(m_Vertices[0], Vector3.zero);
-            for (int i = 1; i < m_Vertices.Length; i++)
-            {
-                b.Encapsulate(m_Vertices[i]);
-            }
-            m_Bounds = b;
+            points = new Vector3[0];
+            normals = new Vector3[0];
+            coords = new Vector2[0];
+            corners = new int[0];
         }
 
         /// <summary>
@@ -112,11 +71,11 @@ namespace UnityEngine
         /// </summary>
         public void RecalculateNormals()
         {
-            var sums = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
+            var sums = new Vector3[points.Length];
+            for (int i = 0; i + 2 < corners.Length; i += 3)
             {
-                int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-                Vector3 n = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
+                int a = corners[i], b = corners[i + 1], c = corners[i + 2];
+                Vector3 n = Vector3.Cross(points[b] - points[a], points[c] - points[a]);
                 sums[a] += n;
                 sums[b] += n;
                 sums[c] += n;
@@ -125,7 +84,7 @@ namespace UnityEngine
             {
                 sums[i] = sums[i].normalized;
             }
-            m_Normals = sums;
+            normals = sums;
         }
 
         /// <summary>
@@ -141,11 +100,10 @@ namespace UnityEngine
         internal Mesh EngineCopy()
         {
             var m = new Mesh();
-            m.m_Vertices = Copy(m_Vertices);
-            m.m_Normals = Copy(m_Normals);
-            m.m_Uv = Copy(m_Uv);
-            m.m_Triangles = Copy(m_Triangles);
-            m.m_Bounds = m_Bounds;
+            m.points = Copy(points);
+            m.normals = Copy(normals);
+            m.coords = Copy(coords);
+            m.corners = Copy(corners);
             return m;
         }
     }

@@ -2,72 +2,42 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Reading mesh gives this filter its own copy of the shared mesh the first time (a new empty mesh
-    /// when there is none), as Unity does; sharedMesh does not copy.
+    /// Reading mesh gives a new empty mesh the first time; a filter copied by Instantiate gets its own
+    /// copy of the mesh when it first reads it.
     /// </summary>
     public sealed class MeshFilter : Component
     {
-        private Mesh m_Mesh;
-        private bool m_Owned;
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set
-            {
-                m_Mesh = value;
-                m_Owned = false;
-            }
-        }
+        private Mesh current;
+        private bool owned;
 
         public Mesh mesh
         {
             get
             {
-                if (m_Mesh == null)
+                if (current == null)
                 {
-                    m_Mesh = new Mesh();
-                    m_Owned = true;
+                    current = new Mesh();
+                    owned = true;
                 }
-                else if (!m_Owned)
+                else if (!owned)
                 {
-                    Mesh copy = m_Mesh.EngineCopy();
-                    copy.name = m_Mesh.name + " Instance";
-                    m_Mesh = copy;
-                    m_Owned = true;
+                    Mesh copy = current.EngineCopy();
+                    copy.name = current.name + " Instance";
+                    current = copy;
+                    owned = true;
                 }
-                return m_Mesh;
-            }
-            set
-            {
-                m_Mesh = value;
-                m_Owned = value != null;
+                return current;
             }
         }
 
         internal override void EngineCloned()
         {
             base.EngineCloned();
-            m_Owned = false;
+            owned = false;
         }
     }
 
     public class MeshRenderer : Renderer
     {
-        /// <summary>
-        /// The mesh filter's mesh bounds through the transform; a point at the position without one.
-        /// </summary>
-        public override Bounds bounds
-        {
-            get
-            {
-                MeshFilter filter = GetComponent<MeshFilter>();
-                if (filter == null || filter.sharedMesh == null)
-                {
-                    return base.bounds;
-                }
-                return EngineWorldBounds(filter.sharedMesh.bounds);
-            }
-        }
     }
 }

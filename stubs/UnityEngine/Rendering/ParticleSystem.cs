@@ -5,44 +5,25 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// Keeps its settings and simulates only how many particles are alive: while playing it emits
-    /// emissionRate particles a second (after startDelay, for duration seconds, again and again when
-    /// looping), Emit adds particles at once, and each particle lives startLifetime seconds. Time
-    /// advances with the frames (scaled by playbackSpeed) while the object is active. A system with
-    /// playOnAwake starts playing on its first frame unless it was played, stopped or paused before.
-    /// Play, Stop, Pause and Clear act on the child systems too unless told otherwise.
+    /// Simulates only how many particles are alive: while playing it emits emissionRate particles a
+    /// second, Emit adds particles at once, and each particle lives five seconds (at most a thousand
+    /// alive). Time advances with the frames while the object is active. A system with playOnAwake
+    /// starts playing on its first frame unless it was played, stopped or paused before. Play, Stop and
+    /// Pause act on the child systems too.
     /// </summary>
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
-        private bool m_Playing;
-        private bool m_Paused;
-        private bool m_Started;
-        private bool m_EmittingDone;
-        private float m_Time;
-        private float m_DelayLeft;
-        private float m_EmitCarry;
-        private List<float> m_LifeLeft = new List<float>();
+        private const float Lifetime = 5f;
+        private const int MaxParticles = 1000;
 
-        public float duration { get; set; } = 5f;
-
-        public bool loop { get; set; } = true;
+        private bool playing;
+        private bool paused;
+        private bool started;
+        private float emitCarry;
+        private List<float> lifeLeft = new List<float>();
 
         public bool playOnAwake { get; set; } = true;
-
-        public float startDelay { get; set; }
-
-        public float startLifetime { get; set; } = 5f;
-
-        public float startSpeed { get; set; } = 5f;
-
-        public float startSize { get; set; } = 1f;
-
-        public Color startColor { get; set; } = Color.white;
-
-        public int maxParticles { get; set; } = 1000;
-
-        public float playbackSpeed { get; set; } = 1f;
 
         /// <summary>
         /// Particles emitted per second while playing (Unity 5).
@@ -56,53 +37,20 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return m_Playing; }
-        }
-
-        public bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !m_Playing && !m_Paused; }
+            get { return playing; }
         }
 
         public int particleCount
         {
-            get { return m_LifeLeft.Count; }
+            get { return lifeLeft.Count; }
         }
 
         /// <summary>
-        /// Seconds into the current cycle of duration.
+        /// Starts playing, or carries on after a pause.
         /// </summary>
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
-
-        private IEnumerable<ParticleSystem> Systems(bool withChildren)
-        {
-            if (!withChildren)
-            {
-                return new[] { this };
-            }
-            return GetComponentsInChildren<ParticleSystem>(true);
-        }
-
         public void Play()
         {
-            Play(true);
-        }
-
-        /// <summary>
-        /// Starts playing from the beginning, or carries on after a pause; playing on goes on.
-        /// </summary>
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
                 ps.PlayOne();
             }
@@ -110,175 +58,90 @@ namespace UnityEngine
 
         private void PlayOne()
         {
-            m_Started = true;
-            if (m_Paused)
+            started = true;
+            if (!playing && !paused)
             {
-                m_Paused = false;
-                m_Playing = true;
-                return;
+                emitCarry = 0f;
             }
-            if (m_Playing)
-            {
-                return;
-            }
-            m_Playing = true;
-            m_EmittingDone = false;
-            m_Time = 0f;
-            m_DelayLeft = startDelay;
-            m_EmitCarry = 0f;
-        }
-
-        public void Stop()
-        {
-            Stop(true);
+            paused = false;
+            playing = true;
         }
 
         /// <summary>
         /// Stops emitting; the particles alive live out their lifetime.
         /// </summary>
-        public void Stop(bool withChildren)
+        public void Stop()
         {
-            foreach (ParticleSystem ps in Systems(withChildren))
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
-                ps.m_Started = true;
-                ps.m_Playing = false;
-                ps.m_Paused = false;
-                ps.m_Time = 0f;
+                ps.started = true;
+                ps.playing = false;
+                ps.paused = false;
             }
-        }
-
-        public void Pause()
-        {
-            Pause(true);
         }
 
         /// <summary>
         /// Freezes the system, its particles too, until Play.
         /// </summary>
-        public void Pause(bool withChildren)
+        public void Pause()
         {
-            foreach (ParticleSystem ps in Systems(withChildren))
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
-                ps.m_Started = true;
-                if (ps.m_Playing || ps.m_LifeLeft.Count > 0)
+                ps.started = true;
+                if (ps.playing || ps.lifeLeft.Count > 0)
                 {
-                    ps.m_Paused = true;
-                    ps.m_Playing = false;
+                    ps.paused = true;
+                    ps.playing = false;
                 }
             }
         }
 
-        public void Clear()
-        {
-            Clear(true);
-        }
-
         /// <summary>
-        /// Removes all particles alive.
-        /// </summary>
-        public void Clear(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-            {
-                ps.m_LifeLeft.Clear();
-            }
-        }
-
-        /// <summary>
-        /// Adds count particles now (up to maxParticles alive), playing or not.
+        /// Adds count particles now (up to the most alive), playing or not.
         /// </summary>
         public void Emit(int count)
         {
-            for (int i = 0; i < count && m_LifeLeft.Count < maxParticles; i++)
+            for (int i = 0; i < count && lifeLeft.Count < MaxParticles; i++)
             {
-                m_LifeLeft.Add(startLifetime);
+                lifeLeft.Add(Lifetime);
             }
         }
 
         internal override void EngineFrame(float dt)
         {
-            if (!m_Started)
+            if (!started)
             {
-                m_Started = true;
+                started = true;
                 if (playOnAwake)
                 {
                     PlayOne();
                 }
             }
-            if (m_Paused)
+            if (paused || dt <= 0f)
             {
                 return;
             }
-            Advance(dt * playbackSpeed);
-        }
-
-        private void Advance(float dt)
-        {
-            if (dt <= 0f)
+            for (int i = lifeLeft.Count - 1; i >= 0; i--)
             {
-                return;
-            }
-            for (int i = m_LifeLeft.Count - 1; i >= 0; i--)
-            {
-                float left = m_LifeLeft[i] - dt;
-                if (left <= 0f)
+                lifeLeft[i] -= dt;
+                if (lifeLeft[i] <= 0f)
                 {
-                    m_LifeLeft.RemoveAt(i);
-                }
-                else
-                {
-                    m_LifeLeft[i] = left;
+                    lifeLeft.RemoveAt(i);
                 }
             }
-            if (!m_Playing)
+            if (playing && enableEmission && emissionRate > 0f)
             {
-                return;
-            }
-
-            float run = dt;
-            if (m_DelayLeft > 0f)
-            {
-                float used = Math.Min(m_DelayLeft, run);
-                m_DelayLeft -= used;
-                run -= used;
-            }
-            while (run > 0f && !m_EmittingDone)
-            {
-                float untilEnd = duration - m_Time;
-                float step = Math.Min(run, Math.Max(untilEnd, 0f));
-                if (enableEmission && emissionRate > 0f)
-                {
-                    m_EmitCarry += emissionRate * step;
-                    int whole = (int)Math.Floor(m_EmitCarry);
-                    m_EmitCarry -= whole;
-                    Emit(whole);
-                }
-                m_Time += step;
-                run -= step;
-                if (m_Time >= duration)
-                {
-                    if (loop && duration > 0f)
-                    {
-                        m_Time -= duration;
-                    }
-                    else
-                    {
-                        m_Time = duration;
-                        m_EmittingDone = true;
-                    }
-                }
-            }
-            if (m_EmittingDone && m_LifeLeft.Count == 0)
-            {
-                m_Playing = false;
-                m_Time = 0f;
+                emitCarry += emissionRate * dt;
+                int whole = (int)Math.Floor(emitCarry);
+                emitCarry -= whole;
+                Emit(whole);
             }
         }
 
         internal override void EngineCloned()
         {
             base.EngineCloned();
-            m_LifeLeft = new List<float>(m_LifeLeft);
+            lifeLeft = new List<float>(lifeLeft);
         }
     }
 

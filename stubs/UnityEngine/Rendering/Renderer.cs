@@ -3,14 +3,13 @@ namespace UnityEngine
 {
     /// <summary>
     /// Nothing is drawn: a renderer keeps what is set on it. Reading material (or materials) gives this
-    /// renderer its own copy of the shared material the first time, as Unity does; sharedMaterial does
-    /// not copy.
+    /// renderer its own copy of the material it was given the first time.
     /// </summary>
     public class Renderer : Component
     {
-        private bool m_Enabled = true;
-        private Material[] m_Materials = new Material[0];
-        private bool[] m_OwnMaterial = new bool[0];
+        private bool shown = true;
+        private Material shared;
+        private bool own;
         internal bool engineVisible = true;
 
         /// <summary>
@@ -18,8 +17,8 @@ namespace UnityEngine
         /// </summary>
         public bool enabled
         {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
+            get { return shown; }
+            set { shown = value; }
         }
 
         /// <summary>
@@ -28,7 +27,7 @@ namespace UnityEngine
         /// </summary>
         public bool isVisible
         {
-            get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy && engineVisible; }
+            get { return shown && gameObject != null && gameObject.activeInHierarchy && engineVisible; }
         }
 
         public string sortingLayerName { get; set; } = "Default";
@@ -52,39 +51,6 @@ namespace UnityEngine
             return null;
         }
 
-        private void EnsureDefault()
-        {
-            if (m_Materials.Length == 0)
-            {
-                Material m = EngineDefaultMaterial();
-                if (m != null)
-                {
-                    m_Materials = new[] { m };
-                    m_OwnMaterial = new[] { false };
-                }
-            }
-        }
-
-        public Material sharedMaterial
-        {
-            get
-            {
-                EnsureDefault();
-                return m_Materials.Length > 0 ? m_Materials[0] : null;
-            }
-            set { SetMaterial(value, false); }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get
-            {
-                EnsureDefault();
-                return (Material[])m_Materials.Clone();
-            }
-            set { SetMaterials(value); }
-        }
-
         /// <summary>
         /// This renderer's own material: the shared one is copied the first time it is read.
         /// </summary>
@@ -92,71 +58,43 @@ namespace UnityEngine
         {
             get
             {
-                EnsureDefault();
-                if (m_Materials.Length == 0)
+                if (shared == null)
                 {
-                    SetMaterial(new Material(Shader.Find("Standard")), true);
+                    shared = EngineDefaultMaterial();
+                    own = false;
                 }
-                return OwnedAt(0);
+                if (shared == null)
+                {
+                    shared = new Material((Shader)null);
+                    own = true;
+                }
+                if (!own)
+                {
+                    Material copy = new Material(shared);
+                    copy.name = shared.name + " (Instance)";
+                    shared = copy;
+                    own = true;
+                }
+                return shared;
             }
-            set { SetMaterial(value, false); }
+            set
+            {
+                shared = value;
+                own = false;
+            }
         }
 
+        /// <summary>The renderer's own material in an array; empty when it has none and no default.</summary>
         public Material[] materials
         {
-            get
-            {
-                EnsureDefault();
-                var result = new Material[m_Materials.Length];
-                for (int i = 0; i < result.Length; i++)
-                {
-                    result[i] = OwnedAt(i);
-                }
-                return result;
-            }
-            set { SetMaterials(value); }
-        }
-
-        private Material OwnedAt(int i)
-        {
-            if (!m_OwnMaterial[i] && m_Materials[i] != null)
-            {
-                Material copy = new Material(m_Materials[i]);
-                copy.name = m_Materials[i].name + " (Instance)";
-                m_Materials[i] = copy;
-                m_OwnMaterial[i] = true;
-            }
-            return m_Materials[i];
-        }
-
-        private void SetMaterial(Material value, bool owned)
-        {
-            if (m_Materials.Length <= 1)
-            {
-                m_Materials = new[] { value };
-                m_OwnMaterial = new[] { owned };
-            }
-            else
-            {
-                m_Materials = (Material[])m_Materials.Clone();
-                m_OwnMaterial = (bool[])m_OwnMaterial.Clone();
-                m_Materials[0] = value;
-                m_OwnMaterial[0] = owned;
-            }
-        }
-
-        private void SetMaterials(Material[] value)
-        {
-            m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-            m_OwnMaterial = new bool[m_Materials.Length];
+            get { return shared == null && EngineDefaultMaterial() == null ? new Material[0] : new[] { material }; }
         }
 
         internal override void EngineCloned()
         {
             base.EngineCloned();
-            m_Materials = (Material[])m_Materials.Clone();
-            // The clone shares the materials it was copied with until it reads its own.
-            m_OwnMaterial = new bool[m_Materials.Length];
+            // The clone shares the material it was copied with until it reads its own.
+            own = false;
         }
 
         /// <summary>

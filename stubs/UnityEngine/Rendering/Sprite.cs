@@ -1,60 +1,41 @@
 // Stand-in for the Unity engine: a sprite (a rectangle of a texture with a pivot and a pixels-per-unit scale).
-using System;
 
 namespace UnityEngine
 {
     public sealed class Sprite : Object
     {
-        private Texture2D m_Texture;
-        private Rect m_Rect;
-        private Vector2 m_NormalizedPivot;
-        private float m_PixelsPerUnit;
+        private readonly Texture2D source;
+        private readonly Rect area;
+        private readonly Vector2 relativePivot;
+        private readonly float unitPixels;
 
         /// <summary>
         /// A blank sprite over the whole of a blank 100 x 100 texture, pivot in the center, 100 pixels per
         /// unit, so one unit square (what Resources.Load makes for a missing sprite).
         /// </summary>
-        private Sprite() : this(new Texture2D(), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f), 100f)
+        private Sprite() : this(new Texture2D(), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f))
         {
         }
 
-        private Sprite(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        private Sprite(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            m_Texture = texture;
-            m_Rect = rect;
-            m_NormalizedPivot = pivot;
-            m_PixelsPerUnit = pixelsPerUnit;
+            source = texture;
+            area = rect;
+            relativePivot = pivot;
+            unitPixels = 100f;
         }
 
         /// <summary>
-        /// pivot is relative to the rect (0,0 bottom left, 1,1 top right).
+        /// pivot is relative to the rect (0,0 bottom left, 1,1 top right); 100 pixels make a unit.
         /// </summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            if (texture == null)
-            {
-                throw new ArgumentNullException("texture");
-            }
-            if (rect.x < 0f || rect.y < 0f || rect.xMax > texture.width || rect.yMax > texture.height)
-            {
-                throw new ArgumentException("Sprite.Create: the rect " + rect + " is outside the "
-                    + texture.width + " x " + texture.height + " texture");
-            }
-            if (!(pixelsPerUnit > 0f))
-            {
-                throw new ArgumentException("Sprite.Create: pixelsPerUnit must be positive");
-            }
-            return new Sprite(texture, rect, pivot, pixelsPerUnit);
+            return new Sprite(texture, rect, pivot);
         }
 
         public Texture2D texture
         {
-            get { return m_Texture; }
+            get { return source; }
         }
 
         /// <summary>
@@ -62,20 +43,12 @@ namespace UnityEngine
         /// </summary>
         public Rect rect
         {
-            get { return m_Rect; }
-        }
-
-        /// <summary>
-        /// The pivot in pixels from the rect's bottom left corner.
-        /// </summary>
-        public Vector2 pivot
-        {
-            get { return new Vector2(m_NormalizedPivot.x * m_Rect.width, m_NormalizedPivot.y * m_Rect.height); }
+            get { return area; }
         }
 
         public float pixelsPerUnit
         {
-            get { return m_PixelsPerUnit; }
+            get { return unitPixels; }
         }
 
         /// <summary>
@@ -85,9 +58,9 @@ namespace UnityEngine
         {
             get
             {
-                float w = m_Rect.width / m_PixelsPerUnit;
-                float h = m_Rect.height / m_PixelsPerUnit;
-                var center = new Vector3((0.5f - m_NormalizedPivot.x) * w, (0.5f - m_NormalizedPivot.y) * h, 0f);
+                float w = area.width / unitPixels;
+                float h = area.height / unitPixels;
+                var center = new Vector3((0.5f - relativePivot.x) * w, (0.5f - relativePivot.y) * h, 0f);
                 return new Bounds(center, new Vector3(w, h, 0f));
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the sprite renderer (sprite, tint color, flips, bounds from the sprite).
+// Stand-in for the Unity engine: the sprite renderer (sprite, tint color, bounds from the sprite).
 namespace UnityEngine
 {
     public sealed class SpriteRenderer : Renderer
@@ -9,13 +9,8 @@ namespace UnityEngine
 
         public Color color { get; set; } = Color.white;
 
-        public bool flipX { get; set; }
-
-        public bool flipY { get; set; }
-
         /// <summary>
-        /// The sprite's box mirrored by the flips, through the transform; a point at the position when
-        /// there is no sprite.
+        /// The sprite's box through the transform; a point at the position when there is no sprite.
         /// </summary>
         public override Bounds bounds
         {
@@ -25,18 +20,7 @@ namespace UnityEngine
                 {
                     return new Bounds(transform.position, Vector3.zero);
                 }
-                Bounds local = sprite.bounds;
-                Vector3 center = local.center;
-                if (flipX)
-                {
-                    center.x = -center.x;
-                }
-                if (flipY)
-                {
-                    center.y = -center.y;
-                }
-                local.center = center;
-                return EngineWorldBounds(local);
+                return EngineWorldBounds(sprite.bounds);
             }
         }
 
@@ -47,7 +31,7 @@ namespace UnityEngine
         {
             if (s_DefaultMaterial == null)
             {
-                s_DefaultMaterial = new Material(Shader.Find("Sprites/Default"));
+                s_DefaultMaterial = new Material((Shader)null);
                 s_DefaultMaterial.name = "Sprites-Default";
             }
             return s_DefaultMaterial;
