@@ -32,55 +32,13 @@ namespace BmFont
     [Serializable]
     public class FontInfo
     {
-        [XmlAttribute("face")]
-        public string Face      { get; set; }
         [XmlAttribute("size")]
         public int Size         { get; set; }
-        [XmlAttribute("bold")]
-        public int Bold         { get; set; }
-        [XmlAttribute("italic")]
-        public int Italic       { get; set; }
-        [XmlAttribute("charset")]
-        public string CharSet   { get; set; }
-        [XmlAttribute("unicode")]
-        public int Unicode      { get; set; }
-        [XmlAttribute("stretchH")]
-        public int StretchHeight { get; set; }
-        [XmlAttribute("smooth")]
-        public int Smooth       { get; set; }
-        [XmlAttribute("aa")]
-        public int SuperSampling { get; set; }
-        [XmlAttribute("padding")]
-        public string Padding   { get; set; }
-        [XmlAttribute("spacing")]
-        public string Spacing   { get; set; }
-        [XmlAttribute("outline")]
-        public int OutLine      { get; set; }
     }
 
     [Serializable]
     public class FontCommon
     {
-        [XmlAttribute("lineHeight")]
-        public int LineHeight   { get; set; }
-        [XmlAttribute("base")]
-        public int Base         { get; set; }
-        [XmlAttribute("scaleW")]
-        public int ScaleW       { get; set; }
-        [XmlAttribute("scaleH")]
-        public int ScaleH       { get; set; }
-        [XmlAttribute("pages")]
-        public int Pages        { get; set; }
-        [XmlAttribute("packed")]
-        public int Packed       { get; set; }
-        [XmlAttribute("alphaChnl")]
-        public int AlphaChannel { get; set; }
-        [XmlAttribute("redChnl")]
-        public int RedChannel   { get; set; }
-        [XmlAttribute("greenChnl")]
-        public int GreenChannel { get; set; }
-        [XmlAttribute("blueChnl")]
-        public int BlueChannel  { get; set; }
     }
 
     [Serializable]

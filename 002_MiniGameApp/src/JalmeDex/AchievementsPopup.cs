@@ -83,11 +83,6 @@ namespace JalmeDex
             detailWindow.SetActive(true);
         }
 
-        public void CloseAchievement()
-        {
-            detailWindow.SetActive(false);
-        }
-
         private Sprite GetIcon(AchievementType type)
         {
             return AchievementManager.GetInstance().HasEarnedAchievement(type) ? type.GetData().GetSprite() : lockedSprite;
