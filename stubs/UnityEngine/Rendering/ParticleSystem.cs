@@ -19,7 +19,7 @@ namespace UnityEngine
 
         private bool playing;
         private bool paused;
-        private bool started;
+        private bool begun;
         private float emitCarry;
         private List<float> lifeLeft = new List<float>();
 
@@ -58,7 +58,7 @@ namespace UnityEngine
 
         private void PlayOne()
         {
-            started = true;
+            begun = true;
             if (!playing && !paused)
             {
                 emitCarry = 0f;
@@ -74,7 +74,7 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
-                ps.started = true;
+                ps.begun = true;
                 ps.playing = false;
                 ps.paused = false;
             }
@@ -87,7 +87,7 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
             {
-                ps.started = true;
+                ps.begun = true;
                 if (ps.playing || ps.lifeLeft.Count > 0)
                 {
                     ps.paused = true;
@@ -109,9 +109,9 @@ namespace UnityEngine
 
         internal override void EngineFrame(float dt)
         {
-            if (!started)
+            if (!begun)
             {
-                started = true;
+                begun = true;
                 if (playOnAwake)
                 {
                     PlayOne();
