@@ -94,7 +94,7 @@ namespace UnityEngine
                 case CustomYieldInstruction custom:
                     return phase == Phase.Update && !custom.keepWaiting;
                 case AsyncOperation operation:
-                    return phase == Phase.Update && operation.isDone;
+                    return phase == Phase.Update && operation.done;
                 default:
                     return phase == Phase.Update;
             }
@@ -136,7 +136,7 @@ namespace UnityEngine
                 {
                     resumeAt = Time.time + wait.seconds;
                 }
-                if ((current is Coroutine other && other.done) || (current is AsyncOperation op && op.isDone))
+                if ((current is Coroutine other && other.done) || (current is AsyncOperation op && op.done))
                 {
                     continue;
                 }

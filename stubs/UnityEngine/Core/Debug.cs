@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         static void Write(string level, object message)
         {
             string line = level + (message == null ? "Null" : message.ToString());
@@ -25,17 +20,7 @@ namespace UnityEngine
             Write("", message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write("", message);
-        }
-
         public static void LogWarning(object message)
-        {
-            Write("Warning: ", message);
-        }
-
-        public static void LogWarning(object message, Object context)
         {
             Write("Warning: ", message);
         }
@@ -45,36 +30,17 @@ namespace UnityEngine
             Write("Error: ", message);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            Write("Error: ", message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write("", string.Format(format, args));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write("Error: ", string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             EngineHost.Exceptions.Add(exception);
             Write("Exception: ", exception);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
         {
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true)
-        {
-        }
-
-        public static void Break()
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
     }

@@ -183,12 +183,9 @@ namespace UnityEngine
             go.components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (typeof(Component).IsAssignableFrom(req.required) && go.GetComponent(req.required) == null)
                 {
-                    if (needed != null && typeof(Component).IsAssignableFrom(needed) && go.GetComponent(needed) == null)
-                    {
-                        AddComponent(go, needed);
-                    }
+                    AddComponent(go, req.required);
                 }
             }
             Wake(c);

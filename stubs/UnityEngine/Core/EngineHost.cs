@@ -14,7 +14,7 @@ namespace UnityEngine
     public static partial class EngineHost
     {
         /// <summary>The environment variable naming the persistent data folder.</summary>
-        public const string DataPathVariable = "PETGAME_DATA";
+        const string DataPathVariable = "PETGAME_DATA";
 
         /// <summary>Application.persistentDataPath.</summary>
         public static string DataPath { get; private set; } = DefaultDataPath();
@@ -25,14 +25,8 @@ namespace UnityEngine
         /// <summary>Every exception a script threw inside a message, coroutine or invoke since Start.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
-        /// <summary>Every Application.OpenURL address since Start.</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
-
         /// <summary>Whether Debug lines are also printed to the console (true by default).</summary>
         public static bool Echo { get; set; } = true;
-
-        /// <summary>Set when the game called Application.Quit.</summary>
-        public static bool QuitRequested { get; internal set; }
 
         /// <summary>The unscaled length of one frame in seconds (1/60 by default).</summary>
         public static float FrameDelta { get; set; } = 1f / 60f;
@@ -65,8 +59,6 @@ namespace UnityEngine
             Resources.Reset();
             Log.Clear();
             Exceptions.Clear();
-            OpenedUrls.Clear();
-            QuitRequested = false;
             FrameDelta = 1f / 60f;
             DataPath = dataPath ?? DefaultDataPath();
             Directory.CreateDirectory(DataPath);
