@@ -119,26 +119,6 @@ namespace UnityEngine
         {
             return owner.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -169,18 +149,13 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var routine = Engine.CallForEnumerator(this, methodName, value);
-            return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
+            var routine = Engine.CallForEnumerator(this, methodName);
+            return routine == null ? null : Engine.StartCoroutine(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -200,7 +175,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.AddInvoke(this, methodName, time, -1f);
+            Engine.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke(string methodName)

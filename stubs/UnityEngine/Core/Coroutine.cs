@@ -41,10 +41,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Phase
@@ -55,16 +51,14 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour owner;
-        internal readonly string methodName;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
         float resumeAt;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 
@@ -83,8 +77,6 @@ namespace UnityEngine
         {
             switch (waitingOn)
             {
-                case WaitForFixedUpdate _:
-                    return phase == Phase.Fixed;
                 case WaitForEndOfFrame _:
                     return phase == Phase.EndOfFrame;
                 case WaitForSeconds _:

@@ -238,7 +238,7 @@ namespace UnityEngine
                 object result = m.Invoke(mb, args);
                 if (result is IEnumerator routine)
                 {
-                    StartCoroutine(mb, routine, name);
+                    StartCoroutine(mb, routine);
                 }
             }
             catch (TargetInvocationException e)
@@ -252,20 +252,20 @@ namespace UnityEngine
             return true;
         }
 
-        internal static IEnumerator CallForEnumerator(MonoBehaviour mb, string name, object arg)
+        internal static IEnumerator CallForEnumerator(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null)
             {
-                Debug.LogError("Coroutine '" + name + "' couldn't be started!");
+                Debug.LogError(mb.GetType().Name + " has no coroutine method " + name + " to start");
                 return null;
             }
-            return (IEnumerator)m.Invoke(mb, m.GetParameters().Length == 0 ? new object[0] : new[] { arg });
+            return (IEnumerator)m.Invoke(mb, m.GetParameters().Length == 0 ? new object[0] : new object[1]);
         }
 
         // ---- coroutines -----------------------------------------------------------------------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -273,10 +273,10 @@ namespace UnityEngine
             }
             if (!Live(owner.gameObject))
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + " ignored: the object is not active");
                 return null;
             }
-            var co = new Coroutine(owner, routine, methodName);
+            var co = new Coroutine(owner, routine);
             coroutines.Add(co);
             co.Step();
             return co;
@@ -318,22 +318,16 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
         }
 
         static void RunInvokes()
@@ -349,18 +343,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (timer.repeat > 0f)
-                {
-                    timer.due += timer.repeat;
-                }
-                else
-                {
-                    invokes.Remove(timer);
-                }
-                if (timer.owner.isActiveAndEnabled || timer.repeat <= 0f)
-                {
-                    Invoke(timer.owner, timer.method, null, false);
-                }
+                invokes.Remove(timer);
+                Invoke(timer.owner, timer.method, null, false);
             }
         }
 
@@ -407,7 +391,7 @@ namespace UnityEngine
             }
             else if (obj is Transform)
             {
-                Debug.LogError("Destroying the transform component is not allowed.");
+                Debug.LogError("A Transform goes only with its GameObject: " + obj.name + " is kept");
             }
             else if (obj is Component c)
             {
@@ -517,7 +501,7 @@ namespace UnityEngine
         {
             if (original == null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate was given no original");
             }
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)

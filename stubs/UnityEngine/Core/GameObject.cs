@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
+        DontRequireReceiver
     }
 
     public sealed class GameObject : Object
@@ -42,11 +41,6 @@ namespace UnityEngine
                     AddComponent(type);
                 }
             }
-        }
-
-        internal IReadOnlyList<Component> EngineComponents
-        {
-            get { return components; }
         }
 
         public Transform transform
@@ -95,8 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (value == activeSelfFlag)
@@ -140,12 +132,7 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        }
-
-        public Component[] GetComponents(Type type)
+        Component[] GetComponents(Type type)
         {
             return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         }
@@ -155,33 +142,17 @@ namespace UnityEngine
             return GetComponents(typeof(T)).Cast<T>().ToArray();
         }
 
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        }
-
         public T GetComponentInChildren<T>()
         {
-            return (T)(object)GetComponentInChildren(typeof(T), false);
+            return GetComponentInChildren<T>(false);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+            return (T)(object)GetComponentsInChildren(typeof(T), includeInactive).FirstOrDefault();
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var found = new List<Component>();
             CollectInChildren(transform, type, includeInactive, found);
@@ -211,28 +182,17 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentsInParent(type, false).FirstOrDefault();
-        }
-
         public T GetComponentInParent<T>()
         {
-            return (T)(object)GetComponentInParent(typeof(T));
+            return (T)(object)GetComponentsInParent(typeof(T)).FirstOrDefault();
         }
 
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        Component[] GetComponentsInParent(Type type)
         {
             var found = new List<Component>();
             for (Transform t = transform; t != null; t = t.parentTransform)
             {
-                if (includeInactive || t.gameObject.activeInHierarchy)
+                if (t.gameObject.activeInHierarchy)
                 {
                     found.AddRange(t.gameObject.GetComponents(type));
                 }
@@ -240,69 +200,15 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component c in components.ToArray())
             {
                 if (c is MonoBehaviour mb && !mb.destroyed)
                 {
-                    received |= Engine.Invoke(mb, methodName, value, true);
+                    Engine.Invoke(mb, methodName, value, true);
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.parentTransform)
-            {
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options)
-        {
-            SendMessageUpwards(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in Engine.Subtree(transform))
-            {
-                if (t.gameObject.activeInHierarchy)
-                {
-                    t.gameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-                }
-            }
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         public static GameObject Find(string name)
@@ -341,12 +247,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects().Where(go => go.activeInHierarchy && go.tagName == tag).ToArray();
+            return Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.tagName == tag);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources (data files beside the build, host-registered assets, blank art), TextAsset, ScriptableObject.
+// Stand-in for the Unity engine: Resources (data files beside the build, host-registered assets, blank sprites), TextAsset, ScriptableObject.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,14 +11,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset() : this(new byte[0])
-        {
-        }
-
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         internal TextAsset(byte[] data)
         {
             this.data = data;
@@ -28,34 +20,18 @@ namespace UnityEngine
         {
             get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
         }
-
-        public byte[] bytes
-        {
-            get { return data; }
-        }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
-
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
+            return (T)Activator.CreateInstance(typeof(T), true);
         }
     }
 
     public static class Resources
     {
-        static readonly string[] artTypes = { "Sprite", "Texture", "AudioClip", "Material", "Font", "Mesh", "RuntimeAnimatorController", "AnimationClip", "Shader", "PhysicsMaterial2D" };
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
@@ -68,18 +44,6 @@ namespace UnityEngine
         {
             assets.Clear();
             loaded.Clear();
-        }
-
-        static bool IsArt(Type type)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                if (artTypes.Contains(t.Name))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         static string FileFor(string path)
@@ -121,9 +85,9 @@ namespace UnityEngine
             {
                 result = new TextAsset(File.ReadAllBytes(file));
             }
-            else if (IsArt(systemTypeInstance) && !systemTypeInstance.IsAbstract)
+            else if (systemTypeInstance == typeof(Sprite))
             {
-                result = (Object)Activator.CreateInstance(systemTypeInstance, true);
+                result = (Object)Activator.CreateInstance(typeof(Sprite), true);
             }
             if (result != null)
             {
@@ -138,12 +102,7 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             path = path.Replace('\\', '/').Trim('/');
             string prefix = path.Length == 0 ? "" : path + "/";
@@ -161,16 +120,6 @@ namespace UnityEngine
                     found.Add(asset);
                 }
             }
-            string dir = Path.Combine(Folder, path);
-            if (Directory.Exists(dir) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-            {
-                foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    string rel = Path.GetRelativePath(Folder, file).Replace('\\', '/');
-                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                    found.Add(Load(rel, typeof(TextAsset)));
-                }
-            }
             return found.ToArray();
         }
 
@@ -182,10 +131,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation { done = true };
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
     }
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float frameDelta;
         static float savedDelta;
         static float levelLoadTime;
 
@@ -11,26 +10,19 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
 
         public static float timeSinceLevelLoad
         {
             get { return time - levelLoadTime; }
         }
 
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
+            deltaTime = unscaledDeltaTime = time = unscaledTime = fixedTime = 0f;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
@@ -39,12 +31,10 @@ namespace UnityEngine
 
         internal static void BeginFrame(float delta)
         {
-            frameDelta = delta;
             unscaledDeltaTime = delta;
             deltaTime = delta * timeScale;
             time += deltaTime;
             unscaledTime += delta;
-            realtimeSinceStartup += delta;
             frameCount++;
         }
 
