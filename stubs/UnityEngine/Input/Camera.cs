@@ -4,88 +4,37 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     /// <summary>
     /// Nothing is drawn. The camera looks along its transform's forward (+z local), with its up; the viewport spans
-    /// rect of the screen. Orthographic: the view is 2·orthographicSize high and aspect times that wide. Perspective:
+    /// the whole screen. Orthographic: the view is 2·orthographicSize high and aspect times that wide. Perspective:
     /// fieldOfView is the vertical angle. A screen or viewport point's z is the distance along forward.
     /// </summary>
     public class Camera : Behaviour
     {
-        float? aspectOverride;
-
         public bool orthographic { get; set; }
 
         public float orthographicSize { get; set; } = 5f;
 
         public float fieldOfView { get; set; } = 60f;
 
-        public float nearClipPlane { get; set; } = 0.3f;
+        internal float nearClipPlane { get; } = 0.3f;
 
-        public float farClipPlane { get; set; } = 1000f;
+        internal float farClipPlane { get; } = 1000f;
 
         public float depth { get; set; }
 
         public int cullingMask { get; set; } = -1;
 
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        /// <summary>The viewport rectangle, in screen fractions.</summary>
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-        public Rect pixelRect
+        /// <summary>The screen in pixels.</summary>
+        internal Rect pixelRect
         {
-            get
-            {
-                Rect r = rect;
-                float xMin = Mathf.Clamp01(r.xMin), yMin = Mathf.Clamp01(r.yMin);
-                float xMax = Mathf.Clamp01(r.xMax), yMax = Mathf.Clamp01(r.yMax);
-                return new Rect(xMin * Screen.width, yMin * Screen.height, (xMax - xMin) * Screen.width, (yMax - yMin) * Screen.height);
-            }
-            set
-            {
-                rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
-            }
+            get { return new Rect(0f, 0f, Screen.width, Screen.height); }
         }
 
-        public int pixelWidth
-        {
-            get { return (int)pixelRect.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return (int)pixelRect.height; }
-        }
-
-        /// <summary>Width over height: the pixel rectangle's, unless set.</summary>
+        /// <summary>Width over height: the screen's.</summary>
         public float aspect
         {
-            get
-            {
-                if (aspectOverride.HasValue)
-                {
-                    return aspectOverride.Value;
-                }
-                Rect p = pixelRect;
-                return p.height > 0f ? p.width / p.height : 1f;
-            }
-            set { aspectOverride = value; }
-        }
-
-        public void ResetAspect()
-        {
-            aspectOverride = null;
+            get { return (float)Screen.width / Screen.height; }
         }
 
         /// <summary>The enabled camera on an active object tagged "MainCamera".</summary>
@@ -106,7 +55,7 @@ namespace UnityEngine
         }
 
         /// <summary>The enabled cameras on active objects, by depth.</summary>
-        public static Camera[] allCameras
+        internal static Camera[] allCameras
         {
             get
             {
@@ -154,7 +103,7 @@ namespace UnityEngine
             return FromView(v);
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect p = pixelRect;
             return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
@@ -180,7 +129,7 @@ namespace UnityEngine
         }
 
         /// <summary>From the near plane through the point: along forward when orthographic, away from the camera when not.</summary>
-        public Ray ViewportPointToRay(Vector3 position)
+        Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             if (orthographic)

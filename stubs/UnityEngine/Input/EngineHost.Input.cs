@@ -52,28 +52,16 @@ namespace UnityEngine
             MouseUp(button);
         }
 
-        /// <summary>Presses a key (KeyCode.Escape is Android's back button): GetKeyDown for the next frame, GetKey until KeyUp.</summary>
-        public static void KeyDown(KeyCode key)
-        {
-            Input.Key(key).Press();
-        }
-
-        /// <summary>Releases a key: GetKeyUp for one frame.</summary>
-        public static void KeyUp(KeyCode key)
-        {
-            Input.Key(key).Release();
-        }
-
-        /// <summary>A key press and release: GetKeyDown in the next frame, GetKeyUp in the one after.</summary>
+        /// <summary>A key press and release (KeyCode.Escape is Android's back button): GetKeyDown in the next frame.</summary>
         public static void PressKey(KeyCode key)
         {
-            KeyDown(key);
-            KeyUp(key);
+            Input.Key(key).Press();
+            Input.Key(key).Release();
         }
 
         /// <summary>
         /// A finger touches the screen: a Touch in phase Began for the next frame, then Stationary (or Moved after TouchMove).
-        /// While Input.simulateMouseWithTouches (the default), the first finger also drives mouse button 0 and mousePosition.
+        /// The first finger also drives mouse button 0 and mousePosition, as on a phone.
         /// </summary>
         public static void TouchBegin(int fingerId, Vector2 position)
         {
@@ -84,13 +72,10 @@ namespace UnityEngine
                 {
                     fingerId = fingerId,
                     position = position,
-                    rawPosition = position,
-                    tapCount = 1,
-                    phase = TouchPhase.Began,
-                    deltaTime = FrameDelta
+                    phase = TouchPhase.Began
                 }
             });
-            if (Input.simulateMouseWithTouches && Input.mouseFinger < 0)
+            if (Input.mouseFinger < 0)
             {
                 Input.mouseFinger = fingerId;
                 MouseDown(0, position);
@@ -150,29 +135,10 @@ namespace UnityEngine
             Input.accel = acceleration;
         }
 
-        /// <summary>The gyroscope's readings: Input.gyro.attitude, rotationRate (rad/s, also rotationRateUnbiased), gravity, userAcceleration.</summary>
-        public static void SetGyro(Quaternion attitude, Vector3 rotationRate = default(Vector3), Vector3 gravity = default(Vector3),
-            Vector3 userAcceleration = default(Vector3))
+        /// <summary>The gyroscope's attitude: Input.gyro.attitude.</summary>
+        public static void SetGyro(Quaternion attitude)
         {
-            Gyroscope g = Input.gyro;
-            g.attitude = attitude;
-            g.rotationRate = rotationRate;
-            g.rotationRateUnbiased = rotationRate;
-            g.gravity = gravity;
-            g.userAcceleration = userAcceleration;
-        }
-
-        /// <summary>The device turns: Input.deviceOrientation; under Screen.orientation = AutoRotation the screen follows where allowed.</summary>
-        public static void SetDeviceOrientation(DeviceOrientation orientation)
-        {
-            Input.orientation = orientation;
-            Screen.Follow(orientation);
-        }
-
-        /// <summary>The screen's size in pixels and its dpi (0 = unknown); 1280x720 landscape, dpi 0 after Start.</summary>
-        public static void SetScreen(int width, int height, float dpi = 0f)
-        {
-            Screen.SetSize(width, height, dpi);
+            Input.gyro.attitude = attitude;
         }
     }
 }

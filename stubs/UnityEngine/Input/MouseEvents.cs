@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the OnMouseDown/OnMouseDrag/OnMouseUp/OnMouseUpAsButton messages to colliders under the mouse.
+// Stand-in for the Unity engine: the OnMouseDown message to the collider under the mouse.
 using System.Linq;
 
 namespace UnityEngine
@@ -6,12 +6,10 @@ namespace UnityEngine
     internal static class MouseEvents
     {
         static int lastFrame = -1;
-        static GameObject pressed;
 
         internal static void Reset()
         {
             lastFrame = -1;
-            pressed = null;
         }
 
         /// <summary>
@@ -26,40 +24,14 @@ namespace UnityEngine
                 return;
             }
             lastFrame = Time.frameCount;
-            bool down = Input.GetMouseButtonDown(0);
-            bool up = Input.GetMouseButtonUp(0);
-            bool held = Input.GetMouseButton(0);
-            if (!down && !up)
+            if (!Input.GetMouseButtonDown(0))
             {
-                if (pressed != null && held)
-                {
-                    Send(pressed, "OnMouseDrag");
-                }
                 return;
             }
             GameObject under = ObjectUnderMouse();
-            if (down)
+            if (under != null && under.activeInHierarchy)
             {
-                pressed = under;
-                Send(pressed, "OnMouseDown");
-            }
-            if (up)
-            {
-                GameObject target = pressed;
-                pressed = null;
-                Send(target, "OnMouseUp");
-                if (target != null && target == under)
-                {
-                    Send(target, "OnMouseUpAsButton");
-                }
-            }
-        }
-
-        static void Send(GameObject go, string message)
-        {
-            if (go != null && go.activeInHierarchy)
-            {
-                go.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+                under.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -479,7 +479,7 @@ namespace UnityEngine.EventSystems
                     seen.Add(touch.fingerId);
                     PointerEventData data = Data(inputPointers, touch.fingerId, touch.position, out bool created);
                     GameObject go = RaycastTop(touch.position);
-                    bool ended = touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
+                    bool ended = touch.phase == TouchPhase.Ended;
                     if (touch.phase == TouchPhase.Began || created)
                     {
                         data.position = touch.position;
