@@ -14,83 +14,60 @@ namespace UnityEngine
         private const int ChunkSize = 1 << ChunkShift;
         private const int ChunkMask = ChunkSize - 1;
 
-        private int m_Samples;
-        private int m_Channels;
-        private int m_Frequency;
-        private bool m_Stream;
-        private float[][] m_Chunks;
+        private readonly int sampleFrames;
+        private readonly int channelCount;
+        private readonly int rate;
+        private readonly float[][] blocks;
 
         /// <summary>
         /// Called before the samples are read; the microphone uses it to write what it heard up to now.
         /// </summary>
         internal Action EngineBeforeRead;
 
-        /// <summary>
-        /// A blank clip: no samples, 44100 Hz, one channel (what Resources.Load makes for a missing clip).
-        /// </summary>
-        internal AudioClip()
-        {
-            m_Samples = 0;
-            m_Channels = 1;
-            m_Frequency = 44100;
-            m_Chunks = new float[0][];
-        }
-
-        private AudioClip(string name, int lengthSamples, int channels, int frequency, bool stream)
+        private AudioClip(string name, int lengthSamples, int channels, int frequency)
         {
             this.name = name;
-            m_Samples = lengthSamples;
-            m_Channels = channels;
-            m_Frequency = frequency;
-            m_Stream = stream;
+            sampleFrames = lengthSamples;
+            channelCount = channels;
+            rate = frequency;
             long total = (long)lengthSamples * channels;
-            m_Chunks = new float[(int)((total + ChunkSize - 1) >> ChunkShift)][];
+            blocks = new float[(int)((total + ChunkSize - 1) >> ChunkShift)][];
         }
 
         /// <summary>Length of the clip in seconds.</summary>
         public float length
         {
-            get { return m_Frequency > 0 ? (float)((double)m_Samples / m_Frequency) : 0f; }
+            get { return rate > 0 ? (float)((double)sampleFrames / rate) : 0f; }
         }
 
         /// <summary>Length of the clip in sample frames.</summary>
         public int samples
         {
-            get { return m_Samples; }
+            get { return sampleFrames; }
         }
 
         public int channels
         {
-            get { return m_Channels; }
+            get { return channelCount; }
         }
 
         /// <summary>Sample rate in Hz.</summary>
         public int frequency
         {
-            get { return m_Frequency; }
+            get { return rate; }
         }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            if (lengthSamples <= 0)
+            if (lengthSamples <= 0 || channels <= 0 || frequency <= 0)
             {
-                Debug.LogError("Length of the created clip must be larger than 0");
+                Debug.LogError("No clip \"" + name + "\": it needs sample frames, channels and a rate above zero");
                 return null;
             }
-            if (channels <= 0)
-            {
-                Debug.LogError("Number of channels in the created clip must be larger than 0");
-                return null;
-            }
-            if (frequency <= 0)
-            {
-                Debug.LogError("Frequency in the created clip must be larger than 0");
-                return null;
-            }
-            return new AudioClip(name, lengthSamples, channels, frequency, stream);
+            return new AudioClip(name, lengthSamples, channels, frequency);
         }
 
-        /// <summary>The older form with a 3D flag; the flag does not change the samples.</summary>
+        /// <summary>The older form with a 3D flag; neither flag changes the samples.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
         {
             return Create(name, lengthSamples, channels, frequency, stream);
@@ -102,28 +79,15 @@ namespace UnityEngine
         /// </summary>
         public bool GetData(float[] data, int offsetSamples)
         {
-            if (data == null)
-            {
-                throw new ArgumentNullException("data");
-            }
             EngineSync();
-            if (m_Samples <= 0 || m_Channels <= 0)
-            {
-                return false;
-            }
-            if (offsetSamples < 0)
-            {
-                Debug.LogError("AudioClip.GetData: offsetSamples must not be negative");
-                return false;
-            }
-            long total = (long)m_Samples * m_Channels;
-            long index = ((long)offsetSamples % m_Samples) * m_Channels;
+            long total = (long)sampleFrames * channelCount;
+            long index = ((long)offsetSamples % sampleFrames) * channelCount;
             int i = 0;
             while (i < data.Length)
             {
                 int within = (int)(index & ChunkMask);
                 int run = (int)Math.Min(Math.Min(ChunkSize - within, data.Length - i), total - index);
-                float[] chunk = m_Chunks[(int)(index >> ChunkShift)];
+                float[] chunk = blocks[(int)(index >> ChunkShift)];
                 if (chunk == null)
                 {
                     Array.Clear(data, i, run);
@@ -148,26 +112,8 @@ namespace UnityEngine
         /// </summary>
         public bool SetData(float[] data, int offsetSamples)
         {
-            if (data == null)
-            {
-                throw new ArgumentNullException("data");
-            }
-            if (m_Samples <= 0 || m_Channels <= 0)
-            {
-                return false;
-            }
-            if (offsetSamples < 0)
-            {
-                Debug.LogError("AudioClip.SetData: offsetSamples must not be negative");
-                return false;
-            }
-            EngineWrite((long)offsetSamples % m_Samples, data, data.Length);
+            EngineWrite(offsetSamples, data, data.Length);
             return true;
-        }
-
-        internal bool EngineIsStream
-        {
-            get { return m_Stream; }
         }
 
         internal void EngineSync()
@@ -182,8 +128,8 @@ namespace UnityEngine
         /// <summary>One value of one sample frame (frame must be inside the clip).</summary>
         internal float EngineValue(long frame, int channel)
         {
-            long index = frame * m_Channels + channel;
-            float[] chunk = m_Chunks[(int)(index >> ChunkShift)];
+            long index = frame * channelCount + channel;
+            float[] chunk = blocks[(int)(index >> ChunkShift)];
             return chunk == null ? 0f : chunk[(int)(index & ChunkMask)];
         }
 
@@ -193,23 +139,19 @@ namespace UnityEngine
         /// </summary>
         internal void EngineWrite(long frameOffset, float[] data, int count)
         {
-            long total = (long)m_Samples * m_Channels;
-            if (total == 0)
-            {
-                return;
-            }
-            long index = (frameOffset % m_Samples) * m_Channels;
+            long total = (long)sampleFrames * channelCount;
+            long index = (frameOffset % sampleFrames) * channelCount;
             int i = 0;
             while (i < count)
             {
                 int within = (int)(index & ChunkMask);
                 int run = (int)Math.Min(Math.Min(ChunkSize - within, count - i), total - index);
                 int chunkIndex = (int)(index >> ChunkShift);
-                float[] chunk = m_Chunks[chunkIndex];
+                float[] chunk = blocks[chunkIndex];
                 if (chunk == null && !IsSilent(data, i, run))
                 {
                     chunk = new float[ChunkSize];
-                    m_Chunks[chunkIndex] = chunk;
+                    blocks[chunkIndex] = chunk;
                 }
                 if (chunk != null)
                 {

@@ -15,10 +15,10 @@ namespace UnityEngine
     {
         internal const int Channels = 2;
 
-        private static readonly Dictionary<Type, MethodInfo> s_FilterMethods = new Dictionary<Type, MethodInfo>();
-        private static int s_CountFrame = -1;
-        private static int s_Count;
-        private static double s_Carry;
+        private static readonly Dictionary<Type, MethodInfo> filterMethods = new Dictionary<Type, MethodInfo>();
+        private static int countedFrame = -1;
+        private static int count;
+        private static double carry;
 
         /// <summary>Set while some AudioListener has filter scripts, so sources keep their block of each frame.</summary>
         internal static bool MixWanted;
@@ -32,25 +32,25 @@ namespace UnityEngine
         internal static int FramesThisFrame()
         {
             int frame = Time.frameCount;
-            if (frame != s_CountFrame)
+            if (frame != countedFrame)
             {
-                s_CountFrame = frame;
-                double exact = s_Carry + (double)Time.unscaledDeltaTime * Rate;
+                countedFrame = frame;
+                double exact = carry + (double)Time.unscaledDeltaTime * Rate;
                 if (exact < 0)
                 {
                     exact = 0;
                 }
-                s_Count = (int)Math.Floor(exact);
-                s_Carry = exact - s_Count;
+                count = (int)Math.Floor(exact);
+                carry = exact - count;
             }
-            return s_Count;
+            return count;
         }
 
         internal static void Reset()
         {
-            s_CountFrame = -1;
-            s_Count = 0;
-            s_Carry = 0;
+            countedFrame = -1;
+            count = 0;
+            carry = 0;
             MixWanted = false;
         }
 
@@ -95,7 +95,7 @@ namespace UnityEngine
         private static MethodInfo FindFilter(Type type)
         {
             MethodInfo found;
-            if (s_FilterMethods.TryGetValue(type, out found))
+            if (filterMethods.TryGetValue(type, out found))
             {
                 return found;
             }
@@ -108,7 +108,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            s_FilterMethods[type] = found;
+            filterMethods[type] = found;
             return found;
         }
     }

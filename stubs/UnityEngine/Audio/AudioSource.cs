@@ -6,14 +6,12 @@ namespace UnityEngine
 {
     public enum AudioRolloffMode
     {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Logarithmic
     }
 
     /// <summary>
     /// Plays its clip (and PlayOneShot clips) on the stand-in output device. The playhead moves by
-    /// unscaled frame time * pitch * clip frequency in the engine's frame step (audio does not follow
+    /// unscaled frame time * clip frequency in the engine's frame step (audio does not follow
     /// Time.timeScale, as in Unity) and stops at the end of the clip unless looping. GetOutputData and
     /// GetSpectrumData are computed from the clip samples just behind the playhead, resampled to the
     /// output rate, times the volume.
@@ -30,29 +28,17 @@ namespace UnityEngine
         /// <summary>Every live AudioSource, in creation order (the AudioListener mixes them).</summary>
         internal static readonly List<AudioSource> EngineAll = new List<AudioSource>();
 
-        private AudioClip m_Clip;
-        private float m_Volume = 1f;
-        private float m_Pitch = 1f;
-        private bool m_Loop;
-        private bool m_Mute;
-        private bool m_PlayOnAwake = true;
-        private int m_Priority = 128;
-        private float m_SpatialBlend;
-        private AudioRolloffMode m_RolloffMode = AudioRolloffMode.Logarithmic;
-        private float m_MinDistance = 1f;
-        private float m_MaxDistance = 500f;
-        private float m_Spread;
-        private Audio.AudioMixerGroup m_OutputGroup;
+        private AudioClip assigned;
+        private float level = 1f;
 
         // Playback state (not copied by Instantiate).
-        private bool m_Active;
-        private bool m_Paused;
-        private double m_Delay;
-        private double m_Playhead;
-        private double m_Played;
-        private List<Voice> m_OneShots = new List<Voice>();
-        private float[] m_Block;
-        private int m_BlockFrame = -1;
+        private bool active;
+        private bool paused;
+        private double playhead;
+        private double played;
+        private List<Voice> oneShots = new List<Voice>();
+        private float[] frameBlock;
+        private int blockFrame = -1;
 
         public AudioSource()
         {
@@ -61,13 +47,13 @@ namespace UnityEngine
 
         public AudioClip clip
         {
-            get { return m_Clip; }
+            get { return assigned; }
             set
             {
-                if (!ReferenceEquals(value, m_Clip))
+                if (!ReferenceEquals(value, assigned))
                 {
                     // A new clip starts from its beginning; the old clip's voice stops.
-                    m_Clip = value;
+                    assigned = value;
                     StopMainVoice();
                 }
             }
@@ -76,112 +62,44 @@ namespace UnityEngine
         /// <summary>0 to 1.</summary>
         public float volume
         {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
+            get { return level; }
+            set { level = Mathf.Clamp01(value); }
         }
 
-        /// <summary>-3 to 3; scales the playback speed.</summary>
-        public float pitch
-        {
-            get { return m_Pitch; }
-            set { m_Pitch = Mathf.Clamp(value, -3f, 3f); }
-        }
-
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
-        }
+        public bool loop { get; set; }
 
         /// <summary>When set, the source plays its clip whenever it is enabled (default true).</summary>
-        public bool playOnAwake
-        {
-            get { return m_PlayOnAwake; }
-            set { m_PlayOnAwake = value; }
-        }
+        public bool playOnAwake { get; set; } = true;
 
-        /// <summary>0 (highest) to 256 (lowest), default 128.</summary>
-        public int priority
-        {
-            get { return m_Priority; }
-            set { m_Priority = Mathf.Clamp(value, 0, 256); }
-        }
+        // Kept for the scripts that copy them from one source to another; they change nothing heard.
+        public float spatialBlend { get; set; }
 
-        /// <summary>0 = 2D, 1 = 3D.</summary>
-        public float spatialBlend
-        {
-            get { return m_SpatialBlend; }
-            set { m_SpatialBlend = Mathf.Clamp01(value); }
-        }
+        public AudioRolloffMode rolloffMode { get; set; }
 
-        public AudioRolloffMode rolloffMode
-        {
-            get { return m_RolloffMode; }
-            set { m_RolloffMode = value; }
-        }
+        public float minDistance { get; set; }
 
-        public float minDistance
-        {
-            get { return m_MinDistance; }
-            set { m_MinDistance = Mathf.Max(0f, value); }
-        }
+        public float maxDistance { get; set; }
 
-        public float maxDistance
-        {
-            get { return m_MaxDistance; }
-            set { m_MaxDistance = Mathf.Max(0f, value); }
-        }
+        public float spread { get; set; }
 
-        /// <summary>0 to 360 degrees.</summary>
-        public float spread
-        {
-            get { return m_Spread; }
-            set { m_Spread = Mathf.Clamp(value, 0f, 360f); }
-        }
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 
-        public Audio.AudioMixerGroup outputAudioMixerGroup
-        {
-            get { return m_OutputGroup; }
-            set { m_OutputGroup = value; }
-        }
-
-        /// <summary>True while the clip or a one-shot is playing (or waiting out PlayDelayed), not paused, on an enabled source.</summary>
+        /// <summary>True while the clip or a one-shot is playing, not paused, on an enabled source.</summary>
         public bool isPlaying
         {
-            get { return !m_Paused && (m_Active || m_OneShots.Count > 0) && isActiveAndEnabled; }
+            get { return !paused && (active || oneShots.Count > 0) && isActiveAndEnabled; }
         }
 
         /// <summary>The playhead in seconds; settable to seek (also before Play, which then starts there).</summary>
         public float time
         {
-            get { return m_Clip != null && m_Clip.frequency > 0 ? (float)(m_Playhead / m_Clip.frequency) : 0f; }
+            get { return assigned != null ? (float)(playhead / assigned.frequency) : 0f; }
             set
             {
-                if (m_Clip == null || m_Clip.frequency <= 0)
+                if (assigned != null)
                 {
-                    return;
+                    playhead = Clamp((double)value * assigned.frequency, 0, assigned.samples);
                 }
-                m_Playhead = Clamp((double)value * m_Clip.frequency, 0, m_Clip.samples);
-            }
-        }
-
-        /// <summary>The playhead in sample frames.</summary>
-        public int timeSamples
-        {
-            get { return (int)m_Playhead; }
-            set
-            {
-                if (m_Clip == null)
-                {
-                    return;
-                }
-                m_Playhead = Clamp(value, 0, m_Clip.samples);
             }
         }
 
@@ -191,34 +109,51 @@ namespace UnityEngine
         /// </summary>
         public void Play()
         {
-            StartVoice(0);
-        }
-
-        /// <summary>Plays the clip after delay seconds (isPlaying is true while waiting).</summary>
-        public void PlayDelayed(float delay)
-        {
-            StartVoice(Math.Max(0f, delay));
+            if (!isActiveAndEnabled)
+            {
+                Debug.LogWarning("The AudioSource on " + name + " is disabled and does not play");
+                return;
+            }
+            if (assigned == null)
+            {
+                return;
+            }
+            if (paused && active)
+            {
+                paused = false;
+                return;
+            }
+            if (active)
+            {
+                playhead = 0;
+            }
+            else
+            {
+                played = 0;
+            }
+            paused = false;
+            active = true;
         }
 
         public void Pause()
         {
-            if (m_Active || m_OneShots.Count > 0)
+            if (active || oneShots.Count > 0)
             {
-                m_Paused = true;
+                paused = true;
             }
         }
 
         public void UnPause()
         {
-            m_Paused = false;
+            paused = false;
         }
 
         /// <summary>Stops the clip and every one-shot, and rewinds to the start.</summary>
         public void Stop()
         {
             StopMainVoice();
-            m_OneShots.Clear();
-            m_Paused = false;
+            oneShots.Clear();
+            paused = false;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -231,23 +166,19 @@ namespace UnityEngine
         {
             if (clip == null)
             {
-                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+                Debug.LogWarning("PlayOneShot on " + name + " was given no clip");
                 return;
             }
             if (!isActiveAndEnabled)
             {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
-            if (clip.samples <= 0)
-            {
+                Debug.LogWarning("The AudioSource on " + name + " is disabled and does not play");
                 return;
             }
             Voice voice = new Voice();
             voice.clip = clip;
             voice.position = 0;
             voice.volumeScale = volumeScale;
-            m_OneShots.Add(voice);
+            oneShots.Add(voice);
         }
 
         /// <summary>
@@ -256,45 +187,32 @@ namespace UnityEngine
         /// </summary>
         public void GetOutputData(float[] samples, int channel)
         {
-            if (samples == null)
-            {
-                throw new ArgumentNullException("samples");
-            }
             Array.Clear(samples, 0, samples.Length);
-            if (!isPlaying || m_Mute || channel < 0 || channel >= AudioOutput.Channels)
+            if (!isPlaying || channel < 0 || channel >= AudioOutput.Channels)
             {
                 return;
             }
             double rate = AudioOutput.Rate;
-            if (m_Active && m_Delay <= 0 && m_Clip != null && m_Clip.samples > 0)
+            if (active && assigned != null)
             {
-                AddHistory(samples, channel, m_Clip, m_Playhead, m_Played, m_Loop, m_Volume, rate);
+                AddHistory(samples, channel, assigned, playhead, played, loop, level, rate);
             }
-            foreach (Voice voice in m_OneShots)
+            foreach (Voice voice in oneShots)
             {
-                AddHistory(samples, channel, voice.clip, voice.position, voice.position, false, m_Volume * voice.volumeScale, rate);
+                AddHistory(samples, channel, voice.clip, voice.position, voice.position, false, level * voice.volumeScale, rate);
             }
         }
 
         /// <summary>
         /// The amplitude spectrum of the last 2 * samples.Length output samples of the channel, windowed
-        /// by window; samples.Length must be a power of two from 64 to 8192. Bin k is the frequency
+        /// by window; samples.Length is a power of two. Bin k is the frequency
         /// k * outputRate / (2 * samples.Length).
         /// </summary>
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
         {
-            if (samples == null)
-            {
-                throw new ArgumentNullException("samples");
-            }
-            if (!AudioSpectrum.IsValidSize(samples.Length))
-            {
-                Debug.LogError("Length of spectrum data array must be a power of 2 between 64 and 8192");
-                return;
-            }
             float[] block = new float[samples.Length * 2];
             GetOutputData(block, channel);
-            AudioSpectrum.Compute(block, samples, window);
+            AudioSpectrum.Compute(block, samples);
         }
 
         internal override void EngineFrame(float dt)
@@ -313,14 +231,13 @@ namespace UnityEngine
         internal override void EngineCloned()
         {
             // A copy starts silent; its playOnAwake decides when it wakes.
-            m_Active = false;
-            m_Paused = false;
-            m_Delay = 0;
-            m_Playhead = 0;
-            m_Played = 0;
-            m_OneShots = new List<Voice>();
-            m_Block = null;
-            m_BlockFrame = -1;
+            active = false;
+            paused = false;
+            playhead = 0;
+            played = 0;
+            oneShots = new List<Voice>();
+            frameBlock = null;
+            blockFrame = -1;
             if (!EngineAll.Exists(s => ReferenceEquals(s, this)))
             {
                 EngineAll.Add(this);
@@ -336,7 +253,7 @@ namespace UnityEngine
         /// <summary>Unity plays a playOnAwake source each time it is enabled.</summary>
         internal override void EngineEnabled()
         {
-            if (m_PlayOnAwake && m_Clip != null)
+            if (playOnAwake && assigned != null)
             {
                 Play();
             }
@@ -355,13 +272,13 @@ namespace UnityEngine
         internal float[] EngineBlock()
         {
             int frame = Time.frameCount;
-            if (m_BlockFrame == frame)
+            if (blockFrame == frame)
             {
-                return m_Block;
+                return frameBlock;
             }
-            m_BlockFrame = frame;
-            m_Block = null;
-            if (!isPlaying || m_Mute)
+            blockFrame = frame;
+            frameBlock = null;
+            if (!isPlaying)
             {
                 return null;
             }
@@ -372,106 +289,63 @@ namespace UnityEngine
             }
             float[] block = new float[frames * AudioOutput.Channels];
             double rate = AudioOutput.Rate;
-            if (m_Active && m_Delay <= 0 && m_Clip != null && m_Clip.samples > 0)
+            if (active && assigned != null)
             {
-                AddAhead(block, frames, m_Clip, m_Playhead, m_Loop, m_Volume, rate);
+                AddAhead(block, frames, assigned, playhead, loop, level, rate);
             }
-            foreach (Voice voice in m_OneShots)
+            foreach (Voice voice in oneShots)
             {
-                AddAhead(block, frames, voice.clip, voice.position, false, m_Volume * voice.volumeScale, rate);
+                AddAhead(block, frames, voice.clip, voice.position, false, level * voice.volumeScale, rate);
             }
-            m_Block = block;
+            frameBlock = block;
             return block;
-        }
-
-        private void StartVoice(double delay)
-        {
-            if (!isActiveAndEnabled)
-            {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
-            if (m_Clip == null)
-            {
-                return;
-            }
-            if (m_Paused && m_Active && delay <= 0)
-            {
-                m_Paused = false;
-                return;
-            }
-            if (m_Active && !m_Paused && m_Delay <= 0)
-            {
-                m_Playhead = 0;
-            }
-            if (!m_Active)
-            {
-                m_Played = 0;
-            }
-            m_Paused = false;
-            m_Active = true;
-            m_Delay = delay;
         }
 
         private void StopMainVoice()
         {
-            m_Active = false;
-            m_Delay = 0;
-            m_Playhead = 0;
-            m_Played = 0;
+            active = false;
+            playhead = 0;
+            played = 0;
         }
 
         private void Advance(double dt)
         {
-            if (m_Paused || dt <= 0)
+            if (paused || dt <= 0)
             {
                 return;
             }
-            if (m_Active)
+            if (active)
             {
-                double left = dt;
-                if (m_Delay > 0)
+                if (assigned == null)
                 {
-                    m_Delay -= left;
-                    left = m_Delay < 0 ? -m_Delay : 0;
-                    if (m_Delay < 0)
-                    {
-                        m_Delay = 0;
-                    }
+                    StopMainVoice();
                 }
-                if (m_Delay <= 0 && left > 0)
+                else
                 {
-                    if (m_Clip == null || m_Clip.samples <= 0 || m_Clip.frequency <= 0)
+                    double step = dt * assigned.frequency;
+                    playhead += step;
+                    played += step;
+                    double length = assigned.samples;
+                    if (playhead >= length)
                     {
-                        StopMainVoice();
-                    }
-                    else
-                    {
-                        double step = left * m_Pitch * m_Clip.frequency;
-                        m_Playhead += step;
-                        m_Played += Math.Abs(step);
-                        double length = m_Clip.samples;
-                        if (m_Playhead >= length || m_Playhead < 0)
+                        if (loop)
                         {
-                            if (m_Loop)
-                            {
-                                m_Playhead = Wrap(m_Playhead, length);
-                            }
-                            else
-                            {
-                                StopMainVoice();
-                            }
+                            playhead = Wrap(playhead, length);
+                        }
+                        else
+                        {
+                            StopMainVoice();
                         }
                     }
                 }
             }
-            for (int i = m_OneShots.Count - 1; i >= 0; i--)
+            for (int i = oneShots.Count - 1; i >= 0; i--)
             {
-                Voice voice = m_OneShots[i];
-                voice.position += dt * Math.Abs(m_Pitch) * voice.clip.frequency;
+                Voice voice = oneShots[i];
+                voice.position += dt * voice.clip.frequency;
                 if (voice.position >= voice.clip.samples)
                 {
-                    m_OneShots.RemoveAt(i);
+                    oneShots.RemoveAt(i);
                 }
             }
         }
@@ -479,12 +353,12 @@ namespace UnityEngine
         private void AddHistory(float[] dest, int channel, AudioClip clip, double playhead, double played, bool loop, float gain, double rate)
         {
             clip.EngineSync();
-            double step = m_Pitch * clip.frequency / rate;
+            double step = clip.frequency / rate;
             int n = dest.Length;
             for (int k = 0; k < n; k++)
             {
                 double back = (n - k) * step;
-                if (Math.Abs(back) > played)
+                if (back > played)
                 {
                     continue;
                 }
@@ -495,7 +369,7 @@ namespace UnityEngine
         private void AddAhead(float[] block, int frames, AudioClip clip, double playhead, bool loop, float gain, double rate)
         {
             clip.EngineSync();
-            double step = m_Pitch * clip.frequency / rate;
+            double step = clip.frequency / rate;
             for (int j = 0; j < frames; j++)
             {
                 double position = playhead + j * step;
@@ -510,10 +384,6 @@ namespace UnityEngine
         private static float ValueAt(AudioClip clip, double position, int outputChannel, bool loop)
         {
             int length = clip.samples;
-            if (length <= 0)
-            {
-                return 0f;
-            }
             int channel = clip.channels == 1 ? 0 : outputChannel;
             if (channel >= clip.channels)
             {

@@ -5,25 +5,21 @@ namespace UnityEngine
 {
     public enum FFTWindow
     {
-        Rectangular = 0,
-        Triangle = 1,
-        Hamming = 2,
-        Hanning = 3,
-        Blackman = 4,
-        BlackmanHarris = 5
+        BlackmanHarris
     }
 
     /// <summary>
     /// The spectrum maths: a window over a block of output samples, a radix-2 FFT, and the magnitudes.
+    /// The one window the game asks for is the four-term Blackman-Harris.
     /// </summary>
     internal static class AudioSpectrum
     {
         /// <summary>
-        /// Fills spectrum (n bins, n a power of two from 64 to 8192) from the 2n samples of block: the
+        /// Fills spectrum (n bins, n a power of two) from the 2n samples of block: the
         /// block is windowed, transformed, and bin k gets the amplitude of the frequency k * rate / (2n),
         /// scaled so that a sine of amplitude A centred on a bin reads A there (DC reads its mean).
         /// </summary>
-        internal static void Compute(float[] block, float[] spectrum, FFTWindow window)
+        internal static void Compute(float[] block, float[] spectrum)
         {
             int m = block.Length;
             double[] re = new double[m];
@@ -31,7 +27,7 @@ namespace UnityEngine
             double windowSum = 0;
             for (int i = 0; i < m; i++)
             {
-                double w = Window(window, i, m);
+                double w = Window(i, m);
                 windowSum += w;
                 re[i] = block[i] * w;
             }
@@ -47,30 +43,10 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsValidSize(int n)
+        private static double Window(int i, int m)
         {
-            return n >= 64 && n <= 8192 && (n & (n - 1)) == 0;
-        }
-
-        private static double Window(FFTWindow window, int i, int m)
-        {
-            double x = m > 1 ? (double)i / (m - 1) : 0.0;
-            double a = 2.0 * Math.PI * x;
-            switch (window)
-            {
-                case FFTWindow.Triangle:
-                    return 1.0 - Math.Abs(2.0 * x - 1.0);
-                case FFTWindow.Hamming:
-                    return 0.54 - 0.46 * Math.Cos(a);
-                case FFTWindow.Hanning:
-                    return 0.5 - 0.5 * Math.Cos(a);
-                case FFTWindow.Blackman:
-                    return 0.42 - 0.5 * Math.Cos(a) + 0.08 * Math.Cos(2 * a);
-                case FFTWindow.BlackmanHarris:
-                    return 0.35875 - 0.48829 * Math.Cos(a) + 0.14128 * Math.Cos(2 * a) - 0.01168 * Math.Cos(3 * a);
-                default:
-                    return 1.0;
-            }
+            double a = 2.0 * Math.PI * (m > 1 ? (double)i / (m - 1) : 0.0);
+            return 0.35875 - 0.48829 * Math.Cos(a) + 0.14128 * Math.Cos(2 * a) - 0.01168 * Math.Cos(3 * a);
         }
 
         /// <summary>In-place iterative radix-2 FFT; the length must be a power of two.</summary>

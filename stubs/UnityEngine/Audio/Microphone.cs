@@ -12,59 +12,36 @@ namespace UnityEngine
     /// </summary>
     public static class Microphone
     {
-        private const string DeviceName = "Built-in Microphone";
-
-        private static bool s_Recording;
-        private static AudioClip s_Clip;
-        private static bool s_Loop;
-        private static int s_Frequency;
-        private static double s_StartTime;
-        private static long s_Written;
-        private static readonly List<float> s_Pending = new List<float>();
-        private static int s_PendingRead;
-
-        public static string[] devices
-        {
-            get { return new[] { DeviceName }; }
-        }
+        private static bool recording;
+        private static AudioClip recordingClip;
+        private static bool looping;
+        private static int rate;
+        private static double startTime;
+        private static long written;
+        private static readonly List<float> pending = new List<float>();
+        private static int pendingRead;
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
-            if (lengthSec <= 0)
-            {
-                Debug.LogError("Length of recording must be greater than zero seconds");
-                return null;
-            }
-            if (frequency <= 0)
-            {
-                Debug.LogError("Frequency of recording must be greater than zero");
-                return null;
-            }
-            if (s_Recording)
+            if (recording)
             {
                 End(deviceName);
             }
-            long length = (long)lengthSec * frequency;
-            if (length > int.MaxValue)
-            {
-                Debug.LogError("Length of recording is too long");
-                return null;
-            }
-            AudioClip clip = AudioClip.Create("Microphone", (int)length, 1, frequency, false);
+            AudioClip clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
             clip.EngineBeforeRead = Sync;
-            s_Clip = clip;
-            s_Loop = loop;
-            s_Frequency = frequency;
-            s_StartTime = Time.unscaledTime;
-            s_Written = 0;
-            s_Recording = true;
+            recordingClip = clip;
+            looping = loop;
+            rate = frequency;
+            startTime = Time.unscaledTime;
+            written = 0;
+            recording = true;
             return clip;
         }
 
         /// <summary>Stops recording; the clip keeps what was written so far.</summary>
         public static void End(string deviceName)
         {
-            if (!s_Recording)
+            if (!recording)
             {
                 return;
             }
@@ -75,18 +52,7 @@ namespace UnityEngine
         public static bool IsRecording(string deviceName)
         {
             Sync();
-            return s_Recording;
-        }
-
-        /// <summary>The sample frame the recording writes next (0 when not recording).</summary>
-        public static int GetPosition(string deviceName)
-        {
-            Sync();
-            if (!s_Recording || s_Clip == null)
-            {
-                return 0;
-            }
-            return (int)(s_Written % s_Clip.samples);
+            return recording;
         }
 
         /// <summary>Queues samples heard by the device, after writing what it heard up to now.</summary>
@@ -95,59 +61,59 @@ namespace UnityEngine
             Sync();
             if (samples != null)
             {
-                s_Pending.AddRange(samples);
+                pending.AddRange(samples);
             }
         }
 
         internal static void Reset()
         {
             Stop();
-            s_Pending.Clear();
-            s_PendingRead = 0;
+            pending.Clear();
+            pendingRead = 0;
         }
 
         private static void Stop()
         {
-            if (s_Clip != null)
+            if (recordingClip != null)
             {
-                s_Clip.EngineBeforeRead = null;
+                recordingClip.EngineBeforeRead = null;
             }
-            s_Recording = false;
-            s_Clip = null;
+            recording = false;
+            recordingClip = null;
         }
 
         /// <summary>Writes into the clip every sample frame due by now.</summary>
         private static void Sync()
         {
-            if (!s_Recording || s_Clip == null)
+            if (!recording || recordingClip == null)
             {
                 return;
             }
-            long due = (long)Math.Floor((Time.unscaledTime - s_StartTime) * s_Frequency);
-            int length = s_Clip.samples;
-            if (!s_Loop && due > length)
+            long due = (long)Math.Floor((Time.unscaledTime - startTime) * rate);
+            int length = recordingClip.samples;
+            if (!looping && due > length)
             {
                 due = length;
             }
-            while (s_Written < due)
+            while (written < due)
             {
-                int count = (int)Math.Min(due - s_Written, 65536);
+                int count = (int)Math.Min(due - written, 65536);
                 float[] buffer = new float[count];
-                int fromQueue = Math.Min(count, s_Pending.Count - s_PendingRead);
+                int fromQueue = Math.Min(count, pending.Count - pendingRead);
                 if (fromQueue > 0)
                 {
-                    s_Pending.CopyTo(s_PendingRead, buffer, 0, fromQueue);
-                    s_PendingRead += fromQueue;
+                    pending.CopyTo(pendingRead, buffer, 0, fromQueue);
+                    pendingRead += fromQueue;
                 }
-                s_Clip.EngineWrite(s_Written % length, buffer, count);
-                s_Written += count;
+                recordingClip.EngineWrite(written % length, buffer, count);
+                written += count;
             }
-            if (s_PendingRead > 0 && s_PendingRead >= s_Pending.Count / 2)
+            if (pendingRead > 0 && pendingRead >= pending.Count / 2)
             {
-                s_Pending.RemoveRange(0, s_PendingRead);
-                s_PendingRead = 0;
+                pending.RemoveRange(0, pendingRead);
+                pendingRead = 0;
             }
-            if (!s_Loop && s_Written >= length)
+            if (!looping && written >= length)
             {
                 Stop();
             }

@@ -5,14 +5,11 @@ using System.Text;
 namespace UnityEngine
 {
     /// <summary>
-    /// Reads RIFF/WAVE data: integer PCM of 8, 16, 24 or 32 bits and IEEE float of 32 or 64 bits,
-    /// plain or WAVE_FORMAT_EXTENSIBLE.
+    /// Reads RIFF/WAVE data of 16-bit integer PCM, the kind the game's recordings are saved as.
     /// </summary>
     internal static class WavDecoder
     {
         private const int FormatPcm = 1;
-        private const int FormatFloat = 3;
-        private const int FormatExtensible = 0xFFFE;
 
         /// <summary>The decoded clip, or null with error saying why.</summary>
         internal static AudioClip Decode(byte[] bytes, string name, out string error)
@@ -47,10 +44,6 @@ namespace UnityEngine
                     channels = BitConverter.ToUInt16(bytes, body + 2);
                     rate = BitConverter.ToInt32(bytes, body + 4);
                     bits = BitConverter.ToUInt16(bytes, body + 14);
-                    if (format == FormatExtensible && size >= 26 && available >= 26)
-                    {
-                        format = BitConverter.ToUInt16(bytes, body + 24);
-                    }
                 }
                 else if (id == "data")
                 {
@@ -73,9 +66,7 @@ namespace UnityEngine
                 error = "no data chunk";
                 return null;
             }
-            bool isFloat = format == FormatFloat;
-            if (!(format == FormatPcm && (bits == 8 || bits == 16 || bits == 24 || bits == 32))
-                && !(isFloat && (bits == 32 || bits == 64)))
+            if (format != FormatPcm || bits != 16)
             {
                 error = "unsupported WAV encoding (format " + format + ", " + bits + " bits)";
                 return null;
@@ -85,8 +76,7 @@ namespace UnityEngine
                 error = "bad channel count or sample rate";
                 return null;
             }
-            int bytesPerValue = bits / 8;
-            int frames = dataLength / (bytesPerValue * channels);
+            int frames = dataLength / (2 * channels);
             if (frames <= 0)
             {
                 error = "no samples";
@@ -95,32 +85,11 @@ namespace UnityEngine
             float[] data = new float[frames * channels];
             for (int i = 0; i < data.Length; i++)
             {
-                int at = dataStart + i * bytesPerValue;
-                data[i] = ReadValue(bytes, at, bits, isFloat);
+                data[i] = BitConverter.ToInt16(bytes, dataStart + i * 2) / 32768f;
             }
             AudioClip clip = AudioClip.Create(name, frames, channels, rate, false);
             clip.SetData(data, 0);
             return clip;
-        }
-
-        private static float ReadValue(byte[] b, int at, int bits, bool isFloat)
-        {
-            if (isFloat)
-            {
-                return bits == 32 ? BitConverter.ToSingle(b, at) : (float)BitConverter.ToDouble(b, at);
-            }
-            switch (bits)
-            {
-                case 8:
-                    return (b[at] - 128) / 128f;
-                case 16:
-                    return BitConverter.ToInt16(b, at) / 32768f;
-                case 24:
-                    int v = b[at] | (b[at + 1] << 8) | ((sbyte)b[at + 2] << 16);
-                    return v / 8388608f;
-                default:
-                    return (float)(BitConverter.ToInt32(b, at) / 2147483648.0);
-            }
         }
 
         private static string Tag(byte[] b, int at)
