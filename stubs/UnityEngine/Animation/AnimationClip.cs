@@ -18,7 +18,5 @@ namespace UnityEngine
         public float length { get; internal set; }
 
         public float frameRate { get; set; }
-
-        public WrapMode wrapMode { get; set; }
     }
 }

@@ -1,54 +1,42 @@
-// Stand-in for the Unity engine: the Animator (parameters, a current state per layer, state behaviours).
-using System;
+// Stand-in for the Unity engine: the Animator (parameters, a current state, state behaviours).
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// There is no controller asset, so nothing moves between states by itself: the state of a layer is
-    /// what Play/CrossFade or the host (EngineHost.SetAnimatorState) last set. Parameters (triggers,
-    /// bools, ints, floats) are kept, and a trigger stays set until ResetTrigger. While the Animator is
-    /// enabled on an active object, each frame advances every layer's normalizedTime by
-    /// deltaTime * speed / length (lengths default to EngineHost.DefaultAnimatorStateLength) and calls
-    /// OnStateUpdate on the current states' behaviours. A state change calls OnStateExit on the old
-    /// state's behaviours and OnStateEnter on the new one's at once. CrossFade switches at once, like
-    /// Play; nothing is ever in transition.
+    /// There is no controller asset, so nothing moves between states by itself: the state is what Play or
+    /// the host (EngineHost.SetAnimatorState) last set, on the one layer the game uses (index 0).
+    /// Parameters (triggers, bools, ints, floats) are kept, and a trigger stays set until ResetTrigger.
+    /// While the Animator is enabled on an active object, each frame advances the state's normalizedTime
+    /// by deltaTime * speed / length (lengths default to EngineHost.DefaultAnimatorStateLength) and calls
+    /// OnStateUpdate on the state's behaviours. A state change calls OnStateExit on the old state's
+    /// behaviours and OnStateEnter on the new one's at once; nothing is ever in transition.
     /// </summary>
     public class Animator : Behaviour
     {
-        private class LayerState
-        {
-            public bool hasState;
-            public string stateName;
-            public int shortNameHash;
-            public int fullPathHash;
-            public float normalizedTime;
-        }
-
         private class AttachedBehaviour
         {
-            public int layer;
-            public int shortNameHash;
+            public int stateHash;
             public StateMachineBehaviour behaviour;
         }
 
-        private Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        private Dictionary<int, int> m_Ints = new Dictionary<int, int>();
-        private Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
-        private Dictionary<int, string> m_Names = new Dictionary<int, string>();
-        private Dictionary<int, AnimationClip> m_Clips = new Dictionary<int, AnimationClip>();
-        private List<LayerState> m_Layers = new List<LayerState> { new LayerState() };
-        private List<AttachedBehaviour> m_Behaviours = new List<AttachedBehaviour>();
+        private Dictionary<string, float> floats = new Dictionary<string, float>();
+        private Dictionary<string, int> ints = new Dictionary<string, int>();
+        private Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private Dictionary<int, string> names = new Dictionary<int, string>();
+        private Dictionary<int, AnimationClip> clips = new Dictionary<int, AnimationClip>();
+        private List<AttachedBehaviour> behaviours = new List<AttachedBehaviour>();
+        private bool hasState;
+        private int stateHash;
+        private float normalizedTime;
 
         public float speed { get; set; } = 1f;
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
         /// <summary>
-        /// Unity's name hash (CRC-32 of the UTF-8 name), the same for the same name in every run.
+        /// A state name's hash: the CRC-32 of its UTF-8 bytes, the same for the same name in every run.
         /// </summary>
-        public static int StringToHash(string name)
+        internal static int StringToHash(string name)
         {
             return (int)Crc32.Compute(Encoding.UTF8.GetBytes(name ?? ""));
         }
@@ -57,32 +45,17 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            SetTrigger(StringToHash(name));
-        }
-
-        public void SetTrigger(int id)
-        {
-            m_Bools[id] = true;
+            bools[name] = true;
         }
 
         public void ResetTrigger(string name)
         {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public void ResetTrigger(int id)
-        {
-            m_Bools[id] = false;
+            bools[name] = false;
         }
 
         public void SetBool(string name, bool value)
         {
-            SetBool(StringToHash(name), value);
-        }
-
-        public void SetBool(int id, bool value)
-        {
-            m_Bools[id] = value;
+            bools[name] = value;
         }
 
         /// <summary>
@@ -90,139 +63,54 @@ namespace UnityEngine
         /// </summary>
         public bool GetBool(string name)
         {
-            return GetBool(StringToHash(name));
-        }
-
-        public bool GetBool(int id)
-        {
             bool v;
-            return m_Bools.TryGetValue(id, out v) && v;
+            return bools.TryGetValue(name, out v) && v;
         }
 
         public void SetInteger(string name, int value)
         {
-            SetInteger(StringToHash(name), value);
-        }
-
-        public void SetInteger(int id, int value)
-        {
-            m_Ints[id] = value;
+            ints[name] = value;
         }
 
         public int GetInteger(string name)
         {
-            return GetInteger(StringToHash(name));
-        }
-
-        public int GetInteger(int id)
-        {
             int v;
-            return m_Ints.TryGetValue(id, out v) ? v : 0;
+            return ints.TryGetValue(name, out v) ? v : 0;
         }
 
         public void SetFloat(string name, float value)
         {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public void SetFloat(int id, float value)
-        {
-            m_Floats[id] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
-        public float GetFloat(int id)
-        {
-            float v;
-            return m_Floats.TryGetValue(id, out v) ? v : 0f;
+            floats[name] = value;
         }
 
         // ---- states ----
 
+        /// <summary>
+        /// Switches to the state from its start, unless it is the current state already.
+        /// </summary>
         public void Play(string stateName)
         {
-            Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
+            int hash = RememberName(stateName);
+            if (!hasState || stateHash != hash)
+            {
+                EngineChangeState(hash, 0f);
+            }
         }
 
         /// <summary>
-        /// Switches the layer (0 for -1) to the state at normalizedTime (0 when not given). Without a
-        /// time, playing the current state again leaves it running.
+        /// Switches the layer (the game only has layer 0) to the state at normalizedTime.
         /// </summary>
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            RememberName(stateName);
-            Play(StringToHash(stateName), layer, normalizedTime);
-        }
-
-        public void Play(int stateNameHash)
-        {
-            Play(stateNameHash, -1, float.NegativeInfinity);
-        }
-
-        public void Play(int stateNameHash, int layer)
-        {
-            Play(stateNameHash, layer, float.NegativeInfinity);
-        }
-
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            int index = layer < 0 ? 0 : layer;
-            LayerState current = Layer(index);
-            bool timeGiven = !float.IsNegativeInfinity(normalizedTime);
-            if (!timeGiven && current.hasState
-                && (current.shortNameHash == stateNameHash || current.fullPathHash == stateNameHash))
-            {
-                return;
-            }
-            EngineChangeState(index, stateNameHash, timeGiven ? normalizedTime : 0f);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration)
-        {
-            CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer)
-        {
-            CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity);
-        }
-
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
-        {
-            Play(stateName, layer, normalizedTime);
-        }
-
-        public void CrossFade(int stateNameHash, float transitionDuration)
-        {
-            CrossFade(stateNameHash, transitionDuration, -1, float.NegativeInfinity);
-        }
-
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer)
-        {
-            CrossFade(stateNameHash, transitionDuration, layer, float.NegativeInfinity);
-        }
-
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime)
-        {
-            Play(stateNameHash, layer, normalizedTime);
+            EngineChangeState(stateNameHash, normalizedTime);
         }
 
         /// <summary>
-        /// The layer's current state; all zero (no name matches) before any state was set.
+        /// The current state; all zero (no name matches) before any state was set.
         /// </summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            CheckLayer(layerIndex);
-            return Info(Layer(layerIndex));
+            return Info();
         }
 
         /// <summary>
@@ -230,29 +118,32 @@ namespace UnityEngine
         /// </summary>
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
         {
-            CheckLayer(layerIndex);
             return new AnimatorStateInfo();
         }
 
         public bool IsInTransition(int layerIndex)
         {
-            CheckLayer(layerIndex);
             return false;
         }
 
         /// <summary>
-        /// The current state's clip (named after the state, as long as the state), at full weight;
+        /// The current state's clip (named after the state, as long as the state);
         /// empty before any state was set.
         /// </summary>
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            CheckLayer(layerIndex);
-            LayerState s = Layer(layerIndex);
-            if (!s.hasState)
+            if (!hasState)
             {
                 return new AnimatorClipInfo[0];
             }
-            return new[] { new AnimatorClipInfo(Clip(s.shortNameHash, s.stateName), 1f) };
+            AnimationClip clip;
+            if (!clips.TryGetValue(stateHash, out clip))
+            {
+                clip = new AnimationClip();
+                clip.name = names.TryGetValue(stateHash, out string stateName) ? stateName : "";
+                clip.length = EngineHost.DefaultAnimatorStateLength;
+            }
+            return new[] { new AnimatorClipInfo(clip) };
         }
 
         /// <summary>
@@ -260,7 +151,7 @@ namespace UnityEngine
         /// </summary>
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
-            foreach (AttachedBehaviour a in m_Behaviours)
+            foreach (AttachedBehaviour a in behaviours)
             {
                 T t = a.behaviour as T;
                 if (t != null)
@@ -271,239 +162,99 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-        {
-            var result = new List<T>();
-            foreach (AttachedBehaviour a in m_Behaviours)
-            {
-                T t = a.behaviour as T;
-                if (t != null)
-                {
-                    result.Add(t);
-                }
-            }
-            return result.ToArray();
-        }
-
         // ---- engine side ----
 
-        private void CheckLayer(int layerIndex)
+        private int RememberName(string stateName)
         {
-            if (layerIndex < 0)
-            {
-                throw new ArgumentOutOfRangeException("layerIndex", "Animator: layer " + layerIndex + " does not exist");
-            }
+            int hash = StringToHash(stateName);
+            names[hash] = stateName;
+            return hash;
         }
 
-        private LayerState Layer(int index)
-        {
-            while (m_Layers.Count <= index)
-            {
-                m_Layers.Add(new LayerState());
-            }
-            return m_Layers[index];
-        }
-
-        private static string LayerName(int layer)
-        {
-            return layer == 0 ? "Base Layer" : "Layer " + layer;
-        }
-
-        private void RememberName(string stateName)
-        {
-            if (stateName != null)
-            {
-                m_Names[StringToHash(stateName)] = stateName;
-            }
-        }
-
-        private AnimationClip Clip(int shortNameHash, string stateName)
+        private float Length()
         {
             AnimationClip clip;
-            if (!m_Clips.TryGetValue(shortNameHash, out clip))
-            {
-                clip = new AnimationClip();
-                clip.name = stateName ?? "";
-                clip.length = EngineHost.DefaultAnimatorStateLength;
-            }
-            return clip;
+            return clips.TryGetValue(stateHash, out clip) ? clip.length : EngineHost.DefaultAnimatorStateLength;
         }
 
-        private float Length(LayerState s)
+        private AnimatorStateInfo Info()
         {
-            AnimationClip clip;
-            return m_Clips.TryGetValue(s.shortNameHash, out clip) ? clip.length : EngineHost.DefaultAnimatorStateLength;
+            return hasState ? new AnimatorStateInfo(stateHash, normalizedTime, Length()) : new AnimatorStateInfo();
         }
 
-        private AnimatorStateInfo Info(LayerState s)
+        private List<StateMachineBehaviour> BehavioursOf(int hash)
         {
-            if (!s.hasState)
-            {
-                return new AnimatorStateInfo();
-            }
-            return new AnimatorStateInfo(s.fullPathHash, s.shortNameHash, s.normalizedTime, Length(s));
-        }
-
-        private List<StateMachineBehaviour> BehavioursOf(int layer, int shortNameHash)
-        {
-            var result = new List<StateMachineBehaviour>();
-            foreach (AttachedBehaviour a in m_Behaviours)
-            {
-                if (a.layer == layer && a.shortNameHash == shortNameHash)
-                {
-                    result.Add(a.behaviour);
-                }
-            }
-            return result;
+            return behaviours.FindAll(a => a.stateHash == hash).ConvertAll(a => a.behaviour);
         }
 
         /// <summary>
-        /// Leaves the layer's state (OnStateExit) and enters the given one (OnStateEnter) at
-        /// normalizedTime. The hash may be a state's short name hash or its full path hash.
+        /// Leaves the current state (OnStateExit) and enters the given one (OnStateEnter) at normalizedTime.
         /// </summary>
-        internal void EngineChangeState(int layer, int stateHash, float normalizedTime)
+        private void EngineChangeState(int hash, float time)
         {
-            LayerState s = Layer(layer);
-            if (s.hasState)
+            if (hasState)
             {
-                AnimatorStateInfo oldInfo = Info(s);
-                foreach (StateMachineBehaviour b in BehavioursOf(layer, s.shortNameHash))
+                AnimatorStateInfo oldInfo = Info();
+                foreach (StateMachineBehaviour b in BehavioursOf(stateHash))
                 {
-                    b.OnStateExit(this, oldInfo, layer);
+                    b.OnStateExit(this, oldInfo, 0);
                 }
             }
-
-            string stateName = FindName(layer, stateHash);
-            s.hasState = true;
-            s.stateName = stateName;
-            if (stateName != null)
+            hasState = true;
+            stateHash = hash;
+            normalizedTime = time;
+            AnimatorStateInfo newInfo = Info();
+            foreach (StateMachineBehaviour b in BehavioursOf(hash))
             {
-                s.shortNameHash = StringToHash(stateName);
-                s.fullPathHash = StringToHash(LayerName(layer) + "." + stateName);
-            }
-            else
-            {
-                s.shortNameHash = stateHash;
-                s.fullPathHash = stateHash;
-            }
-            s.normalizedTime = normalizedTime;
-
-            AnimatorStateInfo newInfo = Info(s);
-            foreach (StateMachineBehaviour b in BehavioursOf(layer, s.shortNameHash))
-            {
-                b.OnStateEnter(this, newInfo, layer);
+                b.OnStateEnter(this, newInfo, 0);
             }
         }
 
-        private string FindName(int layer, int hash)
+        internal void EngineSetState(string stateName)
         {
-            string n;
-            if (m_Names.TryGetValue(hash, out n))
-            {
-                return n;
-            }
-            string prefix = LayerName(layer) + ".";
-            foreach (string known in m_Names.Values)
-            {
-                if (StringToHash(prefix + known) == hash)
-                {
-                    return known;
-                }
-            }
-            return null;
+            EngineChangeState(RememberName(stateName), 0f);
         }
 
-        internal void EngineSetState(string stateName, int layer, float normalizedTime)
+        internal void EngineAttach(string stateName, StateMachineBehaviour behaviour)
         {
-            RememberName(stateName);
-            EngineChangeState(layer, StringToHash(stateName), normalizedTime);
-        }
-
-        internal void EngineUpdateState(int layer)
-        {
-            LayerState s = Layer(layer);
-            if (!s.hasState)
-            {
-                return;
-            }
-            AnimatorStateInfo info = Info(s);
-            foreach (StateMachineBehaviour b in BehavioursOf(layer, s.shortNameHash))
-            {
-                b.OnStateUpdate(this, info, layer);
-            }
-        }
-
-        internal void EngineAttach(string stateName, StateMachineBehaviour behaviour, int layer)
-        {
-            RememberName(stateName);
-            Layer(layer);
-            m_Behaviours.Add(new AttachedBehaviour
-            {
-                layer = layer,
-                shortNameHash = StringToHash(stateName),
-                behaviour = behaviour
-            });
+            behaviours.Add(new AttachedBehaviour { stateHash = RememberName(stateName), behaviour = behaviour });
         }
 
         internal void EngineSetStateLength(string stateName, float seconds)
         {
-            RememberName(stateName);
             var clip = new AnimationClip();
             clip.name = stateName;
             clip.length = seconds;
-            m_Clips[StringToHash(stateName)] = clip;
+            clips[RememberName(stateName)] = clip;
         }
 
         internal override void EngineFrame(float dt)
         {
-            for (int layer = 0; layer < m_Layers.Count; layer++)
+            if (!hasState)
             {
-                LayerState s = m_Layers[layer];
-                if (!s.hasState)
-                {
-                    continue;
-                }
-                float length = Length(s);
-                if (length > 0f)
-                {
-                    s.normalizedTime += dt * speed / length;
-                }
-                EngineUpdateState(layer);
+                return;
+            }
+            float length = Length();
+            if (length > 0f)
+            {
+                normalizedTime += dt * speed / length;
+            }
+            AnimatorStateInfo info = Info();
+            foreach (StateMachineBehaviour b in BehavioursOf(stateHash))
+            {
+                b.OnStateUpdate(this, info, 0);
             }
         }
 
         internal override void EngineCloned()
         {
             base.EngineCloned();
-            m_Floats = new Dictionary<int, float>(m_Floats);
-            m_Ints = new Dictionary<int, int>(m_Ints);
-            m_Bools = new Dictionary<int, bool>(m_Bools);
-            m_Names = new Dictionary<int, string>(m_Names);
-            m_Clips = new Dictionary<int, AnimationClip>(m_Clips);
-            var layers = new List<LayerState>();
-            foreach (LayerState s in m_Layers)
-            {
-                layers.Add(new LayerState
-                {
-                    hasState = s.hasState,
-                    stateName = s.stateName,
-                    shortNameHash = s.shortNameHash,
-                    fullPathHash = s.fullPathHash,
-                    normalizedTime = s.normalizedTime
-                });
-            }
-            m_Layers = layers;
-            var behaviours = new List<AttachedBehaviour>();
-            foreach (AttachedBehaviour a in m_Behaviours)
-            {
-                behaviours.Add(new AttachedBehaviour
-                {
-                    layer = a.layer,
-                    shortNameHash = a.shortNameHash,
-                    behaviour = a.behaviour.EngineClone()
-                });
-            }
-            m_Behaviours = behaviours;
+            floats = new Dictionary<string, float>(floats);
+            ints = new Dictionary<string, int>(ints);
+            bools = new Dictionary<string, bool>(bools);
+            names = new Dictionary<int, string>(names);
+            clips = new Dictionary<int, AnimationClip>(clips);
+            behaviours = behaviours.ConvertAll(a => new AttachedBehaviour { stateHash = a.stateHash, behaviour = a.behaviour.EngineClone() });
         }
     }
 }

@@ -1,43 +1,30 @@
-// Stand-in for the Unity engine: what an Animator reports about a layer's state (AnimatorStateInfo, AnimatorClipInfo).
+// Stand-in for the Unity engine: what an Animator reports about its state (AnimatorStateInfo, AnimatorClipInfo).
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        private int m_FullPathHash;
-        private int m_ShortNameHash;
-        private float m_NormalizedTime;
-        private float m_Length;
+        private int stateHash;
+        private float progress;
+        private float seconds;
 
-        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, float normalizedTime, float length)
+        internal AnimatorStateInfo(int stateHash, float normalizedTime, float length)
         {
-            m_FullPathHash = fullPathHash;
-            m_ShortNameHash = shortNameHash;
-            m_NormalizedTime = normalizedTime;
-            m_Length = length;
+            this.stateHash = stateHash;
+            progress = normalizedTime;
+            seconds = length;
         }
 
         /// <summary>
-        /// True for the state's own name or its "Layer.State" path.
+        /// True for the state's name.
         /// </summary>
         public bool IsName(string name)
         {
-            int hash = Animator.StringToHash(name);
-            return hash == m_FullPathHash || hash == m_ShortNameHash;
-        }
-
-        public int fullPathHash
-        {
-            get { return m_FullPathHash; }
+            return Animator.StringToHash(name) == stateHash;
         }
 
         public int shortNameHash
         {
-            get { return m_ShortNameHash; }
-        }
-
-        public int nameHash
-        {
-            get { return m_FullPathHash; }
+            get { return stateHash; }
         }
 
         /// <summary>
@@ -45,7 +32,7 @@ namespace UnityEngine
         /// </summary>
         public float normalizedTime
         {
-            get { return m_NormalizedTime; }
+            get { return progress; }
         }
 
         /// <summary>
@@ -53,29 +40,22 @@ namespace UnityEngine
         /// </summary>
         public float length
         {
-            get { return m_Length; }
+            get { return seconds; }
         }
     }
 
     public struct AnimatorClipInfo
     {
-        private AnimationClip m_Clip;
-        private float m_Weight;
+        private AnimationClip playedClip;
 
-        internal AnimatorClipInfo(AnimationClip clip, float weight)
+        internal AnimatorClipInfo(AnimationClip clip)
         {
-            m_Clip = clip;
-            m_Weight = weight;
+            playedClip = clip;
         }
 
         public AnimationClip clip
         {
-            get { return m_Clip; }
-        }
-
-        public float weight
-        {
-            get { return m_Weight; }
+            get { return playedClip; }
         }
     }
 }

@@ -3,27 +3,20 @@ namespace UnityEngine
 {
     public static partial class EngineHost
     {
-        /// <summary>The length in seconds of an Animator state the host gave no length (1 by default, and after Start).</summary>
-        public static float DefaultAnimatorStateLength { get; set; } = 1f;
+        /// <summary>The length in seconds of an Animator state the host gave no length (1, also after Start).</summary>
+        internal static float DefaultAnimatorStateLength { get; set; } = 1f;
 
         /// <summary>Attaches a StateMachineBehaviour (e.g. from ScriptableObject.CreateInstance) to a state of an Animator; returns it.</summary>
-        public static T AttachStateBehaviour<T>(Animator animator, string stateName, T behaviour, int layer = 0)
-            where T : StateMachineBehaviour
+        public static T AttachStateBehaviour<T>(Animator animator, string stateName, T behaviour) where T : StateMachineBehaviour
         {
-            animator.EngineAttach(stateName, behaviour, layer);
+            animator.EngineAttach(stateName, behaviour);
             return behaviour;
         }
 
-        /// <summary>Moves an Animator's layer to a state at normalizedTime: OnStateExit on the old state's behaviours, then OnStateEnter on the new one's.</summary>
-        public static void SetAnimatorState(Animator animator, string stateName, int layer = 0, float normalizedTime = 0f)
+        /// <summary>Moves an Animator to a state from its start: OnStateExit on the old state's behaviours, then OnStateEnter on the new one's.</summary>
+        public static void SetAnimatorState(Animator animator, string stateName)
         {
-            animator.EngineSetState(stateName, layer, normalizedTime);
-        }
-
-        /// <summary>Calls OnStateUpdate on the behaviours of an Animator layer's current state now (the Animator also does so every frame).</summary>
-        public static void UpdateAnimatorState(Animator animator, int layer = 0)
-        {
-            animator.EngineUpdateState(layer);
+            animator.EngineSetState(stateName);
         }
 
         /// <summary>Gives a state of an Animator its length in seconds (its clip's length; normalizedTime advances by dt * speed / length).</summary>

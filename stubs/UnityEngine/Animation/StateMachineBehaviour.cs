@@ -20,14 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
-
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
-
         /// <summary>
         /// A copy for a cloned Animator (each Animator has its own behaviours, as in Unity).
         /// </summary>
