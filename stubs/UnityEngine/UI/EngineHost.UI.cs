@@ -21,17 +21,13 @@ namespace UnityEngine
         /// </summary>
         public static bool Click(Button button)
         {
-            if (button == null)
-            {
-                throw new ArgumentNullException(nameof(button));
-            }
             if (!button.IsActive())
             {
                 return false;
             }
             bool clicks = button.IsInteractable();
             Vector2 centre = ScreenCentre(button.transform as RectTransform ?? button.gameObject.AddComponent<RectTransform>());
-            var data = new PointerEventData(EventSystem.current) { pointerId = -1, position = centre };
+            var data = new PointerEventData { position = centre };
             UIPointer.Hover(data, button.gameObject);
             UIPointer.Press(data, button.gameObject);
             UIPointer.Release(data, button.gameObject);
@@ -54,8 +50,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves a host pointer to a screen point: enter/exit on what it passes over (hovered lists the object under it and
-        /// its parents), then, while pressed, begin-drag once past EventSystem.pixelDragThreshold and a drag event.
+        /// Moves a host pointer to a screen point (hovered lists the object under it and its parents), then, while pressed, begin-drag once past EventSystem.pixelDragThreshold and a drag event.
         /// </summary>
         public static PointerEventData PointerMove(Vector2 screenPosition, int pointerId = -1)
         {
@@ -68,7 +63,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Releases a host pointer at a screen point (over target, when given): pointer-up on what took the press, a click
-        /// when released over it without dragging away, else a drop on what is under it, then end-drag.
+        /// when released over it without dragging away, then end-drag.
         /// </summary>
         public static PointerEventData PointerUp(Vector2 screenPosition, GameObject target = null, int pointerId = -1)
         {
@@ -81,32 +76,20 @@ namespace UnityEngine
             return data;
         }
 
-        /// <summary>The UI objects under a screen point, topmost first: raycast-target graphics on enabled canvases.</summary>
-        public static List<GameObject> RaycastUI(Vector2 screenPosition)
-        {
-            return UIPointer.RaycastAll(screenPosition);
-        }
-
         /// <summary>
-        /// Types into an input field as the on-screen keyboard does: selects it, appends one character at a time (each
-        /// change invokes onValueChanged; characterLimit holds), then ends the edit, invoking onEndEdit with the text.
+        /// Types into an input field as the on-screen keyboard does: selects it and appends one character at a time (each
+        /// change invokes onValueChange).
         /// </summary>
         public static void TypeText(InputField field, string text)
         {
-            if (field == null)
+            if (EventSystem.current != null)
             {
-                throw new ArgumentNullException(nameof(field));
+                EventSystem.current.currentSelectedGameObject = field.gameObject;
             }
-            EventSystem.current?.SetSelectedGameObject(field.gameObject);
-            foreach (char c in text ?? string.Empty)
+            foreach (char c in text)
             {
-                if (field.characterLimit > 0 && field.text.Length >= field.characterLimit)
-                {
-                    break;
-                }
                 field.text += c;
             }
-            field.onEndEdit.Invoke(field.text);
         }
 
         /// <summary>

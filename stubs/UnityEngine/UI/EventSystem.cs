@@ -12,16 +12,6 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
     public interface IPointerDownHandler : IEventSystemHandler
     {
         void OnPointerDown(PointerEventData eventData);
@@ -52,11 +42,6 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public interface IDropHandler : IEventSystemHandler
-    {
-        void OnDrop(PointerEventData eventData);
-    }
-
     /// <summary>The base of Unity's UI components.</summary>
     public abstract class UIBehaviour : MonoBehaviour
     {
@@ -81,51 +66,29 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
     /// <summary>One pointer (the mouse, a finger, or a host pointer) as the handlers see it.</summary>
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         internal bool engineHeld;
-        internal GameObject engineLastPress;
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
-        public int pointerId { get; set; } = -1;
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public InputButton button { get; set; } = InputButton.Left;
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool dragging { get; set; }
-        public bool eligibleForClick { get; set; }
-        public bool useDragThreshold { get; set; } = true;
+        internal Vector2 delta;
+        internal Vector2 pressPosition;
+        internal bool eligibleForClick;
 
         /// <summary>The object under the pointer.</summary>
-        public GameObject pointerEnter { get; set; }
+        internal GameObject pointerEnter;
 
         /// <summary>The object that took the press (a down handler, else a click handler).</summary>
-        public GameObject pointerPress { get; set; }
-
-        public GameObject rawPointerPress { get; set; }
+        internal GameObject pointerPress;
 
         /// <summary>The object that takes the drag events.</summary>
-        public GameObject pointerDrag { get; set; }
+        internal GameObject pointerDrag;
+
+        internal PointerEventData()
+        {
+        }
+
+        public Vector2 position { get; set; }
+        public bool dragging { get; set; }
 
         /// <summary>The object under the pointer and all its parents.</summary>
         public List<GameObject> hovered { get; set; } = new List<GameObject>();
@@ -138,31 +101,11 @@ namespace UnityEngine.EventSystems
     /// </summary>
     public class EventSystem : UIBehaviour
     {
-        [SerializeField] int m_DragThreshold = 5;
-        GameObject m_CurrentSelected;
+        public static EventSystem current { get; internal set; }
 
-        public static EventSystem current { get; set; }
+        public int pixelDragThreshold { get; set; } = 5;
 
-        public int pixelDragThreshold
-        {
-            get { return m_DragThreshold; }
-            set { m_DragThreshold = value; }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_CurrentSelected; }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            SetSelectedGameObject(selected, null);
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
-            m_CurrentSelected = selected;
-        }
+        public GameObject currentSelectedGameObject { get; internal set; }
 
         /// <summary>Whether the mouse pointer is over a UI element (as of this frame's input processing).</summary>
         public bool IsPointerOverGameObject()
@@ -184,7 +127,7 @@ namespace UnityEngine.EventSystems
             }
             else if (current != this)
             {
-                Debug.LogWarning("Multiple EventSystems in scene... this is not supported");
+                Debug.LogWarning("EventSystem on " + name + " stays idle: the one on " + current.name + " handles input");
             }
         }
 
@@ -345,7 +288,7 @@ namespace UnityEngine.EventSystems
             created = !pointers.TryGetValue(pointerId, out PointerEventData data);
             if (created)
             {
-                data = new PointerEventData(EventSystem.current) { pointerId = pointerId, position = position };
+                data = new PointerEventData { position = position };
                 pointers[pointerId] = data;
             }
             return data;
@@ -357,7 +300,7 @@ namespace UnityEngine.EventSystems
             data.position = position;
         }
 
-        /// <summary>Exit for what the pointer left, enter for what it came over; hovered lists go and its parents.</summary>
+        /// <summary>The pointer is over go: hovered lists go and its parents.</summary>
         internal static void Hover(PointerEventData data, GameObject go)
         {
             var now = new List<GameObject>();
@@ -365,17 +308,8 @@ namespace UnityEngine.EventSystems
             {
                 now.Add(t.gameObject);
             }
-            List<GameObject> before = data.hovered ?? new List<GameObject>();
             data.pointerEnter = go;
             data.hovered = now;
-            foreach (GameObject left in before.Where(b => !now.Contains(b)))
-            {
-                Execute<IPointerExitHandler>(left, data, (h, d) => h.OnPointerExit(d));
-            }
-            foreach (GameObject entered in now.Where(n => !before.Contains(n)))
-            {
-                Execute<IPointerEnterHandler>(entered, data, (h, d) => h.OnPointerEnter(d));
-            }
         }
 
         internal static void Press(PointerEventData data, GameObject go)
@@ -384,23 +318,17 @@ namespace UnityEngine.EventSystems
             data.eligibleForClick = true;
             data.delta = Vector2.zero;
             data.dragging = false;
-            data.useDragThreshold = true;
             data.pressPosition = data.position;
             if (system != null && GetHandler<Selectable>(go) != system.currentSelectedGameObject)
             {
-                system.SetSelectedGameObject(null, data);
+                system.currentSelectedGameObject = null;
             }
             GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
             if (pressed == null)
             {
                 pressed = GetHandler<IPointerClickHandler>(go);
             }
-            float now = Time.unscaledTime;
-            data.clickCount = pressed != null && pressed == data.engineLastPress && now - data.clickTime < 0.3f ? data.clickCount + 1 : 1;
-            data.clickTime = now;
-            data.engineLastPress = pressed;
             data.pointerPress = pressed;
-            data.rawPointerPress = go;
             data.pointerDrag = GetHandler<IDragHandler>(go);
             data.engineHeld = true;
         }
@@ -414,7 +342,7 @@ namespace UnityEngine.EventSystems
             }
             EventSystem system = EventSystem.current;
             float threshold = system != null ? system.pixelDragThreshold : 5f;
-            if (!data.dragging && (!data.useDragThreshold || (data.position - data.pressPosition).sqrMagnitude >= threshold * threshold))
+            if (!data.dragging && (data.position - data.pressPosition).sqrMagnitude >= threshold * threshold)
             {
                 Execute<IBeginDragHandler>(data.pointerDrag, data, (h, d) => h.OnBeginDrag(d));
                 data.dragging = true;
@@ -426,7 +354,6 @@ namespace UnityEngine.EventSystems
                     Execute<IPointerUpHandler>(data.pointerPress, data, (h, d) => h.OnPointerUp(d));
                     data.eligibleForClick = false;
                     data.pointerPress = null;
-                    data.rawPointerPress = null;
                 }
                 Execute<IDragHandler>(data.pointerDrag, data, (h, d) => h.OnDrag(d));
             }
@@ -440,13 +367,8 @@ namespace UnityEngine.EventSystems
             {
                 Execute<IPointerClickHandler>(data.pointerPress, data, (h, d) => h.OnPointerClick(d));
             }
-            else if (data.pointerDrag != null && data.dragging)
-            {
-                ExecuteHierarchy<IDropHandler>(go, data, (h, d) => h.OnDrop(d));
-            }
             data.eligibleForClick = false;
             data.pointerPress = null;
-            data.rawPointerPress = null;
             if (data.pointerDrag != null && data.dragging)
             {
                 Execute<IEndDragHandler>(data.pointerDrag, data, (h, d) => h.OnEndDrag(d));

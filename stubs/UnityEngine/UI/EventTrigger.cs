@@ -7,65 +7,38 @@ namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
-        PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4,
-        Drag = 5,
-        Drop = 6,
-        BeginDrag = 13,
-        EndDrag = 14
+        PointerDown
     }
 
     /// <summary>
-    /// Receives the pointer events sent to its object and invokes the callback of each entry with that event type
+    /// Receives the pointer-down events sent to its object and invokes the callback of each entry
     /// (entries are wired as the scene holds them, e.g. with EngineHost.AddPersistentListener on an entry's callback).
     /// </summary>
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler
     {
         [Serializable]
-        public class TriggerEvent : UnityEvent<BaseEventData>
+        public class TriggerEvent : UnityEvent<PointerEventData>
         {
         }
 
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
         public List<Entry> triggers = new List<Entry>();
 
-        void Execute(EventTriggerType id, BaseEventData eventData)
+        public virtual void OnPointerDown(PointerEventData eventData)
         {
             foreach (Entry entry in triggers.ToArray())
             {
-                if (entry.eventID == id && entry.callback != null)
+                if (entry.eventID == EventTriggerType.PointerDown && entry.callback != null)
                 {
                     entry.callback.Invoke(eventData);
                 }
             }
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
-
-        public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
-
-        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-
-        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
-
-        public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
-
-        public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
-
-        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
-
-        public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
-
-        public virtual void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
     }
 }
