@@ -110,18 +110,12 @@ namespace UnityEngine
 
         static Vector2 ScreenCentre(RectTransform rt)
         {
-            Canvas canvas = null;
-            for (Transform t = rt; t != null; t = t.parent)
-            {
-                canvas = t.GetComponent<Canvas>() ?? canvas;
-            }
-            Camera cam = canvas != null ? canvas.EventCamera() : null;
             if (rt.root is RectTransform root)
             {
                 root.GetComponent<Canvas>()?.EngineLayout();
             }
             rt.Sync();
-            return RectTransformUtility.EngineWorldToScreen(cam, rt.TransformPoint(rt.rect.center));
+            return rt.TransformPoint(rt.rect.center);
         }
     }
 }

@@ -165,7 +165,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The raycast-target graphics under a screen point, topmost first.</summary>
         internal static List<GameObject> RaycastAll(Vector2 screenPosition)
         {
-            var hits = new List<(int overlay, int order, int depth, GameObject go)>();
+            var hits = new List<(int order, int depth, GameObject go)>();
             var depths = new Dictionary<Transform, Dictionary<Transform, int>>();
             foreach (Graphic g in Object.FindObjectsOfType<Graphic>())
             {
@@ -183,12 +183,11 @@ namespace UnityEngine.EventSystems
                         root = c;
                     }
                 }
-                if (!shown || root == null || !CanvasGroup.Allows(g.transform, group => group.blocksRaycasts))
+                if (!shown || root == null)
                 {
                     continue;
                 }
-                Camera cam = root.EventCamera();
-                if (!RectTransformUtility.RectangleContainsScreenPoint(rt, screenPosition, cam) || Clipped(g.transform, screenPosition, cam))
+                if (!RectTransformUtility.RectangleContainsScreenPoint(rt, screenPosition, null) || Clipped(g.transform, screenPosition))
                 {
                     continue;
                 }
@@ -202,19 +201,19 @@ namespace UnityEngine.EventSystems
                     }
                     depths[root.transform] = order;
                 }
-                hits.Add((cam == null ? 1 : 0, root.sortingOrder, order[g.transform], g.gameObject));
+                hits.Add((root.sortingOrder, order[g.transform], g.gameObject));
             }
-            return hits.OrderByDescending(h => h.overlay).ThenByDescending(h => h.order).ThenByDescending(h => h.depth)
+            return hits.OrderByDescending(h => h.order).ThenByDescending(h => h.depth)
                 .Select(h => h.go).ToList();
         }
 
-        static bool Clipped(Transform from, Vector2 screenPosition, Camera cam)
+        static bool Clipped(Transform from, Vector2 screenPosition)
         {
             for (Transform t = from; t != null; t = t.parent)
             {
                 Mask mask = t.GetComponent<Mask>();
                 if (mask != null && mask.isActiveAndEnabled && t is RectTransform rt
-                    && !RectTransformUtility.RectangleContainsScreenPoint(rt, screenPosition, cam))
+                    && !RectTransformUtility.RectangleContainsScreenPoint(rt, screenPosition, null))
                 {
                     return true;
                 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Font and TextAnchor.
+// Stand-in for the Unity engine: Font.
 namespace UnityEngine
 {
     /// <summary>
@@ -10,26 +10,9 @@ namespace UnityEngine
         /// <summary>The advance of one character, as a fraction of the font size.</summary>
         internal float characterAdvance = 0.5f;
 
-        public Font()
-        {
-        }
-
         public Font(string name)
         {
             this.name = name;
         }
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
     }
 }

@@ -9,12 +9,6 @@ namespace UnityEngine
     /// </summary>
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
         Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
         Vector2 sizeDeltaValue = new Vector2(100f, 100f);
@@ -79,32 +73,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The lower left corner relative to the lower left anchor.</summary>
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDeltaValue, pivotValue); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                sizeDeltaValue -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - pivotValue);
-                ReapplyChildren();
-            }
-        }
-
-        /// <summary>The upper right corner relative to the upper right anchor.</summary>
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                sizeDeltaValue += offset;
-                anchoredPosition += Vector2.Scale(offset, pivotValue);
-                ReapplyChildren();
-            }
-        }
-
         /// <summary>The rectangle in local space: its size from the anchors, the parent's size and sizeDelta; placed by the pivot.</summary>
         public Rect rect
         {
@@ -113,21 +81,6 @@ namespace UnityEngine
                 Vector2 size = Size();
                 return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect parentRect = ParentRect();
-            Vector2 delta = sizeDeltaValue;
-            if (axis == Axis.Horizontal)
-            {
-                delta.x = size - parentRect.width * (anchorMaxValue.x - anchorMinValue.x);
-            }
-            else
-            {
-                delta.y = size - parentRect.height * (anchorMaxValue.y - anchorMinValue.y);
-            }
-            sizeDelta = delta;
         }
 
         protected internal override void EngineTransformChanged()

@@ -62,11 +62,5 @@ namespace UnityEngine
             world = origin + direction * distance;
             return true;
         }
-
-        /// <summary>Where a world point shows on the screen for a canvas seen by cam (null: an overlay, world x/y are pixels).</summary>
-        internal static Vector2 EngineWorldToScreen(Camera cam, Vector3 world)
-        {
-            return cam == null ? new Vector2(world.x, world.y) : (Vector2)cam.WorldToScreenPoint(world);
-        }
     }
 }

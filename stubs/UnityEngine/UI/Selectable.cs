@@ -20,7 +20,7 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and every CanvasGroup above allows interaction.</summary>
         public virtual bool IsInteractable()
         {
-            return interactableFlag && CanvasGroup.Allows(transform, g => g.interactable);
+            return interactableFlag && CanvasGroup.Interactable(transform);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)

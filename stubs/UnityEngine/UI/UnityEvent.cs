@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
     /// <summary>
     /// A listener wired in the scene or prefab file: a target object and a method name (with an optional fixed argument).
     /// Instantiate remaps the target into the cloned tree, as Unity does with serialized listeners.
@@ -152,33 +150,9 @@ namespace UnityEngine.Events
             AddRuntime(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveRuntime(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokeAll(new object[] { arg0 });
-        }
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            AddRuntime(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            RemoveRuntime(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokeAll(new object[] { arg0, arg1 });
         }
     }
 }
