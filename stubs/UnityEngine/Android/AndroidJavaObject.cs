@@ -15,50 +15,44 @@ namespace UnityEngine
         {
         }
 
-        private readonly string m_StandsFor;
+        private readonly string standsForName;
 
         /// <summary>Constructs a Java object of the class (recorded as the call "&lt;init&gt;").</summary>
         public AndroidJavaObject(string className, params object[] args)
         {
-            m_StandsFor = className;
+            standsForName = className;
             EngineHost.RecordAndroidCall(className, "new", "<init>", args);
         }
 
         /// <summary>An object standing for standsFor, made without a recorded call.</summary>
         internal AndroidJavaObject(string standsFor, EngineMarker marker)
         {
-            m_StandsFor = standsFor;
-        }
-
-        /// <summary>The class name, or for a returned object, the call or field that gave it.</summary>
-        internal string EngineStandsFor
-        {
-            get { return m_StandsFor; }
+            standsForName = standsFor;
         }
 
         public T Call<T>(string methodName, params object[] args)
         {
-            return EngineHost.AnswerAndroidCall<T>(m_StandsFor, "Call", methodName, args);
+            return EngineHost.AnswerAndroidCall<T>(standsForName, "Call", methodName, args);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            return EngineHost.AnswerAndroidCall<T>(m_StandsFor, "CallStatic", methodName, args);
+            return EngineHost.AnswerAndroidCall<T>(standsForName, "CallStatic", methodName, args);
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
-            EngineHost.RecordAndroidCall(m_StandsFor, "CallStatic", methodName, args);
+            EngineHost.RecordAndroidCall(standsForName, "CallStatic", methodName, args);
         }
 
         public T GetStatic<T>(string fieldName)
         {
-            return EngineHost.AnswerAndroidCall<T>(m_StandsFor, "GetStatic", fieldName, new object[0]);
+            return EngineHost.AnswerAndroidCall<T>(standsForName, "GetStatic", fieldName, new object[0]);
         }
 
         public override string ToString()
         {
-            return m_StandsFor;
+            return standsForName;
         }
     }
 

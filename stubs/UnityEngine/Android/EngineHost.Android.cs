@@ -65,7 +65,7 @@ namespace UnityEngine
             }
         }
 
-        private static readonly Dictionary<string, object> s_AndroidResults = new Dictionary<string, object>();
+        private static readonly Dictionary<string, object> androidResults = new Dictionary<string, object>();
 
         /// <summary>Every call made on AndroidJavaObject, AndroidJavaClass and AndroidJNI since Start, in order.</summary>
         public static readonly List<AndroidCall> AndroidCalls = new List<AndroidCall>();
@@ -73,7 +73,7 @@ namespace UnityEngine
         /// <summary>Makes every later Java call or static field named member (any class) answer value instead of the default; cleared by Start.</summary>
         public static void SetAndroidResult(string member, object value)
         {
-            s_AndroidResults[member] = value;
+            androidResults[member] = value;
         }
 
         internal static void RecordAndroidCall(string className, string kind, string method, object[] args)
@@ -87,7 +87,7 @@ namespace UnityEngine
         {
             RecordAndroidCall(className, kind, member, args);
             object value;
-            if (s_AndroidResults.TryGetValue(member, out value))
+            if (androidResults.TryGetValue(member, out value))
             {
                 if (value == null)
                 {
@@ -117,7 +117,7 @@ namespace UnityEngine
         private static void ResetAndroid()
         {
             AndroidCalls.Clear();
-            s_AndroidResults.Clear();
+            androidResults.Clear();
         }
     }
 }

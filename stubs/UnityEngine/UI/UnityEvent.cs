@@ -109,7 +109,7 @@ namespace UnityEngine.Events
             }
             if (method == null)
             {
-                Debug.LogError("Method '" + call.methodName + "' not found on " + type.Name + " for a persistent listener.");
+                Debug.LogError("No public method " + call.methodName + " on " + type.Name + " fits the persistent listener");
                 return;
             }
             try

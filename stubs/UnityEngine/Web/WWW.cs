@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -13,7 +12,7 @@ namespace UnityEngine
     /// fetched in the background with a short timeout and error says why when it fails. audioClip
     /// decodes the bytes as a PCM WAV.
     /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private const int TimeoutSeconds = 5;
 
@@ -23,50 +22,29 @@ namespace UnityEngine
             public string error;
         }
 
-        private static readonly HttpClient s_Http = new HttpClient { Timeout = TimeSpan.FromSeconds(TimeoutSeconds) };
+        private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(TimeoutSeconds) };
 
-        private readonly string m_Url;
-        private Result m_Result;
-        private Task<Result> m_Task;
-        private CancellationTokenSource m_Cancel;
-        private AudioClip m_AudioClip;
-        private bool m_AudioClipMade;
+        private readonly string address;
+        private Result result;
+        private Task<Result> download;
+        private AudioClip clip;
+        private bool clipMade;
 
         public WWW(string url)
         {
-            m_Url = url;
-            if (url == null)
+            address = url;
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
-                m_Result = new Result { error = "URL is null" };
-            }
-            else if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-            {
-                m_Result = ReadFile(url);
+                result = ReadFile(url);
             }
             else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
-                m_Cancel = new CancellationTokenSource();
-                m_Task = Fetch(url, m_Cancel.Token);
+                download = Fetch(url);
             }
             else
             {
-                m_Result = new Result { error = "Unsupported URL: " + url };
+                result = new Result { error = "cannot load " + url + ": only file:// and http(s):// addresses load" };
             }
-        }
-
-        public string url
-        {
-            get { return m_Url; }
-        }
-
-        public bool isDone
-        {
-            get { return Done() != null; }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
         }
 
         /// <summary>Null on success (and while loading), else what went wrong.</summary>
@@ -79,22 +57,13 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The downloaded bytes (empty while loading or after an error).</summary>
-        public byte[] bytes
-        {
-            get
-            {
-                Result r = Done();
-                return r == null || r.bytes == null ? new byte[0] : r.bytes;
-            }
-        }
-
-        /// <summary>The bytes read as UTF-8 text (a byte order mark is dropped).</summary>
+        /// <summary>The downloaded bytes read as UTF-8 text (a byte order mark is dropped; empty while loading or after an error).</summary>
         public string text
         {
             get
             {
-                byte[] b = bytes;
+                Result r = Done();
+                byte[] b = r == null || r.bytes == null ? new byte[0] : r.bytes;
                 if (b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF)
                 {
                     return Encoding.UTF8.GetString(b, 3, b.Length - 3);
@@ -108,56 +77,47 @@ namespace UnityEngine
         {
             get
             {
-                if (m_AudioClipMade)
+                if (clipMade)
                 {
-                    return m_AudioClip;
+                    return clip;
                 }
                 Result r = Done();
                 if (r == null)
                 {
                     return null;
                 }
-                m_AudioClipMade = true;
+                clipMade = true;
                 if (r.error != null)
                 {
                     return null;
                 }
                 string decodeError;
-                m_AudioClip = WavDecoder.Decode(r.bytes, ClipName(), out decodeError);
-                if (m_AudioClip == null)
+                clip = WavDecoder.Decode(r.bytes, ClipName(), out decodeError);
+                if (clip == null)
                 {
-                    Debug.LogError("WWW.audioClip: cannot decode " + m_Url + ": " + decodeError);
+                    Debug.LogError("WWW.audioClip: cannot decode " + address + ": " + decodeError);
                 }
-                return m_AudioClip;
+                return clip;
             }
         }
 
         public override bool keepWaiting
         {
-            get { return !isDone; }
-        }
-
-        /// <summary>Abandons a download still running.</summary>
-        public void Dispose()
-        {
-            if (m_Cancel != null && !isDone)
-            {
-                m_Cancel.Cancel();
-            }
+            get { return Done() == null; }
         }
 
         private Result Done()
         {
-            if (m_Result == null && m_Task != null && m_Task.IsCompleted)
+            if (result == null && download != null && download.IsCompleted)
             {
-                m_Result = m_Task.Status == TaskStatus.RanToCompletion ? m_Task.Result : new Result { error = "Request failed" };
+                result = download.Status == TaskStatus.RanToCompletion ? download.Result : new Result { error = "Request failed" };
             }
-            return m_Result;
+            return result;
         }
 
         private string ClipName()
         {
-            string path = m_Url;
+            string path = address;
             int query = path.IndexOfAny(new[] { '?', '#' });
             if (query >= 0 && !path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
@@ -188,17 +148,17 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                return new Result { error = "Couldn't open file " + path + ": " + e.Message };
+                return new Result { error = "cannot read " + path + ": " + e.Message };
             }
         }
 
-        private static async Task<Result> Fetch(string url, CancellationToken cancel)
+        private static async Task<Result> Fetch(string url)
         {
             try
             {
-                using (HttpResponseMessage response = await s_Http.GetAsync(url, cancel).ConfigureAwait(false))
+                using (HttpResponseMessage response = await http.GetAsync(url).ConfigureAwait(false))
                 {
-                    byte[] body = await response.Content.ReadAsByteArrayAsync(cancel).ConfigureAwait(false);
+                    byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     if (!response.IsSuccessStatusCode)
                     {
                         return new Result { bytes = body, error = (int)response.StatusCode + " " + response.ReasonPhrase };
@@ -208,7 +168,7 @@ namespace UnityEngine
             }
             catch (OperationCanceledException)
             {
-                return new Result { error = cancel.IsCancellationRequested ? "Request aborted" : "Request timed out after " + TimeoutSeconds + " s" };
+                return new Result { error = "no answer within " + TimeoutSeconds + " s" };
             }
             catch (Exception e)
             {
