@@ -6,7 +6,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// The stand-in output device: stereo at EngineHost.AudioOutputRate. Each frame it "plays" the
+    /// The stand-in output device: stereo at 48000 Hz. Each frame it "plays" the
     /// frame's unscaled time worth of sample frames; the scripts on an AudioSource's object get that
     /// source's block through OnAudioFilterRead(float[] data, int channels), and the scripts on an
     /// AudioListener's object get the mix of all sources, as in Unity.
@@ -23,10 +23,7 @@ namespace UnityEngine
         /// <summary>Set while some AudioListener has filter scripts, so sources keep their block of each frame.</summary>
         internal static bool MixWanted;
 
-        internal static int Rate
-        {
-            get { return EngineHost.AudioOutputRate > 0 ? EngineHost.AudioOutputRate : 48000; }
-        }
+        internal const int Rate = 48000;
 
         /// <summary>How many output sample frames this engine frame plays (the same for every source).</summary>
         internal static int FramesThisFrame()

@@ -1,11 +1,8 @@
-// Stand-in for the Unity engine: the host's side of audio (microphone input, output rate, reset).
+// Stand-in for the Unity engine: the host's side of audio (microphone input, reset).
 namespace UnityEngine
 {
     public static partial class EngineHost
     {
-        /// <summary>Sample rate (Hz) of the stand-in output device behind GetOutputData, GetSpectrumData and OnAudioFilterRead; default 48000, kept by Start.</summary>
-        public static int AudioOutputRate { get; set; } = 48000;
-
         /// <summary>Queues mono samples for the stand-in microphone; a recording takes them in order as time passes, then silence.</summary>
         public static void FeedMicrophone(float[] samples)
         {

@@ -177,10 +177,5 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time);
         }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvokes(this, methodName);
-        }
     }
 }

@@ -325,11 +325,6 @@ namespace UnityEngine
             invokes.Add(new InvokeTimer { owner = owner, method = method, due = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeTimer timer in invokes.OrderBy(i => i.due).ToArray())
