@@ -6,7 +6,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// The stand-in output device: stereo at EngineHost.AudioOutputRate. Each frame it "plays" the
+    /// The stand-in output device: stereo at 48000 Hz. Each frame it "plays" the
     /// frame's unscaled time worth of sample frames; the scripts on an AudioSource's object get that
     /// source's block through OnAudioFilterRead(float[] data, int channels), and the scripts on an
     /// AudioListener's object get the mix of all sources, as in Unity.
@@ -15,42 +15,39 @@ namespace UnityEngine
     {
         internal const int Channels = 2;
 
-        private static readonly Dictionary<Type, MethodInfo> s_FilterMethods = new Dictionary<Type, MethodInfo>();
-        private static int s_CountFrame = -1;
-        private static int s_Count;
-        private static double s_Carry;
+        private static readonly Dictionary<Type, MethodInfo> filterMethods = new Dictionary<Type, MethodInfo>();
+        private static int countedFrame = -1;
+        private static int count;
+        private static double carry;
 
         /// <summary>Set while some AudioListener has filter scripts, so sources keep their block of each frame.</summary>
         internal static bool MixWanted;
 
-        internal static int Rate
-        {
-            get { return EngineHost.AudioOutputRate > 0 ? EngineHost.AudioOutputRate : 48000; }
-        }
+        internal const int Rate = 48000;
 
         /// <summary>How many output sample frames this engine frame plays (the same for every source).</summary>
         internal static int FramesThisFrame()
         {
             int frame = Time.frameCount;
-            if (frame != s_CountFrame)
+            if (frame != countedFrame)
             {
-                s_CountFrame = frame;
-                double exact = s_Carry + (double)Time.unscaledDeltaTime * Rate;
+                countedFrame = frame;
+                double exact = carry + (double)Time.unscaledDeltaTime * Rate;
                 if (exact < 0)
                 {
                     exact = 0;
                 }
-                s_Count = (int)Math.Floor(exact);
-                s_Carry = exact - s_Count;
+                count = (int)Math.Floor(exact);
+                carry = exact - count;
             }
-            return s_Count;
+            return count;
         }
 
         internal static void Reset()
         {
-            s_CountFrame = -1;
-            s_Count = 0;
-            s_Carry = 0;
+            countedFrame = -1;
+            count = 0;
+            carry = 0;
             MixWanted = false;
         }
 
@@ -95,7 +92,7 @@ namespace UnityEngine
         private static MethodInfo FindFilter(Type type)
         {
             MethodInfo found;
-            if (s_FilterMethods.TryGetValue(type, out found))
+            if (filterMethods.TryGetValue(type, out found))
             {
                 return found;
             }
@@ -108,7 +105,7 @@ namespace UnityEngine
                     break;
                 }
             }
-            s_FilterMethods[type] = found;
+            filterMethods[type] = found;
             return found;
         }
     }

@@ -41,10 +41,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Phase
@@ -55,16 +51,14 @@ namespace UnityEngine
         }
 
         internal readonly MonoBehaviour owner;
-        internal readonly string methodName;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
         float resumeAt;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 
@@ -83,8 +77,6 @@ namespace UnityEngine
         {
             switch (waitingOn)
             {
-                case WaitForFixedUpdate _:
-                    return phase == Phase.Fixed;
                 case WaitForEndOfFrame _:
                     return phase == Phase.EndOfFrame;
                 case WaitForSeconds _:
@@ -94,7 +86,7 @@ namespace UnityEngine
                 case CustomYieldInstruction custom:
                     return phase == Phase.Update && !custom.keepWaiting;
                 case AsyncOperation operation:
-                    return phase == Phase.Update && operation.isDone;
+                    return phase == Phase.Update && operation.done;
                 default:
                     return phase == Phase.Update;
             }
@@ -136,7 +128,7 @@ namespace UnityEngine
                 {
                     resumeAt = Time.time + wait.seconds;
                 }
-                if ((current is Coroutine other && other.done) || (current is AsyncOperation op && op.isDone))
+                if ((current is Coroutine other && other.done) || (current is AsyncOperation op && op.done))
                 {
                     continue;
                 }
