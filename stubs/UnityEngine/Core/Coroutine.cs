@@ -45,7 +45,6 @@ namespace UnityEngine
     {
         internal enum Phase
         {
-            Fixed,
             Update,
             EndOfFrame
         }

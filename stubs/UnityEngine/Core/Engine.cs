@@ -457,7 +457,6 @@ namespace UnityEngine
                         Send(c, "FixedUpdate");
                     }
                 }
-                ResumeCoroutines(Coroutine.Phase.Fixed);
                 Time.EndFixed();
             }
             StartNew();

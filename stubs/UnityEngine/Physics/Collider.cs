@@ -13,21 +13,9 @@ namespace UnityEngine
             set { enabledFlag = value; }
         }
 
-        public bool isTrigger { get; set; }
-
-        public Rigidbody attachedRigidbody
-        {
-            get { return owner != null ? GetComponentInParent<Rigidbody>() : null; }
-        }
-
         internal bool InWorld
         {
             get { return !destroyed && owner != null && enabledFlag && owner.activeInHierarchy; }
-        }
-
-        internal override void EngineFixedStep(float dt)
-        {
-            PhysicsContacts.FixedStep();
         }
 
         /// <summary>

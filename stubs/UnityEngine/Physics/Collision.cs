@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the collision data (Collision2D, Collision) handed to the scripts.
+// Stand-in for the Unity engine: the collision data (Collision2D) handed to the scripts.
 namespace UnityEngine
 {
     public class Collision2D
@@ -10,11 +10,5 @@ namespace UnityEngine
         {
             get { return other != null ? other.gameObject : null; }
         }
-    }
-
-    public class Collision
-    {
-        /// <summary>The other collider.</summary>
-        public Collider collider { get; internal set; }
     }
 }

@@ -38,17 +38,5 @@ namespace UnityEngine
         {
             return PhysicsContacts.End2D(a, b);
         }
-
-        /// <summary>The 3D twin of BeginContact2D: OnTriggerEnter(Collider) or OnCollisionEnter(Collision), then Stay each fixed step.</summary>
-        public static bool BeginContact(Collider a, Collider b)
-        {
-            return PhysicsContacts.Begin3D(a, b);
-        }
-
-        /// <summary>The 3D twin of EndContact2D: OnTriggerExit/OnCollisionExit to both.</summary>
-        public static bool EndContact(Collider a, Collider b)
-        {
-            return PhysicsContacts.End3D(a, b);
-        }
     }
 }

@@ -13,13 +13,11 @@ namespace UnityEngine
         }
 
         static readonly List<Pair<Collider2D>> pairs2D = new List<Pair<Collider2D>>();
-        static readonly List<Pair<Collider>> pairs3D = new List<Pair<Collider>>();
         static float lastStep = float.NaN;
 
         internal static void Reset()
         {
             pairs2D.Clear();
-            pairs3D.Clear();
             lastStep = float.NaN;
         }
 
@@ -83,40 +81,6 @@ namespace UnityEngine
             }
         }
 
-        static void Deliver3D(Pair<Collider> p, string stage)
-        {
-            Send3D(p, p.a, p.b, stage);
-            Send3D(p, p.b, p.a, stage);
-        }
-
-        static void Send3D(Pair<Collider> p, Collider self, Collider other, string stage)
-        {
-            if (self == null)
-            {
-                return;
-            }
-            Rigidbody selfBody = self.attachedRigidbody;
-            object arg;
-            string message;
-            if (p.trigger)
-            {
-                message = "OnTrigger" + stage;
-                arg = other;
-            }
-            else
-            {
-                message = "OnCollision" + stage;
-                arg = new Collision { collider = other };
-            }
-            foreach (GameObject go in Receivers(self, selfBody))
-            {
-                if (go != null)
-                {
-                    go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-                }
-            }
-        }
-
         // ---- the host's reports ---------------------------------------------------------------------
 
         internal static bool Begin2D(Collider2D a, Collider2D b)
@@ -141,31 +105,6 @@ namespace UnityEngine
             Pair<Collider2D> pair = pairs2D[i];
             pairs2D.RemoveAt(i);
             Deliver2D(pair, "Exit");
-            return true;
-        }
-
-        internal static bool Begin3D(Collider a, Collider b)
-        {
-            if (a == null || b == null || ReferenceEquals(a, b) || !a.InWorld || !b.InWorld || pairs3D.Exists(p => Same(p, a, b)))
-            {
-                return false;
-            }
-            var pair = new Pair<Collider> { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
-            pairs3D.Add(pair);
-            Deliver3D(pair, "Enter");
-            return true;
-        }
-
-        internal static bool End3D(Collider a, Collider b)
-        {
-            int i = pairs3D.FindIndex(p => Same(p, a, b));
-            if (i < 0)
-            {
-                return false;
-            }
-            Pair<Collider> pair = pairs3D[i];
-            pairs3D.RemoveAt(i);
-            Deliver3D(pair, "Exit");
             return true;
         }
 
@@ -196,22 +135,6 @@ namespace UnityEngine
                 {
                     pairs2D.Remove(p);
                     Deliver2D(p, "Exit");
-                }
-            }
-            foreach (Pair<Collider> p in pairs3D.ToArray())
-            {
-                if (!pairs3D.Contains(p))
-                {
-                    continue;
-                }
-                if (p.a.InWorld && p.b.InWorld)
-                {
-                    Deliver3D(p, "Stay");
-                }
-                else
-                {
-                    pairs3D.Remove(p);
-                    Deliver3D(p, "Exit");
                 }
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the CRC-32 checksum used by the PNG chunks and by Animator.StringToHash.
+// Stand-in for the Unity engine: the CRC-32 checksum used by the PNG chunks and the Animator's state hashes.
 namespace UnityEngine
 {
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the renderer base (enabled, sorting, materials, bounds, visibility).
+// Stand-in for the Unity engine: the renderer base (enabled, sorting, materials, bounds).
 namespace UnityEngine
 {
     /// <summary>
@@ -10,7 +10,6 @@ namespace UnityEngine
         private bool shown = true;
         private Material shared;
         private bool own;
-        internal bool engineVisible = true;
 
         /// <summary>
         /// Whether it is drawn (a disabled renderer is not visible).
@@ -19,15 +18,6 @@ namespace UnityEngine
         {
             get { return shown; }
             set { shown = value; }
-        }
-
-        /// <summary>
-        /// Whether a camera sees it: true while it is enabled on an active object, unless the host said
-        /// otherwise (EngineHost.SetRendererVisible).
-        /// </summary>
-        public bool isVisible
-        {
-            get { return shown && gameObject != null && gameObject.activeInHierarchy && engineVisible; }
         }
 
         public string sortingLayerName { get; set; } = "Default";
