@@ -156,11 +156,6 @@ namespace UnityEngine
             paused = false;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
         /// <summary>Plays clip once on top of whatever the source plays, scaled by volumeScale; it ends after its length.</summary>
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {

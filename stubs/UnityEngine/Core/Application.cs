@@ -36,11 +36,6 @@ namespace UnityEngine
             get { return SceneLoader.current; }
         }
 
-        public static bool isLoadingLevel
-        {
-            get { return SceneLoader.pending != null; }
-        }
-
         public static string version { get; set; } = "1.0";
 
         public static string bundleIdentifier { get; set; } = "com.example.petgame";

@@ -80,11 +80,6 @@ namespace UnityEngine
             return owner.CompareTag(tag);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();

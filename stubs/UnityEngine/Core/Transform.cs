@@ -101,11 +101,6 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
@@ -215,11 +210,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d)
         {
             return rotation * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return localToWorldMatrix.MultiplyVector(v);
         }
 
         public void Translate(Vector3 translation)

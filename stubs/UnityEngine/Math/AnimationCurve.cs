@@ -1,16 +1,9 @@
-// Stand-in for the Unity engine: animation curves (AnimationCurve, Keyframe, WrapMode).
+// Stand-in for the Unity engine: animation curves (AnimationCurve, Keyframe).
 using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-    /// <summary>How an animation is played past its end.</summary>
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1
-    }
-
     /// <summary>One key of a curve: a value at a time, with the slopes coming in and going out.</summary>
     public struct Keyframe
     {

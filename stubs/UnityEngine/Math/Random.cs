@@ -6,18 +6,18 @@ namespace UnityEngine
     /// <summary>The engine's shared random number generator.</summary>
     public static class Random
     {
-        private static System.Random s_Generator = new System.Random();
+        private static System.Random generator = new System.Random();
 
         /// <summary>Reseeds the generator, so that a run or a test repeats its draws.</summary>
         internal static void Reset(int seed)
         {
-            s_Generator = new System.Random(seed);
+            generator = new System.Random(seed);
         }
 
         /// <summary>A float from 0 to 1, both included.</summary>
         public static float value
         {
-            get { return (float)(s_Generator.Next() / (double)(int.MaxValue - 1)); }
+            get { return (float)(generator.Next() / (double)(int.MaxValue - 1)); }
         }
 
         /// <summary>A float from min to max, both included.</summary>
@@ -31,14 +31,14 @@ namespace UnityEngine
         {
             if (max > min)
             {
-                return (int)(min + (long)(s_Generator.NextDouble() * ((long)max - min)));
+                return (int)(min + (long)(generator.NextDouble() * ((long)max - min)));
             }
             if (max == min)
             {
                 return min;
             }
             // Reversed bounds: from max (excluded) to min (included).
-            return (int)(min - (long)(s_Generator.NextDouble() * ((long)min - max)));
+            return (int)(min - (long)(generator.NextDouble() * ((long)min - max)));
         }
 
         /// <summary>A point on the sphere of radius 1, spread evenly over its surface.</summary>
@@ -46,8 +46,8 @@ namespace UnityEngine
         {
             get
             {
-                double z = 2.0 * s_Generator.NextDouble() - 1.0;
-                double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double z = 2.0 * generator.NextDouble() - 1.0;
+                double angle = generator.NextDouble() * 2.0 * Math.PI;
                 double r = Math.Sqrt(Math.Max(0.0, 1.0 - z * z));
                 return new Vector3((float)(r * Math.Cos(angle)), (float)(r * Math.Sin(angle)), (float)z);
             }
@@ -58,9 +58,9 @@ namespace UnityEngine
         {
             get
             {
-                double u1 = s_Generator.NextDouble();
-                double u2 = s_Generator.NextDouble() * 2.0 * Math.PI;
-                double u3 = s_Generator.NextDouble() * 2.0 * Math.PI;
+                double u1 = generator.NextDouble();
+                double u2 = generator.NextDouble() * 2.0 * Math.PI;
+                double u3 = generator.NextDouble() * 2.0 * Math.PI;
                 double a = Math.Sqrt(1.0 - u1);
                 double b = Math.Sqrt(u1);
                 return new Quaternion(

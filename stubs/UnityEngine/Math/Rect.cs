@@ -13,11 +13,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         public float x { get; set; }
 
         public float y { get; set; }
@@ -26,24 +21,9 @@ namespace UnityEngine
 
         public float height { get; set; }
 
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-        }
-
         public Vector2 center
         {
             get { return new Vector2(x + width / 2f, y + height / 2f); }
-        }
-
-        public Vector2 min
-        {
-            get { return new Vector2(x, y); }
-        }
-
-        public Vector2 max
-        {
-            get { return new Vector2(xMax, yMax); }
         }
 
         public float xMin

@@ -23,12 +23,6 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-        /// <summary>x for axis 0, y for axis 1.</summary>
-        public float this[int index]
-        {
-            get { return index == 0 ? x : y; }
-        }
-
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
@@ -92,21 +86,6 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        public static Vector2 Scale(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x * b.x, a.y * b.y);
-        }
-
-        public static Vector2 Min(Vector2 lhs, Vector2 rhs)
-        {
-            return new Vector2(Math.Min(lhs.x, rhs.x), Math.Min(lhs.y, rhs.y));
-        }
-
-        public static Vector2 Max(Vector2 lhs, Vector2 rhs)
-        {
-            return new Vector2(Math.Max(lhs.x, rhs.x), Math.Max(lhs.y, rhs.y));
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b)

@@ -3,23 +3,15 @@ namespace UnityEngine
 {
     /// <summary>
     /// Every canvas is a screen overlay, the only mode the game's canvases are set up in here. A root canvas drives its
-    /// RectTransform as Unity does: the size of the screen divided by scaleFactor, centred on the screen with world units
-    /// equal to pixels.
+    /// RectTransform: the size of the screen, centred on the screen with world units equal to pixels.
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        float scale = 1f;
         bool laying;
 
         /// <summary>Kept for the scripts that pass it to screen conversions; an overlay canvas is seen by no camera.</summary>
         public Camera worldCamera { get; set; }
-
-        public float scaleFactor
-        {
-            get { return scale; }
-            set { scale = value > 0f ? value : scale; EngineLayout(); }
-        }
 
         public int sortingOrder { get; set; }
 
@@ -44,7 +36,7 @@ namespace UnityEngine
             {
                 float w = Screen.width;
                 float h = Screen.height;
-                rt.EngineDrive(new Vector2(w / scale, h / scale), new Vector3(w / 2f, h / 2f, 0f), Quaternion.identity, new Vector3(scale, scale, scale));
+                rt.EngineDrive(new Vector2(w, h), new Vector3(w / 2f, h / 2f, 0f), Quaternion.identity, Vector3.one);
             }
             finally
             {

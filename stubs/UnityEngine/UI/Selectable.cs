@@ -81,78 +81,10 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>
-    /// A scroll view: content moves inside this object's rect. The normalized positions are computed from the content's
-    /// rect against this rect (0 = content's left/bottom edge at the view's, 1 = its right/top edge at the view's).
-    /// </summary>
-    [RequireComponent(typeof(RectTransform))]
+    /// <summary>A scroll view; it keeps the scroll position set on it (1 = top).</summary>
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] RectTransform contentRect;
-
-        public RectTransform content
-        {
-            get { return contentRect; }
-            set { contentRect = value; }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalized(1); }
-            set { SetNormalized(1, value); }
-        }
-
-        /// <summary>The content's rect in this object's local space.</summary>
-        Rect ContentBounds()
-        {
-            RectTransform view = Graphic.EngineRectTransform(this);
-            Rect r = contentRect.rect;
-            Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
-            Vector2 max = new Vector2(float.MinValue, float.MinValue);
-            foreach (Vector2 corner in new[] { r.min, r.max, new Vector2(r.xMin, r.yMax), new Vector2(r.xMax, r.yMin) })
-            {
-                Vector3 p = view.InverseTransformPoint(contentRect.TransformPoint(corner));
-                min = Vector2.Min(min, p);
-                max = Vector2.Max(max, p);
-            }
-            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
-        }
-
-        float GetNormalized(int axis)
-        {
-            if (contentRect == null)
-            {
-                return 0f;
-            }
-            Rect view = Graphic.EngineRectTransform(this).rect;
-            Rect content = ContentBounds();
-            float hidden = content.size[axis] - view.size[axis];
-            if (hidden <= 0f)
-            {
-                return view.min[axis] > content.min[axis] ? 1f : 0f;
-            }
-            return (view.min[axis] - content.min[axis]) / hidden;
-        }
-
-        void SetNormalized(int axis, float value)
-        {
-            if (contentRect == null)
-            {
-                return;
-            }
-            RectTransform viewTransform = Graphic.EngineRectTransform(this);
-            Rect view = viewTransform.rect;
-            Rect content = ContentBounds();
-            float hidden = content.size[axis] - view.size[axis];
-            float offset = view.min[axis] - value * hidden - content.min[axis];
-            if (offset == 0f)
-            {
-                return;
-            }
-            Vector3 shift = Vector3.zero;
-            shift[axis] = offset;
-            contentRect.position += viewTransform.TransformVector(shift);
-        }
+        public float verticalNormalizedPosition { get; set; }
     }
 
     /// <summary>
