@@ -120,21 +120,13 @@ namespace UnityEngine
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        /// <summary>Mathf.SmoothDamp's spring on a point: one frame towards target, stopping at it rather than pass it.</summary>
+        /// <summary>Mathf.SmoothDamp's spring on each axis: one frame towards target.</summary>
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            float w = 2f / Math.Max(smoothTime, 1e-4f);
-            float t = Time.deltaTime;
-            float decay = (float)Math.Exp(-w * t);
-            Vector3 offset = current - target;
-            Vector3 push = (currentVelocity + w * offset) * t;
-            currentVelocity = (currentVelocity - w * push) * decay;
-            Vector3 next = target + (offset + push) * decay;
-            if (Dot(next - target, offset) < 0f)
-            {
-                currentVelocity = zero;
-                return target;
-            }
+            float vx = currentVelocity.x, vy = currentVelocity.y, vz = currentVelocity.z;
+            Vector3 next = new Vector3(Mathf.SmoothDamp(current.x, target.x, ref vx, smoothTime),
+                Mathf.SmoothDamp(current.y, target.y, ref vy, smoothTime), Mathf.SmoothDamp(current.z, target.z, ref vz, smoothTime));
+            currentVelocity = new Vector3(vx, vy, vz);
             return next;
         }
 
