@@ -386,6 +386,13 @@ public class LTDescr
         return d;
     }
 
+    /// <summary><paramref name="v"/> with one axis (0 = x, 1 = y) set to <paramref name="value"/>.</summary>
+    static Vector3 With(Vector3 v, int axis, float value)
+    {
+        v[axis] = value;
+        return v;
+    }
+
     /// <summary>Sets the eased value for the time ratio <paramref name="ratio"/> and calls onUpdate.</summary>
     void Apply(float ratio)
     {
@@ -405,33 +412,17 @@ public class LTDescr
                 trans.localPosition = CurrentVector3();
                 break;
             case LeanTweenAction.MoveX:
-            {
-                Vector3 p = trans.position;
-                p.x = v;
-                trans.position = p;
+                trans.position = With(trans.position, 0, v);
                 break;
-            }
             case LeanTweenAction.MoveY:
-            {
-                Vector3 p = trans.position;
-                p.y = v;
-                trans.position = p;
+                trans.position = With(trans.position, 1, v);
                 break;
-            }
             case LeanTweenAction.MoveLocalX:
-            {
-                Vector3 p = trans.localPosition;
-                p.x = v;
-                trans.localPosition = p;
+                trans.localPosition = With(trans.localPosition, 0, v);
                 break;
-            }
             case LeanTweenAction.MoveLocalY:
-            {
-                Vector3 p = trans.localPosition;
-                p.y = v;
-                trans.localPosition = p;
+                trans.localPosition = With(trans.localPosition, 1, v);
                 break;
-            }
             case LeanTweenAction.CanvasMove:
                 ((RectTransform)trans).anchoredPosition3D = CurrentVector3();
                 break;
@@ -439,19 +430,11 @@ public class LTDescr
                 trans.localScale = CurrentVector3();
                 break;
             case LeanTweenAction.ScaleX:
-            {
-                Vector3 s = trans.localScale;
-                s.x = v;
-                trans.localScale = s;
+                trans.localScale = With(trans.localScale, 0, v);
                 break;
-            }
             case LeanTweenAction.ScaleY:
-            {
-                Vector3 s = trans.localScale;
-                s.y = v;
-                trans.localScale = s;
+                trans.localScale = With(trans.localScale, 1, v);
                 break;
-            }
             case LeanTweenAction.Rotate:
                 trans.eulerAngles = CurrentVector3();
                 break;

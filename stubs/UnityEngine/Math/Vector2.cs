@@ -65,21 +65,7 @@ namespace UnityEngine
         /// <summary>Unsigned angle in degrees between the two vectors (0 to 180).</summary>
         public static float Angle(Vector2 from, Vector2 to)
         {
-            double denominator = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < 1e-15)
-            {
-                return 0f;
-            }
-            double cos = Dot(from, to) / denominator;
-            if (cos > 1.0)
-            {
-                cos = 1.0;
-            }
-            else if (cos < -1.0)
-            {
-                cos = -1.0;
-            }
-            return (float)(Math.Acos(cos) * (180.0 / Math.PI));
+            return Vector3.Angle(from, to);
         }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)

@@ -52,21 +52,7 @@ namespace UnityEngine
             }
             if (isCircle)
             {
-                Vector2 m = origin - center;
-                float b = Vector2.Dot(m, dir);
-                float c = m.sqrMagnitude - radius * radius;
-                float disc = b * b - c;
-                if (disc < 0f)
-                {
-                    return false;
-                }
-                float hit = -b - (float)Math.Sqrt(disc);
-                if (hit < 0f || hit > maxT)
-                {
-                    return false;
-                }
-                t = hit;
-                return true;
+                return Collider.SphereCast(origin, dir, center, radius, maxT, out t);
             }
             float best = float.PositiveInfinity;
             foreach (Vector2[] loop in loops)
