@@ -7,7 +7,7 @@ namespace JalmeDex
     /// Announces a newly earned achievement with its icon, title and description.
     /// AchievementManager sets type right after spawning it, before Start.
     /// </summary>
-    public class AchievementUnlockedPopup : MonoBehaviour
+    public class AchievementUnlockedPopup : UnlockPopup
     {
         public Image icon;
         public Text titleText;
@@ -21,16 +21,6 @@ namespace JalmeDex
             icon.sprite = data.GetSprite();
             titleText.text = data.title;
             descriptionText.text = data.description;
-        }
-
-        public void Close()
-        {
-            LeanTween.scale(this.gameObject, Vector3.zero, 0.1f).setEase(LeanTweenType.linear).setOnComplete(OnFinishCloseAnimation);
-        }
-
-        void OnFinishCloseAnimation()
-        {
-            Destroy(this.gameObject);
         }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 namespace JalmeDex
 {
@@ -8,12 +7,11 @@ namespace JalmeDex
     /// Announces a minigame unlocked by a level up, by its title. Player fills minigameType and
     /// toCallOnComplete right after spawning it.
     /// </summary>
-    public class MinigameUnlockedPopup : MonoBehaviour
+    public class MinigameUnlockedPopup : UnlockPopup
     {
         public Text minigameNameText;
 
         [HideInInspector] public MinigameType minigameType;
-        [HideInInspector] public Action toCallOnComplete;
 
         /// <summary>
         /// Start runs after the fields were set, on the popup's first activation.
@@ -21,22 +19,6 @@ namespace JalmeDex
         void Start()
         {
             minigameNameText.text = minigameType.GetName();
-        }
-
-        public void Close()
-        {
-            LeanTween.scale(this.gameObject, Vector3.zero, 0.1f).setEase(LeanTweenType.linear).setOnComplete(OnFinishCloseAnimation);
-        }
-
-        void OnFinishCloseAnimation()
-        {
-            if (toCallOnComplete != null)
-            {
-                // Lets Player show the next queued popup.
-                toCallOnComplete();
-            }
-
-            Destroy(this.gameObject);
         }
     }
 }
