@@ -446,6 +446,7 @@ namespace UnityEngine
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
             {
                 Time.BeginFixed();
+                PhysicsContacts.FixedStep();
                 foreach (Component c in Running())
                 {
                     c.EngineFixedStep(Time.fixedDeltaTime);

@@ -25,11 +25,6 @@ namespace UnityEngine
             get { return !destroyed && owner != null && enabled && owner.activeInHierarchy; }
         }
 
-        internal override void EngineFixedStep(float dt)
-        {
-            PhysicsContacts.FixedStep();
-        }
-
         internal Vector2 WorldPoint(Vector2 local)
         {
             Vector3 p = transform.TransformPoint(new Vector3(local.x, local.y, 0f));

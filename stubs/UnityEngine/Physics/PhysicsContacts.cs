@@ -13,12 +13,10 @@ namespace UnityEngine
         }
 
         static readonly List<Pair<Collider2D>> pairs2D = new List<Pair<Collider2D>>();
-        static float lastStep = float.NaN;
 
         internal static void Reset()
         {
             pairs2D.Clear();
-            lastStep = float.NaN;
         }
 
         static bool Same<T>(Pair<T> p, T a, T b) where T : class
@@ -109,18 +107,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Once per fixed step (run by the first collider or body that steps): every contact still between two
+        /// Once per fixed step, before the bodies move: every contact still between two
         /// colliders in the world gets its Stay message; one whose collider was disabled, deactivated or destroyed ends
         /// with Exit (sent to the side still there).
         /// </summary>
         internal static void FixedStep()
         {
-            float now = Time.fixedTime;
-            if (now == lastStep)
-            {
-                return;
-            }
-            lastStep = now;
             foreach (Pair<Collider2D> p in pairs2D.ToArray())
             {
                 if (!pairs2D.Contains(p))

@@ -35,7 +35,6 @@ namespace UnityEngine
 
         internal override void EngineFixedStep(float dt)
         {
-            PhysicsContacts.FixedStep();
             if (asleep)
             {
                 return;

@@ -154,7 +154,6 @@ namespace UnityEngine
 
         internal override void EngineFixedStep(float dt)
         {
-            PhysicsContacts.FixedStep();
             if (asleep)
             {
                 pendingTorque = 0f;
