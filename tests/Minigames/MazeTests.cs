@@ -42,7 +42,7 @@ public class MazeTests : EngineTest
         Assert.Null(GameObject.Find("Exit"));
         Assert.Equal("9", m.Shell.Rank.text);
         Assert.Equal(5, m.Shell.ShownStars());
-        Assert.Equal(50, Shell.Player.pendingExpToAdd);
+        Assert.Equal(70, Shell.Player.pendingExpToAdd);
         Assert.Equal(9, Shell.Player.GetProfileData().statTracker.Get("maze25Cheese").intValue);
         Assert.True(Shell.Earned(AchievementType.MazeNoDeath));
         // The clock stopped with the last cheese: it does not end the game again.

@@ -50,4 +50,22 @@ public class ResultsTests : EngineTest
         Assert.Equal(1, player.GetProfileData().statTracker.Get("mouseFirstPlace").intValue);
         Assert.Null(Shell.LoggedStars("FrogGame"));
     }
+
+    [Fact]
+    public void AMouseWinAfterAFrogWinStillEarnsTheFirstMouseWin()
+    {
+        var frog = new RaceScene(MT.Frog);
+        var mouse = new RaceScene(MT.Mouse);
+        Shell.LoadPlayerAndScene(frog.Name);
+        frog.Go();
+        frog.RunInto(frog.Player, frog.Finish, 39.5f);
+        Assert.Equal(5, frog.Shell.ShownStars());
+        EngineHost.LoadScene(mouse.Name);
+        EngineHost.Step();
+        mouse.Go();
+        mouse.RunInto(mouse.Player, mouse.Finish, 39.5f);
+        Assert.Equal(5, mouse.Shell.ShownStars());
+        Assert.Equal(2, Shell.Player.GetProfileData().statTracker.Get("mouseFirstPlace").intValue);
+        Assert.True(Shell.Earned(AchievementType.MouseFirst1stPlace));
+    }
 }

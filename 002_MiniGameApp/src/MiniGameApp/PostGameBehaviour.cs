@@ -227,15 +227,15 @@ namespace MiniGameApp
 
             
             // MILESTONE CHECK:: mouse achievements
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 1) {
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue >= 1) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.MouseFirst1stPlace, true);
             }
 
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 5) {
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue >= 5) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.Mouse1stPlace5Times, true);
             }
 
-            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue == 10) {
+            if (JalmeDex.AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get (ACHIEVEMENT_MOUSE_MOUSEFIRSTPLACE)?.intValue >= 10) {
                 JalmeDex.AchievementManager.GetInstance().EarnAchievement (JalmeDex.AchievementType.Mouse1stPlace10Times, true);
             }
 
@@ -291,7 +291,7 @@ namespace MiniGameApp
                 SetStatValues(0.02f, -0.02f, -0.02f);
                 StarObtained = 2;
 
-                StartCoroutine(ShowStarPiece(StarObtained, STAR_PIECE_COIN_1, STAR_PIECE_SCORE_1));
+                StartCoroutine(ShowStarPiece(StarObtained, STAR_PIECE_COIN_2, STAR_PIECE_SCORE_2));
                 showWinLoseUI(false);
                 showWinLoseUI(false);
             }          
@@ -496,7 +496,7 @@ namespace MiniGameApp
                 default:
                     showWinLoseUI(true);
                     StarObtained = 5;
-                    StartCoroutine(ShowStarPiece(StarObtained, STAR_PIECE_COIN_5, 50));
+                    StartCoroutine(ShowStarPiece(StarObtained, STAR_PIECE_COIN_5, STAR_PIECE_SCORE_5));
                     break;
 
             }
@@ -545,7 +545,7 @@ namespace MiniGameApp
                 default:
                     showWinLoseUI(true);
                     StarObtained = 5;
-                    StartCoroutine(ShowStarPiece(StarObtained,STAR_PIECE_COIN_5,50));
+                    StartCoroutine(ShowStarPiece(StarObtained,STAR_PIECE_COIN_5,STAR_PIECE_SCORE_5));
                     break;
 
             }
