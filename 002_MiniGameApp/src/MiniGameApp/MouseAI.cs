@@ -2,7 +2,7 @@ using UnityEngine;
 using JalmeDex;
 
 namespace MiniGameApp{
-	[RequireComponent(typeof(GameObject))]
+	[RequireComponent(typeof(RacerMovement))]
 	public class MouseAI : MouseController {
 		
 		public LayerMask obstacleMask;

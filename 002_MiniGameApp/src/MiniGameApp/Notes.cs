@@ -34,7 +34,7 @@ namespace MiniGameApp
         /// </summary>
         void UpdateImageColor(float val)
         {
-            image.color = new Color(0.5f*val, 0.5f * val, 0.5f * val, 1f);
+            image.color = new Color(1f - 0.5f*val, 1f - 0.5f * val, 1f - 0.5f * val, 1f);
         }
 
         /// <summary>

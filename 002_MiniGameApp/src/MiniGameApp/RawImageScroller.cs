@@ -27,6 +27,12 @@ namespace MiniGameApp
                 _rawImage.uvRect = _rect;
             }).setLoopClamp();
         }
+
+        // The looping scroll is started again by OnEnable, so it stops while the object is off.
+        void OnDisable()
+        {
+            LeanTween.cancel(gameObject);
+        }
         #endregion
     }
 }

@@ -35,9 +35,8 @@ namespace MiniGameApp
         public void SwipeTo(DirectionType direction)
         {
             ResetPointer();
-            // Color alpha is read on a 0 to 1 scale, so this ramp becomes fully opaque almost at
-            // once.
-            LeanTween.value(gameObject, 0f, 255f, 0.5f).
+            // Color alpha is read on a 0 to 1 scale, so the pointer fades in over the half second.
+            LeanTween.value(gameObject, 0f, 1f, 0.5f).
                 setOnUpdate((float val) =>
                 {
                     _image.color = new Color(_image.color.r, _image.color.g, _image.color.b, val);

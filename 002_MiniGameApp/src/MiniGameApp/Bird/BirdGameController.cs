@@ -509,6 +509,9 @@ namespace MiniGameApp.Bird
                         isAllowInput = false;
                     }
                     yield return null;
+
+					while(MiniGameScene.instance.IsPause == true)
+						yield return null;
                 }
                 yield return new WaitForSeconds(WINLOSE_FEEDBACK_DELAY);
                 if (isPoint == true)

@@ -21,9 +21,10 @@ namespace MiniGameApp.Maze {
 		}
 		// Update is called once per frame
 		void Update () {
-			// LowPass runs twice per frame here, so the filter advances two steps per frame, not
-			// one. Z is pinned at 10 regardless of the starting z.
-			transform.localPosition =  new Vector3(originalPosition.x + LowPass().x * parallaxAmount , originalPosition.y + LowPass().y * parallaxAmount, 10);        
+			// LowPass runs once per frame, so x and y read the same filter step. Z is pinned at 10
+			// regardless of the starting z.
+			Vector3 lowPass = LowPass();
+			transform.localPosition =  new Vector3(originalPosition.x + lowPass.x * parallaxAmount , originalPosition.y + lowPass.y * parallaxAmount, 10);        
 
         }
 	}

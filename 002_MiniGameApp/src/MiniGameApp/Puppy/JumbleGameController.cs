@@ -438,7 +438,7 @@ namespace MiniGameApp.Puppy
                 {
 
                     a.transform.position = new Vector3(Mathf.Lerp(a.transform.position.x, tempB.x, a.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
-                                                        Mathf.Lerp(a.transform.position.y, tempB.y, b.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
+                                                        Mathf.Lerp(a.transform.position.y, tempB.y, a.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
                                                         a.transform.position.z);
                     b.transform.position = new Vector3(Mathf.Lerp(b.transform.position.x, tempA.x, b.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
                                                         Mathf.Lerp(b.transform.position.y, tempA.y, b.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
