@@ -136,6 +136,13 @@ public class PlaybackController : MonoBehaviour {
 			time = Mathf.Clamp(time, 0, clip.recording.length);
 			audioSource.time = time;
 			clipAnalyser.audioSource.time = time;
+			// Effects are paused so Update starts them again from the new playhead, and a pending
+			// end-of-clip call is timed again from it.
+			clip.PauseAllClips();
+			if (audioSource.isPlaying) {
+				ltClipFinishPlaying.cancel(gameObject);
+				ltClipFinishPlaying = LeanTween.delayedCall(gameObject, audioSource.clip.length - time, OnFinishPlaying);
+			}
 			OnPlaybackClipUpdate();
 		}
 	}
@@ -161,6 +168,8 @@ public class PlaybackController : MonoBehaviour {
 		
 		if (triggerEvent) onClipStartPlaying();
 
+		// A play over a playing clip restarts it, so the end call of the earlier play is dropped.
+		if (ltClipFinishPlaying != null) ltClipFinishPlaying.cancel(gameObject);
 		ltClipFinishPlaying = LeanTween.delayedCall(gameObject, audioSource.clip.length - audioSource.time, OnFinishPlaying);
 		isPaused = false;
 	}

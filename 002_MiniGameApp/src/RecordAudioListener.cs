@@ -8,6 +8,8 @@ public class RecordAudioListener : MonoBehaviour {
 
 	private float[] samples;
 	private List<float> filterSamples;
+	// OnAudioFilterRead runs on the audio thread, so the list is handed over under this lock.
+	private readonly object filterSamplesLock = new object();
 	private int lastSampleTime;
 
 	private bool isDoneRecording;
@@ -53,6 +55,8 @@ public class RecordAudioListener : MonoBehaviour {
 		Debug.Log("[RecordAudioListener] On Unlink");
 		
 		AudioClip playedClip = playerInstance.clip.recording;
+		List<float> captured;
+		lock (filterSamplesLock) { captured = filterSamples; filterSamples = null; }
 
 		samples = new float[playedClip.samples];
 
@@ -63,7 +67,7 @@ public class RecordAudioListener : MonoBehaviour {
 		float[] outputSamples = new float[samples.Length];
 		
 		int l = samples.Length;
-		int l2 = filterSamples.Count;
+		int l2 = captured.Count;
 		float lerpFactor = 0;
 		float lerpIndex = 0;
 
@@ -71,11 +75,11 @@ public class RecordAudioListener : MonoBehaviour {
 		
 		// Captured samples are resampled to the recording's sample count by linear interpolation.
 		// For example, 2000 captured samples mapped onto 1000 output samples reads every second
-		// one. The last output sample is left at zero.
-		for (int i = 0; i < outputSamples.Length - 1; i++) {
+		// one. The last output sample is left at zero, and all of them when nothing was captured.
+		for (int i = 0; l2 > 0 && i < outputSamples.Length - 1; i++) {
 			lerpFactor = (float)i / l;
 			lerpIndex = lerpFactor * l2;
-			outputSamples[i] = Mathf.Lerp(filterSamples[(int)lerpIndex], filterSamples[Mathf.Min((int)(lerpIndex + 1), l2 - 1)], lerpIndex - (int)lerpIndex);
+			outputSamples[i] = Mathf.Lerp(captured[(int)lerpIndex], captured[Mathf.Min((int)(lerpIndex + 1), l2 - 1)], lerpIndex - (int)lerpIndex);
 		}
 
 		Debug.Log("[RecordAudioListener] Before outputclip set data");
@@ -107,7 +111,7 @@ public class RecordAudioListener : MonoBehaviour {
 				for (int i = 0, j = 0; i < dataToAdd.Length; i++, j += channels) {
 					if (j < data.Length) dataToAdd[i] = data[j];
 				}
-				if (filterSamples != null && dataToAdd != null && dataToAdd.Length > 0) filterSamples.AddRange(dataToAdd);
+				lock (filterSamplesLock) { if (filterSamples != null && dataToAdd != null && dataToAdd.Length > 0) filterSamples.AddRange(dataToAdd); }
 			}
 		}
 	}

@@ -105,6 +105,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Play_SeekBackWhilePlaying_PlaysOnToTheEnd()
+        {
+            VoiceScene s = VoiceScene.Open();
+            s.RecordSeconds(Heard(), 1.2f);
+            EngineHost.Click(s.Play);
+            EngineHost.RunSeconds(0.6f);
+            s.Playback.SetTime(0);
+            EngineHost.RunSeconds(0.8f);
+            Assert.True(s.Playback.audioSource.isPlaying);
+            NoErrors();
+        }
+
+        [Fact]
         public void Effects_StartAtTheirPointAndMoveRemoveAndClear()
         {
             VoiceScene s = VoiceScene.Open();
@@ -290,6 +303,28 @@ namespace Tests
             EngineHost.Click(s.Pause);
             Assert.Equal(s.Playback.clip.recording.samples, exported.samples);
             Assert.False(s.Listener.enabled);
+            // Paused before any sound was heard: a silent clip of the same length.
+            exported = null;
+            EngineHost.Click(s.Export);
+            EngineHost.Click(s.Pause);
+            Assert.Equal(s.Playback.clip.recording.samples, exported.samples);
+            NoErrors();
+        }
+
+        [Fact]
+        public void Export_WhilePlaying_RecordsUntilTheRestartedPlayEnds()
+        {
+            VoiceScene s = VoiceScene.Open();
+            s.RecordSeconds(Heard(), 1.2f);
+            AudioClip exported = null;
+            s.Listener.onFinishRecording += c => exported = c;
+            EngineHost.Click(s.Play);
+            EngineHost.RunSeconds(0.4f);
+            EngineHost.Click(s.Export);
+            EngineHost.RunSeconds(1f);
+            Assert.Null(exported);
+            EngineHost.RunSeconds(0.3f);
+            Assert.NotNull(exported);
             NoErrors();
         }
 
