@@ -113,6 +113,7 @@ public class ClipAnalyser : MonoBehaviour {
                 // testClips must hold at least as many clips as VowelConstants.VOWELS has entries.
                 if (currentVowelAveraging >= VowelConstants.VOWELS.Length) {
                     isAveraging = false;
+                    currentVowelAveraging = -1;
                 } else {
                     currentVowelIteration = 1;
 

@@ -292,6 +292,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Analyser_PressingAAfterARun_AveragesAgain()
+        {
+            VoiceScene s = VoiceScene.Open();
+            s.Analyser.testClips = VowelConstants.VOWEL_NAMES.Select(n => PetCareScene.Tone(n, 0.05f, 0.2f, 500, VoiceScene.Rate)).ToArray();
+            for (int run = 1; run <= 2; run++)
+            {
+                EngineHost.PressKey(KeyCode.A);
+                Assert.True(EngineHost.StepUntil(() => EngineHost.Log.Count(l => l.StartsWith("u\t")) == run, 600));
+            }
+            NoErrors();
+        }
+
+        [Fact]
         public void Export_PausedEarly_GivesAClipOfTheRecordingsLength()
         {
             VoiceScene s = VoiceScene.Open();
