@@ -219,6 +219,10 @@ public class MouthAnimator : MonoBehaviour {
 
 		string firstClipName = animComponent.clip.name;
 		animComponent[firstClipName].weight = 1.0F;
+		// LateUpdate writes the tracked weights onto the states, so they are reset the same way.
+		foreach (MouthAnimation mouthAnimation in mouthAnimations) {
+			mouthAnimation.valueWeight = mouthAnimation.name == firstClipName ? 1.0F : 0F;
+		}
 
 		animComponent.Play();
 	}

@@ -35,7 +35,7 @@ public class SoundboardPopup : MonoBehaviour {
 	
 	public void ClosePopup(){
 		LeanTween.scale(this.gameObject, Vector3.zero , 0.25f).setEase(LeanTweenType.easeInQuad).setOnComplete(()=>{
-			this.gameObject.SetActive(true);
+			this.gameObject.SetActive(false);
 		});
 	}
 	
