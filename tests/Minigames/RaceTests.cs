@@ -169,6 +169,31 @@ public class RaceTests : EngineTest
     }
 
     [Fact]
+    public void ResetDogBoostIsNotBroughtBackByTheNextBone()
+    {
+        RaceScene race = Race(MT.Dog);
+        race.Go();
+        var dog = (DogRacer)race.Player;
+        dog.AddPermanentBoost();
+        dog.ResetPermanentBoost();
+        race.RunInto(race.Player, race.Bone, 17.75f);
+        Assert.Equal(6, dog.moveSpeed);
+    }
+
+    [Fact]
+    public void PauseInTheCountDownDoesNotStartTheRaceTimer()
+    {
+        RaceScene race = Race(MT.Dog);
+        EngineHost.Click(race.Shell.StartButton);
+        EngineHost.RunSeconds(1);
+        EngineHost.Click(race.Shell.Pause);
+        EngineHost.Click(race.Shell.Resume);
+        EngineHost.RunSeconds(1);
+        Assert.False(race.Game.hasStarted);
+        Assert.Equal("0:30", race.Timer.text.text);
+    }
+
+    [Fact]
     public void RaceTimerHandlersDoNotPileUpAcrossRetries()
     {
         RaceScene race = Race(MT.Dog);

@@ -40,10 +40,11 @@ public class DogRacer : RacerMovement {
     }
 
     /// <summary>
-    /// Restores the starting speeds but leaves permanentBoost unchanged, so the next
-    /// UpdateBoostValues reapplies the old boost.
+    /// Restores the starting speeds and clears permanentBoost, so a later hit or bone starts
+    /// from no boost.
     /// </summary>
     public void ResetPermanentBoost() {
+        permanentBoost = 0f;
         moveSpeed = startingMoveSpeed;
         boostSpeed = startingBoostSpeed;
         jumpInAirSpeed = moveSpeed * jumpInAirSpeedRatio;

@@ -105,8 +105,8 @@ public class RaceTimer : MonoBehaviour {
     }
 
     private void OnPause() {
-        // After the race ends, unpausing must not restart the timer.
-        if (RaceGameController.instance.hasEnded) {
+        // Before the race starts or after it ends, unpausing must not start the timer.
+        if (!RaceGameController.instance.hasStarted || RaceGameController.instance.hasEnded) {
             return;
         }
 
