@@ -26,7 +26,8 @@ public class TurtleTests : EngineTest
     public void TiltSteersAndCheckpointsAndItemsScoreToAWin()
     {
         TurtleScene t = Open();
-        EngineHost.SetAcceleration(new Vector3(0, 0.3f, 0));
+        // Started level, so the screen is LandscapeLeft, where its right side down reads y < 0.
+        EngineHost.SetAcceleration(new Vector3(0, -0.3f, 0));
         EngineHost.RunSeconds(0.3f);
         Assert.True(t.Turtle.transform.position.x > 0.1f);
         Reach(t, t.ShellItem);
@@ -75,6 +76,22 @@ public class TurtleTests : EngineTest
         EngineHost.EndContact2D(t.Turtle.GetComponent<Collider2D>(), t.Rapids);
         EngineHost.RunSeconds(1);
         Assert.InRange(t.Turtle.GetComponent<CharacterController2D>().velocity.y, 5, 5.5f);
+    }
+
+    [Fact]
+    public void LeavingAWallMidDiveKeepsTheDiveSpeed()
+    {
+        TurtleScene t = Open();
+        Collider2D turtle = t.Turtle.GetComponent<Collider2D>(), wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
+        EngineHost.BeginContact2D(turtle, wall);
+        EngineHost.TouchBegin(0, new Vector2(640, 200));
+        EngineHost.Step();
+        EngineHost.TouchEnd(0);
+        EngineHost.Step(2);
+        EngineHost.EndContact2D(turtle, wall);
+        EngineHost.RunSeconds(1);
+        Assert.True(t.Turtle.isSink);
+        Assert.InRange(t.Turtle.GetComponent<CharacterController2D>().velocity.y, 9, 10);
     }
 
     /// <summary>The timer ends a game still running as a loss, and leaves a won game won.</summary>

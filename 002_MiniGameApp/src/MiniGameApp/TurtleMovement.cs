@@ -128,7 +128,8 @@ namespace MiniGameApp
             {
                 Debug.Log("[TurtleMovement] OUT> Screen Orientation: " + Screen.orientation.ToString());
             }
-            orientationMultiplier = 1;
+            // Update pairs LandscapeLeft with -1, so the forced side steers the same way.
+            orientationMultiplier = Screen.orientation == ScreenOrientation.LandscapeLeft ? -1 : 1;
 
             hitCount = 0;
         }
@@ -240,7 +241,9 @@ namespace MiniGameApp
 
         void OnCollisionExit2D(Collision2D collision)
         {
-            setSlow(false);
+            // A dive or hit keeps its own speed until its coroutine ends.
+            if (!isSink && !isHit)
+                setSlow(false);
         }
 
         /// <summary>
