@@ -84,7 +84,7 @@ public class TrackGenerator : MonoBehaviour
             int lengthLeft = maxTrackLength - currentLength;
 
             //this will get rid of track sections with too long length
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < trackSectionPools.Length; ++i)
             {
                 foreach (TrackSectionPool tp in tempPools)
                 {

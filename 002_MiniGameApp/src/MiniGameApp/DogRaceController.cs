@@ -158,9 +158,8 @@ public class DogRaceController : MonoBehaviour {
                 activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
             }
 
-            // Below 0.5 this fires on every remaining tick (about five), so "go" is requested
-            // several times and activePlayer holds only the last.
-            if (temp < 0.5f) {
+            // Like the count windows, this one spans a single tick, so "go" plays once.
+            if (temp < 0.5f && temp > 0.4f) {
                 activePlayer = AudioManager.MakePlayer("go").SetDestroyOnComplete(true).Play();
             }
         }

@@ -304,7 +304,7 @@ namespace MiniGameApp
             }
             else
             {
-                _animator.speed = 1;
+                _animator.speed = isBoost ? boostAnimationSpeed : 1;
                 if (RaceGameController.instance.hasStarted == true)
                 {
                     isAllowMove = true;
