@@ -10,7 +10,8 @@ public class BackgroundInteractor : MonoBehaviour
 {
 	public Collider2D[] checkColliders;
 
-	private void Start()
+	// Awake, as the subclasses declare their own Start, which would hide this one.
+	private void Awake()
 	{
 		// With no colliders assigned, every child collider counts.
 		if (checkColliders == null || checkColliders.Length == 0)

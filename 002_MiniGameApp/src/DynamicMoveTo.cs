@@ -55,13 +55,6 @@ public class DynamicMoveTo : MonoBehaviour
             Vector3 temp = end;
             end = start;
             start = temp;
-
-            if (flipOnRepeat)
-            {
-                Vector3 scale = transform.localScale;
-                scale.x *= -1;
-                transform.localScale = scale;
-            }
         }
 
         if (loopRepeat)
@@ -134,6 +127,14 @@ public class DynamicMoveTo : MonoBehaviour
         {
             // Waits a random 0..randomWaitTime seconds; exactly zero falls back to a single frame.
             yield return new WaitForSeconds(UnityEngine.Random.Range(0f, randomWaitTime));
+        }
+
+        // Every repeated leg runs opposite to the one before, so the object turns round each time.
+        if (loopRepeat && flipOnRepeat)
+        {
+            Vector3 scale = transform.localScale;
+            scale.x *= -1;
+            transform.localScale = scale;
         }
         TweenTo();
     }

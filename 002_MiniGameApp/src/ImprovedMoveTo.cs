@@ -54,13 +54,6 @@ public class ImprovedMoveTo : MonoBehaviour
 			Vector3 temp = end;
 			end = start;
 			start = temp;
-
-            if (flipOnRepeat)
-            {
-			    Vector3 scale = transform.localScale;
-			    scale.x *= -1;
-			    transform.localScale = scale;
-            }
 		}
 
 		if (loopRepeat)
@@ -95,7 +88,7 @@ public class ImprovedMoveTo : MonoBehaviour
     {
         isWaitingAtTarget = false;
 
-        if (randomWaitTime == 0)
+        if (randomWaitTime == 0 && minWaitTime == 0)
         {
             yield return null;
         }
@@ -109,8 +102,16 @@ public class ImprovedMoveTo : MonoBehaviour
             }
 
             // The wait is drawn from minWaitTime to randomWaitTime, so randomWaitTime acts as the
-            // upper bound.
-            yield return new WaitForSeconds(UnityEngine.Random.Range(minWaitTime, randomWaitTime));
+            // upper bound; it is never shorter than minWaitTime.
+            yield return new WaitForSeconds(UnityEngine.Random.Range(minWaitTime, Mathf.Max(minWaitTime, randomWaitTime)));
+        }
+
+        // Every repeated leg runs opposite to the one before, so the object turns round each time.
+        if (loopRepeat && flipOnRepeat)
+        {
+            Vector3 scale = transform.localScale;
+            scale.x *= -1;
+            transform.localScale = scale;
         }
         TweenTo();
     }

@@ -235,5 +235,53 @@ namespace Tests
             Assert.Same(swapper.sprites[0], flower.sprite);
             Assert.Empty(EngineHost.Exceptions);
         }
+
+        [Fact]
+        public void SceneryWithNoCollidersListedReactsToTapsOnItsOwnColliders()
+        {
+            CareHandles h = CareScene.Start();
+            var seesaw = new GameObject("Seesaw2");
+            seesaw.transform.position = new Vector3(-3f, 2f, 0);
+            GameObject board = PetCareScene.Child(seesaw, "Board");
+            board.transform.rotation = Quaternion.Euler(0, 0, 15f);
+            board.AddComponent<BoxCollider2D>().size = new Vector2(3f, 0.5f);
+            seesaw.AddComponent<BackgroundSeesaw>().seesaw = board;
+            var swing = new GameObject("Swing");
+            swing.transform.position = new Vector3(3f, 2f, 0);
+            swing.AddComponent<BoxCollider2D>();
+            var oneShot = swing.AddComponent<BackgroundAnimatorOneShot>();
+            oneShot.animator = swing.AddComponent<Animator>();
+            oneShot.animationNamesToPlay = new[] { "swing" };
+            EngineHost.SetAnimatorState(oneShot.animator, "still");
+            EngineHost.Step();
+
+            Tap(h, board.transform.position);
+            EngineHost.RunSeconds(1f);
+            Assert.Equal(345f, board.transform.eulerAngles.z, 1);
+            Tap(h, swing.transform.position);
+            Assert.True(oneShot.animator.GetCurrentAnimatorStateInfo(0).IsName("swing"));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void LoopingMoversTurnRoundOnEveryLeg()
+        {
+            var improved = new GameObject("Cloud").AddComponent<ImprovedMoveTo>();
+            improved.loopRepeat = true;
+            improved.endPosition = new Vector3(2f, 0, 0);
+            improved.minDuration = improved.maxDuration = 1f;
+            var dynamic = new GameObject("Bird").AddComponent<DynamicMoveTo>();
+            dynamic.loopRepeat = true;
+            dynamic.endPosition = new Vector3(2f, 0, 0);
+            dynamic.minDuration = dynamic.maxDuration = 1f;
+            // Halfway through each of four legs: out facing as placed, back mirrored, out again, back again.
+            foreach (float facing in new[] { 1f, -1f, 1f, -1f })
+            {
+                EngineHost.RunSeconds(0.5f);
+                Assert.Equal(facing, improved.transform.localScale.x);
+                Assert.Equal(facing, dynamic.transform.localScale.x);
+                EngineHost.RunSeconds(0.5f);
+            }
+        }
     }
 }
