@@ -101,6 +101,7 @@ namespace Tests
             // Page 2 holds the ball over the head and shows the aim; page 3 drops it for a demo shot.
             Assert.Equal(h.Avatar.headCenterPoint.position + Vector3.up * 1.5f, ball.transform.position);
             Assert.True(GameObject.Find("Pointer(Clone)").GetComponentInChildren<SpriteRenderer>().enabled);
+            Assert.True(GameObject.Find("TrajectoryPoint(Clone)").GetComponent<SpriteRenderer>().enabled);
             Assert.True(EngineHost.Click(right));
             Collider2D shooter = GameObject.Find("ShootCollider").GetComponent<Collider2D>();
             Assert.True(EngineHost.StepUntil(() => ball.transform.position.y < shooter.transform.position.y + 0.6f, 120));

@@ -109,9 +109,11 @@ namespace JalmeDex
 				float num5 = this.globalWaypoints[i].x / num2;
 				float num6 = num5 * num4 - this.globalWaypoints[i].x;
 				this.globalWaypoints[i].x += num6 * 0.5f;
-				// The success point gets the offset of each waypoint in turn, so its total shift
-				// is the sum of the half-offsets.
-				this.successShootPoint.x = this.successShootPoint.x + (num6 * 0.5f);
+				// The success point is shifted once, by the half-offset of its own x.
+				if (i == 0)
+				{
+					this.successShootPoint.x = this.successShootPoint.x + ((this.successShootPoint.x / num2 * num4 - this.successShootPoint.x) * 0.5f);
+				}
 			}
 			this.ballCollider = base.GetComponentInChildren<Collider2D>();
 			this.spriteRenderer = base.GetComponentInChildren<SpriteRenderer>();
@@ -378,6 +380,7 @@ namespace JalmeDex
 				Vector3 position = new Vector3(pStartPosition.x + num4, pStartPosition.y + num5, 2f);
 				this.trajectoryPoints[i].transform.position = position;
 				this.trajectoryPoints[i].transform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(pVelocity.y - Physics.gravity.magnitude * num3, pVelocity.x) * 57.29578f);
+				this.trajectoryPoints[i].GetComponent<SpriteRenderer>().enabled = true;
 				num3 += 0.1f;
 			}
 			// The pointer sits at hoop height under the point two thirds along. For 30 points that
