@@ -45,8 +45,7 @@ public class BackgroundAnimator : BackgroundInteractor
 		{
 			// Each tap adds 2 to speed, up to 16, and the tween then decays it to 0 over speed/2
 			// seconds; for example, speed 4 settles over 2 s.
-			if (animator.speed == 0)
-				animator.speed = Mathf.Clamp(animator.speed + 2, 0, 16);
+			animator.speed = Mathf.Clamp(animator.speed + 2, 0, 16);
 
 			// Cancels the previous decay so two tweens don't write to speed together.
 			LeanTween.cancel(gameObject);

@@ -38,11 +38,10 @@ public class BackgroundFireflyBehavior : BackgroundInteractor
 		
 		LeanTween.cancel(gameObject);
 
-		// A tap flees up to twice the range; Ceil snaps the target to whole world units, so it may
-		// land outside that range.
+		// A tap flees up to twice the range.
 		nextWaypoint = new Vector2(
-			Mathf.Ceil(Random.Range(origin.x - maxMoveDistance * 2, origin.x + maxMoveDistance * 2)),
-			Mathf.Ceil(Random.Range(origin.y - maxMoveDistance * 2, origin.y + maxMoveDistance * 2))
+			Random.Range(origin.x - maxMoveDistance * 2, origin.x + maxMoveDistance * 2),
+			Random.Range(origin.y - maxMoveDistance * 2, origin.y + maxMoveDistance * 2)
 		);
 		
 		LeanTween.move(gameObject, nextWaypoint, startleDuration).setEase(LeanTweenType.easeInOutSine).setOnComplete(MakePath);
