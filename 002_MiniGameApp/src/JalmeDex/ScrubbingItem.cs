@@ -34,6 +34,11 @@ namespace JalmeDex
 			petObject = pet.petObject;
 			petAvatar = petObject.activeAvatar;
 
+			// The first frame's move is measured from where the pointer is now, not from the origin.
+			Vector2 pointerPos;
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasTransform, Input.mousePosition, canvas.worldCamera, out pointerPos);
+			lastActivePosition = canvasTransform.TransformPoint(pointerPos);
+
 			// Detached so the particles stay in world space and can outlive this object; DestroyMe
 			// removes them five seconds later.
 			particles.transform.SetParent(null);

@@ -44,8 +44,8 @@ namespace JalmeDex
 
 				Vector3 checkRaycastPos = Camera.main.ScreenToWorldPoint(checkPositionTransform.position);
 				checkRaycastPos.z = 0;
-				// Starts 10 units behind the point and casts forward so the ray crosses the z = 0
-				// plane where the pet colliders sit.
+				// The pet colliders are 2D: the cast takes only the ray's x and y, and a ray with no
+				// x/y direction hits the colliders under the nozzle point, whatever its z.
 				Ray checkRaycastRay = new Ray(checkRaycastPos - Vector3.back*10, Vector3.forward);
 
 				Collider2D currentCollider = petAvatar.GetMainCollider(petAvatar.RaycastColliders(checkRaycastRay));
