@@ -155,6 +155,54 @@ namespace Tests
         }
 
         [Fact]
+        public void TheShelfPagesAgainWhenALevelUpUnlocksFoodAndWhenItsLastPageIsEaten()
+        {
+            CareHandles h = CareScene.Start(p =>
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    p.AddItem(new ItemData("food_" + CareScene.Fruits[i].ToLower(), 2, 0, 0, 0, 5), NeedType.HUNGER);
+                }
+                p.AddItem(new ItemData("food_cake", 1, 0, 0, 0, 5), NeedType.HUNGER);
+                PetData pet = p.GetPet(PetType.MOUSE);
+                pet.AddPetEXP(PetData.ExpRequirementAtLevel(1) - 1);
+                pet.hungerNeedPercentage = 0.4f;
+            });
+            CareScene.Open(h.FoodButton);
+            ItemContainerManager shelf = h.FoodShelf;
+            Assert.False(shelf.nextButton.gameObject.activeSelf);
+            // The apple lifts hunger through 0.5: the EXP takes the pet to level 2, which unlocks the cake.
+            CareScene.Pick(shelf.childItems[0]);
+            CareScene.Move(h.ScreenOf(h.Avatar.mouthTransform.position));
+            EngineHost.RunSeconds(3.1f);
+            CareScene.Release();
+            Assert.Equal(2, h.Pet.petData.petLVL);
+            Assert.True(EngineHost.Click(shelf.nextButton));
+            Assert.Equal("food_cake", shelf.childItems[0].usableItem.itemID);
+
+            CareScene.Pick(shelf.childItems[0]);
+            CareScene.Move(h.ScreenOf(h.Avatar.mouthTransform.position));
+            EngineHost.RunSeconds(3.1f);
+            CareScene.Release();
+            Assert.Null(h.Profile.GetItemData("food_cake"));
+            Assert.Equal("food_apple", shelf.childItems[0].usableItem.itemID);
+            Assert.All(shelf.childItems, c => Assert.True(c.gameObject.activeSelf));
+            Assert.False(shelf.nextButton.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void AHygieneItemTakenFromTheShelfDoesNotMakeThePetReadyToEat()
+        {
+            CareHandles h = Start("hygiene_soap", 1, NeedType.HYGIENE, 0.2f);
+            CareScene.Open(h.HygieneButton);
+            Assert.IsType<ScrubbingItem>(CareScene.Pick(h.HygieneShelf.childItems[0]));
+            Assert.False(h.Avatar.animator.GetBool("eat prepare"));
+            Assert.False(h.Avatar.animator.GetBool("eat preanimation"));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
         public void ScrubbingRaisesHygieneWithTheDistanceOverThePetAndTheShowerWithTime()
         {
             CareHandles h = Start("hygiene_soap", 1, NeedType.HYGIENE, 0.2f);

@@ -95,6 +95,33 @@ namespace Tests
         }
 
         [Fact]
+        public void AHatBoughtPastAFullPageIsOnTheNextPage()
+        {
+            string[] caps = Enumerable.Range(0, 5).Select(i => "head_cap" + i).ToArray();
+            foreach (string cap in caps)
+            {
+                StoreScene.Accessory(cap, cap, AccessoryType.Head, 10, 1);
+            }
+            StoreHandles s = OpenInventory(caps);
+            Assert.False(s.Heads.nextButton.gameObject.activeSelf);
+            EngineHost.Click(s.Inventory.backButtonRect.GetComponent<Button>());
+            EngineHost.RunSeconds(0.6f);
+
+            s.Data.IsStoreTutorialDone = true;
+            Assert.True(EngineHost.Click(s.StoreButton));
+            EngineHost.Step();
+            EngineHost.Click(s.FoodStore.rightButton.GetComponent<Button>());
+            EngineHost.Step();
+            Assert.True(EngineHost.Click(s.FoodStore.GetComponentsInChildren<BuyableItem>().First(b => b.name == StoreScene.TopHat).buyButton));
+            EngineHost.Click(s.FoodStore.transform.FindChild("Close").GetComponent<Button>());
+            Assert.True(EngineHost.Click(s.InventoryButton));
+            EngineHost.RunSeconds(0.6f);
+            Assert.True(EngineHost.Click(s.Heads.nextButton));
+            Assert.Equal(StoreScene.TopHat, s.Heads.childItems[0].accessory.itemID);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
         public void AnAccessoryLetGoOffThePetIsNotWorn()
         {
             StoreHandles s = OpenInventory(StoreScene.Bowtie);

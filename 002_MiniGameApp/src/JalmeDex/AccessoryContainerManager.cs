@@ -68,14 +68,21 @@ namespace JalmeDex {
             accessoryItems = matchingAccessories.ToArray();
             // e.g. 11 items at 5 per page gives 3 pages; no items gives 0 pages.
             numPages = Mathf.CeilToInt((float)accessoryItems.Length / (float)numPerPage);
+            // A shrunk list keeps the page in range, on its last page.
+            page = Mathf.Min(page, Mathf.Max(numPages - 1, 0));
 
-
-            // With one page or fewer the navigation is hidden; it is never shown again from here.
+            // With one page or fewer the navigation is hidden; it shows again once the count grows.
             if (numPages <= 1)
             {
                 nextButton.gameObject.SetActive(false);
                 prevButton.gameObject.SetActive(false);
                 pageIndicator.gameObject.SetActive(false);
+            }
+            else
+            {
+                nextButton.gameObject.SetActive(true);
+                prevButton.gameObject.SetActive(true);
+                pageIndicator.gameObject.SetActive(true);
             }
 
             pageIndicator.SetupPageIndicator(numPages, 200, 25, false);

@@ -78,13 +78,17 @@ namespace JalmeDex
             if ((PetCareManager.GetInstance().currentPetCareObject == null && usableItem.needType == NeedType.HUNGER) || usableItem.needType != NeedType.HUNGER)
             {
                 Pet pet = Pet.GetInstance();
-                if (pet.hungerNeed.percentage > NeedType.HUNGER.GetSatisfactionThreshold())
+                // Only food makes the pet ready to eat.
+                if (usableItem.needType == NeedType.HUNGER)
                 {
-                    pet.petObject.activeAvatar.PlayEatingFull();
-                }
-                else
-                {
-                    pet.petObject.activeAvatar.PlayPrepareToEat();
+                    if (pet.hungerNeed.percentage > NeedType.HUNGER.GetSatisfactionThreshold())
+                    {
+                        pet.petObject.activeAvatar.PlayEatingFull();
+                    }
+                    else
+                    {
+                        pet.petObject.activeAvatar.PlayPrepareToEat();
+                    }
                 }
 
                 // Fun items are spawned with false and every other need with true.

@@ -73,13 +73,20 @@ namespace JalmeDex
 
             // For example, 7 items at 5 per page gives 2 pages; 0 items gives 0 pages.
             numPages = Mathf.CeilToInt((usableItems.Length / (float)numPerPage));
-            // The buttons are only hidden here and never shown again, so they stay hidden after
-            // the count grows.
+            // A shrunk list keeps the page in range, on its last page.
+            page = Mathf.Min(page, Mathf.Max(numPages - 1, 0));
+            // The buttons are hidden with one page or fewer and shown again after the count grows.
             if (numPages <= 1)
             {
                 nextButton.gameObject.SetActive(false);
                 prevButton.gameObject.SetActive(false);
                 pageIndicator.gameObject.SetActive(false);
+            }
+            else
+            {
+                nextButton.gameObject.SetActive(true);
+                prevButton.gameObject.SetActive(true);
+                pageIndicator.gameObject.SetActive(true);
             }
             pageIndicator.SetupPageIndicator(numPages);
 
@@ -102,8 +109,6 @@ namespace JalmeDex
         void UpdateItems()
         {
             pageIndicator.SetCurrentPage(page);
-            // page is not reset when the list is rebuilt, so a shrunk list can leave this page
-            // empty.
             int currentStartingIndex = numPerPage * page;
             // childItems must hold at least numPerPage slots.
             for (int i = 0; i < numPerPage; i++)
