@@ -32,6 +32,17 @@ namespace Tests
         }
 
         [Fact]
+        public void TheConfirmationPopupShowsTheMessageSetOnIt()
+        {
+            StoreScene.Start();
+            ConfirmationPopUp.ShowPopUp("Delete Rex?", null);
+            EngineHost.Step();
+            ConfirmationPopUpController.instance.SetMessage("Delete Tom?");
+            Assert.Equal("Delete Tom?", ConfirmationPopUpController.instance.GetComponentInChildren<Text>().text);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
         public void TheRenamePopupReturnsTheEnteredTextOrCallsBackOnCancel()
         {
             StoreScene.Start();
@@ -156,6 +167,35 @@ namespace Tests
             Assert.True(EngineHost.Click(Child(item, "Close")));
             EngineHost.RunSeconds(0.2f);
             Assert.True(item == null);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void LevelUpsPastSeveralUnlocksShowEveryPopupInTurn()
+        {
+            StoreHandles s = StoreScene.Start(p =>
+            {
+                PetData pet = p.GetPet(PetType.MOUSE);
+                foreach (int exp in new[] { 100, 150, 200, 249 })
+                {
+                    pet.AddPetEXP(exp);
+                }
+            }, player => player.AddPetEXP(1501, true));
+            // Levels 5 to 10: the turtle game's popup shows, the crown, the bowtie and the maze game wait behind it.
+            EngineHost.FrameDelta = 0.5f;
+            Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 10, 300));
+            EngineHost.FrameDelta = 1f / 60f;
+            EngineHost.Step();
+            var shown = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 4; i++)
+            {
+                UnlockPopup popup = s.Care.Canvas.GetComponentsInChildren<UnlockPopup>().Single(p => !(p is AchievementUnlockedPopup));
+                shown.Add(popup is MinigameUnlockedPopup m ? m.minigameNameText.text : ((UnlockedItemPopup)popup).itemNameText.text);
+                Assert.True(EngineHost.Click(Child(popup, "Close")));
+                EngineHost.RunSeconds(0.2f);
+            }
+            Assert.Equal(new[] { "Turtle Turbo", "Crown", "Bowtie", "Cheese Quest" }, shown);
+            Assert.Empty(s.Care.Canvas.GetComponentsInChildren<UnlockPopup>(true).Where(p => !(p is AchievementUnlockedPopup)));
             Assert.Empty(EngineHost.Exceptions);
         }
     }

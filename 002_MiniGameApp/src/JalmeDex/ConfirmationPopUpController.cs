@@ -23,7 +23,7 @@ namespace JalmeDex
 
 		public void SetMessage(string message)
 		{
-			_text.text = ConfirmationPopUp.messageText;
+			_text.text = message;
 		}
 
 		public void Confirm()

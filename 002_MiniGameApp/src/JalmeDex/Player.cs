@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace JalmeDex{
 	public class Player: MonoBehaviour
@@ -16,7 +17,7 @@ namespace JalmeDex{
 
 
 		private GameObject activePopup;
-		private GameObject queuedPopup;
+		private Queue<GameObject> queuedPopups = new Queue<GameObject>();
 
 		private PetType _currentPetType;
 		
@@ -89,7 +90,7 @@ namespace JalmeDex{
 			else
 			{
 				popup.gameObject.SetActive(false);
-				queuedPopup = popup.gameObject;
+				queuedPopups.Enqueue(popup.gameObject);
 			}
 
 			if(specialUnlock)
@@ -122,18 +123,21 @@ namespace JalmeDex{
 			else
 			{
 				popup.gameObject.SetActive(false);
-				queuedPopup = popup.gameObject;
+				queuedPopups.Enqueue(popup.gameObject);
 			}
 		}
 
 		private void OnFinishPopup()
 		{
 			activePopup = null;
-			if (queuedPopup != null)
+			// Popups wait in the order they came; those gone with a scene left are passed over.
+			while (activePopup == null && queuedPopups.Count > 0)
 			{
-				queuedPopup.gameObject.SetActive(true);
-				activePopup = queuedPopup;
-				queuedPopup = null;
+				activePopup = queuedPopups.Dequeue();
+			}
+			if (activePopup != null)
+			{
+				activePopup.SetActive(true);
 			}
 		}
 		
