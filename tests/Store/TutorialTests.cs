@@ -1,4 +1,5 @@
 using System.Linq;
+using Examples;
 using JalmeDex;
 using SOLNONORAnalytics;
 using UnityEngine;
@@ -28,6 +29,32 @@ namespace Tests
 
             Assert.False(h.Tutorial.activeSelf || h.UI.isTutorialActive);
             Assert.True(ProfileSaverLoader.LoadProfileData(h.Profile.profileNumber).IsPetCareTutorialDone);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
+        public void ANeedPageMovesOnOnceAfterThePetIsFed()
+        {
+            PetCareHandles h = PetCareScene.Start(edit: p => p.IsPetCareTutorialDone = true);
+            GameObject tutorial = StartScenes.Child(h.Canvas.gameObject, "FeedTutorial");
+            tutorial.SetActive(false);
+            tutorial.AddComponent<TutorialController>();
+            var feed = StartScenes.Child(tutorial, "Page0").AddComponent<NeedTutorialPage>();
+            feed.needToListen = h.Pet.hungerNeed;
+            feed.delayBeforeNextPage = 1f;
+            feed.overlay = feed.gameObject.AddComponent<CanvasGroup>();
+            feed.setButtonToNext = false;
+            for (int i = 1; i < 3; i++)
+            {
+                StartScenes.Child(tutorial, "Page" + i).AddComponent<TutorialPage>().setButtonToNext = false;
+            }
+            tutorial.SetActive(true);
+            EngineHost.Step();
+
+            h.Pet.hungerNeed.IncreaseBy(0.1f);
+            EngineHost.RunSeconds(2f);
+            Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => Shows(tutorial.transform, "Page" + i)));
+            Assert.True(tutorial.activeSelf);
             Assert.Empty(EngineHost.Exceptions);
         }
 

@@ -55,6 +55,7 @@ namespace JalmeDex
 
         private void ClosePage()
         {
+            queuedClosePage = false;
             TutorialController tutorialController = this.GetComponentInAncestors<TutorialController>();
             // Skip listener removed here as well, so a reopened page adds only one.
             tutorialController.NextPage();
@@ -66,6 +67,7 @@ namespace JalmeDex
 
         private void OnSkip()
         {
+            queuedClosePage = false;
             needToListen.signalOnIncreaseNeed -= OnNeedIncrease;
             this.skipButton.onClick.RemoveListener(OnSkip);
             TutorialController tutorialController = this.GetComponentInAncestors<TutorialController>();
