@@ -46,6 +46,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAbsenceChargedAtTheProfileLoadIsNotChargedAgainWhenFocusReturns()
+        {
+            PetCareHandles h = PetCareScene.Start(PetType.MOUSE, p => p.lastLoginTime = DateTime.Now.AddHours(-2));
+            EngineHost.SendToAll("OnApplicationFocus", true);
+
+            Assert.Equal(0.75f - 7200 * 3.3670036e-05f, h.Pet.hungerNeed.percentage, 3);
+            Assert.Equal(0.75f - 7200 * 3.9682538e-05f, ProfileSaverLoader.LoadProfileData(h.Profile.profileNumber).GetPet(PetType.MOUSE).funNeedPercentage, 3);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+
+        [Fact]
         public void RisingThroughAThresholdPaysCoinsAndExpFallingPaysNothing()
         {
             PetCareHandles h = PetCareScene.Start(PetType.MOUSE, p =>

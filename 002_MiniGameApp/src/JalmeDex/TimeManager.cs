@@ -5,7 +5,8 @@ namespace JalmeDex
 {
     /// <summary>
     /// Lowers pet needs by the time since the profile's saved time. This runs on start, on
-    /// regaining focus and on profile load. The time is saved on focus loss, quit and logout.
+    /// regaining focus and on profile load. The time is saved on focus loss, quit and logout, and
+    /// each time it is applied.
     /// </summary>
     public class TimeManager : MonoBehaviour
     {
@@ -92,7 +93,9 @@ namespace JalmeDex
                 }
             }
 
-            // Persist the decayed values before the live pet reads them.
+            // The time is advanced with the decayed values, so the same interval is not charged
+            // again; both are persisted before the live pet reads them.
+            profile.lastLoginTime = timeNow;
             AppMain.GetAppMainInstance().SaveData();
             
             //Apply changes to the pet object if it exists.
