@@ -169,7 +169,6 @@ namespace JalmeDex{
 			
 			//inject the new PetCareItem with the data
 			GameObject newItem = Instantiate(prefabToSpawn.gameObject, Vector3.one * 100000.0f, Quaternion.identity) as GameObject;
-			newItem.transform.SetParent(FindObjectOfType<Canvas>().transform);
 
 			if (spawnToCanvas)
 			{
