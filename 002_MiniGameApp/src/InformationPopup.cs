@@ -5,8 +5,8 @@ using System;
 public class InformationPopup : MonoBehaviour 
 {
 	/// <summary>
-	/// This is set in Start and cleared when closing begins, so a new popup can open during the 0.1
-	/// s close animation.
+	/// This is set when the popup is shown and cleared when closing begins, so a new popup can open
+	/// during the 0.1 s close animation.
 	/// </summary>
 	public static GameObject activePopup;
 	
@@ -73,6 +73,7 @@ public class InformationPopup : MonoBehaviour
 		popupObject.transform.SetParent(canvas.transform, false);
 		
 		InformationPopup popup = popupObject.GetComponent<InformationPopup>();
+		activePopup = popupObject;
 		popup.message = message;
 		popup.onClosePopup = onClose;
 		

@@ -40,7 +40,7 @@ public class SceneHelper
 
     public static void GetScreenFaderAndChange(string sceneName)
     {
-        DoAnalytics();
+        // The screen time is logged once, by ChangeSceneTo when the fader hands over.
         ScreenFader.GetInstance().FadeAndLoad(sceneName);
     }
 

@@ -188,7 +188,9 @@ namespace JalmeDex
         void Update()
         {
             // Debug keys: L levels up once, Semicolon levels up up to 100 times with one OnLevelUp
-            // call, the brackets shift all needs by 20%, and S forces sleep.
+            // call, the brackets shift all needs by 20%, and S forces sleep. The level and sleep
+            // keys work in the editor only.
+#if UNITY_EDITOR
             if (Input.GetKeyDown(KeyCode.L)) {
                 // pet level up shortcut
                 bool leveledUp = petData.AddPetEXP(petData.petEXP_nextLVL - petData.petEXP);
@@ -205,6 +207,7 @@ namespace JalmeDex
 
                 OnLevelUp();
             }
+#endif
 
             if(Input.GetKeyDown(KeyCode.LeftBracket)) {
                 funNeed.SetPercentage(funNeed.percentage - .2f);
@@ -217,9 +220,11 @@ namespace JalmeDex
                 hygieneNeed.SetPercentage(hygieneNeed.percentage + .2f);
             }
 
+#if UNITY_EDITOR
             if (Input.GetKeyDown(KeyCode.S)) {
                 lastInteractionTime = -1000;
             }
+#endif
             
             UpdateUIDisplays();
             UpdateNeeds();

@@ -23,12 +23,15 @@ namespace JalmeDex{
 		
 		void Update()
 		{
+			// The E key is a test aid of the editor only; it gives no free rewards on a device.
+#if UNITY_EDITOR
 			if (Input.GetKeyDown(KeyCode.E))
 			{
 				pendingCoinsToAdd += 20;
 				pendingExpToAdd += 30;
 				Debug.Log("Adding Pending EXP:" + pendingExpToAdd + " > COINS:" + pendingCoinsToAdd);
 			}
+#endif
 		}
 		
 		public void ClearPendingData()
