@@ -65,18 +65,26 @@ namespace Tests
                 pet.hungerNeedPercentage = pet.hygieneNeedPercentage = pet.funNeedPercentage = 0.6f;
             });
 
-            // The debug key lifts each need by 20%: 0.6 -> 0.8 crosses 0.75 (2 coins, 4 EXP each).
-            EngineHost.PressKey(KeyCode.RightBracket);
+            // Each need lifted by 20%: 0.6 -> 0.8 crosses 0.75 (2 coins, 4 EXP each).
+            Shift(h.Pet, .2f);
             EngineHost.Step(2);
             Assert.Equal(106, h.Profile.coins);
             Assert.Equal(12, h.Pet.petData.petEXP);
 
-            EngineHost.PressKey(KeyCode.LeftBracket);
+            Shift(h.Pet, -.2f);
             EngineHost.Step(2);
             Assert.True(h.Pet.hungerNeed.percentage < 0.75f);
             Assert.Equal(106, h.Profile.coins);
             Assert.Equal(12, h.Pet.petData.petEXP);
             Assert.Empty(EngineHost.Exceptions);
+        }
+
+        static void Shift(Pet pet, float by)
+        {
+            foreach (Need need in new[] { pet.funNeed, pet.hungerNeed, pet.hygieneNeed })
+            {
+                need.SetPercentage(need.percentage + by);
+            }
         }
 
         [Theory]

@@ -188,8 +188,8 @@ namespace JalmeDex
         void Update()
         {
             // Debug keys: L levels up once, Semicolon levels up up to 100 times with one OnLevelUp
-            // call, the brackets shift all needs by 20%, and S forces sleep. The level and sleep
-            // keys work in the editor only.
+            // call, the brackets shift all needs by 20%, and S forces sleep. They work in the editor
+            // only.
 #if UNITY_EDITOR
             if (Input.GetKeyDown(KeyCode.L)) {
                 // pet level up shortcut
@@ -207,7 +207,6 @@ namespace JalmeDex
 
                 OnLevelUp();
             }
-#endif
 
             if(Input.GetKeyDown(KeyCode.LeftBracket)) {
                 funNeed.SetPercentage(funNeed.percentage - .2f);
@@ -220,7 +219,6 @@ namespace JalmeDex
                 hygieneNeed.SetPercentage(hygieneNeed.percentage + .2f);
             }
 
-#if UNITY_EDITOR
             if (Input.GetKeyDown(KeyCode.S)) {
                 lastInteractionTime = -1000;
             }
