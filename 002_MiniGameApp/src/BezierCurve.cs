@@ -66,12 +66,13 @@ public class BezierCurve
             }
         }
 
-        float localT = (t - cumulative[p]) / interval;
         Vector3 point;
         // t at the very end returns p3 exactly.
         if (p == points.Length - 1) {
             point = points[p];
         } else {
+            // The fraction of this segment's own normalised length that t has covered.
+            float localT = (t - cumulative[p]) / (cumulative[p + 1] - cumulative[p]);
             point = Vector3.Lerp(points[p], points[p + 1], localT);
         }
 

@@ -91,7 +91,13 @@ namespace Tests
             Assert.True(s.Until(() => fly.isFlying, 30));
             ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
             Assert.False(tracker.IsActive);
-            s.Run(2f);
+            for (int i = 0; i < 120; i++)
+            {
+                // Along each curve the keet keeps MOVESPEED: no stall at one sample and jump past the next.
+                Vector3 before = s.Keet.transform.position;
+                s.Frame();
+                Assert.InRange(Vector3.Distance(before, s.Keet.transform.position), 0f, FlyBehaviour.MOVESPEED * EngineHost.FrameDelta * 1.05f);
+            }
 
             s.Track(false);
             Assert.True(s.GyroCamera.enabled);
