@@ -39,8 +39,9 @@ public class BezierCurve
         // Normalize
         approxLength = cumulative[cumulative.Length - 1];
         for (int i = 0; i < cumulative.Length; i++) {
-            // If all four control points coincide, approxLength is 0 and every entry becomes NaN.
-            cumulative[i] /= approxLength;
+            // If all four control points coincide, approxLength is 0; the entries are then spread
+            // by index, so GetPoint still finds a segment (every point is the same).
+            cumulative[i] = approxLength > 0f ? cumulative[i] / approxLength : (float)i / (cumulative.Length - 1);
         }
 
         // Spacing in index terms. For example, 31 points gives 1/30.
