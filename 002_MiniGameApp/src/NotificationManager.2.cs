@@ -65,12 +65,13 @@ public class NotificationManager : MonoBehaviour
 		if (www.error != null)
 			yield break;
 
+		// Parsed first: a body that is not a config throws here, before it can replace the saved file.
+		LoadNotifications(www.text);
+
 		//Write to app data
 		var filePath = Application.persistentDataPath + "/notifications.txt";
 		File.WriteAllText(filePath, www.text);
 		Debug.Log("[NotifMgr] Downloaded File: " + www.text);
-
-		LoadNotifications(www.text);
 	}
 
 	private void LoadNotifications(string text)
@@ -79,10 +80,13 @@ public class NotificationManager : MonoBehaviour
 		if (notificationGroups.Length <= 1)
 			notificationGroups = text.Split(new string[] { "\n\n" }, System.StringSplitOptions.RemoveEmptyEntries);
 
-		notifications = new Notification[notificationGroups.Length];
+		// Filled aside and kept only once every group parses, so a bad group leaves the old set.
+		Notification[] parsed = new Notification[notificationGroups.Length];
 
-		for (int n = 0; n < notifications.Length; n++)
-			notifications[n] = Notification.Parse(notificationGroups[n]);
+		for (int n = 0; n < parsed.Length; n++)
+			parsed[n] = Notification.Parse(notificationGroups[n]);
+
+		notifications = parsed;
 	}
 
 	private void OnApplicationQuit()
