@@ -53,8 +53,10 @@ public class VirtualButton : MonoBehaviour, IVirtualButton
 
     void OnEnable()
     {
-        // Resets the sprite when re-shown, since hiding mid-press skips the release handling.
+        // Resets the sprite and the press when re-shown, since hiding mid-press skips the release
+        // handling.
         SetBaseSprite();
+        isMouseDowned = false;
     }
 
 
