@@ -39,7 +39,7 @@ namespace MiniGameApp.AR
 		public void OnEnable()
 		{
 			transform.localPosition = originalPosition;
-			transform.localRotation = Quaternion.identity;
+			transform.localRotation = originalRotation;
 		}
 
 		/// <summary>

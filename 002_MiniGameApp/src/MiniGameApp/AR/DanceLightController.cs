@@ -26,6 +26,7 @@ namespace MiniGameApp.AR
 		private void OnDestroy()
 		{
 			KeetController.GetInstance().onChangeActiveBehaviour -= ToggleSpawn;
+			KeetController.GetInstance().GetComponent<SingAndDanceBehaviour>().onSpawnDoodads -= Spawn;
 		}
 
 		private void ToggleSpawn(BaseKeetBehaviour x)
