@@ -190,7 +190,7 @@ public class ARDetectionHandler : MonoBehaviour
 
     private void DisableGyroCamera()
     {
-        gyroCamera.GetComponent<GyroController>().AttachGyro();
+        gyroCamera.GetComponent<GyroController>().DetachGyro();
         gyroCamera.enabled = false;
         onGyroDisable();
     }

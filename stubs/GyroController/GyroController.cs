@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Once <see cref="AttachGyro"/> is called, each frame this object's rotation follows
+/// From <see cref="AttachGyro"/> until <see cref="DetachGyro"/>, each frame this object's rotation follows
 /// Input.gyro.attitude, measured from the pose it had when attached (so attaching causes no
 /// jump). The attitude is the device's right-handed rotation, turned into Unity's left-handed
 /// space.
@@ -17,6 +17,12 @@ public class GyroController : MonoBehaviour
     {
         gyroAttached = true;
         cameraBase = transform.rotation * Quaternion.Inverse(DeviceRotation());
+    }
+
+    /// <summary>Stops following the gyroscope; the object keeps the pose it has.</summary>
+    public void DetachGyro()
+    {
+        gyroAttached = false;
     }
 
     void Update()
