@@ -101,7 +101,7 @@ public class FontToTexture
 	
 	private static int[] GetKernings (FontFile file, string s)
 	{
-		int[] kernings = new int[s.Length - 1];
+		int[] kernings = new int[Mathf.Max(0, s.Length - 1)];
 		List<FontKerning> fontKernings = file.Kernings;
 
 		for(int i = 0; i < s.Length - 1; i++)
