@@ -12,7 +12,7 @@ public class KeetDanceStateBehaviour : StateMachineBehaviour
         {
             animator.SetBool("IsDance", false);
         }
-        int randomDance = 0;
+        int randomDance = animator.GetInteger("SetDanceNo");
         // Picks a dance number from 0 to 5 that differs from the current SetDanceNo.
         while (animator.GetInteger("SetDanceNo") == randomDance)
         {
