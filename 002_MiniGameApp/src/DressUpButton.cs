@@ -20,5 +20,10 @@ public class DressUpButton : ARButtonFunction
         }
     }
 
-
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        ARSimonSays.GetInstance().OnSimonSaysTutorial -= HideButton;
+        ARSimonSays.GetInstance().OnExitSimonSays -= ShowButton;
+    }
 }
