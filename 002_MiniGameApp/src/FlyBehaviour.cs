@@ -394,6 +394,8 @@ public class FlyBehaviour : BaseKeetBehaviour {
 		keet.shadow.SetActive(true);
 
 		ARDetectionHandler.GetInstance().isGyroAvailable = false;
+		// A flight that was never reoriented still holds the handler.
+		GameContainer.GetInstance().onOrientToGyroSpace -= OnOrientToGyroSpace;
 
 		// Removing the container removes every waypoint, so a new flight always builds fresh ones.
 		Destroy(gameContainerWaypointContainer);
