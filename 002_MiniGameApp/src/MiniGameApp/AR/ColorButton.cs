@@ -152,7 +152,11 @@ namespace MiniGameApp.AR
                     }
                     else
                     {
-                        KeetController.GetInstance().GetComponent<SimonSaysBehaviour>().PlayColorSFX(color);
+                        // With an ARButton as well, its branch above has played the sound already.
+                        if (GetComponent<ARButton>() == null)
+                        {
+                            KeetController.GetInstance().GetComponent<SimonSaysBehaviour>().PlayColorSFX(color);
+                        }
                         GetComponent<VirtualButton>().depressedSprite = keetHighlight;
                     }
                     GetComponent<VirtualButton>().SetDepressedSprite();
