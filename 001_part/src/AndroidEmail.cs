@@ -66,15 +66,17 @@ public class AndroidEmail
     /// <param name="body">Body.</param>
     public static void ShareText(string subject, string body)
     {
-        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         // The current Unity activity is looked up on every call and passed as the first argument
         // of the Java method.
-        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
         // The method name and the count, order and types of the arguments must match the Java
         // method, or the lookup fails at runtime.
-        AndroidJavaClass jc = new AndroidJavaClass("com.taktylstudios.emailattachment.MainActivity");
-        //run the functions in Java "classname" 
-        jc.CallStatic("shareText", currentActivity, subject, body);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.taktylstudios.emailattachment.MainActivity"))
+        {
+            //run the functions in Java "classname" 
+            jc.CallStatic("shareText", currentActivity, subject, body);
+        }
     }
 
 
@@ -88,10 +90,12 @@ public class AndroidEmail
     public static void SendEmail(string address, string subject, string body, string filePath)
     {
         //C# way of getting Java functions going...
-        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaClass jc = new AndroidJavaClass("com.taktylstudios.emailattachment.MainActivity");
-        //run the functions in Java "classname" 
-        jc.CallStatic("sendMail", currentActivity, address, subject, body, filePath);
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.taktylstudios.emailattachment.MainActivity"))
+        {
+            //run the functions in Java "classname" 
+            jc.CallStatic("sendMail", currentActivity, address, subject, body, filePath);
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     /// for that member (EngineHost.SetAndroidResult), else the type's default; a call answering an
     /// AndroidJavaObject gives a new recorded object standing for that result.
     /// </summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal sealed class EngineMarker
         {
@@ -48,6 +48,11 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             return EngineHost.AnswerAndroidCall<T>(standsForName, "GetStatic", fieldName, new object[0]);
+        }
+
+        /// <summary>Releases the Java reference; with no Java here there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
 
         public override string ToString()
