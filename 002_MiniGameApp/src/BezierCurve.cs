@@ -39,8 +39,9 @@ public class BezierCurve
         // Normalize
         approxLength = cumulative[cumulative.Length - 1];
         for (int i = 0; i < cumulative.Length; i++) {
-            // If all four control points coincide, approxLength is 0 and every entry becomes NaN.
-            cumulative[i] /= approxLength;
+            // If all four control points coincide, approxLength is 0; the entries are then spread
+            // by index, so GetPoint still finds a segment (every point is the same).
+            cumulative[i] = approxLength > 0f ? cumulative[i] / approxLength : (float)i / (cumulative.Length - 1);
         }
 
         // Spacing in index terms. For example, 31 points gives 1/30.
@@ -66,12 +67,13 @@ public class BezierCurve
             }
         }
 
-        float localT = (t - cumulative[p]) / interval;
         Vector3 point;
         // t at the very end returns p3 exactly.
         if (p == points.Length - 1) {
             point = points[p];
         } else {
+            // The fraction of this segment's own normalised length that t has covered.
+            float localT = (t - cumulative[p]) / (cumulative[p + 1] - cumulative[p]);
             point = Vector3.Lerp(points[p], points[p + 1], localT);
         }
 
