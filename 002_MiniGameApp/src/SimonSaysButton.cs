@@ -28,4 +28,11 @@ public class SimonSaysButton : ARButtonFunction
             }
         }
     }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        ARSimonSays.GetInstance().OnSimonSaysTutorial -= HideButton;
+        ARSimonSays.GetInstance().OnExitSimonSays -= ShowButton;
+    }
 }

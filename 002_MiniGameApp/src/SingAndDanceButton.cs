@@ -62,4 +62,11 @@ public class SingAndDanceButton : ARButtonFunction
             DisableButton();
         }
     }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        ARSimonSays.GetInstance().OnSimonSaysTutorial -= HideButton;
+        ARSimonSays.GetInstance().OnExitSimonSays -= ShowButton;
+    }
 }
