@@ -139,17 +139,23 @@ namespace Tests
             }
         }
 
+        /// <summary>A mouse at level 4 whose pet care counts in the given EXP as it opens.</summary>
+        static StoreHandles AtLevel4Counting(int exp)
+        {
+            return StoreScene.Start(p =>
+            {
+                PetData pet = p.GetPet(PetType.MOUSE);
+                foreach (int e in new[] { 100, 150, 200, 249 })
+                {
+                    pet.AddPetEXP(e);
+                }
+            }, player => player.AddPetEXP(exp, true));
+        }
+
         [Fact]
         public void LevelUpsAnnounceTheMinigameThenTheItemEachClosing()
         {
-            StoreHandles s = StoreScene.Start(p =>
-            {
-                PetData pet = p.GetPet(PetType.MOUSE);
-                foreach (int exp in new[] { 100, 150, 200, 249 })
-                {
-                    pet.AddPetEXP(exp);
-                }
-            }, player => player.AddPetEXP(302, true));
+            StoreHandles s = AtLevel4Counting(302);
             // Levels 5 and 6 come with the counted-in EXP: the turtle game's popup shows, the crown's waits behind it.
             Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 6, 1000));
             EngineHost.Step();
@@ -173,14 +179,7 @@ namespace Tests
         [Fact]
         public void LevelUpsPastSeveralUnlocksShowEveryPopupInTurn()
         {
-            StoreHandles s = StoreScene.Start(p =>
-            {
-                PetData pet = p.GetPet(PetType.MOUSE);
-                foreach (int exp in new[] { 100, 150, 200, 249 })
-                {
-                    pet.AddPetEXP(exp);
-                }
-            }, player => player.AddPetEXP(1501, true));
+            StoreHandles s = AtLevel4Counting(1501);
             // Levels 5 to 10: the turtle game's popup shows, the crown, the bowtie and the maze game wait behind it.
             EngineHost.FrameDelta = 0.5f;
             Assert.True(EngineHost.StepUntil(() => s.Care.Pet.petData.petLVL == 10, 300));
