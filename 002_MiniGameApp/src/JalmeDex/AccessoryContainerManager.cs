@@ -71,19 +71,10 @@ namespace JalmeDex {
             // A shrunk list keeps the page in range, on its last page.
             page = Mathf.Min(page, Mathf.Max(numPages - 1, 0));
 
-            // With one page or fewer the navigation is hidden; it shows again once the count grows.
-            if (numPages <= 1)
-            {
-                nextButton.gameObject.SetActive(false);
-                prevButton.gameObject.SetActive(false);
-                pageIndicator.gameObject.SetActive(false);
-            }
-            else
-            {
-                nextButton.gameObject.SetActive(true);
-                prevButton.gameObject.SetActive(true);
-                pageIndicator.gameObject.SetActive(true);
-            }
+            // The navigation shows with more than one page only; it comes back once the count grows.
+            nextButton.gameObject.SetActive(numPages > 1);
+            prevButton.gameObject.SetActive(numPages > 1);
+            pageIndicator.gameObject.SetActive(numPages > 1);
 
             pageIndicator.SetupPageIndicator(numPages, 200, 25, false);
             UpdateAccessoryItems();

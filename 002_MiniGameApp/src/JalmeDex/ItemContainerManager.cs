@@ -75,19 +75,10 @@ namespace JalmeDex
             numPages = Mathf.CeilToInt((usableItems.Length / (float)numPerPage));
             // A shrunk list keeps the page in range, on its last page.
             page = Mathf.Min(page, Mathf.Max(numPages - 1, 0));
-            // The buttons are hidden with one page or fewer and shown again after the count grows.
-            if (numPages <= 1)
-            {
-                nextButton.gameObject.SetActive(false);
-                prevButton.gameObject.SetActive(false);
-                pageIndicator.gameObject.SetActive(false);
-            }
-            else
-            {
-                nextButton.gameObject.SetActive(true);
-                prevButton.gameObject.SetActive(true);
-                pageIndicator.gameObject.SetActive(true);
-            }
+            // The buttons show with more than one page, so they come back after the count grows.
+            nextButton.gameObject.SetActive(numPages > 1);
+            prevButton.gameObject.SetActive(numPages > 1);
+            pageIndicator.gameObject.SetActive(numPages > 1);
             pageIndicator.SetupPageIndicator(numPages);
 
             UpdateItems();
