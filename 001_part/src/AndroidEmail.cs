@@ -23,8 +23,7 @@ public class AndroidEmail
     public static string ReturnString()
     {
         // Static calls need only the class handle, so no Java object is created here.
-        AndroidJavaClass tmp = new AndroidJavaClass("com.taktylstudios.emailattachment.Bridge");
-        return tmp.CallStatic<string>("ReturnString");
+        return new AndroidJavaClass("com.taktylstudios.emailattachment.Bridge").CallStatic<string>("ReturnString");
     }
 
     /// <summary>
@@ -33,8 +32,7 @@ public class AndroidEmail
     /// <returns>The int.</returns>
     public static int ReturnInt()
     {
-        AndroidJavaClass tmp = new AndroidJavaClass("com.taktylstudios.emailattachment.Bridge");
-        return tmp.CallStatic<int>("ReturnInt");
+        return new AndroidJavaClass("com.taktylstudios.emailattachment.Bridge").CallStatic<int>("ReturnInt");
     }
 
     /// <summary>
@@ -45,8 +43,7 @@ public class AndroidEmail
     {
         // Each call builds a fresh Bridge object through its no-argument constructor, so nothing
         // set on an earlier instance carries over.
-        AndroidJavaObject NewAndroidPlugin = new AndroidJavaObject("com.taktylstudios.emailattachment.Bridge");
-        return NewAndroidPlugin.Call<string>("ReturnInstanceString");
+        return new AndroidJavaObject("com.taktylstudios.emailattachment.Bridge").Call<string>("ReturnInstanceString");
     }
 
     /// <summary>
@@ -55,8 +52,7 @@ public class AndroidEmail
     /// <returns>The instance int.</returns>
     public static int ReturnInstanceInt()
     {
-        AndroidJavaObject NewAndroidPlugin = new AndroidJavaObject("com.taktylstudios.emailattachment.Bridge");
-        return NewAndroidPlugin.Call<int>("ReturnInstanceInt");
+        return new AndroidJavaObject("com.taktylstudios.emailattachment.Bridge").Call<int>("ReturnInstanceInt");
     }
 
     /// <summary>
