@@ -56,11 +56,11 @@ public class DogRaceController : MonoBehaviour {
         int position = 1;
 
         // Count racers ahead of the player
-        foreach (GameObject otherM in MouseList) {
+        foreach (GameObject otherMouse in MouseList) {
             // The racer named "Chatter" never counts toward the player's place, though
             // SortMouseList still sorts it.
-            if (otherM.name != "Chatter") {
-                if (otherM.transform.position.x > playerMouse.transform.position.x) {
+            if (otherMouse.name != "Chatter") {
+                if (otherMouse.transform.position.x > playerMouse.transform.position.x) {
                     position++;
                 }
             }
@@ -76,25 +76,25 @@ public class DogRaceController : MonoBehaviour {
     /// is furthest along. O(n²) in racers.
     /// </summary>
     void SortMouseList() {
-        List<GameObject> temp = new List<GameObject>(MouseList);
+        List<GameObject> remaining = new List<GameObject>(MouseList);
 
         SortedMouseList = new List<GameObject>(MouseList);
 
         for (int j = 0; j < MouseList.Count; j++) {
-            GameObject tempG = temp[0];
+            GameObject leftmost = remaining[0];
 
-            for (int i = 0; i < temp.Count; i++) {
+            for (int i = 0; i < remaining.Count; i++) {
                 // Using <= means that among equal x values the latest one in the remaining list is
                 // picked.
-                if ( temp[i].transform.position.x <= tempG.transform.position.x ) {
-                    tempG = temp[i];
+                if ( remaining[i].transform.position.x <= leftmost.transform.position.x ) {
+                    leftmost = remaining[i];
                 }
             }
 
-            SortedMouseList[j] = tempG;
+            SortedMouseList[j] = leftmost;
 
             // Remove drops the first matching reference; a racer listed twice is sorted twice.
-            temp.Remove(tempG);
+            remaining.Remove(leftmost);
         }
     }
 
@@ -103,8 +103,8 @@ public class DogRaceController : MonoBehaviour {
     }
 
     void EmitConfetti () {
-        foreach (ParticleSystem cube in ConfettiEmitters) {
-            cube.Play();
+        foreach (ParticleSystem emitter in ConfettiEmitters) {
+            emitter.Play();
         }
     }
 
@@ -133,33 +133,33 @@ public class DogRaceController : MonoBehaviour {
     IEnumerator CountDown () {
         // Starts a tenth above 3 so the first 0.1 s tick lands on 3.0 and plays the first count
         // sound.
-        float temp = 3f + 0.1f;
+        float timeLeft = 3f + 0.1f;
 
-        while (temp > 0f) {
+        while (timeLeft > 0f) {
             while(MiniGameScene.instance.IsPause) {
                 yield return null;
             }
 
             yield return new WaitForSeconds(0.1f);
-            temp -= 0.1f;
+            timeLeft -= 0.1f;
 
             // Each window spans about one 0.1 s step, so each count sound plays once. Float drift
             // from repeated subtraction is why the later windows are 2.11 and 1.11 rather than
             // exact.
-            if (temp <= 3f && temp > 2.9f) {
+            if (timeLeft <= 3f && timeLeft > 2.9f) {
                 activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
             }
 
-            if (temp <= 2.11f && temp > 2f) {
+            if (timeLeft <= 2.11f && timeLeft > 2f) {
                 activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
             }
 
-            if (temp <= 1.11f && temp >= 1f) {
+            if (timeLeft <= 1.11f && timeLeft >= 1f) {
                 activePlayer = AudioManager.MakePlayer("321count").SetDestroyOnComplete(true).Play();
             }
 
             // Like the count windows, this one spans a single tick, so "go" plays once.
-            if (temp < 0.5f && temp > 0.4f) {
+            if (timeLeft < 0.5f && timeLeft > 0.4f) {
                 activePlayer = AudioManager.MakePlayer("go").SetDestroyOnComplete(true).Play();
             }
         }
@@ -185,9 +185,9 @@ public class DogRaceController : MonoBehaviour {
             follow.enabled = true;
         }
 
-        AdvancingSmoothFollow follow2 = Camera.main.GetComponent<AdvancingSmoothFollow>();
-        if (follow2 != null) {
-            follow2.enabled = true;
+        AdvancingSmoothFollow advancingFollow = Camera.main.GetComponent<AdvancingSmoothFollow>();
+        if (advancingFollow != null) {
+            advancingFollow.enabled = true;
         }
     }
 
