@@ -192,8 +192,8 @@ namespace MiniGameApp
         {
             // Starts at 3.1 and drops by 0.1 each 0.1 s tick, about 3.1 s in all. The repeated
             // subtraction drifts slightly above each tenth, so each window takes one tick.
-            float temp = 3.1f;
-            while (temp > 0)
+            float timeLeft = 3.1f;
+            while (timeLeft > 0)
             {
                 // Waiting here freezes the countdown while paused.
                 while (MiniGameScene.instance.IsPause)
@@ -201,8 +201,8 @@ namespace MiniGameApp
                     yield return null;
                 }
                 yield return new WaitForSeconds(0.1f);
-                temp -= 0.1f;
-                if((temp <= 3f && temp > 2.9f) || (temp <= 2.11f && temp > 2.01f) || (temp <= 1.11f && temp > 1.01f))
+                timeLeft -= 0.1f;
+                if((timeLeft <= 3f && timeLeft > 2.9f) || (timeLeft <= 2.11f && timeLeft > 2.01f) || (timeLeft <= 1.11f && timeLeft > 1.01f))
                 {
                     // Kept so OnPause can pause and resume the most recent countdown sound.
                     activePlayer =
@@ -210,7 +210,7 @@ namespace MiniGameApp
                                     .SetDestroyOnComplete(true)
                                     .Play();
                 }
-                if(temp < 0.5f && temp > 0.4f)
+                if(timeLeft < 0.5f && timeLeft > 0.4f)
                 {
                     activePlayer =
                         AudioManager.MakePlayer("go")
@@ -238,15 +238,15 @@ namespace MiniGameApp
             // start with it empty.
             Rankings.Clear();
 
-            SmoothFollow temp;
-            temp = Camera.main.GetComponent<SmoothFollow>();
-            if (temp != null)
-                temp.enabled = true;
+            SmoothFollow follow;
+            follow = Camera.main.GetComponent<SmoothFollow>();
+            if (follow != null)
+                follow.enabled = true;
 
-            AdvancingSmoothFollow temp2;
-            temp2 = Camera.main.GetComponent<AdvancingSmoothFollow>();
-            if (temp2 != null)
-                temp2.enabled = true;
+            AdvancingSmoothFollow advancingFollow;
+            advancingFollow = Camera.main.GetComponent<AdvancingSmoothFollow>();
+            if (advancingFollow != null)
+                advancingFollow.enabled = true;
         }
 
 
