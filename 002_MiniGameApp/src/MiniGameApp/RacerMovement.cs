@@ -398,15 +398,15 @@ namespace MiniGameApp
             PlayHitParticles();
             if (this.gameObject.tag == "Player")
             {
-                SmoothFollow temp;
-                temp = Camera.main.GetComponent<SmoothFollow>();
-                if (temp != null)
-                    temp.screenShake(0.1f, new Vector3(Camera.main.transform.position.x, 5, -10f));
+                SmoothFollow follow;
+                follow = Camera.main.GetComponent<SmoothFollow>();
+                if (follow != null)
+                    follow.screenShake(0.1f, new Vector3(Camera.main.transform.position.x, 5, -10f));
 
-                AdvancingSmoothFollow temp2;
-                temp2 = Camera.main.GetComponent<AdvancingSmoothFollow>();
-                if (temp2 != null)
-                    temp2.ScreenShake(0.1f, new Vector3(Camera.main.transform.position.x, 5, -10f));
+                AdvancingSmoothFollow advancingFollow;
+                advancingFollow = Camera.main.GetComponent<AdvancingSmoothFollow>();
+                if (advancingFollow != null)
+                    advancingFollow.ScreenShake(0.1f, new Vector3(Camera.main.transform.position.x, 5, -10f));
             }
             // A downward impulse of half the jump height.
             _rigidBody2D.AddForce(new Vector3(0, -jumpHeight / 2, 0), ForceMode2D.Impulse);
