@@ -383,7 +383,7 @@ namespace MiniGameApp
         {
             // Plays a parented copy of the template, destroyed after 2 s, so overlapping hits each
             // get their own particles.
-            GameObject go = Instantiate(onHitParticles.gameObject) as GameObject;
+            GameObject go = Instantiate(onHitParticles.gameObject);
             go.transform.SetParent(transform);
             go.transform.position = onHitParticles.transform.position;
             go.GetComponent<ParticleSystem>().Play();
