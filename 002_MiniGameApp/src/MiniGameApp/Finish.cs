@@ -25,17 +25,17 @@ namespace MiniGameApp {
             {
                 // Both follower types are disabled so the camera stops at the line, whichever one
                 // the scene uses.
-                SmoothFollow _camera = Camera.main.GetComponent<SmoothFollow>();
-                if (_camera != null)
+                SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
+                if (follow != null)
                 {
-                    _camera.enabled = false;
+                    follow.enabled = false;
                 }
 
 
-                AdvancingSmoothFollow _adcamera = Camera.main.GetComponent<AdvancingSmoothFollow>();
-                if (_adcamera != null)
+                AdvancingSmoothFollow advancingFollow = Camera.main.GetComponent<AdvancingSmoothFollow>();
+                if (advancingFollow != null)
                 {
-                    _adcamera.enabled = false;
+                    advancingFollow.enabled = false;
                 }
 
                 RaceGameController.instance.endRace();
