@@ -6,13 +6,13 @@ namespace MiniGameApp {
 	/// </summary>
 	public class ParallaxManager : MonoBehaviour {
 		public RacerMovement playerMovement;
-		ParallaxScroller[] _sprite;
+		ParallaxScroller[] _scrollers;
 		public float scrollSpeed;
 		float _targetScrollSpeed;
 		
 		// Use this for initialization
 		void Start () {
-			_sprite = GetComponentsInChildren<ParallaxScroller>();
+			_scrollers = GetComponentsInChildren<ParallaxScroller>();
 			_targetScrollSpeed = playerMovement.BaseMovementSpeed;
 		}
 		
@@ -25,12 +25,12 @@ namespace MiniGameApp {
 
 				_targetScrollSpeed = playerMovement.BaseMovementSpeed;
 				
-				foreach(ParallaxScroller s in _sprite){
+				foreach(ParallaxScroller s in _scrollers){
 					s.ScrollSpeed = _targetScrollSpeed * scrollSpeed;
 					s.isScroll = playerMovement.isAllowMove;
 				}
 			}else{
-				foreach(ParallaxScroller s in _sprite){
+				foreach(ParallaxScroller s in _scrollers){
 					s.ScrollSpeed = 0;
 					s.isScroll = false;
 				}
