@@ -82,8 +82,7 @@ public class QuadGenerator : MonoBehaviour {
         {
             // Ramps from 0 to 1 once every scrollTime seconds, e.g. 7.5 s with scrollTime 5 gives
             // 0.5.
-            float testval = Mathf.Clamp01((Time.time % (scrollTime)) / scrollTime);
-            UpdateUVs(testval);
+            UpdateUVs(Mathf.Clamp01((Time.time % (scrollTime)) / scrollTime));
         }
     }
 }

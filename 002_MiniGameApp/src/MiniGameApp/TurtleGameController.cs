@@ -121,8 +121,7 @@ namespace MiniGameApp
 
 			nextObstacle.transform.position = spawnPoint;
             // Recycled segments get their collectables enabled again.
-            Collectable[] child = nextObstacle.GetComponentsInChildren<Collectable>();
-            foreach(Collectable c in child)
+            foreach(Collectable c in nextObstacle.GetComponentsInChildren<Collectable>())
             {
                 c.Enable();
             }
