@@ -244,11 +244,10 @@ namespace MiniGameApp.AR
 
 		//Source: http://stackoverflow.com/questions/1127752/get-a-random-value-from-a-enum
 		private static T GetRandomEnum<T> () {
-			System.Array A = System.Enum.GetValues (typeof(T));
+			System.Array values = System.Enum.GetValues (typeof(T));
 			// The integer Range upper bound is exclusive, so every enum value, including the last,
 			// can be picked.
-			T V = (T)A.GetValue (UnityEngine.Random.Range (0, A.Length));
-			return V;
+			return (T)values.GetValue (UnityEngine.Random.Range (0, values.Length));
 		}
 		
 
