@@ -19,9 +19,9 @@ namespace MiniGameApp.AR
 			KeetController.GetInstance().onChangeActiveBehaviour += ToggleStage;
 		}
 
-		private void ToggleStage(BaseKeetBehaviour x)
+		private void ToggleStage(BaseKeetBehaviour behaviour)
 		{
-			if (x is SimonSaysBehaviour || x is SingAndDanceBehaviour)
+			if (behaviour is SimonSaysBehaviour || behaviour is SingAndDanceBehaviour)
 			{
 				ShowStage();
 			}

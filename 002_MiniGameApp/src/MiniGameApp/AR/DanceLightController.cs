@@ -29,10 +29,10 @@ namespace MiniGameApp.AR
 			KeetController.GetInstance().GetComponent<SingAndDanceBehaviour>().onSpawnDoodads -= Spawn;
 		}
 
-		private void ToggleSpawn(BaseKeetBehaviour x)
+		private void ToggleSpawn(BaseKeetBehaviour behaviour)
 		{
 			// Any behaviour other than SingAndDance despawns the lights.
-			if (!(x is SingAndDanceBehaviour))
+			if (!(behaviour is SingAndDanceBehaviour))
 			{
 				Despawn();
 			}
