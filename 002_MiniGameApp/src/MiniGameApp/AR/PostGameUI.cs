@@ -50,20 +50,20 @@ namespace MiniGameApp.AR
 			}
 			else
 			{
-				string temp;
+				string coins;
 				// Same thresholds as ARSimonSays.RewardCoins, so change both together.
 				if(ARSimonSays.GetInstance().PointsEarned <= 1)
-					temp = ARSimonSays.SCORE_1STAR.ToString();
+					coins = ARSimonSays.SCORE_1STAR.ToString();
 				else if(ARSimonSays.GetInstance().PointsEarned <= 3)
-					temp = ARSimonSays.SCORE_2STAR.ToString();
+					coins = ARSimonSays.SCORE_2STAR.ToString();
 				else if(ARSimonSays.GetInstance().PointsEarned <= 5)
-					temp = ARSimonSays.SCORE_3STAR.ToString();
+					coins = ARSimonSays.SCORE_3STAR.ToString();
 				else if(ARSimonSays.GetInstance().PointsEarned <= 7)
-					temp = ARSimonSays.SCORE_4STAR.ToString();
+					coins = ARSimonSays.SCORE_4STAR.ToString();
 				else
-					temp = ARSimonSays.SCORE_5STAR.ToString();
+					coins = ARSimonSays.SCORE_5STAR.ToString();
 				
-				GetComponentInChildren<TextMesh>().text = "Coins\nEarned:\n" + temp;
+				GetComponentInChildren<TextMesh>().text = "Coins\nEarned:\n" + coins;
 			}
 		}
 
