@@ -204,13 +204,13 @@ namespace MiniGameApp.Bird
             }
         }
 
-        DirectionType intToDirection(int temp)
+        DirectionType intToDirection(int index)
         {
-            if (temp == 0)
+            if (index == 0)
                 return DirectionType.up;
-            else if (temp == 1)
+            else if (index == 1)
                 return DirectionType.down;
-            else if (temp == 2)
+            else if (index == 2)
                 return DirectionType.left;
             else
                 return DirectionType.right;
@@ -404,7 +404,7 @@ namespace MiniGameApp.Bird
                         notesParticle.Play();
                     }
 
-                    yield return new WaitForSeconds(1f);
+                    yield return new WaitForSeconds(HIGHLIGHT_ARROW_INBETWEEN_DELAY);
                     cnt++;
                 }
                 
