@@ -117,12 +117,12 @@ namespace MiniGameApp.Puppy
 
         private IEnumerator JumbleFood(Action callback = null)
         {
-            bool temp = false;
+            bool isDoneWaiting = false;
             LeanTween.value(this.gameObject, 0f, 1f, 1f).setOnComplete(() =>
                 {
-                    temp = true;
+                    isDoneWaiting = true;
                 });
-            while (!temp)
+            while (!isDoneWaiting)
             {
                 yield return null;
             }
@@ -298,12 +298,12 @@ namespace MiniGameApp.Puppy
             while (cnt < activeFoodList.Count)
             {
                 // Assumes foodObjectList holds a prefab for every chosen type.
-                FoodObject go = (FoodObject)Instantiate(GetFoodObjectOfFoodType(activeFoodList[cnt]),
+                FoodObject food = (FoodObject)Instantiate(GetFoodObjectOfFoodType(activeFoodList[cnt]),
                                                         (Vector3)spawnPositions[cnt], Quaternion.identity);
                 yield return null;                                                                                      // wait one frame for instantition
-                if (go != null)
+                if (food != null)
                 {
-                    activeFoodObjectList.Add(go.gameObject);
+                    activeFoodObjectList.Add(food.gameObject);
                 }
                 cnt++;
             }
@@ -322,11 +322,11 @@ namespace MiniGameApp.Puppy
 
         FoodObject GetFoodObjectOfFoodType(FoodType _foodType)
         {
-            foreach (FoodObject go in foodObjectList)
+            foreach (FoodObject foodObject in foodObjectList)
             {
-                if (go.foodType == _foodType)
+                if (foodObject.foodType == _foodType)
                 {
-                    return go;
+                    return foodObject;
                 }
             }
             return null;
@@ -430,18 +430,18 @@ namespace MiniGameApp.Puppy
 
         private void SwapObjectPosition(GameObject a, GameObject b, Action callback)
         {
-            Vector3 tempA = a.transform.position;
-            Vector3 tempB = b.transform.position;
+            Vector3 startA = a.transform.position;
+            Vector3 startB = b.transform.position;
             // Each frame moves each food from where it is now toward the other's starting spot by
             // the curve value, so motion eases in rather than tracing the curve exactly.
             LeanTween.value(this.gameObject, 0f, 1f, 1f).setOnUpdate((float val) =>
                 {
 
-                    a.transform.position = new Vector3(Mathf.Lerp(a.transform.position.x, tempB.x, a.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
-                                                        Mathf.Lerp(a.transform.position.y, tempB.y, a.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
+                    a.transform.position = new Vector3(Mathf.Lerp(a.transform.position.x, startB.x, a.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
+                                                        Mathf.Lerp(a.transform.position.y, startB.y, a.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
                                                         a.transform.position.z);
-                    b.transform.position = new Vector3(Mathf.Lerp(b.transform.position.x, tempA.x, b.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
-                                                        Mathf.Lerp(b.transform.position.y, tempA.y, b.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
+                    b.transform.position = new Vector3(Mathf.Lerp(b.transform.position.x, startA.x, b.GetComponent<FoodObject>().xMovementCurve.Evaluate(val)),
+                                                        Mathf.Lerp(b.transform.position.y, startA.y, b.GetComponent<FoodObject>().yMovementCurve.Evaluate(val)),
                                                         b.transform.position.z);
                 }
                 ).setOnComplete(callback);
