@@ -16,7 +16,7 @@ namespace MiniGameApp.Puppy
         private const float SWAP_SPEED = 1f;
 
         /// <summary>
-        /// Declared but rounds use Score + 2 foods, which also starts at 2 when the score is 0.
+        /// Rounds use Score + STARTING_FOOD_COUNT foods.
         /// </summary>
         private const int STARTING_FOOD_COUNT = 2;
 
@@ -129,7 +129,7 @@ namespace MiniGameApp.Puppy
 
             // Swap count grows with score, e.g. score 2 gives a count from 8 to 11, as the int
             // Random.Range excludes its upper bound.
-            int juggleCount = UnityEngine.Random.Range((Score + 2) * 2, (Score + 2) * 3);
+            int juggleCount = UnityEngine.Random.Range((Score + STARTING_FOOD_COUNT) * 2, (Score + STARTING_FOOD_COUNT) * 3);
             bool isDoneJuggling;
             while (juggleCount > 0)
             {
@@ -253,7 +253,7 @@ namespace MiniGameApp.Puppy
             ClearFood();
             DisableInput();
             GenerateTargetFood();
-            StartCoroutine(SpawnFood(Score + 2));
+            StartCoroutine(SpawnFood(Score + STARTING_FOOD_COUNT));
             // Runs alongside SpawnFood, which adds one food per frame; the one-second delay before
             // the thought gives spawning time to finish before HideFood covers them.
             StartCoroutine(ShowTargetFood(new Action(HideFood)));
