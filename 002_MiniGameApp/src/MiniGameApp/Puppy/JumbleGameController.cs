@@ -299,7 +299,7 @@ namespace MiniGameApp.Puppy
             {
                 // Assumes foodObjectList holds a prefab for every chosen type.
                 FoodObject food = (FoodObject)Instantiate(GetFoodObjectOfFoodType(activeFoodList[cnt]),
-                                                        (Vector3)spawnPositions[cnt], Quaternion.identity);
+                                                          (Vector3)spawnPositions[cnt], Quaternion.identity);
                 yield return null;                                                                                      // wait one frame for instantition
                 if (food != null)
                 {
