@@ -31,12 +31,9 @@ public class PetSelectionCameraControl : MonoBehaviour
         _rightBoundary = new Vector3(rightScrollBoundary, yPosition, zOffset);
     }
 
-    /// <summary>
-    /// The parameter sets the X target even though it is named yPosition.
-    /// </summary>
-    public void FocusAt(float yPosition)
+    public void FocusAt(float xPosition)
     {
-        _focusTargetXAxis = yPosition;
+        _focusTargetXAxis = xPosition;
         _preFocusPosition = this.transform.position;
         timeSinceStart = Time.time;
         isPetSelected = true;
