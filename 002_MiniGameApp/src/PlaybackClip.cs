@@ -115,9 +115,9 @@ public class PlaybackClip {
 			source.clip = clip;
 		}
 
-		public int CompareTo(SoundClip clip) {
+		public int CompareTo(SoundClip other) {
 			// Never returns 0, so equal offsets have no stable order between them.
-			return (timeOffset - clip.timeOffset) < 0 ? -1 : 1;
+			return (timeOffset - other.timeOffset) < 0 ? -1 : 1;
 		}
 	}
 }
