@@ -66,8 +66,8 @@ public class RecordAudioListener : MonoBehaviour {
 		
 		float[] outputSamples = new float[samples.Length];
 		
-		int l = samples.Length;
-		int l2 = captured.Count;
+		int outputLength = samples.Length;
+		int capturedCount = captured.Count;
 		float lerpFactor = 0;
 		float lerpIndex = 0;
 
@@ -76,10 +76,10 @@ public class RecordAudioListener : MonoBehaviour {
 		// Captured samples are resampled to the recording's sample count by linear interpolation.
 		// For example, 2000 captured samples mapped onto 1000 output samples reads every second
 		// one. The last output sample is left at zero, and all of them when nothing was captured.
-		for (int i = 0; l2 > 0 && i < outputSamples.Length - 1; i++) {
-			lerpFactor = (float)i / l;
-			lerpIndex = lerpFactor * l2;
-			outputSamples[i] = Mathf.Lerp(captured[(int)lerpIndex], captured[Mathf.Min((int)(lerpIndex + 1), l2 - 1)], lerpIndex - (int)lerpIndex);
+		for (int i = 0; capturedCount > 0 && i < outputSamples.Length - 1; i++) {
+			lerpFactor = (float)i / outputLength;
+			lerpIndex = lerpFactor * capturedCount;
+			outputSamples[i] = Mathf.Lerp(captured[(int)lerpIndex], captured[Mathf.Min((int)(lerpIndex + 1), capturedCount - 1)], lerpIndex - (int)lerpIndex);
 		}
 
 		Debug.Log("[RecordAudioListener] Before outputclip set data");
