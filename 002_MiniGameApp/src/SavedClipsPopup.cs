@@ -50,10 +50,10 @@ public class SavedClipsPopup : MonoBehaviour {
 		Debug.Log("[SavedClipsPopup] AudioFiles loaded Count: "+audioFiles.Length);
 		buttons = new SavedClipButton[audioFiles.Length];
 		for(int i = 0; i < audioFiles.Length; i++){
-			GameObject obj = Instantiate(soundClipButtonTemplate) as GameObject;
-			obj.transform.SetParent(soundClipButtonsContainer);
-			obj.SetActive(true);
-			buttons[i] = obj.GetComponent<SavedClipButton>();
+			GameObject buttonObject = Instantiate(soundClipButtonTemplate);
+			buttonObject.transform.SetParent(soundClipButtonsContainer);
+			buttonObject.SetActive(true);
+			buttons[i] = buttonObject.GetComponent<SavedClipButton>();
 			buttons[i].file = audioFiles[i];
 		}
 
