@@ -3,13 +3,13 @@ using UnityEngine;
 public class ShowCollider : MonoBehaviour {
 
 	PolygonCollider2D thisCollider;
-	Vector3  _transform;  
+	Vector3  _position;  
 	void OnDrawGizmos ()
 
 	{
 
 		thisCollider = this.GetComponent<PolygonCollider2D>();
-		_transform = transform.position;
+		_position = transform.position;
 
 		Gizmos.color = Color.blue;
 
@@ -20,9 +20,9 @@ public class ShowCollider : MonoBehaviour {
 			for (int i = 0; i < thisCollider.GetPath(p).Length; i++)
 			{
 				// The modulo closes each path. With 4 points the edges are 0-1, 1-2, 2-3 and 3-0.
-				Gizmos.DrawLine (new Vector3 (thisCollider.GetPath (p)[i].x +_transform.x, thisCollider.GetPath (p)[i].y +_transform.y)  ,
-				                 new Vector3 (thisCollider.GetPath (p)[(i + 1) % thisCollider.GetPath (p).Length].x +_transform.x,
-				             thisCollider.GetPath (p)[(i + 1) % thisCollider.GetPath (p).Length].y+_transform.y ));
+				Gizmos.DrawLine (new Vector3 (thisCollider.GetPath (p)[i].x +_position.x, thisCollider.GetPath (p)[i].y +_position.y)  ,
+				                 new Vector3 (thisCollider.GetPath (p)[(i + 1) % thisCollider.GetPath (p).Length].x +_position.x,
+				             thisCollider.GetPath (p)[(i + 1) % thisCollider.GetPath (p).Length].y+_position.y ));
 			}
 
             
