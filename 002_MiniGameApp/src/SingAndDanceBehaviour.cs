@@ -23,14 +23,14 @@ public class SingAndDanceBehaviour : BaseKeetBehaviour
 
 	public void SetStartDance()
 	{
-		// Integer Random.Range excludes the upper bound, so temp is 0, 1 or 2 and each dance track
+		// Integer Random.Range excludes the upper bound, so track is 0, 1 or 2 and each dance track
 		// has equal odds.
-		int temp = Random.Range (0, 3);
-		if (temp == 0) {
+		int track = Random.Range (0, 3);
+		if (track == 0) {
 			AudioManager.PlayBGM(BGMType.ARDance, 1);
-		} else if (temp == 1) {
+		} else if (track == 1) {
 			AudioManager.PlayBGM(BGMType.ARElec, 1);
-		} else if (temp == 2) {
+		} else if (track == 2) {
 			AudioManager.PlayBGM(BGMType.ARHip, 1);
 		} else {
 			AudioManager.PlayBGM(BGMType.ARDance,1f);
@@ -56,16 +56,16 @@ public class SingAndDanceBehaviour : BaseKeetBehaviour
         _animator.SetBool("IsDance", true);
 		_animator.SetInteger("SetSingNo", Random.Range(0,2));
 
-		int temp = Random.Range(0,3);
-		if(temp == 0) {
+		int song = Random.Range(0,3);
+		if(song == 0) {
 			AudioManager.PlayOneShot ("Sing_Bingo", 1f);
 			// singDuration must match the clip length in seconds; the dance trigger waits exactly
 			// this long.
 			singDuration = 10f;
-		} else if(temp == 1) {
+		} else if(song == 1) {
 			AudioManager.PlayOneShot ("Sing_LondonBridge", 1f);
 			singDuration = 6f;
-		} else if(temp == 2) {
+		} else if(song == 2) {
 			AudioManager.PlayOneShot ("Sing_PopGoesTheWeasel",1f);
 			singDuration = 7f;
 		}
