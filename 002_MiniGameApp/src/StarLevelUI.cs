@@ -36,8 +36,8 @@ public class StarLevelUI : MonoBehaviour
             {
                 // Fill is progress inside the current level: with the level start at 100, EXP 150
                 // and next at 200, the fill is 0.5.
-                var expDifference = JalmeDex.PetData.ExpRequirementAtLevel(petData.petLVL - 1);
-                var fillPercent = Mathf.Clamp01((float)(petData.petEXP - expDifference) / (petData.petEXP_nextLVL - expDifference));
+                var levelStartExp = JalmeDex.PetData.ExpRequirementAtLevel(petData.petLVL - 1);
+                var fillPercent = Mathf.Clamp01((float)(petData.petEXP - levelStartExp) / (petData.petEXP_nextLVL - levelStartExp));
                 starFillImage.fillAmount = fillPercent;
             }
         }	
