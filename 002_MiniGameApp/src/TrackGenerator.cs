@@ -72,7 +72,7 @@ public class TrackGenerator : MonoBehaviour
     /// </summary>
     void GenerateTrack()
     {
-        List<TrackSectionPool> tempPools = trackSectionPools.Cast<TrackSectionPool>().ToList();
+        List<TrackSectionPool> tempPools = trackSectionPools.ToList();
         List<TrackSection> trackList = new List<TrackSection>();
 
         //Get the track sections that will form the track
