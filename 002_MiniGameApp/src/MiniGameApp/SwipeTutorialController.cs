@@ -27,7 +27,7 @@ namespace MiniGameApp
         /// </summary>
         void ResetPointer()
         {
-            _image.color = _image.color = new Color(_image.color.r, _image.color.g, _image.color.b, 0f);
+            _image.color = new Color(_image.color.r, _image.color.g, _image.color.b, 0f);
             _rectTransform.anchoredPosition = Vector3.zero;
             _rectTransform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         }
