@@ -88,15 +88,15 @@ public class ARDetectionHandler : MonoBehaviour
         // Waits 1.5 s so Vuforia's tracker and data sets are loaded before they are looked up.
         yield return new WaitForSeconds(1.5f);
         tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
-        foreach (var dt in tracker.GetDataSets())
+        foreach (var dataSet in tracker.GetDataSets())
         {
-            if (dt.Path.EndsWith(IMAGE_DATABASE_NAME))
+            if (dataSet.Path.EndsWith(IMAGE_DATABASE_NAME))
             {
-                imageDataSet = dt;
+                imageDataSet = dataSet;
             }
-            else if (dt.Path.EndsWith(OBJECT_DATABASE_NAME))
+            else if (dataSet.Path.EndsWith(OBJECT_DATABASE_NAME))
             {
-                objectDataSet = dt;
+                objectDataSet = dataSet;
             }
         }
     }
