@@ -68,7 +68,7 @@ public class AudioFile {
 				soundboardClip.GetData(sbClipData, 0);
 				// The effect's start sample comes from its saved fraction. For example, 0.25 of
 				// 40000 samples starts it at sample 10000.
-				int offsetStart = (int)((float)clipData.Length * clips[i].percentage);
+				int offsetStart = (int)(clipData.Length * clips[i].percentage);
 
 				int offset;
 				float totalMix = 0;
@@ -157,8 +157,8 @@ public class AudioFile {
 			// The current thread is attached to the JVM before making JNI calls from this thread.
 			AndroidJNI.AttachCurrentThread();
 			AndroidJavaClass jc = new AndroidJavaClass("android.os.Environment");
-			string path2 = jc.GetStatic<string>("DIRECTORY_DOWNLOADS");
-			AndroidJavaObject directory = jc.CallStatic<AndroidJavaObject>("getExternalStoragePublicDirectory", path2);
+			string downloadsType = jc.GetStatic<string>("DIRECTORY_DOWNLOADS");
+			AndroidJavaObject directory = jc.CallStatic<AndroidJavaObject>("getExternalStoragePublicDirectory", downloadsType);
 
 			path = directory.Call<string> ("getAbsolutePath");
 		}
