@@ -204,11 +204,10 @@ public class AudioManager : MonoBehaviour
     /// <returns></returns>
     private static AudioPlayer InstantiatePlayer()
     {
-        GameObject obj = new GameObject();
+        GameObject playerObject = new GameObject();
         //add audio, add player, yep
-        obj.AddComponent<AudioSource>();
-        AudioPlayer player = obj.AddComponent<AudioPlayer>();
-        return player;
+        playerObject.AddComponent<AudioSource>();
+        return playerObject.AddComponent<AudioPlayer>();
     }
     #endregion PlayMethods
 
