@@ -59,8 +59,8 @@ public class AudioSourceSeekBar : MonoBehaviour {
 		else{
 			// While the main source is stopped, every effect source is paused each frame, so
 			// effects do not sound on their own.
-			foreach(GameObject obj in playbackClips){
-				obj.GetComponent<SoundClipHandle>().soundClip.source.Pause();
+			foreach(GameObject clipObj in playbackClips){
+				clipObj.GetComponent<SoundClipHandle>().soundClip.source.Pause();
 			}
 		}
 	}
