@@ -22,7 +22,7 @@ public class FeedBehaviour : BaseKeetBehaviour {
 
 		// The pecking animation state reports each peck back here; every peck consumes the current
 		// target seed.
-		feedStateBehaviour = (FeedStateBehaviour)keet.animator.GetBehaviour<FeedStateBehaviour>();
+		feedStateBehaviour = keet.animator.GetBehaviour<FeedStateBehaviour>();
 		feedStateBehaviour.onPeck += OnFeed;
 	}
 
