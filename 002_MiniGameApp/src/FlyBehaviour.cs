@@ -93,12 +93,12 @@ public class FlyBehaviour : BaseKeetBehaviour {
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.00f,  0.25f, -0.25f)));	// Mid State			
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.25f,   0.5f,  0.00f)));	// Mid State
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.25f, 0.75f, 0.25f)));	// Mid State
-		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.25f, 0.875f, MOVESPEED))); // Mid State
+		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.25f, 0.875f, 0.4f))); // Mid State
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(-0.25f, 1.00f,  0.00f)));	// Mid State
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(-0.125f, 1.1f, -0.10f)));
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.00f,  1.20f,  0.00f)));
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.25f, 1.00f, 0.25f)));	// Mid State
-		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.00f, 0.75f, MOVESPEED))); // Mid State
+		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.00f, 0.75f, 0.4f))); // Mid State
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(-0.25f,   0.5f,  0.25f)));	// Mid State
 		AddState(new FlyControlState(FlyState.FlyingToNewLocation, target, new Vector3(0.00f, 0.25f,  0.125f)));	// Mid State
 		// The last two states must stay WantToLand then Landed: ComputeMoveSpline reads nextState,
