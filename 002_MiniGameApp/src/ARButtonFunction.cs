@@ -34,7 +34,7 @@ public class ARButtonFunction : MonoBehaviour
     /// Only the idle behaviour enables the button. Any other behaviour grays it out and drops
     /// input.
     /// </summary>
-    protected virtual void SetButtonActive(BaseKeetBehaviour x)
+    protected virtual void SetButtonActive(BaseKeetBehaviour behaviour)
     {
         if (x is IdleBehaviour)
         {

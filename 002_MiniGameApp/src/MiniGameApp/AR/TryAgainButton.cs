@@ -28,7 +28,7 @@ namespace MiniGameApp.AR
         /// <summary>
         /// Overridden empty so behaviour changes do not alter this button's state.
         /// </summary>
-        protected override void SetButtonActive(BaseKeetBehaviour x)
+        protected override void SetButtonActive(BaseKeetBehaviour behaviour)
         {
             
         }
