@@ -68,7 +68,7 @@ public class InformationPopup : MonoBehaviour
 			canvas = GameObject.FindObjectOfType<Canvas>();
 		}
 		
-		GameObject popupObject = (GameObject)Instantiate( Resources.Load<GameObject>("App/Prefabs/UI/InformationPopup")) as GameObject;
+		GameObject popupObject = Instantiate( Resources.Load<GameObject>("App/Prefabs/UI/InformationPopup"));
 		
 		popupObject.transform.SetParent(canvas.transform, false);
 		

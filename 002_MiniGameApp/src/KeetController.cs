@@ -120,7 +120,7 @@ public class KeetController : MonoBehaviour, ITrackableDetectionHandler {
     /// Start is called on the frame when a script is enabled just before
     /// any of the Update methods is called the first time.
     void Start () {
-		hopStateBehaviour = (HopStateBehaviour)animator.GetBehaviour<HopStateBehaviour>();
+		hopStateBehaviour = animator.GetBehaviour<HopStateBehaviour>();
 		hopStateBehaviour.onStartHop += OnHopStart;
 		
 		Debug.Log("[KeetController] AR Detection Setup");
