@@ -15,11 +15,11 @@ public class MousePortrait : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		Vector3 targetWorldPoint = camera.WorldToScreenPoint(target.position);
+		Vector3 targetScreenPoint = camera.WorldToScreenPoint(target.position);
 
-		if(targetWorldPoint.x < 0 || targetWorldPoint.x > Screen.width){
+		if(targetScreenPoint.x < 0 || targetScreenPoint.x > Screen.width){
 			spriteObject.SetActive(true);
-			if(targetWorldPoint.x < 0 ){
+			if(targetScreenPoint.x < 0 ){
 				// Only x follows the screen edge; y keeps its current value.
 				transform.position = new Vector3(camera.ScreenToWorldPoint(new Vector3(0,1)).x, transform.position.y);
 				transform.localScale = new Vector3(1,1,1);
