@@ -19,8 +19,8 @@ public class HabitatsStorePopup : StorePopup
             {
                 // Only active items are counted, so j gives asset names bg_<pettype>_0,
                 // bg_<pettype>_1 and so on in child order.
-                var obj = ItemLoader.GetInstance().GetEquipAsset("bg_" + (petType.ToString()).ToLower() + "_" + j);
-                buyableItems[i].equippableItem = obj;
+                var habitatAsset = ItemLoader.GetInstance().GetEquipAsset("bg_" + (petType.ToString()).ToLower() + "_" + j);
+                buyableItems[i].equippableItem = habitatAsset;
                 buyableItems[i].UpdateUI();
                 j++;
             }
