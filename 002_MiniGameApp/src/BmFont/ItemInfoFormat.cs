@@ -94,8 +94,8 @@ namespace BmFont
 			XmlReaderSettings settings = new XmlReaderSettings();
 			settings.XmlResolver = null;
 
-			using (TextReader xmlReader = new StringReader(s))
-			using (XmlReader reader = XmlReader.Create(xmlReader, settings))
+			using (TextReader textReader = new StringReader(s))
+			using (XmlReader reader = XmlReader.Create(textReader, settings))
 			{
 				return serializer.Deserialize(reader) as FontFile;
 			}
