@@ -15,13 +15,11 @@ public class IdleBehaviour : BaseKeetBehaviour {
 
 		hasInitted = true;
 
-		ARSimonSays simonSays = ARSimonSays.GetInstance();
-		simonSays.OnExitSimonSays += SetActiveBehaviour;
+		ARSimonSays.GetInstance().OnExitSimonSays += SetActiveBehaviour;
 	}
 
 	private void OnDestroy() {
-		ARSimonSays simonSays = ARSimonSays.GetInstance();
-		simonSays.OnExitSimonSays -= SetActiveBehaviour;
+		ARSimonSays.GetInstance().OnExitSimonSays -= SetActiveBehaviour;
 	}
 
 	public void QueueIdleAnimation() {

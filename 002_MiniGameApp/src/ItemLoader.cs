@@ -72,8 +72,7 @@ public class ItemLoader : MonoBehaviour {
 	public Sprite GetSprite(string location)
 	{
 		string path = APP_TEXTURES_PATH + "/" + location;
-		Sprite sprite =  Resources.Load<Sprite>(path);
-		return sprite;
+		return Resources.Load<Sprite>(path);
 	}
 
 	public UsableItem[] GetAllItemsOfType(string type)
@@ -87,8 +86,7 @@ public class ItemLoader : MonoBehaviour {
 		string path = "App/Prefabs/PetObjects/" + "Equippable/";
 		path += itemID.Split ('_') [0];
         path = path + "/" + itemID;
-		EquippableItem item = Resources.Load<EquippableItem> (path);	
-		return item;
+		return Resources.Load<EquippableItem> (path);
 	}
 
     public EquippableItemAsset GetEquipAsset(string itemID)
@@ -106,9 +104,7 @@ public class ItemLoader : MonoBehaviour {
 		path += itemID.Split ('_') [0];
 		path = path + "/" + itemID;
 
-		UsableItem item = Resources.Load<UsableItem> (path);
-
-		return item;
+		return Resources.Load<UsableItem> (path);
 	}
 
 	public static ItemLoader GetInstance()

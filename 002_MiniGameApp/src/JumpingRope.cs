@@ -56,8 +56,7 @@ public class JumpingRope : JalmeDex.UsablePetCareObject
         // The collider stays off until the rope reaches the low end of its swing in MoveRope.
         toyCollider.enabled = false;
 
-        var background = JalmeDex.PetCareManager.GetInstance().background.GetComponentInChildren<BackgroundFloor>();
-        backgroundSortingOrder = background.sortingOrder;
+        backgroundSortingOrder = JalmeDex.PetCareManager.GetInstance().background.GetComponentInChildren<BackgroundFloor>().sortingOrder;
         defaultSortingOrder = spriteRenderer.sortingOrder;
 
         SetupTransform();

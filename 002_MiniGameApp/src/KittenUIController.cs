@@ -158,8 +158,7 @@ public class KittenUIController : MonoBehaviour {
 	/// is entered.
 	/// </summary>
 	private void CheckIfAudioNameExists(string recordingName){
-		ProfileData profileData = AppMain.GetAppMainInstance().player.GetProfileData();
-		if(profileData.ContainsAudioFileWithName(recordingName)){
+		if(AppMain.GetAppMainInstance().player.GetProfileData().ContainsAudioFileWithName(recordingName)){
 			InformationPopup.ShowPopup("A file with that name already exists!",PromptForAudioName, true);
 		}else{
 			SetAndSaveFile(recordingName);

@@ -43,9 +43,8 @@ public class LevelUpAnimation : MonoBehaviour {
 		LeanTween.rotateAround(starTransform.gameObject,Vector3.forward,360,SPIN_DURATION-0.05f)
 			.setEase(LeanTweenType.easeOutQuad);
 		LeanTween.delayedCall(gameObject,SPIN_DURATION,SustainAnimation);
-		Camera camera = GameObject.FindGameObjectWithTag("ParticleCamera").GetComponent<Camera>();
 		// This UI object's position is treated as a screen point.
-		Vector3 particlesPosition = camera.ScreenToWorldPoint(transform.position);
+		Vector3 particlesPosition = GameObject.FindGameObjectWithTag("ParticleCamera").GetComponent<Camera>().ScreenToWorldPoint(transform.position);
 		particlesPosition.z = 0;
 		particles.transform.position = particlesPosition + particlesToStarOffset;
 		particles.Play();
