@@ -176,11 +176,11 @@ public class KeetController : MonoBehaviour, ITrackableDetectionHandler {
 			// airborne part of a hop.
 			transform.position += transform.forward * currentMoveSpeed * hopStateBehaviour.curveEval * Time.deltaTime;
 		} else {
-			Vector3 delta = transform.eulerAngles;
+			Vector3 eulerAngles = transform.eulerAngles;
 
-			delta.y += currentRotationSpeed * hopStateBehaviour.curveEval * Time.deltaTime;	 
+			eulerAngles.y += currentRotationSpeed * hopStateBehaviour.curveEval * Time.deltaTime;	 
 
-			transform.eulerAngles = delta;
+			transform.eulerAngles = eulerAngles;
 		}
 	}
 	

@@ -36,8 +36,8 @@ public class LineWiggler : MonoBehaviour
     void UpdateWiggle(float time)
     {
         // Step between points as a fraction of the line; with 10 points each step is 0.1.
-        float currentHeight = 1f / numPoints;
-        float scale = currentHeight;
+        float heightStep = 1f / numPoints;
+        float scale = heightStep;
 
         // Point 0 is skipped so the base of the line stays fixed at the origin.
         for (int i = 1; i < numPoints; i++)
@@ -51,7 +51,7 @@ public class LineWiggler : MonoBehaviour
             line.SetPosition(i, points[i]);
 
             //interval data
-            scale += currentHeight;
+            scale += heightStep;
         }
     }
 
