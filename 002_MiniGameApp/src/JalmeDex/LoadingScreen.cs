@@ -10,13 +10,13 @@ namespace JalmeDex
 	public class LoadingScreen : MonoBehaviour {
 
         bool isLoadingLevel = false;
-        Animator _LogoAnimator;
         Animator _BGAnimator;
+        Animator _LogoAnimator;
 
         void Awake()
         {
-            _LogoAnimator = GetComponent<Animator>();
-            _BGAnimator = transform.FindChild("LoadingLogo").GetComponent<Animator>();
+            _BGAnimator = GetComponent<Animator>();
+            _LogoAnimator = transform.FindChild("LoadingLogo").GetComponent<Animator>();
             
             isLoadingLevel = false;
 
@@ -77,8 +77,8 @@ namespace JalmeDex
 
             yield return async;
 
-            _BGAnimator.SetTrigger("Exit");
             _LogoAnimator.SetTrigger("Exit");
+            _BGAnimator.SetTrigger("Exit");
         }
 	}
 }
