@@ -156,13 +156,13 @@ namespace JalmeDex {
 		private Collider2D GetTopCollider(Collider2D[] cols) {
 			// Ears come before the head and body they overlap, so touching an ear reacts as an
 			// ear.
-			Collider2D[] arr = new Collider2D[] {
+			Collider2D[] touchOrder = new Collider2D[] {
 				leftEarCollider, rightEarCollider, headCollider,
 				leftLegCollider, rightLegCollider, tailCollider, bodyCollider
 			};
-			for (int i = 0; i < arr.Length; i++) {
+			for (int i = 0; i < touchOrder.Length; i++) {
 				for (int j = 0; j < cols.Length; j++) {
-					if (cols[j] == arr[i]) {
+					if (cols[j] == touchOrder[i]) {
 						return cols[j];
 					}
 				}
