@@ -76,16 +76,16 @@ namespace JalmeDex{
 					}
 					
 					ItemData [] food = player.GetProfileData ().foodItems;
-					int num = 0;
+					int foodCount = 0;
 					if(food != null)
 					{
 						for (int i = 0; i < food.Length; i++) 
 						{
-							num += food[i]._itemAmount;
+							foodCount += food[i]._itemAmount;
 						}
 					}
 					
-					if (num <= 0)
+					if (foodCount <= 0)
 					{
 						tutorialObject.GetComponent<TutorialController> ().isFirstTutorial = false;
 					}
