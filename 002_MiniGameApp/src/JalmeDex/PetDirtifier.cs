@@ -14,7 +14,7 @@ namespace JalmeDex
         {
             PetAvatar pet = this.GetComponent<Pet>().petObject.activeAvatar;
 
-            Collider2D[] collArr = pet.GetComponentsInChildren<Collider2D>();
+            Collider2D[] petColliders = pet.GetComponentsInChildren<Collider2D>();
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
 
             SpriteRenderer scratchSprite = scratchPrefab.GetComponent<SpriteRenderer>();
@@ -41,9 +41,9 @@ namespace JalmeDex
 
                 for (int i = 0; i < allHits.Length; i++)
                 {
-                    for (int j = 0; j < collArr.Length; j++)
+                    for (int j = 0; j < petColliders.Length; j++)
                     {
-                        if(allHits[i].collider == collArr[j])
+                        if(allHits[i].collider == petColliders[j])
                         {
                             hits.Add(allHits[i]);
                         }
@@ -86,9 +86,9 @@ namespace JalmeDex
             }
         }
 
-        private void GenerateScratchAt(Transform parent, int sortingOrder, Vector2 v)
+        private void GenerateScratchAt(Transform parent, int sortingOrder, Vector2 position)
         {
-            GameObject scratchObject = Instantiate(scratchPrefab, v, Quaternion.identity) as GameObject;
+            GameObject scratchObject = Instantiate(scratchPrefab, position, Quaternion.identity) as GameObject;
             scratchObject.transform.SetParent(parent);
             SpriteRenderer scratchSpriteRenderer = scratchObject.GetComponent<SpriteRenderer>();
             scratchSpriteRenderer.sortingOrder = sortingOrder;
