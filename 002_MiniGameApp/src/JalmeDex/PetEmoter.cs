@@ -34,7 +34,7 @@ namespace JalmeDex {
 			// find the shared parent to destroy.
 			cloudTransforms = new Transform[4];
 
-			var cloudLocalRotations = new Vector3[cloudTransforms.Length];
+			var cloudLocalScales = new Vector3[cloudTransforms.Length];
 			for(int i = 0; i < 3; i++){
 				cloudTransforms[i] = cloud.transform.FindChild("Circle-" + (i + 1));
 			}
@@ -55,12 +55,11 @@ namespace JalmeDex {
 
 			float delay = 0;
 			for(int i = 0; i < cloudTransforms.Length; i++){
-				// Stores each part's authored scale (despite the name) so it can grow back from
-				// zero to it.
-				cloudLocalRotations[i] = cloudTransforms[i].localScale;
+				// Stores each part's authored scale so it can grow back from zero to it.
+				cloudLocalScales[i] = cloudTransforms[i].localScale;
 				cloudTransforms[i].localScale = Vector3.zero;
 
-				LeanTween.scale(cloudTransforms[i].gameObject, cloudLocalRotations[i], CLOUD_ANIMATE_DURATION).setEase(LeanTweenType.easeOutBack).setDelay(delay);
+				LeanTween.scale(cloudTransforms[i].gameObject, cloudLocalScales[i], CLOUD_ANIMATE_DURATION).setEase(LeanTweenType.easeOutBack).setDelay(delay);
 				LeanTween.moveLocalY(cloudTransforms[i].gameObject, cloudTransforms[i].localPosition.y + CLOUD_SHAKE_OFFSET, 1).setLoopPingPong().setEase(LeanTweenType.easeInOutSine).setDelay(delay);
 
 				// Parts appear one after another, 0.2 s apart: circles first, then the cloud.
