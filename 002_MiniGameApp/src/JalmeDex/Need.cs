@@ -26,10 +26,10 @@ namespace JalmeDex{
 
         private bool hasReachedZero;
 
-        public event System.Action<NeedType> signalOnCountReachedZero = delegate(NeedType obj) {};
+        public event System.Action<NeedType> signalOnCountReachedZero = delegate(NeedType needType) {};
 
         public event Action<NeedType, int, bool> signalOnCrossThreshold = delegate (NeedType needType, int thresholdIndex, bool isIncreasing) {};
-        public event Action<NeedType> signalOnIncreaseNeed = delegate(NeedType NeedType) { };
+        public event Action<NeedType> signalOnIncreaseNeed = delegate(NeedType needType) { };
 
         public float currentCount { get { return _currentCount; } }
 
