@@ -129,9 +129,9 @@ namespace JalmeDex {
 			Pet p = Pet.GetInstance();
 			if(p == null){ return; }
 
-			var _petData = p.petData;
-			var petType = _petData.petType;
-			var accessories = _petData.equippedAccessories;
+			var petData = p.petData;
+			var petType = petData.petType;
+			var accessories = petData.equippedAccessories;
 			if (accessories != null && accessories.Length > 0) {
 				for (int i = 0; i < accessories.Length; i++) {
 					var accessory = (AccessoryEquip)accessories[i].ConvertToEquippableItem();
@@ -437,13 +437,13 @@ namespace JalmeDex {
 		public void UpdateCleanliness(float dirtiness){
 			if(!isSetup){ return; }
 			for(int i = 0; i < dirtinessSprites.Length; i++){
-				Color _color = dirtinessSprites[i].color;
+				Color color = dirtinessSprites[i].color;
 				// Guards against coefficients being null even after setup; alpha is left unchanged
 				// in that case.
 				if(dirtinessCoefficients != null)
 				{	// had rare instances where dirtinessCoefficients were null, keep checking for it
-					_color.a = dirtiness * dirtinessCoefficients[i];
-					dirtinessSprites[i].color = _color;
+					color.a = dirtiness * dirtinessCoefficients[i];
+					dirtinessSprites[i].color = color;
 				}
 				else
 				{
