@@ -17,8 +17,7 @@ namespace JalmeDex
             Collider2D[] petColliders = pet.GetComponentsInChildren<Collider2D>();
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
 
-            SpriteRenderer scratchSprite = scratchPrefab.GetComponent<SpriteRenderer>();
-            Bounds scratchBounds = scratchSprite.bounds;
+            Bounds scratchBounds = scratchPrefab.GetComponent<SpriteRenderer>().bounds;
             Bounds petBounds = new Bounds();
 
             // Starts from a zero-size bounds at the origin, so the area being sampled always
@@ -90,8 +89,7 @@ namespace JalmeDex
         {
             GameObject scratchObject = Instantiate(scratchPrefab, position, Quaternion.identity) as GameObject;
             scratchObject.transform.SetParent(parent);
-            SpriteRenderer scratchSpriteRenderer = scratchObject.GetComponent<SpriteRenderer>();
-            scratchSpriteRenderer.sortingOrder = sortingOrder;
+            scratchObject.GetComponent<SpriteRenderer>().sortingOrder = sortingOrder;
         }
     }
 }
