@@ -320,8 +320,7 @@ namespace JalmeDex {
 			// Clears both waits so the one-shot fires at once instead of waiting the 0.15 s
 			// debounce.
 			DisableWaitFlags();
-			bool result = TryPlayAnimation(triggerName, ANI_ONESHOT);
-			if(result){
+			if(TryPlayAnimation(triggerName, ANI_ONESHOT)){
 				waitMinPlayDuration = false;
 				lastOneShotPlayedTime = Time.time;
 				// Afterwards the state is recorded as petting idle, not one-shot, so the next head
