@@ -173,7 +173,7 @@ public class NotificationManager : MonoBehaviour
 	{
 	#if UNITY_ANDROID && !UNITY_EDITOR
 		Debug.Log("[NotifMgr] Android Sending notification: " + id + " > " + title + " > " + message + " > " + time + " > " + (int)(time - System.DateTime.Now).TotalSeconds);
-		LocalNotification.SendNotification (id, (int)(time - System.DateTime.Now).TotalSeconds, title, message, new Color32 (0xff, 68, 68, 0xff), true, true, true, "notify_icon_big", LocalNotification.NotificationExecuteMode.Inexact);
+		LocalNotification.SendNotification (id, (int)(time - System.DateTime.Now).TotalSeconds, title, message, new Color32 (255, 68, 68, 255), true, true, true, "notify_icon_big", LocalNotification.NotificationExecuteMode.Inexact);
 	#endif
 
 	}

@@ -37,8 +37,8 @@ namespace JalmeDex
         public const int PLACEHOLDER_EXP_MODIFIER = 1000;
         private const int EXP_BASE = 100;
         private const int EXP_START_LEVELS = 5;
-        private const int EXP_INCREMENT_START = 0x32;
-        private const int EXP_INCREMENT_REGULAR = 0x12c;
+        private const int EXP_INCREMENT_START = 50;
+        private const int EXP_INCREMENT_REGULAR = 300;
 
         private string _petName;
         private PetType _petType;
