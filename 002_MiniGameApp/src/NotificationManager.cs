@@ -1,239 +1,180 @@
-using System;
 using UnityEngine;
+using System.IO;
 
-using SOLNONORAnalytics;
-using JalmeDex;
-
-/// <summary>
-/// Next time to fire, with an index into messages. DateTime.MaxValue with -1 means nothing to
-/// schedule.
-/// </summary>
-public struct NotificationShowInfo
+public class NotificationManager : MonoBehaviour
 {
-    public DateTime showTime;
-    public int messageIndex;
+	public const string CONFIG_URL = "https://static0.content.example/apps/2016/solnonor/20160817/notifications.cfg";
 
-    public NotificationShowInfo(DateTime showTime, int messageIndex)
-    {
-        this.showTime = showTime;
-        this.messageIndex = messageIndex;
-    }
-}
+	private static NotificationManager __instance;
 
-/// <summary>
-/// A reminder definition read by Parse. showTimes carry only a weekday and time of day, and their
-/// date part comes from the week they were parsed.
-/// </summary>
-public class Notification
-{
-    public static readonly string[] DAYS_OF_WEEK = { "Su", "Mo", "Tu", "We", "Th", "Fr", "Sa" };
+	private bool isSetup;
+	private Notification[] notifications;
 
-    public NotificationType type { get; protected set; }
-    public string[] messages { get; protected set; }
-    public DateTime[] showTimes { get; protected set; }
-    public int playCooldown { get; protected set; }
-    public int notificationCooldown { get; protected set; }
-    public int randomTimeOffset { get; protected set; }
-    public int maxQueuedNotifications { get; protected set; }
-    public float needThreshold { get; protected set; }
+	public static NotificationManager GetInstance()
+	{
+		return __instance;
+	}
 
-    public Notification(NotificationType type, string[] messages, DateTime[] showTimes, int playCooldown, int notificationCooldown, int randomTimeOffset, int maxQueuedNotifications, float needThreshold = 0)
-    {
-        this.type = type;
-        this.messages = messages;
-        this.showTimes = showTimes;
-        this.playCooldown = playCooldown;
-        this.notificationCooldown = notificationCooldown;
-        this.randomTimeOffset = randomTimeOffset;
-        this.maxQueuedNotifications = maxQueuedNotifications;
-        this.needThreshold = needThreshold;
+	private void Awake()
+	{
+		if (__instance != null)
+			return;
 
-        // The log line needs at least one message.
-        string text = "Type: " + type + "\nMessage: " + messages[0];
-        text += "\nShowTimes: ";
-        for(int i = 0; i < showTimes.Length; i++)
-        {
-            text += showTimes[i] + " > ";
-        }
-        text += "\nCooldowns: " + playCooldown + " > " + notificationCooldown + " +- " + randomTimeOffset +
-                "\nMaxQueue: " + maxQueuedNotifications + "\nNeedThreshold: " + needThreshold;
-        Debug.Log(text);
-    }
+		__instance = this;
+	}
 
-    /// <summary>
-    /// Returns the earliest weekly slot after time. A slot on the same weekday counts only if its
-    /// time of day is strictly later; otherwise it moves to next week. For Need reminders, time is
-    /// first pushed to when the soonest need across all profiles reaches needThreshold.
-    /// </summary>
-    public NotificationShowInfo GetNextNotificationAfter(DateTime time)
-    {
-        int messageIndex = 0;
+	private void Start()
+	{
+		if (__instance != this)
+			return;
 
-        if (type == NotificationType.Need)
-        {
-            ProfileData[] profileList = ProfileSaverLoader.GetProfileList().ToArray();
-            // Starts at NONE with infinite duration, so any real need compares lower.
-            NeedDurationPair nextExpiringNeed = new NeedDurationPair(NeedType.NONE, float.PositiveInfinity);
-            if (profileList.Length > 0)
-            {
-                for(int i = 0; i < profileList.Length; i++)
-                {
-                    NeedDurationPair need = profileList[i].GetNextNeedTypeToExpire(needThreshold);
-                    if (need < nextExpiringNeed)
-                    {
-                        nextExpiringNeed = need;
-                    }
-                }
+		SetupNotifications();
+	}
 
-                if (nextExpiringNeed.type != NeedType.NONE)
-                {
-                    DateTime expireTime = DateTime.Now.AddSeconds(nextExpiringNeed.duration);
-                    if (expireTime > time)
-                    {
-                        time = expireTime;
-                    }
-                    Debug.Log("[Notification] Offset Need Time: " + time);
+	private void SetupNotifications()
+	{
+		var filePath = Application.persistentDataPath + "/notifications.txt";
 
-                    switch (nextExpiringNeed.type)
-                    {
-                        // Matches the order of the three message lines in Parse: hunger, hygiene,
-                        // fun.
-                        case NeedType.HUNGER: messageIndex = 0; break;
-                        case NeedType.HYGIENE: messageIndex = 1; break;
-                        case NeedType.FUN: messageIndex = 2; break;
-                        default: break;
-                    }
-                }
-                else
-                {
-                    Debug.LogError("[Notification] No need found!");
-                    return new NotificationShowInfo(DateTime.MaxValue, -1);
-                }
-            }
-            else
-            {
-                Debug.LogError("[Notification] No profiles exist. How can I notify about pets?");
-                return new NotificationShowInfo(DateTime.MaxValue, -1);
-            }
-        }
+		// Read from application data
+		string textData = string.Empty;
+		if (File.Exists(filePath))
+		{
+			textData = File.ReadAllText(filePath);
+		}
+		// Copy initial file from resources
+		else
+		{
+			textData = Resources.Load<TextAsset>("App/Notifications").text;
+			File.WriteAllText(filePath, textData);
+		}
 
-        // Take time on day 3 at 18:00. A day-1 slot moves to next week (1 + 7), a day-3 slot at
-        // 17:00 to next week, and a day-3 slot at 20:00 stays today.
-        int startDay = DateTimeExtensions.DayOfWeekAsInt(time);
-        DateTime startOfWeek = time.StartOfWeek();
-        DateTime[] absoluteTimes = new DateTime[showTimes.Length];
+		LoadNotifications(textData);
 
-        for (int i = 0; i < absoluteTimes.Length; i++)
-        {
-            DateTime absoluteTime = startOfWeek;
+		isSetup = true;
 
-            // int day to show
-            int showDay = DateTimeExtensions.DayOfWeekAsInt(showTimes[i]);
-            if (showDay < startDay)
-                absoluteTime = absoluteTime.AddDays(showDay + 7);
-            else if (showDay > startDay)
-                absoluteTime = absoluteTime.AddDays(showDay);
-            else if (time.TimeOfDay < showTimes[i].TimeOfDay)
-                absoluteTime = absoluteTime.AddDays(showDay);
-            else
-                absoluteTime = absoluteTime.AddDays(showDay + 7);
+		CancelNotifications();
 
-            // hour to show
-            absoluteTime = new DateTime(absoluteTime.Year, absoluteTime.Month, absoluteTime.Day, showTimes[i].Hour, showTimes[i].Minute, 0);
+		StartCoroutine(PullNewTextFile());
+	}
 
-            absoluteTimes[i] = absoluteTime;
-        }
+	private System.Collections.IEnumerator PullNewTextFile()
+	{
+		WWW www = new WWW(CONFIG_URL);
+		yield return www;
+		
+		if (www.error != null)
+			yield break;
 
-        // After sorting, element 0 is the earliest upcoming slot.
-        Array.Sort(absoluteTimes);
-        
-        Debug.Log("[Notification] Returning notification: " + absoluteTimes[0] + " > " + messageIndex);
+		// Parsed first: a body that is not a config throws here, before it can replace the saved file.
+		LoadNotifications(www.text);
 
-        return new NotificationShowInfo(absoluteTimes[0], messageIndex);
-    }
+		//Write to app data
+		var filePath = Application.persistentDataPath + "/notifications.txt";
+		File.WriteAllText(filePath, www.text);
+		Debug.Log("[NotifMgr] Downloaded File: " + www.text);
+	}
 
-    /// <summary>
-    /// Reads key=value lines in a fixed order, ignoring the keys. The order is type, then messages
-    /// (three for Need, one for Static), show times, threshold divisor (Need only), play cooldown,
-    /// notification cooldown, random offset and max queue. Any type other than Static is treated as
-    /// Need.
-    /// </summary>
-    public static Notification Parse(string text)
-    {
-        // Tries CRLF first and falls back to LF when that yields one line or fewer. Blank lines
-        // are dropped.
-        string[] lines = text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-        if (lines.Length <= 1)
-        {
-            lines = text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-        }
+	private void LoadNotifications(string text)
+	{
+		string[] notificationGroups = text.Split(new string[] { "\r\n\r\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+		if (notificationGroups.Length <= 1)
+			notificationGroups = text.Split(new string[] { "\n\n" }, System.StringSplitOptions.RemoveEmptyEntries);
 
-        int i = 0;
-        // Index 1 after splitting on '=' cuts a value at any further '='.
-        string typeText = lines[i++].Split(new char[] { '=' })[1];
-        NotificationType type = typeText == NotificationType.Static.ToString() ? NotificationType.Static : NotificationType.Need;
+		// Filled aside and kept only once every group parses, so a bad group leaves the old set.
+		Notification[] parsed = new Notification[notificationGroups.Length];
 
-        string[] messages = null;
-        switch (type)
-        {
-            case NotificationType.Need:
-                messages = new string[3];
-                messages[0] = lines[i++].Split(new char[] { '=' })[1];
-                messages[1] = lines[i++].Split(new char[] { '=' })[1];
-                messages[2] = lines[i++].Split(new char[] { '=' })[1];
-                break;
-            case NotificationType.Static:
-                messages = new string[1];
-                messages[0] = lines[i++].Split(new char[] { '=' })[1];
-                break;
-        }
+		for (int n = 0; n < parsed.Length; n++)
+			parsed[n] = Notification.Parse(notificationGroups[n]);
 
-        // Show times are space-separated, each as day-HHMM, for example Mo-0930. An unknown day
-        // prefix stays on the start-of-week day.
-        string[] showTimesText = lines[i++].Split(new char[] { '=' })[1].Split(new char[] { ' ' });
-        DateTime[] showTimes = new DateTime[showTimesText.Length];
+		notifications = parsed;
+	}
 
-        for(int t = 0; t < showTimes.Length; t++)
-        {
-            string[] tempTime = showTimesText[t].Split(new char[] { '-' });
+	private void OnApplicationQuit()
+	{
+		if (!isSetup)
+			return;
 
-            // parse day of the week into absolute sunday
-            DateTime absSun = DateTime.Now.StartOfWeek();
-            for(int d = 0; d < DAYS_OF_WEEK.Length; d++)
-            {
-                if (tempTime[0] == DAYS_OF_WEEK[d])
-                {
-                    absSun = absSun.AddDays(d);
-                    break;
-                }
-            }
+		SendNotifications();
+	}
 
-            // parse time
-            int tempHourMinute = int.Parse(tempTime[1]);
-            // Example: 0930 parses to 930, giving hour 9 and minute 30.
-            showTimes[t] = new DateTime(absSun.Year, absSun.Month, absSun.Day, tempHourMinute/100, tempHourMinute%100, 0);
-        }
+	private void OnApplicationPause(bool pauseStatus)
+	{
+		if (!isSetup)
+			return;
 
-        float needThreshold = 0;
-        if (type == NotificationType.Need)
-        {
-            // The file holds a divisor: 4 gives a threshold of 0.25, and 0 gives infinity.
-            needThreshold = 1f / int.Parse(lines[i++].Split(new char[] { '=' })[1]);
-        }
+		if (pauseStatus)
+			SendNotifications();
+		else
+			CancelNotifications();
+	}
 
-        int playCooldown = int.Parse(lines[i++].Split(new char[] { '=' })[1]);
-        int notificationCooldown = int.Parse(lines[i++].Split(new char[] { '=' })[1]);
-        int randomTimeOffset = int.Parse(lines[i++].Split(new char[] { '=' })[1]);
-        int maxQueuedNotifications = int.Parse(lines[i++].Split(new char[] { '=' })[1]);
+	private void CancelNotifications()
+	{
+	#if UNITY_ANDROID && !UNITY_EDITOR
+		// SendNotifications numbers its reminders from 1, at most maxQueuedNotifications of each.
+		int count = 0;
+		for (int n = 0; n < notifications.Length; n++)
+			count += notifications[n].maxQueuedNotifications;
+		for (int id = 1; id <= count; id++)
+			LocalNotification.CancelNotification(id);
+	#endif
+	}
 
-        return new Notification(
-            type,
-            messages,
-            showTimes,
-            playCooldown,
-            notificationCooldown,
-            randomTimeOffset,
-            maxQueuedNotifications,
-            needThreshold);
-    }
+	private void SendNotifications()
+	{
+		int[] sentPerNotification = new int[notifications.Length];
+		for (int n = 0; n < sentPerNotification.Length; n++)
+			sentPerNotification[n] = 0;
+
+		int queueIndex = 1;
+		bool firstFound = true;
+		System.DateTime lastShowTime = System.DateTime.Now;
+		while (true)
+		{
+			int lowestIndex = -1;
+			NotificationShowInfo nextShowInfo = new NotificationShowInfo(System.DateTime.MaxValue, 0);
+
+			for (int n = 0; n < notifications.Length; n++)
+			{
+				if (sentPerNotification[n] >= notifications[n].maxQueuedNotifications)
+					continue;
+
+				System.DateTime searchTimeAfter = lastShowTime.AddMinutes(firstFound ? notifications[n].playCooldown : notifications[n].notificationCooldown);
+				NotificationShowInfo showInfo = notifications[n].GetNextNotificationAfter(searchTimeAfter);
+				if (showInfo.messageIndex == -1)
+				{
+					sentPerNotification[n] = notifications[n].maxQueuedNotifications;
+					continue;
+				}
+
+				if (showInfo.showTime < nextShowInfo.showTime)
+				{
+					lowestIndex = n;
+					nextShowInfo = showInfo;
+				}
+			}
+
+			// No more notifications to show
+			if (lowestIndex == -1)
+				break;
+
+			int randomTimeOffset = notifications[lowestIndex].randomTimeOffset;
+			nextShowInfo.showTime = nextShowInfo.showTime.AddMinutes(Random.Range(-randomTimeOffset, randomTimeOffset));
+
+			SendNotification(queueIndex++, "Little Live Pets", notifications[lowestIndex].messages[nextShowInfo.messageIndex], nextShowInfo.showTime);
+			sentPerNotification[lowestIndex]++;
+
+			lastShowTime = nextShowInfo.showTime;
+			firstFound = false;
+		}
+	}
+
+	private void SendNotification(int id, string title, string message, System.DateTime time)
+	{
+	#if UNITY_ANDROID && !UNITY_EDITOR
+		Debug.Log("[NotifMgr] Android Sending notification: " + id + " > " + title + " > " + message + " > " + time + " > " + (int)(time - System.DateTime.Now).TotalSeconds);
+		LocalNotification.SendNotification (id, (int)(time - System.DateTime.Now).TotalSeconds, title, message, new Color32 (255, 68, 68, 255), true, true, true, "notify_icon_big", LocalNotification.NotificationExecuteMode.Inexact);
+	#endif
+
+	}
 }
