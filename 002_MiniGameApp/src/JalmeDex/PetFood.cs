@@ -59,12 +59,12 @@ namespace JalmeDex
 
 
                 // is object close to the mouth?
-                Vector3 t = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                t.z = 0f;
+                Vector3 mouseWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                mouseWorldPoint.z = 0f;
 
                 // get mouth transform
                 Transform mouthTransform = Pet.GetInstance().petObject.activeMouth;
-                float dist = Vector3.Distance(mouthTransform.position, t);
+                float dist = Vector3.Distance(mouthTransform.position, mouseWorldPoint);
                 // A satisfied pet does not eat, so food dropped then is just destroyed on release.
                 if (dist < MAXIMUM_DISTANCE && !pet.hungerNeed.isSatisfied)
                 {
@@ -86,8 +86,7 @@ namespace JalmeDex
                 InteractableCover.GetInstance().gameObject.SetActive(false);
 
                 // go back to idle
-                Pet pet1 = Pet.GetInstance();
-                pet1.petObject.activeAvatar.PlayIdleForNeed(NeedType.HUNGER, true);
+                Pet.GetInstance().petObject.activeAvatar.PlayIdleForNeed(NeedType.HUNGER, true);
                 PetCareManager.GetInstance().currentPetCareObject = null;
                 DestroyMe();
             }
@@ -147,9 +146,9 @@ namespace JalmeDex
 
 
             // increase other values
-            Pet pet1 = Pet.GetInstance();
-            pet1.UpdateUIDisplays();
-            pet1.ResetSleepCounter();
+            Pet currentPet = Pet.GetInstance();
+            currentPet.UpdateUIDisplays();
+            currentPet.ResetSleepCounter();
 
             InteractableCover.GetInstance().gameObject.SetActive(false);
             PetCareManager.GetInstance().currentPetCareObject = null;
@@ -167,9 +166,9 @@ namespace JalmeDex
 			for(int i = 0; i < FRUIT_FOODS.Length; i++)
 			{
 				string fruitFoodToCheck = FRUIT_FOODS[i];
-				Stat t = AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get(STAT_FOOD_PREFIX + fruitFoodToCheck);
+				Stat fruitStat = AppMain.GetAppMainInstance().player.GetProfileData().statTracker.Get(STAT_FOOD_PREFIX + fruitFoodToCheck);
 				
-				if(t.intValue > 0)
+				if(fruitStat.intValue > 0)
 				{
 					count++;
 				}
