@@ -47,10 +47,10 @@ namespace JalmeDex
         {
             PetType petType = this.GetComponentInAncestors<Pet>().petData.petType;
             // The prefab name must match the PetType enum name under the Resources path.
-            GameObject pet_avatar = Instantiate(Resources.Load(PET_PREFAB_PATH + petType.ToString()) as GameObject) as GameObject;
+            GameObject petAvatar = Instantiate(Resources.Load(PET_PREFAB_PATH + petType.ToString()) as GameObject);
             // Passing false keeps the prefab's local layout under this object.
-            pet_avatar.transform.SetParent(this.transform, false);
-            activeAvatar = pet_avatar.GetComponent<PetAvatar>();
+            petAvatar.transform.SetParent(this.transform, false);
+            activeAvatar = petAvatar.GetComponent<PetAvatar>();
             animator = activeAvatar.animator;
         }
 
