@@ -33,10 +33,10 @@ namespace JalmeDex
 
         void Start(){
 
-            GameObject _petObject = AppMain.GetAppMainInstance().petObject;
-            pet = _petObject.GetComponent<Pet>();
+            GameObject petGameObject = AppMain.GetAppMainInstance().petObject;
+            pet = petGameObject.GetComponent<Pet>();
             petData = pet.petData;
-            petObject = _petObject.GetComponent<PetObject>();
+            petObject = petGameObject.GetComponent<PetObject>();
             // Needs PetObject.Start to have already created the avatar, or this stays null.
             petAvatar = petObject.activeAvatar;
         }
