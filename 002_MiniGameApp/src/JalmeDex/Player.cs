@@ -71,7 +71,7 @@ namespace JalmeDex{
 
 		public void SpawnItemUnlockPopup(IItem item, bool specialUnlock = false)
 		{
-			UnlockedItemPopup popup = GameObject.Instantiate(specialUnlock?(unlockedSpecialItemPopupPrefab):(unlockedItemPopupPrefab)) as UnlockedItemPopup;
+			UnlockedItemPopup popup = GameObject.Instantiate(specialUnlock?(unlockedSpecialItemPopupPrefab):(unlockedItemPopupPrefab));
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
 			Canvas C;
@@ -104,7 +104,7 @@ namespace JalmeDex{
 
 		public void SpawnMinigameUnlockPopup(MinigameType type)
 		{
-			MinigameUnlockedPopup popup = GameObject.Instantiate(unlockedMinigamePopupPrefab) as MinigameUnlockedPopup;
+			MinigameUnlockedPopup popup = GameObject.Instantiate(unlockedMinigamePopupPrefab);
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
 			Canvas C;
