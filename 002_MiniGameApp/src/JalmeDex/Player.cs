@@ -74,14 +74,14 @@ namespace JalmeDex{
 			UnlockedItemPopup popup = GameObject.Instantiate(specialUnlock?(unlockedSpecialItemPopupPrefab):(unlockedItemPopupPrefab));
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
-			Canvas C;
+			Canvas canvas;
 			GameObject canvasGO = GameObject.FindGameObjectWithTag("MainCanvas");
 			if (canvasGO != null)
-				C = canvasGO.GetComponent<Canvas>();
+				canvas = canvasGO.GetComponent<Canvas>();
 			else
-				C = GameObject.FindObjectOfType<Canvas>();
+				canvas = GameObject.FindObjectOfType<Canvas>();
 			
-			popup.transform.SetParent(C.transform, false);
+			popup.transform.SetParent(canvas.transform, false);
 			
 			popup.item = item;
 			popup.toCallOnComplete = this.OnFinishPopup;
@@ -107,14 +107,14 @@ namespace JalmeDex{
 			MinigameUnlockedPopup popup = GameObject.Instantiate(unlockedMinigamePopupPrefab);
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
-			Canvas C;
+			Canvas canvas;
 			GameObject canvasGO = GameObject.FindGameObjectWithTag("MainCanvas");
 			if (canvasGO != null)
-				C = canvasGO.GetComponent<Canvas>();
+				canvas = canvasGO.GetComponent<Canvas>();
 			else
-				C = GameObject.FindObjectOfType<Canvas>();
+				canvas = GameObject.FindObjectOfType<Canvas>();
 			
-			popup.transform.SetParent(C.transform, false);
+			popup.transform.SetParent(canvas.transform, false);
 			
 			popup.minigameType = type;
 			popup.toCallOnComplete = this.OnFinishPopup;
