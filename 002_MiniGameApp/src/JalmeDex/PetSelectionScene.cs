@@ -184,10 +184,10 @@ namespace JalmeDex{
             Regex regex = new Regex(@"^[a-zA-Z0-9 ']*$");
 
 			var isCleaned = !trimmedLowerCase.ContainsProfanity(!dogException);
-            var validLength = regex.IsMatch(enteredPetName);
+            var validCharacters = regex.IsMatch(enteredPetName);
 
 			// Profanity Filter ALPHA
-			if (!isCleaned || !validLength)
+			if (!isCleaned || !validCharacters)
 			{
                 InformationPopup.ShowPopup("Invalid Name. Please choose another name.");
 				return;
