@@ -121,10 +121,10 @@ namespace JalmeDex
 			}
 		}
 
-		private static void DebugLogItemArray(ItemData[] array){
-			for(int i = 0; i < array.Length; i++){
-				if(array[i] != null){
-					Debug.Log (array[i]._itemID + " " + array[i]._itemAmount );
+		private static void DebugLogItemArray(ItemData[] items){
+			for(int i = 0; i < items.Length; i++){
+				if(items[i] != null){
+					Debug.Log (items[i]._itemID + " " + items[i]._itemAmount );
 				}
 			}
 		}
