@@ -58,8 +58,7 @@ namespace JalmeDex
         private void updateText(string name)
         {
             // Writes to the first Text found among the children, including this object itself.
-            Text text = this.gameObject.GetComponentInChildren<Text>();
-            text.text = name;
+            this.gameObject.GetComponentInChildren<Text>().text = name;
         }
 
         public void HighlightButton(bool isHighlight)
