@@ -115,8 +115,7 @@ namespace JalmeDex
             else
             {   
                 // Throws if no saved profile has this number, because Find then returns null.
-                int numTemp = JalmeDex.ProfileSaverLoader.GetProfileList().Find(x => x.profileNumber == _selectedProfileNumber).profileNumber;
-                appMain.LoadProfileNumber(numTemp);
+                appMain.LoadProfileNumber(JalmeDex.ProfileSaverLoader.GetProfileList().Find(x => x.profileNumber == _selectedProfileNumber).profileNumber);
 
                 //Add starting items that the current profile doesn't have.
                 ProfileData savedProfile = appMain.player.GetProfileData();
@@ -213,31 +212,31 @@ namespace JalmeDex
                 buttonList.Clear();
             }
 
-            int num = 0;
+            int profileIndex = 0;
             // new account button
             GameObject newButtonObject = Instantiate(profileButton, Vector3.zero, Quaternion.identity) as GameObject;
             newButtonObject.name = "New Account Button";
 
             RectTransform rect = newButtonObject.GetComponent<RectTransform>();
             rect.SetParent(profileButtonsContainer.transform, false);
-            rect.anchoredPosition = new Vector3(0, -rect.sizeDelta.y * (num), 0);
+            rect.anchoredPosition = new Vector3(0, -rect.sizeDelta.y * (profileIndex), 0);
             newButtonObject.GetComponent<ProfileSelectionButton>().isCreateNewProfileButton = true;
             buttonList.Add(newButtonObject);
 
             //profile asset label buttons
-            while (num < _numberOfProfiles) {
+            while (profileIndex < _numberOfProfiles) {
                 if (_numberOfProfiles > 0) {
                     GameObject newButtonObjectAsset = Instantiate(profileButton, Vector3.zero, Quaternion.identity) as GameObject;
-                    newButtonObjectAsset.name = "slot_" + num;
+                    newButtonObjectAsset.name = "slot_" + profileIndex;
 
                     RectTransform rectNew = newButtonObjectAsset.GetComponent<RectTransform>();
                     rectNew.SetParent(profileButtonsContainer.transform, false);
                     // Profiles start one slot down because slot 0 belongs to create-new.
-                    rectNew.anchoredPosition = new Vector3(0, -rectNew.sizeDelta.y * (num+1), 0);
+                    rectNew.anchoredPosition = new Vector3(0, -rectNew.sizeDelta.y * (profileIndex+1), 0);
                     ProfileSelectionButton selectionButton = newButtonObjectAsset.GetComponent<ProfileSelectionButton>();
-                    selectionButton.setProfileData(ProfileSaverLoader.GetProfileList()[num]);
+                    selectionButton.setProfileData(ProfileSaverLoader.GetProfileList()[profileIndex]);
                     buttonList.Add(newButtonObjectAsset);
-                    num++;
+                    profileIndex++;
                 }
             }
             ScrollArea.AdaptArea();
@@ -284,7 +283,7 @@ namespace JalmeDex
             ProfileData profile = new ProfileData(ProfileSaverLoader.GetAvailableProfileNum(),
                 profileName, new List<PetData>(), foodItems, funItems, hygieneItems, backgrounds,
                 accessories);
-            profile.coins = 100;
+            profile.coins = Constants.STARTING_MONEY;
 
             ProfileSaverLoader.SaveProfileData(profile);
         }
