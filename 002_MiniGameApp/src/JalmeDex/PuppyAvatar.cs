@@ -77,8 +77,8 @@ namespace JalmeDex
 				TryPlayOneShot ("petting right ear");
 			}else if (hitCol == tailCollider) {
 				TryPlayOneShot ("petting tail");
-			}else if (hitCol == null || currentPetAniState == 0) {
-				TryPlayAnimation ("petting idle", 1);
+			}else if (hitCol == null || currentPetAniState == ANI_NONE) {
+				TryPlayAnimation ("petting idle", ANI_PET_IDLE);
 			} else if (hitCol == headCollider) {
 				TryPlayAnimation ("petting head", ANI_TOUCH_HEAD);
 				
@@ -105,14 +105,14 @@ namespace JalmeDex
 			
 			if(UnityEngine.Time.time-mouseStoppedMovingTime > 1)
 			{
-				TryPlayAnimation ("wash idle", 5);
+				TryPlayAnimation ("wash idle", ANI_NEED_IDLE);
 			}
 			else if (col == headCollider) {
 				TryPlayAnimation ("wash head", ANI_TOUCH_HEAD);
 			} else if (col == bodyCollider) {
 				TryPlayAnimation ("wash body", ANI_TOUCH_BODY);
 			}else{
-				TryPlayAnimation ("wash idle", 5);
+				TryPlayAnimation ("wash idle", ANI_NEED_IDLE);
 			}
 		}
 		
