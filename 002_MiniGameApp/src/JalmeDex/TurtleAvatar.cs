@@ -78,8 +78,8 @@ namespace JalmeDex
 		public override bool UpdatePettingAnimation (UnityEngine.Collider2D[] cols, float mouseMoveDistance)
 		{
 			UnityEngine.Collider2D hitCol = GetTopCollider(cols);
-			if (hitCol == null || currentPetAniState == 0) {
-				TryPlayAnimation ("petting idle", 1);
+			if (hitCol == null || currentPetAniState == ANI_NONE) {
+				TryPlayAnimation ("petting idle", ANI_PET_IDLE);
 			} else if (hitCol == headCollider) {
 				TryPlayAnimation ("petting head", ANI_TOUCH_HEAD);
 				
