@@ -87,7 +87,7 @@ namespace JalmeDex
 				canvas = GameObject.FindObjectOfType<Canvas>();
 			}
 			
-			GameObject popupObject = (GameObject)Instantiate( Resources.Load<GameObject>("App/Prefabs/UI/RenamePopup")) as GameObject;
+			GameObject popupObject = Instantiate( Resources.Load<GameObject>("App/Prefabs/UI/RenamePopup"));
 			
 			popupObject.transform.SetParent(canvas.transform, false);
 			
