@@ -73,9 +73,9 @@ namespace JalmeDex
 
 					// Particles use the main camera's world space while the item itself is placed
 					// on the canvas, so the two positions are computed separately.
-					Vector3 particleScreenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-					particleScreenPoint.z = 0;
-					particles.transform.position = particleScreenPoint;
+					Vector3 particleWorldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+					particleWorldPoint.z = 0;
+					particles.transform.position = particleWorldPoint;
 
 					bool moving = false;
 

@@ -38,9 +38,9 @@ namespace JalmeDex
 				
 				// The anchor transforms are treated as screen points, converted to world space and
 				// flattened to z = 0.
-				Vector3 particleScreenPoint = Camera.main.ScreenToWorldPoint(particlesParentTransform.position);
-				particleScreenPoint.z = 0;
-				particles.transform.position = particleScreenPoint;
+				Vector3 particleWorldPoint = Camera.main.ScreenToWorldPoint(particlesParentTransform.position);
+				particleWorldPoint.z = 0;
+				particles.transform.position = particleWorldPoint;
 
 				Vector3 checkRaycastPos = Camera.main.ScreenToWorldPoint(checkPositionTransform.position);
 				checkRaycastPos.z = 0;
