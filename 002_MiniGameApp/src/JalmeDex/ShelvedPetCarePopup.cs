@@ -143,9 +143,9 @@ namespace JalmeDex
         {
             if(rect != null)
             {
-                var onComplete = LeanTween.move(rect, preTransitionPosition, 0.5f).setEase(LeanTweenType.easeInOutQuad);
+                var moveTween = LeanTween.move(rect, preTransitionPosition, 0.5f).setEase(LeanTweenType.easeInOutQuad);
                 if(disableOnComplete)
-                    onComplete.setOnComplete(() => {rect.gameObject.SetActive(false);});
+                    moveTween.setOnComplete(() => {rect.gameObject.SetActive(false);});
             }
         }
         #endregion
