@@ -31,26 +31,26 @@ namespace JalmeDex
 
             // Page order follows the child hierarchy order from GetComponentsInChildren.
             List<TutorialPage> pagesList = new List<TutorialPage>();
-            TutorialPage[] array = GetComponentsInChildren<TutorialPage>(true);
-            for (int i = 0 ; i < array.Length ; i++)
+            TutorialPage[] childPages = GetComponentsInChildren<TutorialPage>(true);
+            for (int i = 0 ; i < childPages.Length ; i++)
             {
                 // Shared pages always count; the others belong only to the first or only to the
                 // later tutorial.
-                if (array[i].pageType == TutorialPage.PageType.AllTutorials
-                    || (array[i].pageType == TutorialPage.PageType.FirstTutorialOnly && isFirstTutorial)
-                    || (array[i].pageType == TutorialPage.PageType.SecondTutorialOnly && !isFirstTutorial))
+                if (childPages[i].pageType == TutorialPage.PageType.AllTutorials
+                    || (childPages[i].pageType == TutorialPage.PageType.FirstTutorialOnly && isFirstTutorial)
+                    || (childPages[i].pageType == TutorialPage.PageType.SecondTutorialOnly && !isFirstTutorial))
                 {
-                    pagesList.Add(array[i]);
-                    if (array[i].setButtonToNext)
+                    pagesList.Add(childPages[i]);
+                    if (childPages[i].setButtonToNext)
                     {
                         // The page's first Button, inactive ones included, becomes its next
                         // button; a page marked to advance with no Button throws here.
-                        Button button = array[i].GetComponentsInChildren<Button>(true)[0];
+                        Button button = childPages[i].GetComponentsInChildren<Button>(true)[0];
                         button.onClick.AddListener(NextPage);
                         // Disabling after the click stops a double tap from skipping a page;
                         // UpdatePages re-enables it after the fade.
                         button.onClick.AddListener(() => { button.interactable = false; });
-                        array[i].nextButton = button;
+                        childPages[i].nextButton = button;
 
                         // Buttons with a ButtonCopier get no click sound here, as copied clicks
                         // come from a BaseButton that already plays one.
@@ -75,9 +75,9 @@ namespace JalmeDex
         /// <summary>
         /// Can skip several pages; ending exactly at the count finishes the tutorial.
         /// </summary>
-        public void NextPage(int i)
+        public void NextPage(int pageCount)
         {
-            currentPage += i;
+            currentPage += pageCount;
             ToPage();
         }
 
@@ -100,30 +100,30 @@ namespace JalmeDex
             HidePage(currentPage);
         }
 
-        private void HidePage(int i)
+        private void HidePage(int pageIndex)
         {
             // Pages with an overlay fade out over half a second before deactivating; others
             // disappear at once.
-            TutorialPage page = pages[i];
+            TutorialPage page = pages[pageIndex];
             if (page.popupWindow != null)
             {
                 page.popupWindow.gameObject.SetActive(false);
             }
-            GameObject g = page.gameObject;
+            GameObject pageObject = page.gameObject;
             CanvasGroup group = page.overlay;
             if (group != null)
             {
-                LeanTween.value(g, 1f, 0f, 0.5f).setOnUpdate(delegate(float f)
+                LeanTween.value(pageObject, 1f, 0f, 0.5f).setOnUpdate(delegate(float f)
                 {
                     group.alpha = f;
                 }).setOnComplete(delegate()
                 {
-                    g.SetActive(false);
+                    pageObject.SetActive(false);
                 });
             }
             else
             {
-                g.SetActive(false);
+                pageObject.SetActive(false);
             }
         }
 
@@ -141,19 +141,19 @@ namespace JalmeDex
                     {
                         page.popupWindow.gameObject.SetActive(true);
                     }
-                    CanvasGroup g = page.overlay;
-                    if (g != null)
+                    CanvasGroup overlay = page.overlay;
+                    if (overlay != null)
                     {
                         // The next button stays locked until the overlay fade-in completes.
                         if (page.nextButton != null)
                         {
                             page.nextButton.interactable = false;
                         }
-                        g.alpha = 0f;
+                        overlay.alpha = 0f;
                         // This tween belongs to the controller object rather than the page.
                         LeanTween.value(gameObject, 0f, 1f, 0.5f).setOnUpdate(delegate(float f)
                         {
-                            g.alpha = f;
+                            overlay.alpha = f;
                         }).setOnComplete(delegate()
                         {
                             if (page.nextButton != null)
