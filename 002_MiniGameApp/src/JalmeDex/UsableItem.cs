@@ -87,8 +87,7 @@ namespace JalmeDex
         /// </summary>
         public ItemData ConvertToItemData()
         {
-            ItemData data = new ItemData(itemID, itemAmount, hungerModifier, hygieneModifier, funModifier, itemPrice);
-            return data;
+            return new ItemData(itemID, itemAmount, hungerModifier, hygieneModifier, funModifier, itemPrice);
         }
     }
 }
