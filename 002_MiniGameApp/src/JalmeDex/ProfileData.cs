@@ -357,8 +357,7 @@ namespace JalmeDex
             }
             else
             {
-                EquipData originData = GetEquipData(itemID);
-                if(originData != null)
+                if(GetEquipData(itemID) != null)
                 {
                     return 1;
                 }
