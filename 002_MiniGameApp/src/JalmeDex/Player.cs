@@ -71,17 +71,17 @@ namespace JalmeDex{
 
 		public void SpawnItemUnlockPopup(IItem item, bool specialUnlock = false)
 		{
-			UnlockedItemPopup popup = GameObject.Instantiate(specialUnlock?(unlockedSpecialItemPopupPrefab):(unlockedItemPopupPrefab)) as UnlockedItemPopup;
+			UnlockedItemPopup popup = GameObject.Instantiate(specialUnlock?(unlockedSpecialItemPopupPrefab):(unlockedItemPopupPrefab));
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
-			Canvas C;
+			Canvas canvas;
 			GameObject canvasGO = GameObject.FindGameObjectWithTag("MainCanvas");
 			if (canvasGO != null)
-				C = canvasGO.GetComponent<Canvas>();
+				canvas = canvasGO.GetComponent<Canvas>();
 			else
-				C = GameObject.FindObjectOfType<Canvas>();
+				canvas = GameObject.FindObjectOfType<Canvas>();
 			
-			popup.transform.SetParent(C.transform, false);
+			popup.transform.SetParent(canvas.transform, false);
 			
 			popup.item = item;
 			popup.toCallOnComplete = this.OnFinishPopup;
@@ -104,17 +104,17 @@ namespace JalmeDex{
 
 		public void SpawnMinigameUnlockPopup(MinigameType type)
 		{
-			MinigameUnlockedPopup popup = GameObject.Instantiate(unlockedMinigamePopupPrefab) as MinigameUnlockedPopup;
+			MinigameUnlockedPopup popup = GameObject.Instantiate(unlockedMinigamePopupPrefab);
 			
 			//	if it exists, use the Canvas with the tag "MainCanvas"
-			Canvas C;
+			Canvas canvas;
 			GameObject canvasGO = GameObject.FindGameObjectWithTag("MainCanvas");
 			if (canvasGO != null)
-				C = canvasGO.GetComponent<Canvas>();
+				canvas = canvasGO.GetComponent<Canvas>();
 			else
-				C = GameObject.FindObjectOfType<Canvas>();
+				canvas = GameObject.FindObjectOfType<Canvas>();
 			
-			popup.transform.SetParent(C.transform, false);
+			popup.transform.SetParent(canvas.transform, false);
 			
 			popup.minigameType = type;
 			popup.toCallOnComplete = this.OnFinishPopup;
