@@ -79,9 +79,9 @@ namespace JalmeDex
                         else
                         {
                             wasActiveLastFrame = true;
-                            // The first frame of a stroke has no previous position, so it stands
-                            // in the small constant 0.01 as its movement.
-                            mouseMoveDistance = FUN_INCREASE_RATE;
+                            // The first frame of a stroke has no previous position, so it counts
+                            // as a small movement.
+                            mouseMoveDistance = 0.01f;
                         }
 
                         lastActiveMouseWorldPosition = mouseWorldPoint;
