@@ -36,7 +36,7 @@ public class ARButtonFunction : MonoBehaviour
     /// </summary>
     protected virtual void SetButtonActive(BaseKeetBehaviour behaviour)
     {
-        if (x is IdleBehaviour)
+        if (behaviour is IdleBehaviour)
         {
             EnableButton();
         }
