@@ -97,22 +97,22 @@ namespace JalmeDex
 			for (int i = 0; i < this.globalWaypoints.Length; i++)
 			{
 				float orthographicSize = Camera.main.orthographicSize;
-				// 16:9 reference aspect. num2 is the authored half-width and num4 is the real
-				// half-width.
-				float num = 1.7777778f;
-				float num2 = orthographicSize * num;
-				float num3 = (float)Screen.width / (float)Screen.height;
-				float num4 = orthographicSize * num3;
-				// Example with orthographic size 5 on a 4:3 screen: num2 = 8.89 and num4 = 6.67.
-				// For x = 4, num5 = 0.45 and num6 = 3 - 4 = -1, so x moves by half of that, to
-				// 3.5.
-				float num5 = this.globalWaypoints[i].x / num2;
-				float num6 = num5 * num4 - this.globalWaypoints[i].x;
-				this.globalWaypoints[i].x += num6 * 0.5f;
+				// 16:9 reference aspect. authoredHalfWidth is the authored half-width and
+				// screenHalfWidth is the real half-width.
+				float referenceAspect = 1.7777778f;
+				float authoredHalfWidth = orthographicSize * referenceAspect;
+				float screenAspect = (float)Screen.width / Screen.height;
+				float screenHalfWidth = orthographicSize * screenAspect;
+				// Example with orthographic size 5 on a 4:3 screen: authoredHalfWidth = 8.89 and
+				// screenHalfWidth = 6.67. For x = 4, widthFraction = 0.45 and offset = 3 - 4 = -1, so
+				// x moves by half of that, to 3.5.
+				float widthFraction = this.globalWaypoints[i].x / authoredHalfWidth;
+				float offset = widthFraction * screenHalfWidth - this.globalWaypoints[i].x;
+				this.globalWaypoints[i].x += offset * 0.5f;
 				// The success point is shifted once, by the half-offset of its own x.
 				if (i == 0)
 				{
-					this.successShootPoint.x = this.successShootPoint.x + ((this.successShootPoint.x / num2 * num4 - this.successShootPoint.x) * 0.5f);
+					this.successShootPoint.x = this.successShootPoint.x + ((this.successShootPoint.x / authoredHalfWidth * screenHalfWidth - this.successShootPoint.x) * 0.5f);
 				}
 			}
 			this.ballCollider = base.GetComponentInChildren<Collider2D>();
@@ -168,22 +168,22 @@ namespace JalmeDex
 				this.shotSuccess = false;
 				if (!this.hoopInstance)
 				{
-					Vector3 vector = new Vector3(this.hoopSpawnPos.x, this.hoopSpawnPos.y, 0f);
+					Vector3 hoopPosition = new Vector3(this.hoopSpawnPos.x, this.hoopSpawnPos.y, 0f);
 					float orthographicSize = Camera.main.orthographicSize;
-					float num = 1.7777778f;
-					float num2 = orthographicSize * num;
-					float num3 = (float)Screen.width / (float)Screen.height;
-					float num4 = orthographicSize * num3;
-					float num5 = vector.x / num2;
-					float num6 = num5 * num4 - vector.x;
+					float referenceAspect = 1.7777778f;
+					float authoredHalfWidth = orthographicSize * referenceAspect;
+					float screenAspect = (float)Screen.width / Screen.height;
+					float screenHalfWidth = orthographicSize * screenAspect;
+					float widthFraction = hoopPosition.x / authoredHalfWidth;
+					float offset = widthFraction * screenHalfWidth - hoopPosition.x;
 					// Same aspect correction as the waypoints in Start. Narrow screens below 1.6
 					// pull the hoop a further half unit left.
-					vector.x += num6 * 0.5f;
+					hoopPosition.x += offset * 0.5f;
 					if (Camera.main.aspect < 1.6f)
 					{
-						vector.x -= 0.5f;
+						hoopPosition.x -= 0.5f;
 					}
-					this.hoopInstance = (UnityEngine.Object.Instantiate(this.hoopPrefab, vector, Quaternion.identity) as GameObject);
+					this.hoopInstance = (UnityEngine.Object.Instantiate(this.hoopPrefab, hoopPosition, Quaternion.identity) as GameObject);
 					this.hoopInstance.GetComponent<BasketballHoop>().OnShootSuccess += new Action(this.IncreasePetFun);
 					this.hoopInstance.GetComponent<BasketballHoop>().OnShootSuccess += new Action(this.PlayBounceSFX);
 					this.hoopInstance.GetComponent<BasketballHoop>().OnShootSuccess += new Action(this.petAvatar.PlayAppreciationSFX);
@@ -369,19 +369,19 @@ namespace JalmeDex
 		/// </summary>
 		private void SetTrajectoryPoints(Vector3 pStartPosition, Vector3 pVelocity)
 		{
-			float num = Mathf.Sqrt(pVelocity.x * pVelocity.x + pVelocity.y * pVelocity.y);
-			float num2 = 57.29578f * Mathf.Atan2(pVelocity.y, pVelocity.x);
-			float num3 = 0f;
-			num3 += 0.1f;
+			float launchSpeed = Mathf.Sqrt(pVelocity.x * pVelocity.x + pVelocity.y * pVelocity.y);
+			float launchAngle = Mathf.Rad2Deg * Mathf.Atan2(pVelocity.y, pVelocity.x);
+			float time = 0f;
+			time += 0.1f;
 			for (int i = 0; i < this.numOfTrajectoryPoints; i++)
 			{
-				float num4 = num * num3 * Mathf.Cos(num2 * 0.0174532924f);
-				float num5 = num * num3 * Mathf.Sin(num2 * 0.0174532924f) - Physics2D.gravity.magnitude * num3 * num3 / 2f;
-				Vector3 position = new Vector3(pStartPosition.x + num4, pStartPosition.y + num5, 2f);
+				float offsetX = launchSpeed * time * Mathf.Cos(launchAngle * Mathf.Deg2Rad);
+				float offsetY = launchSpeed * time * Mathf.Sin(launchAngle * Mathf.Deg2Rad) - Physics2D.gravity.magnitude * time * time / 2f;
+				Vector3 position = new Vector3(pStartPosition.x + offsetX, pStartPosition.y + offsetY, 2f);
 				this.trajectoryPoints[i].transform.position = position;
-				this.trajectoryPoints[i].transform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(pVelocity.y - Physics.gravity.magnitude * num3, pVelocity.x) * 57.29578f);
+				this.trajectoryPoints[i].transform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(pVelocity.y - Physics.gravity.magnitude * time, pVelocity.x) * Mathf.Rad2Deg);
 				this.trajectoryPoints[i].GetComponent<SpriteRenderer>().enabled = true;
-				num3 += 0.1f;
+				time += 0.1f;
 			}
 			// The pointer sits at hoop height under the point two thirds along. For 30 points that
 			// is index 19. It needs at least two points.
@@ -487,13 +487,13 @@ namespace JalmeDex
 		{
 			// Solves y = vy·T - g·T²/2 for vy with g = 9.81, where -4.905 is -g/2. Example: dy = 2
 			// and T = 1 give vy = 6.905. It uses flightDuration, so that must be non-zero.
-			float num = target.y - base.transform.position.y;
-			float num2 = (target.x - base.transform.position.x) / this.flightDuration;
-			float num3 = (num - -4.905f * (this.flightDuration * this.flightDuration)) / this.flightDuration;
+			float dY = target.y - base.transform.position.y;
+			float dXt = (target.x - base.transform.position.x) / this.flightDuration;
+			float dYt = (dY - -4.905f * (this.flightDuration * this.flightDuration)) / this.flightDuration;
 			this.startFlightTime = Time.time;
-			this.velocity = new Vector3(num2, num3, 0f);
+			this.velocity = new Vector3(dXt, dYt, 0f);
 			// Roughly 90°/s, randomised by ±20%, and spinning against the direction of travel.
-			this.angularVelocity = 90f * UnityEngine.Random.Range(0.8f, 1.2f) * ((num2 <= 0f) ? 1f : -1f);
+			this.angularVelocity = 90f * UnityEngine.Random.Range(0.8f, 1.2f) * ((dXt <= 0f) ? 1f : -1f);
 			LeanTween.scale(base.gameObject, new Vector3(1.05f, 0.95f, 1f), 0.1f).setEase(LeanTweenType.easeOutSine);
 			LeanTween.scale(base.gameObject, new Vector3(0.975f, 1.025f, 1f), 0.1f).setEase(LeanTweenType.easeInSine).setDelay(0.1f);
 			LeanTween.scale(base.gameObject, Vector3.one, 0.1f).setEase(LeanTweenType.easeOutSine).setDelay(0.2f);
@@ -509,11 +509,11 @@ namespace JalmeDex
 				return Vector2.zero;
 			}
 			this.fromWaypointIndex %= this.globalWaypoints.Length;
-			int num = (this.fromWaypointIndex + 1) % this.globalWaypoints.Length;
-			float num2 = Vector2.Distance(this.globalWaypoints[this.fromWaypointIndex], this.globalWaypoints[num]);
+			int toWaypointIndex = (this.fromWaypointIndex + 1) % this.globalWaypoints.Length;
+			float distanceBetweenWaypoints = Vector2.Distance(this.globalWaypoints[this.fromWaypointIndex], this.globalWaypoints[toWaypointIndex]);
 			// Advances at a fixed world speed whatever the segment length.
-			this.percentBetweenWaypoints += Time.deltaTime * this.speed / num2;
-			Vector2 result = Vector2.Lerp(this.globalWaypoints[this.fromWaypointIndex], this.globalWaypoints[num], this.percentBetweenWaypoints);
+			this.percentBetweenWaypoints += Time.deltaTime * this.speed / distanceBetweenWaypoints;
+			Vector2 result = Vector2.Lerp(this.globalWaypoints[this.fromWaypointIndex], this.globalWaypoints[toWaypointIndex], this.percentBetweenWaypoints);
 			if (this.percentBetweenWaypoints >= 1f)
 			{
 				this.percentBetweenWaypoints = 0f;
@@ -575,12 +575,12 @@ namespace JalmeDex
 			if (this.globalWaypoints != null)
 			{
 				Gizmos.color = Color.red;
-				float num = 0.3f;
+				float markerSize = 0.3f;
 				for (int i = 0; i < this.globalWaypoints.Length; i++)
 				{
-					Vector3 vector = this.globalWaypoints[i];
-					Gizmos.DrawLine(vector - Vector3.up * num, vector + Vector3.up * num);
-					Gizmos.DrawLine(vector - Vector3.left * num, vector + Vector3.left * num);
+					Vector3 waypoint = this.globalWaypoints[i];
+					Gizmos.DrawLine(waypoint - Vector3.up * markerSize, waypoint + Vector3.up * markerSize);
+					Gizmos.DrawLine(waypoint - Vector3.left * markerSize, waypoint + Vector3.left * markerSize);
 				}
 			}
 		}
