@@ -119,8 +119,8 @@ namespace JalmeDex
 			this.spriteRenderer = base.GetComponentInChildren<SpriteRenderer>();
 			this.rigidbody = base.GetComponent<Rigidbody2D>();
 			this.ballCollider.enabled = true;
-			BackgroundFloor componentInChildren = PetCareManager.GetInstance().background.GetComponentInChildren<BackgroundFloor>();
-			this.backgroundSortingOrder = componentInChildren.sortingOrder;
+			BackgroundFloor floor = PetCareManager.GetInstance().background.GetComponentInChildren<BackgroundFloor>();
+			this.backgroundSortingOrder = floor.sortingOrder;
 			// Kept so the floor-hit particles can be emitted at the floor's sorting order.
 			this.defaultSortingOrder = this.spriteRenderer.sortingOrder;
 			this.SetupTransform();
@@ -132,9 +132,9 @@ namespace JalmeDex
 			this.trajectoryPoints = new List<GameObject>();
 			for (int j = 0; j < this.numOfTrajectoryPoints; j++)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.trajectoryPointPrefab);
-				gameObject.GetComponent<SpriteRenderer>().enabled = false;
-				this.trajectoryPoints.Add(gameObject);
+				GameObject trajectoryPoint = UnityEngine.Object.Instantiate<GameObject>(this.trajectoryPointPrefab);
+				trajectoryPoint.GetComponent<SpriteRenderer>().enabled = false;
+				this.trajectoryPoints.Add(trajectoryPoint);
 			}
 		}
 		private void SetupTransform()
@@ -145,9 +145,9 @@ namespace JalmeDex
 		}
 		private void SetupOutsideIndicator()
 		{
-			GameObject original = Resources.Load<GameObject>("App/Prefabs/UI/PetCare/OutsideBallIndicator");
-			GameObject gameObject = UnityEngine.Object.Instantiate(original, Vector3.zero, Quaternion.identity) as GameObject;
-			this.outsideIndicator = gameObject.GetComponent<OutsideIndicatorGeneric>();
+			GameObject outsideIndicatorPrefab = Resources.Load<GameObject>("App/Prefabs/UI/PetCare/OutsideBallIndicator");
+			GameObject indicatorObject = UnityEngine.Object.Instantiate(outsideIndicatorPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			this.outsideIndicator = indicatorObject.GetComponent<OutsideIndicatorGeneric>();
 			this.outsideIndicator.cameraToUse = Camera.main;
 			this.outsideIndicator.objectToFollow = base.gameObject;
 			this.outsideIndicator.spriteToPreview = this.spriteRenderer.sprite;
@@ -225,8 +225,8 @@ namespace JalmeDex
 					// Page 2 previews the sweeping aim. The force is taken from the top of the
 					// shoot collider, half the ball's height above it, toward shootDirection.
 					Vector2 forceFrom = this.GetForceFrom((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), this.shootDirection);
-					Vector2 a = this.CalculateTrajectoryMovement();
-					this.shootDirection += a + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
+					Vector2 aimOffset = this.CalculateTrajectoryMovement();
+					this.shootDirection += aimOffset + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
 					this.SetTrajectoryPoints((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), forceFrom / this.ballCollider.GetComponentInParent<Rigidbody2D>().mass);
 					break;
 				}
@@ -234,8 +234,8 @@ namespace JalmeDex
 				{
 					Vector2 forceFrom = this.GetForceFrom((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), this.shootDirection);
 					// Page 3 aims at the fixed success point so the demo shot goes in.
-					Vector2 a = this.successShootPoint - this.shootDirection;
-					this.shootDirection += a + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
+					Vector2 aimOffset = this.successShootPoint - this.shootDirection;
+					this.shootDirection += aimOffset + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
 					this.SetTrajectoryPoints((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), forceFrom / this.ballCollider.GetComponentInParent<Rigidbody2D>().mass);
 					break;
 				}
@@ -253,10 +253,10 @@ namespace JalmeDex
 					position.z = 0f;
 					base.transform.position = position;
 					this.ResetRigidbody();
-					Vector2 forceFrom2 = this.GetForceFrom((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), this.shootDirection);
-					Vector2 b = this.CalculateTrajectoryMovement();
-					this.shootDirection += b + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
-					this.SetTrajectoryPoints((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), forceFrom2 / this.ballCollider.GetComponentInParent<Rigidbody2D>().mass);
+					Vector2 forceFrom = this.GetForceFrom((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), this.shootDirection);
+					Vector2 aimOffset = this.CalculateTrajectoryMovement();
+					this.shootDirection += aimOffset + new Vector2(this.shootColliderInstance.transform.position.x, 0f);
+					this.SetTrajectoryPoints((Vector2)this.shootColliderInstance.transform.position + new Vector2(0f, this.ballCollider.transform.localScale.y / 2f), forceFrom / this.ballCollider.GetComponentInParent<Rigidbody2D>().mass);
 				}
 				if (Input.GetMouseButtonUp(0))
 				{
@@ -264,7 +264,7 @@ namespace JalmeDex
 					// The release counts when the ball is within the angle limit above the pet's
 					// hit point, or when the touch is on the pet. Kittens get a tighter cone of 20
 					// degrees instead of 65. Any other release lets the ball fall.
-					if (Vector3.Angle(Vector3.up, base.transform.position - this.petAvatar.ballHitPoint.position) < (float)((!this.petAvatar.GetComponent<KittenAvatar>()) ? 65 : 20) || mainCollider != null)
+					if (Vector3.Angle(Vector3.up, base.transform.position - this.petAvatar.ballHitPoint.position) < ((!this.petAvatar.GetComponent<KittenAvatar>()) ? 65 : 20) || mainCollider != null)
 					{
 						this.petAvatar.PlayJumpAnimation();
 						this.DropBall();
@@ -418,9 +418,9 @@ namespace JalmeDex
 		private void HideTrajectory()
 		{
 			this.pointerInstance.GetComponentInChildren<SpriteRenderer>().enabled = false;
-			foreach (GameObject current in this.trajectoryPoints)
+			foreach (GameObject trajectoryPoint in this.trajectoryPoints)
 			{
-				current.GetComponent<SpriteRenderer>().enabled = false;
+				trajectoryPoint.GetComponent<SpriteRenderer>().enabled = false;
 			}
 		}
 		private void OnCollisionEnter2D(Collision2D collision)
@@ -457,10 +457,10 @@ namespace JalmeDex
 				// ball returns to OnFloor for another throw.
 				if (!this.shotSuccess && collision.gameObject.GetComponent<BackgroundFloor>())
 				{
-					BackgroundEmitter component = PetCareManager.GetInstance().background.GetComponent<BackgroundEmitter>();
-					if (component != null)
+					BackgroundEmitter emitter = PetCareManager.GetInstance().background.GetComponent<BackgroundEmitter>();
+					if (emitter != null)
 					{
-						component.EmitAtLocation(base.transform.position, this.backgroundSortingOrder);
+						emitter.EmitAtLocation(base.transform.position, this.backgroundSortingOrder);
 					}
 					this.DestroyMe();
 				}
@@ -493,7 +493,7 @@ namespace JalmeDex
 			this.startFlightTime = Time.time;
 			this.velocity = new Vector3(dXt, dYt, 0f);
 			// Roughly 90°/s, randomised by ±20%, and spinning against the direction of travel.
-			this.angularVelocity = 90f * UnityEngine.Random.Range(0.8f, 1.2f) * ((dXt <= 0f) ? 1f : -1f);
+			this.angularVelocity = ANGULAR_VELOCITY * UnityEngine.Random.Range(0.8f, 1.2f) * ((dXt <= 0f) ? 1f : -1f);
 			LeanTween.scale(base.gameObject, new Vector3(1.05f, 0.95f, 1f), 0.1f).setEase(LeanTweenType.easeOutSine);
 			LeanTween.scale(base.gameObject, new Vector3(0.975f, 1.025f, 1f), 0.1f).setEase(LeanTweenType.easeInSine).setDelay(0.1f);
 			LeanTween.scale(base.gameObject, Vector3.one, 0.1f).setEase(LeanTweenType.easeOutSine).setDelay(0.2f);
@@ -544,9 +544,9 @@ namespace JalmeDex
 			if (this.trajectoryPoints != null)
 			{
 				UnityEngine.Object.Destroy(this.pointerInstance);
-				foreach (GameObject current in this.trajectoryPoints)
+				foreach (GameObject trajectoryPoint in this.trajectoryPoints)
 				{
-					UnityEngine.Object.Destroy(current.gameObject);
+					UnityEngine.Object.Destroy(trajectoryPoint.gameObject);
 				}
 			}
 			if (this.tutorialInstance != null)
