@@ -83,8 +83,8 @@ namespace JalmeDex
 
 		private void SetupOutsideIndicator () {
 			GameObject outsideIndicatorPrefab = Resources.Load<GameObject>("App/Prefabs/UI/PetCare/OutsideBallIndicator");
-            GameObject obj = (GameObject) Instantiate(outsideIndicatorPrefab, Vector3.zero, Quaternion.identity);
-            outsideIndicator = obj.GetComponent<OutsideIndicatorGeneric>();
+            GameObject indicatorObject = (GameObject) Instantiate(outsideIndicatorPrefab, Vector3.zero, Quaternion.identity);
+            outsideIndicator = indicatorObject.GetComponent<OutsideIndicatorGeneric>();
             outsideIndicator.cameraToUse = Camera.main;
             outsideIndicator.objectToFollow = this.gameObject;
             outsideIndicator.spriteToPreview = spriteRenderer.sprite;

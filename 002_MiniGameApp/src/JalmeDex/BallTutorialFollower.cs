@@ -26,8 +26,8 @@ namespace JalmeDex
 				container.SetActive(true);
 				
 				// Screen coordinates, so the follower's transform sits on a screen-space canvas.
-				Vector3 p = camera.WorldToScreenPoint(ballToFollow.transform.position);
-				this.transform.position = p;
+				Vector3 screenPosition = camera.WorldToScreenPoint(ballToFollow.transform.position);
+				this.transform.position = screenPosition;
 				
 				wasShown = true;
 			}
