@@ -207,13 +207,13 @@ namespace JalmeDex {
 		private Collider2D GetTopCollider(Collider2D[] cols) {
 			// Order sets priority: the first entry found among the touched colliders wins, so head
 			// and plume beat the body they overlap.
-			Collider2D[] arr = new Collider2D[] {
+			Collider2D[] priorityOrder = new Collider2D[] {
 				headCollider, plumeCollider, wingCollider,
 				bodyCollider, leftLegCollider, rightLegCollider
 			};
-			for (int i = 0; i < arr.Length; i++) {
+			for (int i = 0; i < priorityOrder.Length; i++) {
 				for (int j = 0; j < cols.Length; j++) {
-					if (cols[j] == arr[i]) {
+					if (cols[j] == priorityOrder[i]) {
 						return cols[j];
 					}
 				}

@@ -158,13 +158,13 @@ namespace JalmeDex {
 		private Collider2D GetTopCollider(Collider2D[] cols) {
 			// Nose and wing come ahead of head and body, so small parts win where they overlap
 			// larger ones.
-			Collider2D[] arr = new Collider2D[] {
+			Collider2D[] priorityOrder = new Collider2D[] {
 				noseCollider, rightWingCollider, headCollider,
 				leftLegCollider, rightLegCollider, tailCollider, bodyCollider
 			};
-			for (int i = 0; i < arr.Length; i++) {
+			for (int i = 0; i < priorityOrder.Length; i++) {
 				for (int j = 0; j < cols.Length; j++) {
-					if (cols[j] == arr[i]) {
+					if (cols[j] == priorityOrder[i]) {
 						return cols[j];
 					}
 				}

@@ -116,13 +116,13 @@ namespace JalmeDex {
 		private Collider2D GetTopCollider(Collider2D[] cols) {
 			// Head and feet are checked before body, arms last, so an arm touch overlapping the
 			// body counts as body.
-			Collider2D[] arr = new Collider2D[] {
+			Collider2D[] priorityOrder = new Collider2D[] {
 				headCollider, leftFootCollider, rightFootCollider,
 				bodyCollider, leftArmCollider, rightArmCollider
 			};
-			for (int i = 0; i < arr.Length; i++) {
+			for (int i = 0; i < priorityOrder.Length; i++) {
 				for (int j = 0; j < cols.Length; j++) {
-					if (cols[j] == arr[i]) {
+					if (cols[j] == priorityOrder[i]) {
 						return cols[j];
 					}
 				}
