@@ -92,7 +92,7 @@ namespace JalmeDex
                 }
 
                 // Fun items are spawned with false and every other need with true.
-                UsablePetCareObject obj = PetCareManager.GetInstance().SpawnUsablePetCareObject(usableItem, usableItem.needType == NeedType.FUN ? false : true);
+                UsablePetCareObject spawnedObject = PetCareManager.GetInstance().SpawnUsablePetCareObject(usableItem, usableItem.needType == NeedType.FUN ? false : true);
 
                 ItemContainerManager parent = GetComponentInParent<ItemContainerManager>();
                 //If this is in an item container.
@@ -101,7 +101,7 @@ namespace JalmeDex
                     ShelvedPetCarePopup popup = parent.GetComponent<ShelvedPetCarePopup>();
                     if (popup != null)
                     {
-                        popup.OnSpawnItem(obj);
+                        popup.OnSpawnItem(spawnedObject);
                     }
                 }
 

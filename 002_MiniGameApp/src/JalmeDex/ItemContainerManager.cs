@@ -58,12 +58,12 @@ namespace JalmeDex
             List<ItemData> availableData = new List<ItemData>();
             for (int i = 0; i < items.Length; i++)
             {
-                UsableItem iter = items[i].ConvertToUsableItem();
+                UsableItem usableItem = items[i].ConvertToUsableItem();
                 // Locked items are left out of the list, so the display's locked branch never runs
                 // from this shelf.
-                if (petData.petLVL >= iter.unlockLevel)
+                if (petData.petLVL >= usableItem.unlockLevel)
                 {
-                    availableUsables.Add(iter);
+                    availableUsables.Add(usableItem);
                     availableData.Add(items[i]);
                 }
             }
@@ -104,11 +104,11 @@ namespace JalmeDex
             // childItems must hold at least numPerPage slots.
             for (int i = 0; i < numPerPage; i++)
             {
-                int needIndex = currentStartingIndex + i;
-                if (needIndex < usableItems.Length)
+                int itemIndex = currentStartingIndex + i;
+                if (itemIndex < usableItems.Length)
                 {
                     childItems[i].gameObject.SetActive(true);
-                    childItems[i].SetUsableItem(usableItems[needIndex], itemsData[needIndex]);
+                    childItems[i].SetUsableItem(usableItems[itemIndex], itemsData[itemIndex]);
                 }
                 else
                 {
