@@ -67,7 +67,7 @@ namespace JalmeDex {
 
             accessoryItems = matchingAccessories.ToArray();
             // e.g. 11 items at 5 per page gives 3 pages; no items gives 0 pages.
-            numPages = Mathf.CeilToInt((float)accessoryItems.Length / (float)numPerPage);
+            numPages = Mathf.CeilToInt((float)accessoryItems.Length / numPerPage);
             // A shrunk list keeps the page in range, on its last page.
             page = Mathf.Min(page, Mathf.Max(numPages - 1, 0));
 

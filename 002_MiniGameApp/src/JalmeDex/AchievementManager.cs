@@ -106,7 +106,7 @@ namespace JalmeDex
         /// <param name="type"></param>
         private void SpawnAchievementGetPopup(AchievementType type)
         {
-            AchievementUnlockedPopup newPrefab = Instantiate(achievementPrefab) as AchievementUnlockedPopup;
+            AchievementUnlockedPopup newPrefab = Instantiate(achievementPrefab);
             newPrefab.type = type;
             GameObject canvasByTag = GameObject.FindGameObjectWithTag("MainCanvas");
             // Uses the canvas tagged MainCanvas, else any canvas found.

@@ -58,7 +58,7 @@ namespace JalmeDex
                 achievements = new Achievement[types.Length];
                 for (int i = 0; i < achievements.Length; i++)
                 {
-                    achievements[i] = Instantiate(achievementPrefab) as Achievement;
+                    achievements[i] = Instantiate(achievementPrefab);
                     achievements[i].transform.SetParent(achievementContainer, false);
                 }
             }

@@ -52,7 +52,7 @@ namespace JalmeDex {
 
             habitats = matchingBackgrounds.ToArray();
             // e.g. 4 backgrounds at 3 per page gives 2 pages.
-            numPages = Mathf.CeilToInt((float)habitats.Length / (float)numPerPage);
+            numPages = Mathf.CeilToInt((float)habitats.Length / numPerPage);
 
             if (numPages <= 1)
             {

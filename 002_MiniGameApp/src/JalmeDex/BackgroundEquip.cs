@@ -20,7 +20,7 @@ public class BackgroundEquip : EquippableItem
         float height = Camera.main.orthographicSize;
         float width = 16f / 9f;
         float camSize = height * width;
-        float screeenAspect = ((float)Screen.width / (float)Screen.height);
+        float screeenAspect = ((float)Screen.width / Screen.height);
         float screenWidth = height * screeenAspect;
         
         foreach (Transform child in transform) {

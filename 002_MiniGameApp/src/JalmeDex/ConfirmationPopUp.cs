@@ -23,7 +23,7 @@ namespace JalmeDex
 			onConfirm = OnConfirm;
 			onClose = OnClose;
 
-			GameObject confirmationPop = (GameObject)Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUp"));
+			GameObject confirmationPop = Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUp"));
 			// The controller finds the pop-up by this name to destroy it.
 			confirmationPop.name = CONFIRMATION_POPUP_NAME;
 			// This needs an object tagged MainCanvas. Passing false keeps the prefab's local
@@ -40,13 +40,13 @@ namespace JalmeDex
 
 			if(!withBackground)
 			{
-				GameObject confirmationPop = (GameObject)Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUp"));
+				GameObject confirmationPop = Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUp"));
 				confirmationPop.name = CONFIRMATION_POPUP_NAME;
 				confirmationPop.transform.SetParent(GameObject.FindWithTag("MainCanvas").transform, false);
 			}
 			else
 			{
-				GameObject confirmationPop = (GameObject)Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUpWithBackground"));
+				GameObject confirmationPop = Instantiate(Resources.Load<GameObject>("App/Prefabs/UI/ConfirmationPopUpWithBackground"));
 				confirmationPop.name = CONFIRMATION_POPUP_NAME;
 				confirmationPop.transform.SetParent(GameObject.FindWithTag("MainCanvas").transform, false);
 			}

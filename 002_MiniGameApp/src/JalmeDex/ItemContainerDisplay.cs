@@ -37,7 +37,7 @@ namespace JalmeDex
             if (scaleWithRespectToPixelSize > 0)
             {
                 // For example, a 256 pixel wide sprite with this set to 128 gives a scale of 2.
-                float scaleToUse = sprite.rect.width / (float)scaleWithRespectToPixelSize;
+                float scaleToUse = sprite.rect.width / scaleWithRespectToPixelSize;
                 imageIcon.rectTransform.localScale = (Vector2.one * scaleToUse);
                 // The shadow scales only on X, so it widens with the icon while its height stays
                 // the same.
