@@ -38,8 +38,7 @@ namespace JalmeDex
         /// </summary>
         public EquippableItem ConvertToEquippableItem()
         {
-            EquippableItem item = AppMain.GetAppMainInstance().itemLoader.GetEquip(itemID);
-            return item;
+            return AppMain.GetAppMainInstance().itemLoader.GetEquip(itemID);
         }
     }
 

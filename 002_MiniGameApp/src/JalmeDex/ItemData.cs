@@ -40,8 +40,7 @@ namespace JalmeDex
         /// <returns></returns>
         public UsableItem ConvertToUsableItem()
         {
-           UsableItem item = AppMain.GetAppMainInstance().itemLoader.GetItem(_itemID);
-           return item;
+           return AppMain.GetAppMainInstance().itemLoader.GetItem(_itemID);
         }
     }
 }
