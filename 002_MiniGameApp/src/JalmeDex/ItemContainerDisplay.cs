@@ -37,7 +37,7 @@ namespace JalmeDex
             if (scaleWithRespectToPixelSize > 0)
             {
                 // For example, a 256 pixel wide sprite with this set to 128 gives a scale of 2.
-                float scaleToUse = sprite.rect.width / (float)scaleWithRespectToPixelSize;
+                float scaleToUse = sprite.rect.width / scaleWithRespectToPixelSize;
                 imageIcon.rectTransform.localScale = (Vector2.one * scaleToUse);
                 // The shadow scales only on X, so it widens with the icon while its height stays
                 // the same.
@@ -92,7 +92,7 @@ namespace JalmeDex
                 }
 
                 // Fun items are spawned with false and every other need with true.
-                UsablePetCareObject obj = PetCareManager.GetInstance().SpawnUsablePetCareObject(usableItem, usableItem.needType == NeedType.FUN ? false : true);
+                UsablePetCareObject spawnedObject = PetCareManager.GetInstance().SpawnUsablePetCareObject(usableItem, usableItem.needType == NeedType.FUN ? false : true);
 
                 ItemContainerManager parent = GetComponentInParent<ItemContainerManager>();
                 //If this is in an item container.
@@ -101,7 +101,7 @@ namespace JalmeDex
                     ShelvedPetCarePopup popup = parent.GetComponent<ShelvedPetCarePopup>();
                     if (popup != null)
                     {
-                        popup.OnSpawnItem(obj);
+                        popup.OnSpawnItem(spawnedObject);
                     }
                 }
 
