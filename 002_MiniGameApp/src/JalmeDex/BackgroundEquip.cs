@@ -18,10 +18,10 @@ public class BackgroundEquip : EquippableItem
 
     void Start() {
         float height = Camera.main.orthographicSize;
-        float width = 16f / 9f;
-        float camSize = height * width;
-        float screeenAspect = ((float)Screen.width / Screen.height);
-        float screenWidth = height * screeenAspect;
+        float referenceAspect = 16f / 9f;
+        float referenceWidth = height * referenceAspect;
+        float screenAspect = ((float)Screen.width / Screen.height);
+        float screenWidth = height * screenAspect;
         
         foreach (Transform child in transform) {
 
@@ -35,7 +35,7 @@ public class BackgroundEquip : EquippableItem
 
                 // e.g. orthographic size 5 gives 8.89 units at 16:9; on 4:3 screenWidth is 6.67,
                 // so x 4 maps to 3 and moves by half of -1.
-                float percentPos = pos.x /camSize;
+                float percentPos = pos.x /referenceWidth;
                 float expWidth = percentPos*screenWidth;
 
                 float diff = expWidth - pos.x;
